@@ -1,0 +1,7 @@
+public interface ICallOnGameTick
+{
+    /// <summary>
+    /// Takes no arguments; implementers get any state they need from elsewhere.
+    /// </summary>
+    void CallOnTick();
+}

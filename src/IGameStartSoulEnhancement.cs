@@ -1,0 +1,7 @@
+public interface IGameStartSoulEnhancement
+{
+    /// <summary>
+    /// Applied to a Player, not to any Entity.
+    /// </summary>
+    void Apply(Player p);
+}

@@ -1,0 +1,8 @@
+public interface IHasTTL
+{
+    bool DecreaseTTL(Entity owner);
+    /// <summary>
+    /// The returned key is an I18N key, not display text.
+    /// </summary>
+    string I18NKeyWhenEnd();
+}

@@ -1,0 +1,7 @@
+public interface IIncreasedLightningDamage
+{
+    /// <summary>
+    /// Mirrors IIncreasedFreezingDamage for lightning damage.
+    /// </summary>
+    float GetLightningDamageModifier();
+}

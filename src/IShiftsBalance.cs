@@ -1,0 +1,7 @@
+public interface IShiftsBalance
+{
+    /// <summary>
+    /// Returns a float change for the aspect balance.
+    /// </summary>
+    float GetAspectBalanceChange();
+}

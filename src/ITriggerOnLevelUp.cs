@@ -1,0 +1,4 @@
+public interface ITriggerOnLevelUp
+{
+    bool Trigger(Entity e);
+}

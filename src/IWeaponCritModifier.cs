@@ -1,0 +1,7 @@
+public interface IWeaponCritModifier
+{
+    /// <summary>
+    /// Takes no arguments, unlike IWeaponDamageModifier.
+    /// </summary>
+    float GetWeaponCritModifier();
+}

@@ -1,0 +1,7 @@
+public interface IWeaponRangeModifier
+{
+    /// <summary>
+    /// Returns an int increase, so range changes are in whole steps.
+    /// </summary>
+    int GetWeaponRangeIncrease();
+}

@@ -1,0 +1,30 @@
+/// <summary>
+/// A passive talent that reports a fixed crit damage change for magical hits. The entity passed to
+/// GetModifierValue is ignored.
+/// </summary>
+public class MagicalCritDamageAdditiveModifier : PassiveTalent, IValueModifier<float> {
+  protected float critDamageChange;
+  protected ModifierId modifierId;
+
+  public MagicalCritDamageAdditiveModifier(float critDamageChange, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl) : base(talentId, i18nKey, iconResource, talentLvl) {
+    this.critDamageChange = critDamageChange;
+    this.modifierId = modId;
+  }
+
+  /// <summary>
+  /// Returns the same value for every entity, so the bonus does not scale with level or stats.
+  /// </summary>
+  public float GetModifierValue(Entity e) {
+    return critDamageChange;
+  }
+
+  public override ModifierType[] GetModifierTypes() {
+    return modTypes;
+  }
+
+  public override ModifierId GetModifierId() {
+    return modifierId;
+  }
+
+  static readonly ModifierType[] modTypes = new ModifierType[] { FixedModifierType.MagicalCritDamageAdditiveModifier };
+}

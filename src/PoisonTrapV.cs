@@ -1,0 +1,15 @@
+/// <summary>
+/// Level 5 poison trap. It always poisons and does not stack beyond one.
+/// </summary>
+public class PoisonTrapV : AbstractPoisonusAttack {
+  static readonly int TALENT_LVL = 5;
+  static readonly string I18N = "traps.poison";
+
+  public PoisonTrapV(int healthChange, int minTTL, int maxTTL, ModifierId modifierId) : base(modifierId, TalentRepository.TalentId.POISON_TRAP, I18N, null, TALENT_LVL) {
+    HEALTH_CHANGE = healthChange;
+    MAX_NUM_STACKS = 1;
+    POISON_CHANCE = 1;
+    MIN_TIME_TO_LIVE = minTTL;
+    MAX_TIME_TO_LIVE = maxTTL;
+  }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class ScaleTowards : MonoBehaviour {
+
+    public Vector3 startingScale;
+    public Vector3 finalScale;
+    public float scaleTimeInSeconds;
+
+    public bool restart;
+
+    private float elapsedTime;
+
+	// Use this for initialization
+	void Start () {
+        elapsedTime = 0;
+        transform.localScale = startingScale;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        elapsedTime += Time.deltaTime;
+
+        if (elapsedTime < scaleTimeInSeconds)
+        {
+            // Scales from zero toward finalScale, not from startingScale; once time passes, the
+            // last frame's scale stays.
+            transform.localScale = finalScale * (elapsedTime / scaleTimeInSeconds);
+        }
+
+        // Setting restart in the inspector resets the timer and scale on the next frame, then
+        // clears itself.
+        if (restart)
+        {
+            elapsedTime = 0;
+            restart = false;
+            transform.localScale = startingScale;
+        }
+	}
+}
