@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// The start: plays the engine's part for the game's scripts (scenes, prefabs, frame loop, input, output).
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Console.WriteLine("host: nothing to run yet");
+        return 0;
+    }
+}
