@@ -147,6 +147,7 @@ public class MainMenu : MonoBehaviour
         InputSpellsScreenAction.Init();
         InputMapScreenAction.Init();
         InputDebugConsoleAction.Init();
+        InputCustomOutOfGameAction.Init();
 
         // Shows only the cover of the last played campaign; an unknown campaign falls back to the
         // prelude cover.
