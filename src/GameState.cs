@@ -1,7 +1,7 @@
 /// <summary>
-/// The screen the input goes to. Plain states each have their Input*Action table in
-/// StateInputHandler; the out-of-game ones (menus, popups, windows) are CustomOutOfGameGS and hold
-/// the actions their window registers.
+/// The screen the input goes to. StateInputHandler reads a plain state's input with its
+/// Input*Action table; the out-of-game ones (menus, popups, windows) are CustomOutOfGameGS and
+/// hold the actions their window registers.
 /// </summary>
 public class GameState
 {
