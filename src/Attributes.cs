@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RPGFramework.Json;
 using SmartLocalization;
 using System;
 

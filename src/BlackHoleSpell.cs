@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using SmartLocalization;
-using Wizard;
 
 /// <summary>
 /// Arcane spell that places a black hole trap on a random free visible tile; the trap removes a

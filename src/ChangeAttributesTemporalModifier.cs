@@ -1,5 +1,4 @@
 using UnityEngine;
-using RPGFramework.Json;
 
 public class ChangeAttributesTemporalModifier : BaseTemporalModifier {
 

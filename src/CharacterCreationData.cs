@@ -1,5 +1,4 @@
 using UnityEngine;
-using CloudStuff;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Components.RoomArchitect;
 using Newtonsoft.Json;
 
 /// <summary>

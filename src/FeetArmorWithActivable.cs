@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Components.RoomArchitect;
 using Newtonsoft.Json;
 using SmartLocalization;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using SmartLocalization;
-using I18N;
 using UnityEngine;
 
 

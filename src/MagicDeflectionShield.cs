@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SmartLocalization;
-using Wizard;
 
 /// <summary>
 /// Arcane shield that adds a magic deflection modifier to one entity and holds one sustained arcane

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using SmartLocalization;
 using System.Collections.Generic;
-using Wizard;
 
 /// <summary>
 /// Arcane spell that fires a number of missiles at random targets within the caster's maximum

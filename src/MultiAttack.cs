@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GeonBit.UI.Entities;
-using GeonBit;
 using UnityEngine.AI;
 
 /// <summary>

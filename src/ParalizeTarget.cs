@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using GeonBit.UI.Entities;
-using GeonBit;
 using UnityEngine.AI;
 
 /// <summary>

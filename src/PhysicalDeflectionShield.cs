@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SmartLocalization;
-using Wizard;
 
 /// <summary>
 /// Arcane shield that adds a physical deflection modifier to one entity and holds one sustained

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GeonBit.UI.Entities;
-using GeonBit;
 
 /// <summary>
 /// Self-cast that adds a modifier reflecting percentageReflected of damage received for ttl turns.

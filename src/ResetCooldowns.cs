@@ -1,6 +1,4 @@
 using UnityEngine;
-using GeonBit.UI.Entities;
-using GeonBit;
 using UnityEngine.AI;
 
 public class ResetCooldowns : ActiveTalent {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GeonBit.UI.Entities;
-using GeonBit;
 using UnityEngine.AI;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using GeonBit.UI.Entities;
-using GeonBit;
 
 /// <summary>
 /// Moves the level's magician merchant to a free tile within maxDistance of the caster.

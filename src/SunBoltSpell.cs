@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wizard;
 using SmartLocalization;
 
 /// <summary>

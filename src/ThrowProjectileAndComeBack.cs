@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GeonBit.UI.Entities;
 using System;
-using GeonBit;
 
 /// <summary>
 /// Throws a projectile along a path to the target tile and back, hitting enemies on the way out and

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DevionGames.UIWidgets;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
