@@ -31,6 +31,7 @@ namespace UnityEngine
         static List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double due)> pendingDestroy = new List<(Object, double)>();
+        static readonly Dictionary<Type, FieldInfo[]> serialisedFields = new Dictionary<Type, FieldInfo[]>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingScene;
         static bool pendingSingle;
@@ -367,19 +368,21 @@ namespace UnityEngine
 
         static bool IsEngineType(Type t) => t.Assembly == typeof(Object).Assembly;
 
+        static FieldInfo[] SerialisedFields(Type type)
+        {
+            if (serialisedFields.TryGetValue(type, out FieldInfo[] cached)) return cached;
+            var list = new List<FieldInfo>();
+            for (Type t = type; t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (IsEngineType(t) || !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))
+                        list.Add(f);
+            return serialisedFields[type] = list.ToArray();
+        }
+
         static void CopyFields(object from, object to, Dictionary<object, object> map, int depth = 0)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform) && t != typeof(object); t = t.BaseType)
-            {
-                if (t == typeof(MonoBehaviour)) break;
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool serialised = IsEngineType(t)
-                        ? !f.IsDefined(typeof(NonSerializedAttribute))
-                        : !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
-                    if (serialised && TryCopy(f.GetValue(from), f.FieldType, map, depth, out object value)) f.SetValue(to, value);
-                }
-            }
+            foreach (FieldInfo f in SerialisedFields(from.GetType()))
+                if (TryCopy(f.GetValue(from), f.FieldType, map, depth, out object value)) f.SetValue(to, value);
         }
 
         static bool TryCopy(object value, Type type, Dictionary<object, object> map, int depth, out object result)
