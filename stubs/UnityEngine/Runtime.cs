@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's runtime services: Time, Debug, Application, PlayerPrefs, Resources, SceneManager, Input, Screen and the attributes.
+// Stands in for the Unity engine's runtime services: Time, Debug, Application, PlayerPrefs, Resources, SceneManager, Input, Screen, Cursor and the attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -178,6 +178,16 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static Texture2D texture { get; private set; }
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
     }
 
     public static class QualitySettings
