@@ -60,7 +60,7 @@ public class iTween : MonoBehaviour
         {
             float segment = Vector3.Distance(path[i - 1], path[i]);
             if (segment > 0f && left <= segment)
-                return Vector3.Lerp(path[i - 1], path[i], left / segment);
+                return path[i - 1] + (path[i] - path[i - 1]) * (left / segment);
             left -= segment;
         }
         return path[path.Length - 1];
