@@ -199,8 +199,6 @@ namespace UnityEngine
                 if (go.objectTag == tag && go.InScene && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
