@@ -17,6 +17,8 @@
 //   scene object. Engine.RegisterResource(path, asset) answers Resources.Load(path).
 // - Engine.SetFocus(bool) sends OnApplicationFocus; Application.Quit sends OnApplicationQuit and sets
 //   Application.quitRequested. Engine.SendMessage (internal) sends any message to a GameObject's behaviours.
+// - Before each frame the host sets Input (mousePosition, SetMouseButton, mouseScrollDelta, SetKey), and
+//   Application.persistentDataPath, dataPath and isEditor before the first use (PlayerPrefs loads lazily from there).
 using System;
 using System.Collections;
 using System.Collections.Generic;
