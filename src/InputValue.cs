@@ -22,7 +22,7 @@ public class InputValue
         this.mouseValue = mouseValue;
     }
 
-    public InputValue(KeyValue[] keysPressed)
+    public InputValue(params KeyValue[] keysPressed)
     {
         this.keysPressed = new HashSet<KeyValue>(keysPressed);
         this.mouseValue = MouseValue.NoClick;

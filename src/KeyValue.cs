@@ -111,7 +111,7 @@ public class KeyValue
     private ActionElementMap actionElementMap;
     private bool keyAlreadyPressed;
 
-    private static Player rewiredInput;
+    private static Rewired.Player rewiredInput;
 
     /// <summary>
     /// Reused on every GetKeysPressed call; callers must not keep the returned set across calls.
@@ -318,7 +318,7 @@ public class KeyValue
         return keysPressedPool;
     }
 
-    private Player GetRewiredInput()
+    private Rewired.Player GetRewiredInput()
     {
         if (rewiredInput == null)
         {
