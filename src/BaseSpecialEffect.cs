@@ -2,12 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public interface ISpecialEffect {
-    BaseSpecialEffect.Id GetId();
-    void PlayEffect(Action<GameObject> onDestroyAction, bool ignoreSound);
-    float FXDuration();
-}
-
 /// <summary>
 /// Plays an animation, an optional sub effect and a random clip, hides its renderers on tiles the
 /// player cannot see, and destroys itself after the longest of the clip, sound and maxTTL.

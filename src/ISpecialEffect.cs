@@ -11,4 +11,6 @@ public interface ISpecialEffect
     void PlayEffect(Action<GameObject> onDestroyAction, bool ignoreSound);
 
     BaseSpecialEffect.Id GetId();
+
+    float FXDuration();
 }

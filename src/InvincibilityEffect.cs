@@ -37,7 +37,7 @@ public class InvincibilityEffect : BaseTemporalModifier
 		return new InvincibilityEffect(timeToLive, modifierId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonInvincibilityEffect(this);
 	}

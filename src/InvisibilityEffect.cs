@@ -34,7 +34,7 @@ public class InvisibilityEffect : BaseTemporalModifier
 		return new InvisibilityEffect(timeToLive, modifierId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonInvisibilityEffect(this);
 	}

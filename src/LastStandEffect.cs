@@ -148,7 +148,7 @@ public class LastStandEffect : BaseTemporalModifier, IEffectHasLoadSetup,
 		RemoveEffect(owner);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonLastStandEffect(this);
 	}

@@ -92,7 +92,7 @@ public class LegHoldTrapEffect : BaseTemporalModifier
 		return new LegHoldTrapEffect(statusEffect, damageDices, breakFreeChance, modifierId, entitySourceUniqueId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonLegHoldTrapEffect(this);
 	}

@@ -91,7 +91,7 @@ public class LiningHitItemModifierEffect : BaseModifier
 		return modTypes;
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonXsexsLiningCrossbowOnHitItemModifierEffect(this);
 	}

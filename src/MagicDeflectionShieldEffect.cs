@@ -58,7 +58,7 @@ public class MagicDeflectionShieldEffect : BaseTemporalModifier, IEffectHasLoadS
 		return new MagicDeflectionShieldEffect(modifierId, timeToLive, null);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonMagicReflectionShieldEffect(this);
 	}

@@ -73,7 +73,7 @@ public class ManaBurnEffect : BaseTemporalModifier
 	    return modifier;
     }
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonBurnManaEffect(this);
 	}

@@ -133,7 +133,7 @@ public class OnFireEffect : BaseTemporalModifier
 		return new OnFireEffect(statusEffect, damageDices, timeToLive, maxStacks, modifierId, entitySourceUniqueId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonOnFireEffect(this);
 	}

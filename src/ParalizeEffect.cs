@@ -34,7 +34,7 @@ public class ParalizeEffect : BaseTemporalModifier
 		return new ParalizeEffect(statusEffect, timeToLive, maxStacks, modifierId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonParalizeEffect(this);
 	}

@@ -55,7 +55,7 @@ public class PhysicalDeflectionShieldEffect : BaseTemporalModifier, IEffectHasLo
 		return new PhysicalDeflectionShieldEffect(modifierId, timeToLive, null);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonPhysicalDeflectionShieldEffect(this);
 	}

@@ -39,7 +39,7 @@ public class PinnedEffect : BaseTemporalModifier
 		return new PinnedEffect(statusEffect, timeToLive, modifierId);
 	}
 
-	public override SmartJson.ISmartJson<BaseModifier> GetJson()
+	public override ISmartJson<BaseModifier> GetJson()
 	{
 		return new JsonPinnedEffect(this);
 	}
