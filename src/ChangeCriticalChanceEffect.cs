@@ -11,7 +11,7 @@ public class ChangeCriticalChanceEffect : BaseTemporalModifier {
     /// A value of exactly 0 is shown as a decrease.
     /// </summary>
     public ChangeCriticalChanceEffect(int timeToLive, float criticalChanceMultModifier, ModifierId modifierId)
-            : base(criticalChanceMultModifier > 0f ? StatusEffect.Id.IncreaseCriticalChanceEffect : StatusEffect.Id.DecreaseCriticalChanceEffect,
+            : base(criticalChanceMultModifier > 0f ? StatusEffect.Id.IncreasedCriticalChanceEffect : StatusEffect.Id.DecreasedCriticalChanceEffect,
                  timeToLive, 1, modifierId) {
         this.criticalChanceMultModifier = criticalChanceMultModifier;
     }

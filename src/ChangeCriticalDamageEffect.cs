@@ -11,7 +11,7 @@ public class ChangeCriticalDamageEffect : BaseTemporalModifier {
     /// Values above zero count as an increase; zero or below shows as a decrease.
     /// </summary>
     public ChangeCriticalDamageEffect(int timeToLive, float criticalDamageAdditiveModifier, ModifierId modifierId)
-            : base(criticalDamageAdditiveModifier > 0f ? StatusEffect.Id.IncreaseCriticalDamageEffect : StatusEffect.Id.DecreaseCriticalDamageEffect,
+            : base(criticalDamageAdditiveModifier > 0f ? StatusEffect.Id.IncreasedCriticalDamageEffect : StatusEffect.Id.DecreasedCriticalDamageEffect,
                  timeToLive, 1, modifierId) {
         this.criticalDamageAdditiveModifier = criticalDamageAdditiveModifier;
     }

@@ -18,11 +18,11 @@ public class ChangeDamageEffect : BaseTemporalModifier, IValueModifier<float> {
 
 	#region Constructor
     /// <summary>
-    /// A positive multiplier shows IncreaseDamage; zero or negative shows Debilitation, so zero
-    /// counts as a debuff.
+    /// A positive multiplier shows the increased damage status; zero or negative shows the
+    /// decreased one, so zero counts as a debuff.
     /// </summary>
     public ChangeDamageEffect(int timeToLive, float damageMultiplicativeModifier, ModifierId modifierId)
-        : base(damageMultiplicativeModifier > 0 ? StatusEffect.Id.IncreaseDamage : StatusEffect.Id.Debilitation, timeToLive, 1, modifierId) {
+        : base(damageMultiplicativeModifier > 0 ? StatusEffect.Id.IncreasedDamageMultiplicativeEffect : StatusEffect.Id.DecreasedDamageMultiplicativeEffect, timeToLive, 1, modifierId) {
 
         this.damageMultiplicativeModifier = damageMultiplicativeModifier;
 	}

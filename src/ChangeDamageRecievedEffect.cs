@@ -20,11 +20,11 @@ public class ChangeDamageRecievedEffect : BaseTemporalModifier, IChangeDamageRec
     
     #region Constructor
     /// <summary>
-    /// A positive value shows Vulnerability; zero or negative shows Resistance. The type set starts
+    /// A positive value shows the increased status, zero or negative the decreased one. The type set starts
     /// empty, so damage is left unchanged until SetDamageTypes adds types.
     /// </summary>
     public ChangeDamageRecievedEffect(int timeToLive, ModifierId modifierId, float damageRecievedMultiplicativeModifier) :
-        base(damageRecievedMultiplicativeModifier > 0 ? StatusEffect.Id.Vulnerability : StatusEffect.Id.Resistance, timeToLive, 1, modifierId) {
+        base(damageRecievedMultiplicativeModifier > 0 ? StatusEffect.Id.IncreasedDamageRecievedMultiplicativeEffect : StatusEffect.Id.DecreasedDamageRecievedMultiplicativeEffect, timeToLive, 1, modifierId) {
         this.damageTypes = new HashSet<DamageType.Id>();
         this.damageRecievedMultiplicativeModifier = damageRecievedMultiplicativeModifier;
     }

@@ -17,10 +17,10 @@ public class ChangeMaxSpellPowerInfluenceMultiplicativeEffect : BaseTemporalModi
 
 	#region Constructor
     /// <summary>
-    /// A positive value shows IncreaseMagicCap; zero or negative shows DecreaseMagicCap.
+    /// A positive value shows the increased cap status; zero or negative shows the decreased one.
     /// </summary>
     public ChangeMaxSpellPowerInfluenceMultiplicativeEffect(int timeToLive, float maxSpellPowerInfluenceMultiplicative, ModifierId modifierId)
-        : base((maxSpellPowerInfluenceMultiplicative > 0) ? StatusEffect.Id.IncreaseMagicCap : StatusEffect.Id.DecreaseMagicCap, timeToLive, 1, modifierId) {
+        : base((maxSpellPowerInfluenceMultiplicative > 0) ? StatusEffect.Id.IncreasedMaxSpellPowerInfluenceMultiplicative : StatusEffect.Id.DecreasedMaxSpellPowerInfluenceMultiplicative, timeToLive, 1, modifierId) {
 
         this.maxSpellPowerInfluenceCapMultiplicative = maxSpellPowerInfluenceMultiplicative;
 	}

@@ -7,7 +7,7 @@ public class ChangeSpellPowerInfluenceMultiplicativeEffect : BaseTemporalModifie
     float spellPowerInfluenceMultiplicative;
 
     public ChangeSpellPowerInfluenceMultiplicativeEffect(int timeToLive, float spellPowerInfluenceMultiplier, ModifierId modifierId) : 
-        base(spellPowerInfluenceMultiplier > 0 ? StatusEffect.Id.SpellPowerInfluenceEnlarged : StatusEffect.Id.SpellPowerInfluenceDecreased, 
+        base(spellPowerInfluenceMultiplier > 0 ? StatusEffect.Id.IncreasedSpellPowerInfluenceMultiplicative : StatusEffect.Id.DecreasedSpellPowerInfluenceMultiplierMultiplicative, 
             timeToLive, 1, modifierId)
     {
         this.spellPowerInfluenceMultiplicative = spellPowerInfluenceMultiplier;

@@ -7,7 +7,7 @@ public class ChangeWeightEffect : BaseTemporalModifier {
 
     public ChangeWeightEffect(
         int timeToLive, float weightModifier, ModifierId modifierId) : 
-        base(weightModifier > 0 ? StatusEffect.Id.Overweighted : StatusEffect.Id.Underweighted, 
+        base(weightModifier > 0 ? StatusEffect.Id.OverweightedEffect : StatusEffect.Id.UnderweightedEffect, 
             timeToLive, 1, modifierId)
     {
         this.weightModifier = weightModifier;
