@@ -51,7 +51,7 @@ public class Difficulty
     /// through unchanged.
     /// </summary>
     public static Id ToCampaign(Campaign.Id campaign, Id previusDifficulty){
-        if(campaign == Campaign.Id.PRELUDE){
+        if(campaign == Campaign.Id.Prelude){
             if(previusDifficulty == Id.Easy)return Id.PreludeEasy;
             if(previusDifficulty == Id.Normal)return Id.PreludeNormal;
             if(previusDifficulty == Id.Hard)return Id.PreludeHard;

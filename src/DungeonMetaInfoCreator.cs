@@ -327,7 +327,7 @@ public class DungeonMetaInfoCreator {
 				FloorConfiguration.Id floorConfigId = randAvailableTile.tileFloor.floorConfigId;
 				// Water, mountains and river tiles are skipped along with tiles that already hold
 				// a level change, an interactable or a road.
-				if (floorConfigId == FloorConfiguration.Id.Water || floorConfigId == FloorConfiguration.Id.WMMountains || floorConfigId == FloorConfiguration.Id.Mountains || randAvailableTile.riverId != FloorConfiguration.Id.Empty) {
+				if (floorConfigId == FloorConfiguration.Id.Water || floorConfigId == FloorConfiguration.Id.WMMountains || floorConfigId == FloorConfiguration.Id.Mountains || randAvailableTile.riverId != WorldMapRiver.Id.NoRiver) {
 					continue;
 				}
 				return randAvailableTile;

@@ -718,11 +718,11 @@ public static class Formulas
         {
             Dictionary<ModifierId, ITemporalModifier> valuesToMultiply = e.GetTemporalModifiersByType(TemporalModifierType.ChangeGlobalSpeed);
 
-            foreach (ITemporalModifier modifier in valuesToMultiply.Values)
+            foreach (ITemporalModifier tempModifier in valuesToMultiply.Values)
             {
-                if (modifier is IChangeEntitySpeed)
+                if (tempModifier is IChangeEntitySpeed)
                 {
-                    speedModifier *= (modifier as IChangeEntitySpeed).GetSpeedMultiplicativeChange(e);
+                    speedModifier *= (tempModifier as IChangeEntitySpeed).GetSpeedMultiplicativeChange(e);
                 }
 
             }
@@ -1755,19 +1755,19 @@ public static class Formulas
             locationBaseFactor = Formulas.LOCATION_SAFETY_CLOSED_ROOM_BASE_FACTOR;
 
         }
-        else if (locationSafty == Level.LocationSafety.Dangerous)
+        else if (locationSafty == Level.LocationSafety.Open)
         {
             locationBaseFactor = Formulas.LOCATION_SAFETY_BASE_FATE_FACTOR;
         }
         else
         {
-            // Locations other than closed or dangerous never interrupt rest.
+            // Locked locations never interrupt rest.
             return 0;
         }
         float rating = (fate * Formulas.LOCATION_SAFETY_FATE_MULTIPLIER + locationBaseFactor);
 
         // The large base rating makes interruptions rare: a closed room at fate 0 gives (1 - 450 /
-        // 450.5) * 0.5 ≈ 0.06%, and a dangerous location gives about 0.5%.
+        // 450.5) * 0.5 ≈ 0.06%, and an open location gives about 0.5%.
         float result = (1f - (rating / (rating + LOCATION_SAFETY_SLOPE_FACTOR))) * LOCATION_SAFETY_MAX_INTERRUPT_CHANCE;
 
         return result;

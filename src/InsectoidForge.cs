@@ -114,7 +114,7 @@ public class InsectoidForge : TileNearbyInteractable
             || 	cheekItemTypeId == ItemType.Id.Hands 
             || 	cheekItemTypeId == ItemType.Id.HeadGear 
             || 	cheekItemTypeId == ItemType.Id.Legs 
-            || 	cheekItemTypeId == ItemType.Id.Misc 
+            || 	cheekItemTypeId == ItemType.Id.OneHandedWeapon 
             || 	cheekItemTypeId == ItemType.Id.RangedWeapon 
             || 	cheekItemTypeId == ItemType.Id.Ring 
             || 	cheekItemTypeId == ItemType.Id.Shield 

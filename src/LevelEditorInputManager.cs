@@ -784,7 +784,7 @@ public class LevelEditorInputManager : MonoBehaviour
             decorations = new List<string>();
             foreach (DecorationManager.SpecialDecorationId decorationId in Enum.GetValues(typeof(DecorationManager.SpecialDecorationId)))
             {
-                if(decorationId != DecorationManager.SpecialDecorationId.NONE)
+                if(decorationId != DecorationManager.SpecialDecorationId.None)
                     decorations.Add(decorationId.ToString());
             }
             decoration.AddOptions(decorations);
@@ -902,7 +902,7 @@ public class LevelEditorInputManager : MonoBehaviour
             decorations = new List<string>();
             foreach (DecorationManager.SpecialDecorationId decorationId in Enum.GetValues(typeof(DecorationManager.SpecialDecorationId)))
             {
-                if (decorationId != DecorationManager.SpecialDecorationId.NONE)
+                if (decorationId != DecorationManager.SpecialDecorationId.None)
                     decorations.Add(decorationId.ToString());
             }
             decorationDD.AddOptions(decorations);

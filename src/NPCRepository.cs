@@ -219,7 +219,7 @@ public class NPCRepository {
 		 	// The decision popup is shown only while no choice has been recorded. Once either
 		 	// choice is stored in currentGameInfo, later first views skip it. ShadowConstruct's
 		 	// death also sets this field, which suppresses the popup.
-		 	if(GameManager.instance.currentGameInfo.lockedDwarfChoice == StoryManager.LOCKED_DWARF_CHOICE.NONE) {
+		 	if(GameManager.instance.currentGameInfo.lockedDwarfChoice == StoryManager.LOCKED_DWARF_CHOICE.None) {
 				UIDecisionPopup decisionPopup = GameManager.instance.uiHandler.uiDecisionPopup;
 				string decisionLabel = LanguageManager.Instance.GetTextValue(StoryManager.I18N_LOCKED_DWARF_DECISION_TITLE);
 				string decisionDescription = LanguageManager.Instance.GetTextValue(StoryManager.I18N_LOCKED_DWARF_DECISION_DESCRIPTIION);

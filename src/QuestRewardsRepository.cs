@@ -22,13 +22,13 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			1,
 			0.0002f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward2 = new GiveItemQuestReward(null, 1, 1).RegisterAsQuestReward(
 			2,
 			0.6f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward3 = new AttributeQuestReward(
@@ -36,7 +36,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			3,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward4 = new AttributeQuestReward(
@@ -44,7 +44,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			4,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward5 = new AttributeQuestReward(
@@ -52,7 +52,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			5,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward6 = new AttributeQuestReward(
@@ -60,7 +60,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			6,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward7 = new AttributeQuestReward(
@@ -68,7 +68,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			7,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward8 = new AttributeQuestReward(
@@ -76,7 +76,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			8,
 			0.005f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	protected static readonly BaseQuestReward explorationReward9 = new AttributeQuestReward(
@@ -84,7 +84,7 @@ public class QuestRewardsRepository {
 		).RegisterAsQuestReward(
 			9,
 			0.002f,
-			BaseQuest.QuestType.ExploreTheMap
+			BaseQuest.QuestType.ExploreTile
 		);
 
 	/// <summary>

@@ -80,7 +80,7 @@ public class Spell : IDraggable, IUsable, IJsonSmartSerializable<Spell>, IHasToo
 
         // Any InAspect temporal modifier blocks casting. A null actor is always treated as
         // enabled.
-        bool inAspectEnabled = actor.HasTemporalModifier(BaseTemporalModifier.TemporalModifierType.InAspect);
+        bool inAspectEnabled = actor.HasTemporalModifier(TemporalModifierType.InAspect);
         if (!inAspectEnabled)
         {
             return true;

@@ -2578,7 +2578,7 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
             var jsonDoor = jsonTile.door;
 
             // Saves that have no door graphics get Special or Wooden, depending on isSpecial.
-            if (jsonDoor.doorGraphics == Door.DoorGraphics.None) {
+            if (jsonDoor.doorGraphics == Door.DoorGraphics.Legacy) {
                 if (jsonDoor.isSpecial) {
                     jsonDoor.doorGraphics = Door.DoorGraphics.Special;
                 } else {

@@ -49,7 +49,7 @@ public class WindShieldSpell : SpellTemplate, IUsesSustainedArcaneThreadStrength
 			&& targetTile.entity != null
 			// Only allow 1 missing increment per entity
 			&& targetTile.entity.GetTemporalModifier(
-				BaseTemporalModifier.TemporalModifierType.ChangeRangeMissChance,
+				TemporalModifierType.ChangeRangeMissChance,
 				ModifierId.WindShieldModifier) == null;
 	}
 
