@@ -1,17 +1,17 @@
 public class Assassin : EntityClass {
 
     /// <summary>
-    /// Each attribute gets one die per array entry. Spelled-out arrays can mix die sizes, as PER
-    /// does with d5, d4, d4.
+    /// Each attribute gets one die per array entry. Spelled-out arrays can mix die sizes, as
+    /// intelligence does with d5, d4, d4.
     /// </summary>
     private static readonly AttributesTemplate ASSASSIN_INIT_ATTR_TEMPLATE = new AttributesTemplate(
-        STR: new Dice[] { Dice.d4, Dice.d4, Dice.d4 },
-        AGI: new Dice[] { Dice.d3, Dice.d3, Dice.d3 },
-        INT: Dice.d4.X(3),
-        PER: new Dice[] { Dice.d5, Dice.d4, Dice.d4},
-        SpellPower: Dice.d3.X(2),
-        MHP: Dice.d3.X(5),
-        MAP: Dice.d5.X(2)
+        strenght: new Dice[] { Dice.d4, Dice.d4, Dice.d4 },
+        constitution: new Dice[] { Dice.d3, Dice.d3, Dice.d3 },
+        agility: Dice.d4.X(3),
+        intelligence: new Dice[] { Dice.d5, Dice.d4, Dice.d4},
+        magic: Dice.d3.X(2),
+        perception: Dice.d3.X(5),
+        fate: Dice.d5.X(2)
     );
 
     /// <summary>
@@ -19,13 +19,13 @@ public class Assassin : EntityClass {
     /// rolls.
     /// </summary>
     private static readonly AttributesTemplate ASSASSIN_LVL_UP_ATTR_TEMPLATE = new AttributesTemplate(
-        STR: Dice.d2.X(1), 
-        AGI: Dice.d2.X(1), 
-        INT: Dice.d3.X(1),
-        PER: Dice.d2.X(1),
-        SpellPower: Dice.d2.X(1),
-        MHP: Dice.d3.X(1), 
-        MAP: Dice.d2.X(1) 
+        strenght: Dice.d2.X(1), 
+        constitution: Dice.d2.X(1), 
+        agility: Dice.d3.X(1),
+        intelligence: Dice.d2.X(1),
+        magic: Dice.d2.X(1),
+        perception: Dice.d3.X(1), 
+        fate: Dice.d2.X(1) 
     );
 
     /// <summary>
@@ -47,12 +47,12 @@ public class Assassin : EntityClass {
     /// once per construction.
     /// </summary>
     public Assassin() : base("Assassin",
-        hitDice: Dice.d2.X(9),
-        attrIncrease: Dice.d3.X(3),
-        natArmorIncrease: Dice.d2.X(2),
-        moveSpeed: Dice.d3.X(1),
-        initAttrTemplate: ASSASSIN_INIT_ATTR_TEMPLATE,
-        lvlUpAttrTemplate: ASSASSIN_LVL_UP_ATTR_TEMPLATE) {
+        initialHitPointDices: Dice.d2.X(9),
+        hitPointDices: Dice.d3.X(3),
+        initialManaDices: Dice.d2.X(2),
+        manaDices: Dice.d3.X(1),
+        initialAttrTemplate: ASSASSIN_INIT_ATTR_TEMPLATE,
+        levelUpAttrTemplate: ASSASSIN_LVL_UP_ATTR_TEMPLATE) {
 
         // The general talents shared between classes take this class in WithRarity. The
         // class-specific ones further down do not.

@@ -13,23 +13,23 @@ public class Druid : EntityClass {
     private static readonly TalentRepository.TalentId[] SCORPION_DEPENDENCY = new TalentRepository.TalentId[] { TalentRepository.TalentId.SCORPION_ASPECT };
 
     private static readonly AttributesTemplate DRUID_INIT_ATTR_TEMPLATE = new AttributesTemplate(
-        STR: new Dice[] { Dice.d4, Dice.d4, Dice.d3 },
-        AGI: new Dice[] { Dice.d4, Dice.d4, Dice.d4 },
-        INT: Dice.d3.X(3),
-        PER: new Dice[] { Dice.d6, Dice.d5, Dice.d4},
-        SpellPower: Dice.d3.X(3),
-        MHP: Dice.d4.X(5),
-        MAP: Dice.d3.X(5)
+        strenght: new Dice[] { Dice.d4, Dice.d4, Dice.d3 },
+        constitution: new Dice[] { Dice.d4, Dice.d4, Dice.d4 },
+        agility: Dice.d3.X(3),
+        intelligence: new Dice[] { Dice.d6, Dice.d5, Dice.d4},
+        magic: Dice.d3.X(3),
+        perception: Dice.d4.X(5),
+        fate: Dice.d3.X(5)
     );
 
     private static readonly AttributesTemplate DRUID_LVL_UP_ATTR_TEMPLATE = new AttributesTemplate(
-        STR: Dice.d2.X(1), 
-        AGI: Dice.d2.X(1), 
-        INT: Dice.d2.X(1), 
-        PER: Dice.d2.X(1),
-        SpellPower: Dice.d2.X(1),
-        MHP: Dice.d3.X(1), 
-        MAP: Dice.d3.X(1) 
+        strenght: Dice.d2.X(1), 
+        constitution: Dice.d2.X(1), 
+        agility: Dice.d2.X(1), 
+        intelligence: Dice.d2.X(1),
+        magic: Dice.d2.X(1),
+        perception: Dice.d3.X(1), 
+        fate: Dice.d3.X(1) 
     );
 
     private static readonly ItemType[] FAVORED_ITEM_TYPES = new ItemType[]{
@@ -42,12 +42,12 @@ public class Druid : EntityClass {
     /// </summary>
     public Druid() : base(
         "Druid",
-        hitDice: Dice.d2.X(10),
-        attrIncrease: Dice.d3.X(3),
-        natArmorIncrease: Dice.d4.X(3),
-        moveSpeed: new Dice[] { Dice.d3, Dice.d2 },
-        initAttrTemplate: DRUID_INIT_ATTR_TEMPLATE,
-        lvlUpAttrTemplate: DRUID_LVL_UP_ATTR_TEMPLATE
+        initialHitPointDices: Dice.d2.X(10),
+        hitPointDices: Dice.d3.X(3),
+        initialManaDices: Dice.d4.X(3),
+        manaDices: new Dice[] { Dice.d3, Dice.d2 },
+        initialAttrTemplate: DRUID_INIT_ATTR_TEMPLATE,
+        levelUpAttrTemplate: DRUID_LVL_UP_ATTR_TEMPLATE
     ) {
         AddTalent(TalentRepository.FirstAid.WithRarity(this, TalentRarity.COMMON));
         AddTalent(TalentRepository.JumpOver.WithRarity(this, TalentRarity.COMMON));

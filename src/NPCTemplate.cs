@@ -188,9 +188,9 @@ public class NPCTemplate
     /// <summary>
     /// This overload passes no intrinsic talents, which become an empty array.
     /// </summary>
-    public NPCTemplate(Id npcTemplateId, EntityType entityType, EntityTier entityTier, string entityFamilyResourceLocation, string entitySpecificResourceLocation,
-        DungeonDepthNPCAppearance dungeonLevelsAppearance, CharacterCreationData ccd, CurrentlyEquiped currentlyEquiped) : this(npcTemplateId, entityType, entityTier, entityFamilyResourceLocation, entitySpecificResourceLocation,
-        dungeonLevelsAppearance, ccd, currentlyEquiped, null)
+    public NPCTemplate(Id npcTemplateId, EntityType entityType, EntityTier entityTier, string spriteSheetId, string spriteId,
+        DungeonDepthNPCAppearance depthNPCAppearance, CharacterCreationData characterCreationData, CurrentlyEquiped equipmentSetup) : this(npcTemplateId, entityType, entityTier, spriteSheetId, spriteId,
+        depthNPCAppearance, characterCreationData, equipmentSetup, null)
     {
 
     }
@@ -200,15 +200,15 @@ public class NPCTemplate
     /// LEVEL_OF_ITEMS_SELLING_TIED_TO_DUNGEON.
     /// </summary>
     int levelOfItemsSelling = NPCTemplate.LEVEL_OF_ITEMS_SELLING_TIED_TO_DUNGEON;
-    public NPCTemplate(Id npcTemplateId, EntityType entityType, EntityTier entityTier, string entityFamilyResourceLocation,
-        string entitySpecificResourceLocation, DungeonDepthNPCAppearance dungeonLevelsAppearance, CharacterCreationData ccd, CurrentlyEquiped currentlyEquiped,
-        Talent[] intrinsicTalents)
+    public NPCTemplate(Id npcTemplateId, EntityType entityType, EntityTier entityTier, string spriteSheetId,
+        string spriteId, DungeonDepthNPCAppearance depthNPCAppearance, CharacterCreationData characterCreationData, CurrentlyEquiped equipmentSetup,
+        Talent[] talentIds)
     {
 
         this.npcTemplateId = npcTemplateId;
-        this.ccd = ccd;
+        this.ccd = characterCreationData;
         hasUniqueName = false;
-        this.dungeonLevelsAppearance = dungeonLevelsAppearance;
+        this.dungeonLevelsAppearance = depthNPCAppearance;
         this.entityType = entityType;
         this.entityTier = entityTier;
 
@@ -217,7 +217,7 @@ public class NPCTemplate
 
         rangedPassThroughRate = DEFAULT_RANGED_PASS_THROUGH_RATE;
 
-        this.currentlyEquiped = currentlyEquiped;
+        this.currentlyEquiped = equipmentSetup;
         bodyPosChange = new Vector3(0, 0);
         entitySize = 1;
         // -1 marks that no specific drop item is set.
@@ -232,7 +232,7 @@ public class NPCTemplate
         damageModifierByIncomingDamageType = new Dictionary<WeaponType.DamageType, float>();
 
         // With family "F" and specific "S", this builds "Monsters/F/Specific/S/EntitySprite".
-        entitySpriteresourceLocation = BASE_ENEMY_RESOURCE_LOCATION + entityFamilyResourceLocation + CONCRETES_BASE_ENEMY_RESOURCE_LOCATION + entitySpecificResourceLocation + BASE_ENEMY_SPRITE_RESOURCE_NAME;
+        entitySpriteresourceLocation = BASE_ENEMY_RESOURCE_LOCATION + spriteSheetId + CONCRETES_BASE_ENEMY_RESOURCE_LOCATION + spriteId + BASE_ENEMY_SPRITE_RESOURCE_NAME;
 
         // -1 marks that no specific XP is set, and HasSpecificXP then reports false.
         specificXP = -1;
@@ -249,7 +249,7 @@ public class NPCTemplate
             }
         }
 
-        this.getsHitSounds = Resources.LoadAll<AudioClip>(BASE_ENEMY_RESOURCE_LOCATION + entityFamilyResourceLocation + CONCRETES_BASE_ENEMY_RESOURCE_LOCATION + entitySpecificResourceLocation
+        this.getsHitSounds = Resources.LoadAll<AudioClip>(BASE_ENEMY_RESOURCE_LOCATION + spriteSheetId + CONCRETES_BASE_ENEMY_RESOURCE_LOCATION + spriteId
             + BASE_ENEMY_SOUNDS_RESOURCE_LOCATION + BASE_ENEMY_HIT_SOUND_RESOURCE_LOCATION);
 
         // Resources.LoadAll returns an empty array, not null, when the folder holds no clips. In
@@ -257,7 +257,7 @@ public class NPCTemplate
         // every member of a family. Both folders may be empty, which leaves getsHitSounds empty.
         if (getsHitSounds.Length <= 0)
         {
-            this.getsHitSounds = Resources.LoadAll<AudioClip>(BASE_ENEMY_RESOURCE_LOCATION + entityFamilyResourceLocation + BASE_ENEMY_SOUNDS_RESOURCE_LOCATION + BASE_ENEMY_HIT_SOUND_RESOURCE_LOCATION);
+            this.getsHitSounds = Resources.LoadAll<AudioClip>(BASE_ENEMY_RESOURCE_LOCATION + spriteSheetId + BASE_ENEMY_SOUNDS_RESOURCE_LOCATION + BASE_ENEMY_HIT_SOUND_RESOURCE_LOCATION);
         }
 
         // The dictionary is created lazily by the first constructor call, so every lookup depends
@@ -280,9 +280,9 @@ public class NPCTemplate
 
         // A null talent array is replaced by an empty one, so intrinsicTalents is never null after
         // construction.
-        if (intrinsicTalents != null)
+        if (talentIds != null)
         {
-            this.intrinsicTalents = intrinsicTalents;
+            this.intrinsicTalents = talentIds;
         }
         else
         {
@@ -360,12 +360,12 @@ public class NPCTemplate
     /// <summary>
     /// Dictionary.Add throws on a duplicate key, so this may be called at most once per template.
     /// </summary>
-    public NPCTemplate SetDamageModifierByIncomingDamageType(float magic, float blunt, float piercing, float slashing)
+    public NPCTemplate SetDamageModifierByIncomingDamageType(float magicResist, float bludgeonResist, float pierceResist, float bladeResist)
     {
-        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.MAGIC, magic);
-        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.BLUNT, blunt);
-        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.PIERCING, piercing);
-        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.SLASHING, slashing);
+        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.MAGIC, magicResist);
+        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.BLUNT, bludgeonResist);
+        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.PIERCING, pierceResist);
+        this.damageModifierByIncomingDamageType.Add(WeaponType.DamageType.SLASHING, bladeResist);
         return this;
     }
 

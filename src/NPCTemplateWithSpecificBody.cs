@@ -10,18 +10,18 @@ public class NPCTemplateWithSpecificBody : NPCTemplate
     /// Convenience overload with no intrinsic talents, passing null through to the full
     /// constructor.
     /// </summary>
-    public NPCTemplateWithSpecificBody(Id baseEntityId, EntityType entityType, EntityTier entityTier, string entityFamilyResourceLocation,
-        string entitySpecificResourceLocation, DungeonDepthNPCAppearance dungeonLevelsAppearance,
-        CharacterCreationData ccd, CurrentlyEquiped currentlyEquiped) : this(baseEntityId, entityType, entityTier, entityFamilyResourceLocation,
-            entitySpecificResourceLocation, dungeonLevelsAppearance, ccd, currentlyEquiped, null)
+    public NPCTemplateWithSpecificBody(Id npcTemplateId, EntityType entityType, EntityTier entityTier, string spriteSheetId,
+        string spriteId, DungeonDepthNPCAppearance depthNPCAppearance,
+        CharacterCreationData characterCreationData, CurrentlyEquiped equipmentSetup) : this(npcTemplateId, entityType, entityTier, spriteSheetId,
+            spriteId, depthNPCAppearance, characterCreationData, equipmentSetup, null)
     {
     }
 
-    public NPCTemplateWithSpecificBody(NPCTemplate.Id baseEntityId, EntityType entityType, EntityTier entityTier,
-        string entityFamilyResourceLocation, string entitySpecificResourceLocation, DungeonDepthNPCAppearance dungeonLevelsAppearance,
-        CharacterCreationData ccd, CurrentlyEquiped currentlyEquiped, Talent[] intrinsicTalents) :
-        base(baseEntityId, entityType, entityTier, entityFamilyResourceLocation, entitySpecificResourceLocation, dungeonLevelsAppearance,
-            ccd, currentlyEquiped, intrinsicTalents)
+    public NPCTemplateWithSpecificBody(NPCTemplate.Id npcTemplateId, EntityType entityType, EntityTier entityTier,
+        string spriteSheetId, string spriteId, DungeonDepthNPCAppearance depthNPCAppearance,
+        CharacterCreationData characterCreationData, CurrentlyEquiped equipmentSetup, Talent[] talentIds) :
+        base(npcTemplateId, entityType, entityTier, spriteSheetId, spriteId, depthNPCAppearance,
+            characterCreationData, equipmentSetup, talentIds)
     {
 
     }

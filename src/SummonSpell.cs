@@ -24,12 +24,12 @@ public class SummonSpell : SpellTemplate
 	/// <summary>
 	/// Spells that spawns NPCs around the player.
 	/// </summary>
-	public SummonSpell(SpellTemplate.Id id, int manaCost, int baseMinRange, int baseMaxRange, SchoolType schoolType, NPCTemplate.Id[] npcTemplateIds, int minSummonAmount, int maxSummonAmount):base(id, manaCost, baseMinRange, baseMaxRange, schoolType)
+	public SummonSpell(SpellTemplate.Id id, int manaCost, int baseMinRange, int baseMaxRange, SchoolType schoolType, NPCTemplate.Id[] npcTemplateIds, int amountOfSummonsLow, int amountOfSummonsHigh):base(id, manaCost, baseMinRange, baseMaxRange, schoolType)
     {
         this.summonNPCTemplateIds = new List<NPCTemplate.Id>(npcTemplateIds);
 
-        this.minSummonAmount = minSummonAmount;
-        this.maxSummonAmount = maxSummonAmount;
+        this.minSummonAmount = amountOfSummonsLow;
+        this.maxSummonAmount = amountOfSummonsHigh;
 
         this.summonsDieOnSummmonerDeath = true;
 
