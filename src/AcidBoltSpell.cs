@@ -6,8 +6,8 @@ using System.Collections;
 /// lifetime come from SetAcidSpecifics, so they stay zero until that is called.
 /// </summary>
 public class AcidBoltSpell : OffensiveSpell {
-    public AcidBoltSpell( int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices ) 
-    : base( SpellTemplate.Id.AcidBolt, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Water, baseDamage, dmgDices ) {
+    public AcidBoltSpell( int manaCost, int maxRange, int baseDamage, Dice[] dice ) 
+    : base( SpellTemplate.Id.AcidBolt, manaCost, 0, maxRange, SpellTemplate.SchoolType.Water, baseDamage, dice ) {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = false;

@@ -5,8 +5,8 @@ using UnityEngine;
 /// Arcane spell that hurts summons only and reflects part of the damage dealt onto their summoner.
 /// </summary>
 public class DimensionalShatterSpell : OffensiveSpell {
-    public DimensionalShatterSpell( int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices ) 
-    : base( SpellTemplate.Id.DimensionalShatter, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Arcane, baseDamage, dmgDices ) {
+    public DimensionalShatterSpell( int manaCost, int maxRange, int baseDamage, Dice[] dice ) 
+    : base( SpellTemplate.Id.DimensionalShatter, manaCost, 0, maxRange, SpellTemplate.SchoolType.Arcane, baseDamage, dice ) {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = false;

@@ -15,15 +15,15 @@ public class FireBallSpell : OffensiveSpell {
     protected float projectileTimeToGoOneTile;
     protected BaseSpecialEffect.Id hitFX;
 
-    public FireBallSpell(int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices, int radius, float aroundDmgPercentage, SpellTemplate.Id spellId)
-        : base(spellId, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Fire, baseDamage, dmgDices) {
+    public FireBallSpell(int manaCost, int maxRange, int baseDamage, Dice[] dice, int spreadArea, float spreadAreaDiceMultiplier, SpellTemplate.Id spellId)
+        : base(spellId, manaCost, 0, maxRange, SpellTemplate.SchoolType.Fire, baseDamage, dice) {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = false;
         targetsTiles = true;
         pathCanNotBeBlocked = true;
-        this.aroundDmgPercentage = aroundDmgPercentage;
-        this.radius = radius;
+        this.aroundDmgPercentage = spreadAreaDiceMultiplier;
+        this.radius = spreadArea;
 
         this.projectileFX = BaseSpecialEffect.Id.FIRE_BALL_SPELL;
         this.projectileTimeToGoOneTile = 0.25f;

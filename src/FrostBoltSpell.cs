@@ -8,8 +8,8 @@ using UnityEngine;
 public class FrostBoltSpell : OffensiveSpell {
     protected int baseTurnsFreezed;
 
-    public FrostBoltSpell(int baseManaCost, int maxRange, int baseTurnsFreezed, int baseDamage, Dice[] dmgDices)
-        : base(SpellTemplate.Id.FrostBolt, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Water, baseDamage, dmgDices) {
+    public FrostBoltSpell(int manaCost, int maxRange, int baseTurnsFreezed, int baseDamage, Dice[] dice)
+        : base(SpellTemplate.Id.FrostBolt, manaCost, 0, maxRange, SpellTemplate.SchoolType.Water, baseDamage, dice) {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = false;

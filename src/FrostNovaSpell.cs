@@ -9,8 +9,8 @@ using UnityEngine;
 public class FrostNovaSpell : OffensiveSpell, IAOEAction {
     protected int baseTurnsFreezed;
 
-    public FrostNovaSpell(int baseManaCost, int baseDistance, int baseTurnsFreezed, int baseDamage, Dice[] dmgDices)
-        : base(SpellTemplate.Id.FrostNova, baseManaCost, 0, baseDistance, SpellTemplate.SchoolType.Water, baseDamage, dmgDices) {
+    public FrostNovaSpell(int manaCost, int baseDistance, int baseTurnsFreezed, int baseDamage, Dice[] dice)
+        : base(SpellTemplate.Id.FrostNova, manaCost, 0, baseDistance, SpellTemplate.SchoolType.Water, baseDamage, dice) {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = false;

@@ -19,17 +19,17 @@ public class GiveArmorRatingSpell : SpellTemplate, IUsesSustainedArcaneThreadStr
     private Action onHitFX;
     private int itemBaseTTL;
 
-    public GiveArmorRatingSpell(SpellTemplate.Id spellId, int manaCost, int baseMinRange, int baseMaxRange, int itemBaseTTL,
-        SpellTemplate.SchoolType schoolType, ModifierId modifierAdquiredOnTarget, StatusEffect.Id statusEffectOnTarget) :
+    public GiveArmorRatingSpell(SpellTemplate.Id spellId, int manaCost, int baseMinRange, int baseMaxRange, int baseTTL,
+        SpellTemplate.SchoolType schoolType, ModifierId modifierId, StatusEffect.Id buffId) :
         base(spellId, manaCost, baseMinRange, baseMaxRange, schoolType)
     {
-        this.modifierAdquiredOnTarget = modifierAdquiredOnTarget;
-        this.statusEffectOnTarget = statusEffectOnTarget;
+        this.modifierAdquiredOnTarget = modifierId;
+        this.statusEffectOnTarget = buffId;
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;
         targetsEntitiesOnly = true;
         targetsTiles = true;
-        this.itemBaseTTL = itemBaseTTL;
+        this.itemBaseTTL = baseTTL;
         // Defaults used unless WithSpecifics overrides them: at spell level 1 the bonus is 20 +
         // 1*5 = 25 before spell power.
         baseArmorRatingFlatIncrease = 20;
@@ -41,16 +41,16 @@ public class GiveArmorRatingSpell : SpellTemplate, IUsesSustainedArcaneThreadStr
     /// <summary>
     /// Fluent setter returning this, so it can be chained after construction.
     /// </summary>
-    public GiveArmorRatingSpell WithSpecifics(int baseArmorRatingFlatIncrease, int spellLevelAdditiveMultiplier)
+    public GiveArmorRatingSpell WithSpecifics(int amountOfArmorRating, int spellLevelAdditiveMultiplier)
     {
         this.spellLevelAdditiveMultiplier = spellLevelAdditiveMultiplier;
-        this.baseArmorRatingFlatIncrease = baseArmorRatingFlatIncrease;
+        this.baseArmorRatingFlatIncrease = amountOfArmorRating;
 
         return this;
     }
 
     public GiveArmorRatingSpell WithSpecialFXSpecifics(BaseSpecialEffect.Id specialEffectOnCast,
-        float castFXTime, BaseSpecialEffect.Id specialFXToAttach)
+        float castFXTime, BaseSpecialEffect.Id specialFXToAttach = BaseSpecialEffect.Id.NONE)
     {
         this.specialEffectOnCast = specialEffectOnCast;
         this.specialFXToAttach = specialFXToAttach;

@@ -12,8 +12,8 @@ public class HPRegeneration : HealingSpell
     private int maxNumStacks;
     private ModifierId modifierUniqueId;
 
-    public HPRegeneration(SpellTemplate.Id spellId, int manaCost, int baseMinRange, int baseMaxRange, int baseFlatHealing, Dice[] baseDiceHealing) :
-        base(spellId, manaCost, baseMinRange, baseMaxRange, SchoolType.Earth, baseFlatHealing, baseDiceHealing)
+    public HPRegeneration(SpellTemplate.Id spellId, int manaCost, int baseMinRange, int baseMaxRange, int baseFlatHealing, Dice[] dice) :
+        base(spellId, manaCost, baseMinRange, baseMaxRange, SchoolType.Earth, baseFlatHealing, dice)
     {
         ttl = 5;
         maxNumStacks = 1;

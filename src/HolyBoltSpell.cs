@@ -9,8 +9,8 @@ public class HolyBoltSpell : OffensiveSpell
     /// <summary>
     /// Divine bolt that can hit a tile or entity; undead targets take extra, level-scaled damage.
     /// </summary>
-    public HolyBoltSpell(int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices) :
-        base(SpellTemplate.Id.HolyBolt, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Divine, baseDamage, dmgDices)
+    public HolyBoltSpell(int manaCost, int maxRange, int baseDamage, Dice[] dice) :
+        base(SpellTemplate.Id.HolyBolt, manaCost, 0, maxRange, SpellTemplate.SchoolType.Divine, baseDamage, dice)
     {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;

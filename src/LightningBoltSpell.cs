@@ -9,8 +9,8 @@ public class LightningBoltSpell : OffensiveSpell
     protected int baseStun;
     protected Dice[] stunDices;
 
-    public LightningBoltSpell(int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices) :
-        base(SpellTemplate.Id.LightningBolt, baseManaCost, 0, maxRange, SpellTemplate.SchoolType.Air, baseDamage, dmgDices)
+    public LightningBoltSpell(int manaCost, int maxRange, int baseDamage, Dice[] dice) :
+        base(SpellTemplate.Id.LightningBolt, manaCost, 0, maxRange, SpellTemplate.SchoolType.Air, baseDamage, dice)
     {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;

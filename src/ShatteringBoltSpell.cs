@@ -9,7 +9,7 @@ public class ShatteringBoltSpell : OffensiveSpell
 {
     private int baseShatteringMultiplier = 1;
 
-    public ShatteringBoltSpell( int baseManaCost, int maxRange, int baseDamage, Dice[] dmgDices ) : base( SpellTemplate.Id.ShatteringBolt, baseManaCost, 0, maxRange, SchoolType.Arcane, baseDamage, dmgDices )
+    public ShatteringBoltSpell( int manaCost, int maxRange, int baseDamage, Dice[] dice ) : base( SpellTemplate.Id.ShatteringBolt, manaCost, 0, maxRange, SchoolType.Arcane, baseDamage, dice )
     {
         canTargetSelf = true;
         targetTileNeedsToBeFree = false;

@@ -263,8 +263,8 @@ public class SpellRepository
     /// </summary>
     public static readonly FireBallSpell FlamingBolt = new FireBallSpell(
         manaCost: 8,
-        baseMinRange: 3,
-        baseMaxRange: 2,
+        maxRange: 3,
+        baseDamage: 2,
         dice: Dice.d3.X(4),
         spreadArea: 0,
         spreadAreaDiceMultiplier: 0,
@@ -277,8 +277,8 @@ public class SpellRepository
     /// </summary>
     public static readonly FireBallSpell FireBall = new FireBallSpell(
         manaCost: 12,
-        baseMinRange: 3,
-        baseMaxRange: 4,
+        maxRange: 3,
+        baseDamage: 4,
         dice: Dice.d3.X(5),
         spreadArea: 1,
         spreadAreaDiceMultiplier: 0.4f,
@@ -287,8 +287,8 @@ public class SpellRepository
 
     public static readonly LightningBoltSpell LightningBolt = new LightningBoltSpell(
         manaCost: 10,
-        baseMinRange: 3, 
-        baseMaxRange: 4,
+        maxRange: 3, 
+        baseDamage: 4,
         dice: Dice.d6.X(4))
         .SetBaseStun(60, Dice.d100.X(1))
         .WithDescription("LightningBolt") as LightningBoltSpell;
@@ -315,49 +315,49 @@ public class SpellRepository
 
     public static readonly FrostNovaSpell FrostNova = new FrostNovaSpell(
         manaCost: 15,
-        baseMinRange: 2,
-        baseMaxRange: 2,
-        hitRadius: 1,
+        baseDistance: 2,
+        baseTurnsFreezed: 2,
+        baseDamage: 1,
         dice: Dice.d3.X(1))
         .WithDescription("FrostNova")
         .WithSpecificArcaneThreadsCost(3) as FrostNovaSpell;
 
     public static readonly FrostBoltSpell FrostBolt = new FrostBoltSpell(
         manaCost: 8,
-        baseMinRange: 3,
-        baseMaxRange: 2,
-        hitRadius: 3,
+        maxRange: 3,
+        baseTurnsFreezed: 2,
+        baseDamage: 3,
         dice: Dice.d3.X(2))
         .WithDescription("FrostBolt") as FrostBoltSpell;
 
     public static readonly ShatteringBoltSpell ShatteringBolt = new ShatteringBoltSpell(
         manaCost: 5,
-        baseMinRange: 3, 
-        baseMaxRange: 1,
+        maxRange: 3, 
+        baseDamage: 1,
         dice: new Dice[] { Dice.d2, Dice.d3 })
         .SetShatteringMultiplier(3) 
         .WithDescription("ShatteringBolt") as ShatteringBoltSpell;
 
     public static readonly HolyBoltSpell HolyBolt = new HolyBoltSpell(
         manaCost: 8,
-        baseMinRange: 3,
-        baseMaxRange: 2,
+        maxRange: 3,
+        baseDamage: 2,
         dice: Dice.d3.X(3))
         .SetUndeadMultiplier(2)
         .WithDescription("HolyBolt") as HolyBoltSpell;
 
     public static readonly DimensionalShatterSpell DimensionalShatter = new DimensionalShatterSpell(
         manaCost: 8,
-        baseMinRange: 4,
-        baseMaxRange: 5,
+        maxRange: 4,
+        baseDamage: 5,
         dice: Dice.d5.X(8))
         .SetFeedbackHealthDamagePercentage(0.3f)
         .WithDescription("DimensionalShatter") as DimensionalShatterSpell;
 
     public static readonly AcidBoltSpell AcidBolt = new AcidBoltSpell(
         manaCost: 12,
-        baseMinRange: 3,
-        baseMaxRange: 4,
+        maxRange: 3,
+        baseDamage: 4,
         dice: Dice.d3.X(3))
         .SetAcidSpecifics(15, 10, 5)
         .WithDescription("AcidBolt")
@@ -425,7 +425,7 @@ public class SpellRepository
         manaCost: 3,
         baseMinRange: 0,
         baseMaxRange: 4,
-        baseMissRatingModifier: 0.3f)
+        baseHPShieldedPerManaPoint: 0.3f)
         .WithDescription("WaterShield")
         .WithSpecificSpellThreat(ThreatDefines.SPELL_BASE_THREAD * 1.4f) as WaterShieldSpell;
 
@@ -443,7 +443,7 @@ public class SpellRepository
         manaCost: 16,
         baseMinRange: 0,
         baseMaxRange: 3,
-        hitRadius: 1,
+        baseFlatHealing: 1,
         dice: Dice.d1.X(3))
         .WithSpecificTTL(8)
         .WithSoundCastingSound("NatureRegenerationInitial")
@@ -476,10 +476,10 @@ public class SpellRepository
         buffId: StatusEffect.Id.BarkSkin)
         .WithSpecifics(
             amountOfArmorRating: 25, 
-            amountOfAttackRating: 10)
+            spellLevelAdditiveMultiplier: 10)
         .WithSpecialFXSpecifics(
             BaseSpecialEffect.Id.BARK_SKIN,
-            associatedSoundDelay: 0.5f)
+            castFXTime: 0.5f)
         .WithDescription("BarkSkin")
         .WithSpecificArcaneThreadsCost(2)
         .WithSpecificSpellThreat(ThreatDefines.SPELL_BASE_THREAD * 1.5f) as GiveArmorRatingSpell;
