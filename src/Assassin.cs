@@ -84,10 +84,10 @@ public class Assassin : EntityClass {
         // ObserveVictim is built here instead of coming from TalentRepository, so its tuning only
         // applies to the Assassin.
         AddTalent(new ObserveVictim("ObserveVictim", "UI/Talents/Assassin/ObserveVictim", 1).WithSpecifics(
-            turnsPerLvl: 6,
-            hpCap: 0.5f,
-            minTurns: 4,
-            maxTurns: 6
+            ttl: 6,
+            damageMod: 0.5f,
+            maxRange: 4,
+            cooldown: 6
         ).WithRarity(TalentRarity.LEGENDARY));
 
         AddTalent(TalentRepository.RapidCutsI.WithRarity(TalentRarity.UNCOMMON));

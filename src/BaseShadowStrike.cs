@@ -81,7 +81,7 @@ public class BaseShadowStrike : ActiveTalent
 
         ActionResult actionResult = new ActionResult(true, actionType.baseEnergyCost, actionType);
 
-        actor.DelayedMeleeAttack(targetEntity, 1f, actionUsesWeaponDamageStat: true, true, 0.8f, 
+        actor.DelayedMeleeAttack(targetEntity, 1f, doAnimation: true, true, 0.8f, 
             actor.currentlyEquiped.GetMeleeAttackingItems(), 2f);
 
         actionResult.energyUsed = actionType.baseEnergyCost;

@@ -162,7 +162,7 @@ public class ChargeAndBash : ActiveTalent
 
     protected void DoCharge(Entity actor, Tile sourceTile, Tile targetTile, float chargeTime)
     {
-        actor.ChangePositionTo(targetTile, noEnergyUsageOnFinish: false,
+        actor.ChangePositionTo(targetTile, ignoreObstacles: false,
             movementAnimationTime: GraphicsManager.ShouldDisplayAnimationAndWait(sourceTile, targetTile) ? chargeTime : 0f);
     }
 
@@ -170,7 +170,7 @@ public class ChargeAndBash : ActiveTalent
     {
         List<Tile> path = Tile.GetFromToPath(actor.tile, targetTile);
 
-        if (Tile.IsPathBetweenClear(path, checkMovingEntities: false) == false)
+        if (Tile.IsPathBetweenClear(path, ignoreObstaclesThatAllowPassBy: false) == false)
         {
             InformIfPlayer(actor, ActionResult.I18N_PATH_BLOCKED);
 
@@ -188,7 +188,7 @@ public class ChargeAndBash : ActiveTalent
     {
         List<Tile> path = Tile.GetFromToPath(sourceTile, targetTile);
 
-        if (Tile.IsPathBetweenClear(path, checkMovingEntities: false) == false)
+        if (Tile.IsPathBetweenClear(path, ignoreObstaclesThatAllowPassBy: false) == false)
         {
             InformIfPlayer(actor, ActionResult.I18N_PATH_BLOCKED);
 

@@ -116,7 +116,7 @@ public class ContextualTileMenu : CircularRadialButton
             if (player.currentlyEquiped.HasRangedWeaponsEquiped() || player.currentlyEquiped.HasStaffEquiped())
             {
                 float rangeDamageMultiplier;
-                if (player.RangedAttackPossible(tile, isEnemyArmorTakenIntoConsiderationForToHitChance:true, isLookingForAFriendlyTarget:false, out rangeDamageMultiplier))
+                if (player.RangedAttackPossible(tile, ignoreInvalidMessages:true, takeIntoAccountAmmo:false, out rangeDamageMultiplier))
                 {
                     ContextualTileMenuOption option = CreateOption(ContextualTileMenuOption.Id.RangedAttack, AttackRanged, null);
                     // A multiplier just under 1 counts as full damage; at 0.75 the tooltip appends

@@ -351,7 +351,7 @@ public abstract class MovingObject : MonoBehaviour
     /**
      * Changes the position of the object. Time in fractions of seconds.
      * * * * * * * * * * * * */
-    public bool ChangePositionTo(Tile targetTile, bool ignoreObstacles, float time)
+    public bool ChangePositionTo(Tile targetTile, bool ignoreObstacles, float movementAnimationTime)
     {
         if (ignoreObstacles || targetTile.EntityCanWalkTo(this))
         {
@@ -372,7 +372,7 @@ public abstract class MovingObject : MonoBehaviour
 
                 // The rigidbody is moved at once, but the transform is then tweened visually over
                 // the given time. Triggers run only when the tween ends.
-                StartCoroutine(ChangePosCoroutine(transform.position, targetTile.transform.position, time));
+                StartCoroutine(ChangePosCoroutine(transform.position, targetTile.transform.position, movementAnimationTime));
                 return true;
             }
         }

@@ -54,9 +54,9 @@ public class NaturesTwister: OffensiveSpell {
 
         int maxDistanceTraveled = GetMaxDistanceTraveled(spellLevel);
 
-        // extendToSolidObjects lets the flood see walls and obstacles at the edge;
-        // FloodIntoTileAllowed then decides which ones it may pass.
-        HashSet<Tile> soroundingTiles = Tile.GetAround(targetTile, maxDistanceTraveled, extendToSolidObjects: true);
+        // The area holds walls and obstacles too; FloodIntoTileAllowed then decides which ones it
+        // may pass.
+        HashSet<Tile> soroundingTiles = Tile.GetAround(targetTile, maxDistanceTraveled, excludeCenter: true);
 
         List<Tile> bfsTiles = Tile.BFSFlood(
             targetTile, 

@@ -127,7 +127,7 @@ public class CallGuard : ActiveTalent
     }
 
     public CallGuard WithSpecifics(int minCalled, int maxCalled, bool atMaxDistance, int maxDistance, 
-        bool needsTarget, bool targetTileNeedsToBeFree, bool targetsEntities, int maxSummonDistance)
+        bool needsTarget, bool targetTileNeedsToBeFree, bool targetsEntities = true, int maxSummonDistance = 1)
     {
         this.minCalled = minCalled;
         this.maxCalled = maxCalled;

@@ -837,18 +837,17 @@ public class TalentRepository {
 
 
     /// <summary>
-    /// Caps are set through named arguments: at most 6 current monsters, and the limit counts
-    /// monsters it has called, up to 6.
+    /// One shadow mass as a summon, on the farthest free tile up to 6 tiles away; no target needed.
     /// </summary>
     public static readonly ActiveTalent CallShadowMass =
  new CallGuard(TalentId.CALL_SHADOW_MASS, "CallShadowMass", null, 1, 7, NPCTemplate.Id.ShadowMass).WithSpecifics(
             1,
             1,
             true,
-            currentMonstersLimit: 6,
-            isManual: false,
-            limitCalledByMonsters: true,
-            limitMonsters: 6
+            maxDistance: 6,
+            needsTarget: false,
+            targetTileNeedsToBeFree: true,
+            maxSummonDistance: 6
 
      ).WorkAsSummon()
     ;

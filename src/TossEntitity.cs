@@ -108,7 +108,7 @@ public class TossEntitity : ActiveTalent
                 GameManager.instance.fxManager.CreateFXAndAttach(this.tossFX, target.gameObject);
             }
 
-            target.ChangePositionTo(tossFinalLocation, noEnergyUsageOnFinish: false,
+            target.ChangePositionTo(tossFinalLocation, ignoreObstacles: false,
                 GraphicsManager.ShouldDisplayAnimationAndWait(target.tile, tossFinalLocation) ? 0.5f : 0f);
 
             yield return new WaitForSeconds(0.5f);
