@@ -5,7 +5,7 @@ public class ArcaneThreadsCoupling : PassiveTalent, IValueModifier<float>
 {
 	protected float					increasedSpellCriticalChance;
 
-	public ArcaneThreadsCoupling(string i18nKey, string iconResource, int talentLvl)
+	public ArcaneThreadsCoupling(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.ARCANE_THREADS_COUPLING, i18nKey, iconResource, talentLvl)
 	{
 		increasedSpellCriticalChance	= 1;

@@ -72,31 +72,31 @@ public class Attributes : IJsonSerializable<JsonAttributes> {
     /// These helpers take an instance from the pool. Callers can hand it back with
     /// ReleaseAttributeToPool once they are done with it.
     /// </summary>
-    public static Attributes Strength(int amount) {
+    public static Attributes Strength(int amount = 1) {
         return PoolAttributes(amount, 0, 0, 0, 0, 0, 0);
     }
 
-    public static Attributes Constitution(int amount) {
+    public static Attributes Constitution(int amount = 1) {
         return PoolAttributes(0, amount, 0, 0, 0, 0, 0);
     }
 
-    public static Attributes Agility(int amount) {
+    public static Attributes Agility(int amount = 1) {
         return PoolAttributes(0, 0, amount, 0, 0, 0, 0);
     }
 
-    public static Attributes Intelligence(int amount) {
+    public static Attributes Intelligence(int amount = 1) {
         return PoolAttributes(0, 0, 0, amount, 0, 0, 0);
     }
 
-    public static Attributes SpellPower(int amount) {
+    public static Attributes SpellPower(int amount = 1) {
         return PoolAttributes(0, 0, 0, 0, amount, 0, 0);
     }
 
-    public static Attributes Perception(int amount) {
+    public static Attributes Perception(int amount = 1) {
         return PoolAttributes(0, 0, 0, 0, 0, amount, 0);
     }
 
-    public static Attributes Fate(int amount) {
+    public static Attributes Fate(int amount = 1) {
         return PoolAttributes(0, 0, 0, 0, 0, 0, amount);
     }
 
@@ -386,7 +386,7 @@ public class Attributes : IJsonSerializable<JsonAttributes> {
         return new Attributes(withThisValues);
     }
 
-    public static Attributes PoolAttributes(int strength, int constitution, int agility, int intelligence, int spellPower, int perception, int fate) {
+    public static Attributes PoolAttributes(int strength = 0, int constitution = 0, int agility = 0, int intelligence = 0, int spellPower = 0, int perception = 0, int fate = 0) {
         if (attributesStackPool.Count > 0) {
             Attributes ret = Attributes.attributesStackPool.Pop();
             ret.agility = agility;

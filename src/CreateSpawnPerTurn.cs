@@ -62,7 +62,7 @@ public class CreateSpawnPerTurn : PassiveTalent, IActivateOnTurnEnd {
 			if (spawned) {
 				// The cost is at least 1 HP per spawn, e.g. 0.05 of 10 max HP rounds to 1 (0.5
 				// rounds to even 0, then the max gives 1).
-				spawner.ReduceHitPoints (null, DamageType.NoneResistable, Mathf.Max(1, Mathf.RoundToInt(hpPerSpawnReduced * spawner.maxHitPoints)), 0, false, true, false);
+				spawner.ReduceHitPoints (null, DamageType.NoneResistable, Mathf.Max(1, Mathf.RoundToInt(hpPerSpawnReduced * spawner.maxHitPoints)), 0, false, true, false, WeaponType.DamageType.NOT_PHYSICAL);
 			}
 
 			if (GameManager.instance.player != null) { //In loading player n  screen might be null

@@ -60,13 +60,13 @@ public class DamageOnHit : PassiveTalent, IReturnDamage {
 		}
 
 		if (affectsOnlyAttacker) {
-			atacker.ReduceHitPoints (talentOwner, damageType, damageReturned, 0, false, true, true);
+			atacker.ReduceHitPoints (talentOwner, damageType, damageReturned, 0, false, true, true, WeaponType.DamageType.NOT_PHYSICAL);
 			GameManager.instance.fxManager.CreateFXAndAttach (fxId, atacker.gameObject);
 		} else {
 			HashSet<Tile> around = Tile.GetAround (talentOwner.tile, maxDistance, true);
 			foreach (Tile tile in around) {
 				if (tile.HasEntity () && tile.entity != talentOwner) {
-					tile.entity.ReduceHitPoints (talentOwner, damageType, damageReturned, 0, false, true, true);
+					tile.entity.ReduceHitPoints (talentOwner, damageType, damageReturned, 0, false, true, true, WeaponType.DamageType.NOT_PHYSICAL);
 					// The target may die and leave the tile, so the effect is attached to the tile
 					// instead.
 					if (tile.entity == null || tile.entity.IsDead ()) {

@@ -428,7 +428,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 
 	}
 
-	public void AddSpell(SpellTemplate spellTemplate, int spellLevel) {
+	public void AddSpell(SpellTemplate spellTemplate, int spellLevel = 1) {
 		this.AddSpell (spellTemplate.GetId (), spellLevel);
 	}
 
@@ -523,7 +523,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return this.summonerUniqueId;
 	}
 
-	public void SetSummoned (int summonerUniqueId, bool isRealSummon, bool countForSummonerPool) {
+	public void SetSummoned (int summonerUniqueId, bool isRealSummon, bool countForSummonerPool = false) {
 		this.summonerUniqueId = summonerUniqueId;
 		this.isRealSummon = isRealSummon;
 
@@ -1211,7 +1211,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return ReduceHitPoints (perpetrator, damageType, damageAmount, blockedDamage, wasCriticalHit, flashEntity, informDamage, WeaponType.DamageType.NOT_PHYSICAL);
 	}
 
-	public bool ReduceHitPoints(Entity perpetrator, DamageType damageType, int damageAmount, int blockedDamage, bool wasCriticalHit, WeaponType.DamageType physicalDamageType) {
+	public bool ReduceHitPoints(Entity perpetrator, DamageType damageType, int damageAmount, int blockedDamage = 0, bool wasCriticalHit = false, WeaponType.DamageType physicalDamageType = WeaponType.DamageType.NOT_PHYSICAL) {
 		return ReduceHitPoints (perpetrator, damageType, damageAmount, blockedDamage, wasCriticalHit, true, physicalDamageType);
 	}
 
@@ -1865,7 +1865,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return RangedAttackPossible (sourceTile, targetTile, ignoreInvalidMessages, takeIntoAccountAmmo, false, out baseHitChanceMod, validateShot);
 	}
 
-	public bool RangedAttackPossible (Tile sourceTile, Tile targetTile, bool ignoreInvalidMessages, bool takeIntoAccountAmmo, bool ignoreCanView, out float baseHitChanceMod, bool validateShot) {
+	public bool RangedAttackPossible (Tile sourceTile, Tile targetTile, bool ignoreInvalidMessages, bool takeIntoAccountAmmo, bool ignoreCanView, out float baseHitChanceMod, bool validateShot = true) {
 
 		bool isPlayer = this is Player;
 
@@ -2006,7 +2006,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return null;
 	}
 
-	public bool RangeAttack(Tile targetTile, float dmgModifier) {
+	public bool RangeAttack(Tile targetTile, float dmgModifier = 1) {
 		return this.RangeAttack (targetTile, dmgModifier, false, false);
 	}
 
@@ -2028,7 +2028,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return this.RangeAttack (targetTile, dmgModifier, doNotEnqueueResult, ignoreInvalidMessages, onHitFX, doNoDamage, noSound, 1);
 	}
 
-	public void DelayedRangeAttack(Tile target, float dmgModifier, bool doNotEnqueueResult, bool ignoreInvalidMessages, BaseSpecialEffect.Id onHitFX, bool doNoDamage, bool noSound, float critChanceModifier, float delay, float toHitModifier) {
+	public void DelayedRangeAttack(Tile target, float dmgModifier, bool doNotEnqueueResult, bool ignoreInvalidMessages, BaseSpecialEffect.Id onHitFX, bool doNoDamage, bool noSound, float critChanceModifier, float delay, float toHitModifier = 1) {
 		StartCoroutine (DelayedRangeAttackCoRoutine (target, dmgModifier, doNotEnqueueResult, ignoreInvalidMessages, onHitFX, doNoDamage, noSound, critChanceModifier, delay, toHitModifier));
 	}
 
@@ -2194,7 +2194,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		return manaBack;
 	}
 
-	public bool StaffAttack(Tile targetTile, float dmgModifier, bool ignoreInvalidMessages) {
+	public bool StaffAttack(Tile targetTile, float dmgModifier = 1, bool ignoreInvalidMessages = false) {
 
 		this.OnAttack (targetTile.entity);
 
@@ -2346,7 +2346,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	protected void MeleeAttack(Entity target) {
 		MeleeAttack (target, 1, true);
 	}
-	public void DelayedMeleeAttack(Entity target, float dmgModifier, bool doAnimation, bool doNotEnqueueResult, float delay, List<Weapon> weapons, float toHitModifier) {
+	public void DelayedMeleeAttack(Entity target, float dmgModifier, bool doAnimation, bool doNotEnqueueResult, float delay, List<Weapon> weapons, float toHitModifier = 1) {
 		StartCoroutine (DelayedMeleeAttackCoRoutine (target, dmgModifier, doAnimation, doNotEnqueueResult, delay, weapons, toHitModifier));
 	}
 

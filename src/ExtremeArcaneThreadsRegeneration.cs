@@ -5,7 +5,7 @@ public class ExtremeArcaneThreadsRegeneration : PassiveTalent, IValueModifier<in
 {
 	protected int additionalThreadRegeneration;
 
-	public ExtremeArcaneThreadsRegeneration(string i18nKey, string iconResource, int talentLvl)
+	public ExtremeArcaneThreadsRegeneration(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.EXTREME_ARCANE_THREADS_REGENERATION, i18nKey, iconResource, talentLvl)
 	{
 		additionalThreadRegeneration		= 0;

@@ -931,7 +931,7 @@ public static class Formulas
         return result;
     }
 
-    public static float GetRangeHitChance(Entity entity, Entity target, RangedWeapon weapon, float toHitModifier)
+    public static float GetRangeHitChance(Entity entity, Entity target, RangedWeapon weapon, float toHitModifier = 1)
     {
         int agillity = entity.GetCurrentAttributes().agility;
         float fateInfluence = GetFateRateInfluence(entity.GetCurrentAttributes().fate);
@@ -1049,7 +1049,7 @@ public static class Formulas
         return result;
     }
 
-    public static float GetMeleeHitChance(Entity entity, Entity target, Weapon weapon, float toHitMod)
+    public static float GetMeleeHitChance(Entity entity, Entity target, Weapon weapon, float toHitMod = 1)
     {
         int strength = entity.GetCurrentAttributes().strength;
         float toHitModifier = GetFateRateInfluence(entity.GetCurrentAttributes().fate);
@@ -1123,7 +1123,7 @@ public static class Formulas
         return UnityEngine.Random.Range(0f, 1f) < GetCritChance(entity, target, w, critChanceModifier);
     }
 
-    public static float GetCritChance(Entity entity, Entity target, Weapon w, float critChanceModifier)
+    public static float GetCritChance(Entity entity, Entity target, Weapon w, float critChanceModifier = 1)
     {
         int agillity = entity.GetCurrentAttributes().agility;
         int perception = entity.GetCurrentAttributes().perception;

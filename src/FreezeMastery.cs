@@ -8,7 +8,7 @@ public class FreezeMastery : PassiveTalent, IValueModifier<int>, IIncreasedFreez
 	protected int				additionalFreezeTurns;
 	protected float				damageModifier;
 
-	public FreezeMastery(string i18nKey, string iconResource, int talentLvl)
+	public FreezeMastery(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.FREEZE_MASTERY, i18nKey, iconResource, talentLvl)
 	{
 		// damageModifier is left at 0 until SetMasterySpecifics is called.

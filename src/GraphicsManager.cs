@@ -47,7 +47,7 @@ public class GraphicsManager : MonoBehaviour {
   /// <summary>
   /// Animate when either end is visible. A null end is ignored.
   /// </summary>
-  public static bool ShouldDisplayAnimationAndWait(Tile from, Tile to) {
+  public static bool ShouldDisplayAnimationAndWait(Tile from, Tile to = null) {
     if ((from == null) && (to == null)) {
       return false;
     }

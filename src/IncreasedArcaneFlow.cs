@@ -5,7 +5,7 @@ public class IncreasedArcaneFlow : PassiveTalent, IValueModifier<float>
 {
 	protected float increasedManaRegeneration;
 
-	public IncreasedArcaneFlow(string i18nKey, string iconResource, int talentLvl)
+	public IncreasedArcaneFlow(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.INCREASED_ARCANE_FLOW, i18nKey, iconResource, talentLvl)
 	{
 		increasedManaRegeneration			= 1;

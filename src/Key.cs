@@ -230,7 +230,7 @@ public class Key : Item, IUsable, IDraggable, IHasTooltip {
 	public void TargetingCallBack() {
 		Player player = GameManager.instance.player;
 		List<Tile> path = Tile.GetFromToPath(player.tile, player.targetedTile);
-		Tile.FollowTargetingPath(false, false, path, false, 1, 1, false, true);
+		Tile.FollowTargetingPath(false, false, path, false, 1, 1, false, true, false, false, false, false, false);
 	}
 
 	public void ActionCanceled() {

@@ -7,7 +7,7 @@ public class LightningMastery : PassiveTalent, IValueModifier<float>, IIncreased
 	protected float 			spellShockModifier;
 	protected float				damageModifier;
 
-	public LightningMastery(string i18nKey, string iconResource, int talentLvl)
+	public LightningMastery(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.LIGHTNING_MASTERY, i18nKey, iconResource, talentLvl)
 	{
 		// damageModifier stays 0 until SetMasterySpecifics is called.

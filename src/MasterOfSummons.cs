@@ -5,7 +5,7 @@ public class MasterOfSummons : PassiveTalent, IValueModifier<int>
 {
 	protected int						additionalSummons;
 
-	public MasterOfSummons(string i18nKey, string iconResource, int talentLvl)
+	public MasterOfSummons(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.MASTER_OF_SUMMONS, i18nKey, iconResource, talentLvl)
 	{
 		additionalSummons				= 0;

@@ -757,7 +757,7 @@ public class NPC : Entity, IJsonSerializable<JsonEntity>
         return base.GetBaseMagicalCriticalModifier() * diff.GetNPCMagicalCritMultiplicativeModifier();
     }
 
-    public override void ForceKill(Entity perpetrator, bool dropItems, bool shatter)
+    public override void ForceKill(Entity perpetrator = null, bool dropItems = false, bool shatter = true)
     {
         base.ForceKill(perpetrator, dropItems, shatter);
         ProcessDeath(perpetrator, dropItems, shatter);

@@ -5,7 +5,7 @@ public class QuickStudy : PassiveTalent, ISpellLearningModifier
 {
 	protected float spellLearningModifier;
 
-	public QuickStudy(string i18nKey, string iconResource, int talentLvl)
+	public QuickStudy(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.QUICK_STUDY, i18nKey, iconResource, talentLvl)
 	{
 		spellLearningModifier = 1.0f;

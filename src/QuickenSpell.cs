@@ -4,7 +4,7 @@
 public class QuickenSpell : ActiveTalent
 {
 
-	public QuickenSpell(string i18nKey, string iconResource, int talentLvl)
+	public QuickenSpell(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.QUICKEN_SPELL, i18nKey, iconResource, ActionType.TalentAction, talentLvl, 1)
 	{
 		actionNeedsTarget			= false;

@@ -8,7 +8,7 @@ public class SeekerOfKnowledge : PassiveTalent, ITriggerOnLevelUp
 
 	protected float			chanceToLearnNewSpell;
 
-	public SeekerOfKnowledge(string i18nKey, string iconResource, int talentLvl)
+	public SeekerOfKnowledge(string i18nKey, string iconResource, int talentLvl = 1)
 		:base(TalentRepository.TalentId.SEEKER_OF_KNOWLEDGE, i18nKey, iconResource, talentLvl)
 	{
 		chanceToLearnNewSpell	= 1.0f;

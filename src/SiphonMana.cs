@@ -12,7 +12,7 @@ public class SiphonMana : ActiveTalent
 	protected float			maxManaSiphoned;
 	protected bool			doesDamageFromMana;
 
-	public SiphonMana(string i18nKey, string iconResource, int talentLvl)
+	public SiphonMana(string i18nKey, string iconResource, int talentLvl = 1)
 		: base(TalentRepository.TalentId.SIPHON_MANA, i18nKey, iconResource, ActionType.TalentAction, talentLvl, 1)
 	{
 		// Default reach is adjacent tiles only, and obstacles that allow passing by are ignored;
@@ -26,7 +26,7 @@ public class SiphonMana : ActiveTalent
 	/// The fractions are of the target's current mana, for example 0.2 to 0.5 of 40 mana gives 8 to
 	/// 20.
 	/// </summary>
-	public SiphonMana WithSpecificConfig(int range, float minManaSiphoned, float maxManaSiphoned, bool doesDamageFromMana)
+	public SiphonMana WithSpecificConfig(int range, float minManaSiphoned, float maxManaSiphoned, bool doesDamageFromMana = false)
 	{
 		targetMaxDistance			= range;
 		this.minManaSiphoned		= minManaSiphoned;

@@ -33,7 +33,7 @@ public class SortingLayersHelper
 
     }
 
-    public static void UpdateSortingLayersInChieldren(GameObject go, Vector3 tilePosition, int delta)
+    public static void UpdateSortingLayersInChieldren(GameObject go, Vector3 tilePosition, int delta = 0)
     {
 
         if (delta < 0 || (delta >= 20))

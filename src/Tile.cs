@@ -1636,7 +1636,7 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
     /// </summary>
     public static bool FollowTargetingPath(bool pathCanBeBlocked, bool ignoreObstaclesThatAllowPassBy, List<Tile> targetingPath, bool canTargetSelf, int targetMinDistance, int targetMaxDistance, bool targetTileNeedsToBeFree,
         bool ignoreSelf, bool targetsEntities, bool ignoreHighlightOnValidTargetPath, bool canPassThroughObjectsWithPenalty, bool noPenaltyIfCanPassThrough, bool targetTileNeedsToViewed,
-        Func<Tile, Tile, bool> CustomIsValidFunc) {
+        Func<Tile, Tile, bool> CustomIsValidFunc = null) {
         bool targetInPath = false;
 
         // Is the old path the same? Then do not spend resources trying to show it again
@@ -2034,7 +2034,7 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
     /// This structure will show a surface with a radius passed by parameter. 0 is just the tile, 1 is the neighors, and so on
     /// If excludeCenter = true, the center will not be returned.
     /// </summary>
-    public static HashSet<Tile> GetAround(Tile center, int radius, bool excludeCenter) {
+    public static HashSet<Tile> GetAround(Tile center, int radius = 1, bool excludeCenter = true) {
         var tilesAround = new HashSet<Tile>();
 
         if (radius == 0) {

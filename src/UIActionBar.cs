@@ -138,7 +138,7 @@ public class UIActionBar : MonoBehaviour {
 		return false;
 	}
 
-    public void UnMap(IUsable usable, bool greyOutInsteadOfRemove) {
+    public void UnMap(IUsable usable, bool greyOutInsteadOfRemove = false) {
         UnMap(usable, greyOutInsteadOfRemove, 0);
     }
 
