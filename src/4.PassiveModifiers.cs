@@ -627,7 +627,7 @@ public class ChangeAttributesPassive : PassiveTalent, IChangeAttributes
     protected Attributes attributes;
     protected float percentage;
 
-    public ChangeAttributesPassive(Attributes attributes, float percentage, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl) : base(talentId, i18nKey, iconResource, talentLvl)
+    public ChangeAttributesPassive(Attributes attributes, float percentage, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl = 1) : base(talentId, i18nKey, iconResource, talentLvl)
     {
         this.attributes = attributes;
         this.percentage = percentage;

@@ -14,7 +14,7 @@ public class BaseFirstCharge : ActiveTalent
 
     public BaseFirstCharge(TalentRepository.TalentId talentId, string i18nKey, string iconResource,
         ActionType actionType, float speedToEnergyInc, int talentLvl, BaseSpecialEffect.Id specialEffect,
-        int minDistanceToTarget): 
+        int minDistanceToTarget = 0): 
         base(talentId, i18nKey, iconResource, actionType, talentLvl, COOLDOWN)
     {
         this.speedToEnergyInc = speedToEnergyInc;

@@ -19,7 +19,7 @@ public class ConfuseEnemy : ActiveTalent
         isAOE = false;
     }
 
-    public ConfuseEnemy WithSpecifics(int minConfusionDuration, int maxConfusionDuration, int maxRange, int cooldown, bool requieresInvisibility,bool isAOE,Dice[] damagePerLevel)
+    public ConfuseEnemy WithSpecifics(int minConfusionDuration, int maxConfusionDuration, int maxRange, int cooldown, bool requieresInvisibility,bool isAOE,Dice[] damagePerLevel = null)
     {
         this.minConfusionDuration = minConfusionDuration;
         this.maxConfusionDuration = maxConfusionDuration;

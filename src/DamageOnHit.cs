@@ -14,12 +14,12 @@ public class DamageOnHit : PassiveTalent, IReturnDamage {
 	protected bool affectsOnlyAttacker;
 	protected int specificMinDamageToActivate;
 
-	public DamageOnHit(TalentRepository.TalentId id, string i18nKey, string iconResource, int talentLvl) :
+	public DamageOnHit(TalentRepository.TalentId id, string i18nKey, string iconResource, int talentLvl = 1) :
 		base(id, i18nKey, iconResource, talentLvl) {
 		this.specificMinDamageToActivate = 1;
 	}
 
-	public DamageOnHit WithSpecifics(int maxDistance, int baseDamage, float returnDamage, DamageType damageType, BaseSpecialEffect.Id fxId, bool affectsOnlyAttacker, BaseSpecialEffect.Id ownerFX) {
+	public DamageOnHit WithSpecifics(int maxDistance, int baseDamage, float returnDamage, DamageType damageType, BaseSpecialEffect.Id fxId, bool affectsOnlyAttacker, BaseSpecialEffect.Id ownerFX = BaseSpecialEffect.Id.NONE) {
 		this.maxDistance = maxDistance;
 		this.baseDamage = baseDamage;
 		this.fxId = fxId;

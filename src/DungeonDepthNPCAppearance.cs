@@ -41,7 +41,7 @@ public class DungeonDepthNPCAppearance
         return new DungeonDepthNPCAppearance(ranges, minDungeonDepth, maxDungeonDepth);
     }
 
-    public static DungeonDepthNPCAppearance Range(int[] dungeonDepths)
+    public static DungeonDepthNPCAppearance Range(params int[] dungeonDepths)
     {
         // Assumes a non-empty array sorted ascending, with the bounds taken from the ends.
         return new DungeonDepthNPCAppearance(dungeonDepths, dungeonDepths[0], dungeonDepths[dungeonDepths.Length - 1]);

@@ -6,7 +6,7 @@ public class MagicalCritDamageAdditiveModifier : PassiveTalent, IValueModifier<f
   protected float critDamageChange;
   protected ModifierId modifierId;
 
-  public MagicalCritDamageAdditiveModifier(float critDamageChange, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl) : base(talentId, i18nKey, iconResource, talentLvl) {
+  public MagicalCritDamageAdditiveModifier(float critDamageChange, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl = 1) : base(talentId, i18nKey, iconResource, talentLvl) {
     this.critDamageChange = critDamageChange;
     this.modifierId = modId;
   }

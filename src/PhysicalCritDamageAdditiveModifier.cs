@@ -6,7 +6,7 @@ public class PhysicalCritDamageAdditiveModifier : PassiveTalent, IValueModifier<
   protected float critDamageChange;
   protected ModifierId modifierId;
 
-  public PhysicalCritDamageAdditiveModifier(float critDamageChange, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl) : base(talentId, i18nKey, iconResource, talentLvl) {
+  public PhysicalCritDamageAdditiveModifier(float critDamageChange, TalentRepository.TalentId talentId, ModifierId modId, string i18nKey, string iconResource, int talentLvl = 1) : base(talentId, i18nKey, iconResource, talentLvl) {
     this.critDamageChange = critDamageChange;
     this.modifierId = modId;
   }

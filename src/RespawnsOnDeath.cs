@@ -57,7 +57,7 @@ public class RespawnsOnDeath : PassiveTalent, IActivateOnDeath {
       LevelMetaInfo info = LevelMetaInfo.GetById(GameManager.instance.GetCurrentLevel().levelId);
       while (numItemsToSpawn > 0) {
         numItemsToSpawn--;
-        Item item = GameManager.instance.ig.CreateNewItem(info.dungeonItemLvl, info.dungeonDangerLevel);
+        Item item = GameManager.instance.ig.CreateNewItem(info.dungeonItemLvl, info.dungeonDangerLevel, 1, 1);
         actor.tile.AddItem(item);
       }
     }
