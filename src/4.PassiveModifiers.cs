@@ -303,7 +303,7 @@ public class BaseMultiplicativeHPRegenerationChange : PassiveTalent, IValueModif
 
     ModifierId modifierId;
 
-    public BaseMultiplicativeHPRegenerationChange(float hpRegenChange, TalentRepository.TalentId id, ModifierId modId, string i18nKey, string iconResource) : this(hpRegenChange, id, modId, i18nKey, iconResource, 1)
+    public BaseMultiplicativeHPRegenerationChange(float hpRegenChange, TalentRepository.TalentId id, ModifierId modId, string i18nKey, string iconResource = null) : this(hpRegenChange, id, modId, i18nKey, iconResource, 1)
     {
 
     }

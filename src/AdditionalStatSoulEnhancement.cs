@@ -4,7 +4,7 @@ public class AdditionalStatSoulEnhancement : SoulEnhancement, IGameStartSoulEnha
 {
     public Attributes additionalStats;
 
-    public AdditionalStatSoulEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public AdditionalStatSoulEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
 
     }

@@ -8,7 +8,7 @@ public class AnimalLootEnhancement : SoulEnhancement, ICircumstantialSoulEnhance
     /// <summary>
     /// Both averages start at 0, so the perk adds nothing until SetSpecifics supplies values.
     /// </summary>
-    public AnimalLootEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public AnimalLootEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.avgLootChance = 0;
         this.avgLootAmount = 0;

@@ -21,8 +21,8 @@ public class ArmorChangeAdditiveEffect : BaseTemporalModifier, IValueModifier<in
         int timeToLive,
         int maxStacks,
         ModifierId modifierId,
-        bool fromSpellCast,
-        BaseSpecialEffect.Id specialFXOnSetup)
+        bool fromSpellCast = false,
+        BaseSpecialEffect.Id specialFXOnSetup = BaseSpecialEffect.Id.NONE)
         : this(statusEffect, (float) armorChange, timeToLive, maxStacks, modifierId, null, fromSpellCast, specialFXOnSetup) { }
 
     public ArmorChangeAdditiveEffect(

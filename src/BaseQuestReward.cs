@@ -24,7 +24,7 @@ public abstract class BaseQuestReward : IJsonSmartSerializable<BaseQuestReward>
     /// Weight and eligible quest types select this reward in random generation; rewardId must be
     /// unique and nonzero for loading to work.
     /// </summary>
-    public BaseQuestReward RegisterAsQuestReward(int rewardId, float appearanceWeightAsQuestReward, BaseQuest.QuestType[] questTypesItIsEligible)
+    public BaseQuestReward RegisterAsQuestReward(int rewardId, float appearanceWeightAsQuestReward, params BaseQuest.QuestType[] questTypesItIsEligible)
 	{
 	    this.rewardId = rewardId;
 		this.appearanceWeightAsQuestReward = appearanceWeightAsQuestReward;

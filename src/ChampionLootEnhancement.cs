@@ -4,7 +4,7 @@ public class ChampionLootEnhancement : SoulEnhancement, ICircumstantialSoulEnhan
 {
     public float avgChampionLootIncMultiplier;
 
-    public ChampionLootEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public ChampionLootEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         // A multiplier of 1 is neutral, so this stays inert until configured.
         avgChampionLootIncMultiplier = 1;

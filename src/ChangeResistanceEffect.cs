@@ -24,7 +24,7 @@ public class ChangeResistanceEffect : BaseModifier, IDamageTypeResistance {
         this.damageTypes = json.damageTypes;
     }
 
-    public ChangeResistanceEffect SetDamageTypes(DamageType.Id[] damageTypes) {
+    public ChangeResistanceEffect SetDamageTypes(params DamageType.Id[] damageTypes) {
         // Adds to the types already held, so repeated calls accumulate and duplicates are dropped
         // by the set.
         this.damageTypes.UnionWith(damageTypes);

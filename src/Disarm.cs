@@ -44,7 +44,7 @@ public class Disarm : ActiveTalent {
         }
 
         // No blinking multiple times or strange disarm duplications
-        List<ITemporalModifier> inAspectEffects =  targetTile.entity.GetTemporalModifiers(TemporalModifierType.InAspect);
+        HashSet<IModifier> inAspectEffects =  targetTile.entity.GetTemporalModifiers(TemporalModifierType.InAspect);
         return inAspectEffects.Count <= 0;
 
     }

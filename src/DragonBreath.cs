@@ -24,10 +24,10 @@ public class DragonBreath : ActiveTalent
     /// Fluent setup: maxRange overrides the reach of 1 set in the constructor, so it must be called
     /// after construction.
     /// </summary>
-    public DragonBreath WithSpecifics(int maxRange, Dice[] dmgDices, float dicesPerLvlMultiplier, int cooldown) {
+    public DragonBreath WithSpecifics(int maxRange, Dice dmgDice, float dicesPerLvlMultiplier, int cooldown) {
 
         this.targetMaxDistance = maxRange;
-        this.dmgDices = dmgDices;
+        this.dmgDices = new Dice[] { dmgDice };
         this.dicesPerLvlMultiplier = dicesPerLvlMultiplier;
         this.cooldown = cooldown;
 

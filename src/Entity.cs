@@ -3188,6 +3188,10 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		}
 	}
 
+	public void SetFactions(EntityFaction faction) {
+		SetFactions (new EntityFaction[] { faction });
+	}
+
 	public void AddFaction(EntityFaction faction) {
 		this.factions.Add (faction);
 	}

@@ -4,7 +4,7 @@ public class EthistosIsStrong : SoulEnhancement, ICircumstantialSoulEnhancement
 {
     public float shadowPropagationModifier;
 
-    public EthistosIsStrong(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public EthistosIsStrong(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         // Starts at the neutral 1 until SetShadowPropagationModifier overrides it.
         shadowPropagationModifier = 1;

@@ -4,7 +4,7 @@ public class FerryDiscountsEnhancement : SoulEnhancement, ICircumstantialSoulEnh
 {
     public float finalPriceMultiplier;
 
-    public FerryDiscountsEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public FerryDiscountsEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.finalPriceMultiplier = 1;
     }

@@ -8,11 +8,11 @@ public class Immunity : PassiveTalent, IImmuneToDamageTypeModifier {
 
 	private HashSet <DamageType.Id> immunities;
 
-	public Immunity(TalentRepository.TalentId talentId, string i18nKey, DamageType.Id[] immunities) :
+	public Immunity(TalentRepository.TalentId talentId, string i18nKey, params DamageType.Id[] immunities) :
 		this(talentId, i18nKey, null, immunities) {
 	}
 
-	public Immunity(TalentRepository.TalentId talentId, string i18nKey, string iconResource, DamageType.Id[] immunities) : 
+	public Immunity(TalentRepository.TalentId talentId, string i18nKey, string iconResource, params DamageType.Id[] immunities) : 
 		base(talentId, i18nKey, iconResource, 1) {
 		this.immunities = new HashSet <DamageType.Id> ();
 		this.immunities.UnionWith (immunities);

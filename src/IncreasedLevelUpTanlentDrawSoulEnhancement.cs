@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class IncreasedLevelUpTanlentDrawSoulEnhancement : SoulEnhancement, ICircumstantialSoulEnhancement
 {
-    public IncreasedLevelUpTanlentDrawSoulEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public IncreasedLevelUpTanlentDrawSoulEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
     }
 }

@@ -5,7 +5,7 @@ public class KeyMasterSoulEnhancement : SoulEnhancement, IGameStartSoulEnhanceme
 {
     public Dice[] startingKeysDices;
 
-    public KeyMasterSoulEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public KeyMasterSoulEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
 
     }

@@ -4,7 +4,7 @@ public class LessHungerEnhancement : SoulEnhancement, ICircumstantialSoulEnhance
 {
     public float hungerMultiplier;
 
-    public LessHungerEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public LessHungerEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.hungerMultiplier = 1;
     }

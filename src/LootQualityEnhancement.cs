@@ -4,7 +4,7 @@ public class LootQualityEnhancement : SoulEnhancement, ICircumstantialSoulEnhanc
 {
     public int lootLevelIncrease;
 
-    public LootQualityEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public LootQualityEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         // Defaults to 1, not 0, so an unconfigured instance still carries a one-level increase.
         this.lootLevelIncrease = 1;

@@ -4,7 +4,7 @@ public class MoreXPEnhancement : SoulEnhancement, ICircumstantialSoulEnhancement
 {
     public float xpMultiplier;
 
-    public MoreXPEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public MoreXPEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.xpMultiplier = 1;
     }

@@ -4,7 +4,7 @@ public class ResistancesEnhancement : SoulEnhancement, ICircumstantialSoulEnhanc
 {
     public float resistancesImprovementMultiplier;
 
-    public ResistancesEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public ResistancesEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.resistancesImprovementMultiplier = 1;
     }

@@ -4,7 +4,7 @@ public class RichStartSoulEnhancement : SoulEnhancement, IGameStartSoulEnhanceme
 {
     public Dice[] startingMoneyDices;
 
-    public RichStartSoulEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public RichStartSoulEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
 
     }

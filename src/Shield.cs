@@ -78,7 +78,7 @@ public class Shield : Armor
     /// New shields start with mitigation 1 and block value 1; per-level growth is off until
     /// SetPerLevelMitigation or SetPerLevelBlock sets a positive step.
     /// </summary>
-    public Shield(int itemTemplateId, string i18nKey, string resourceName) : base(itemTemplateId, i18nKey, ItemType.Shield, resourceName)
+    public Shield(int itemTemplateId, string i18nKey, string resourceName) : base(itemTemplateId, i18nKey, ItemType.Shield as ArmorType, resourceName)
     {
         dmgMittigated = 1;
 

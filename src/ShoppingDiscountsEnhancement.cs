@@ -4,7 +4,7 @@ public class ShoppingDiscountsEnhancement : SoulEnhancement, ICircumstantialSoul
 {
     public float discountMultiplier;
 
-    public ShoppingDiscountsEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public ShoppingDiscountsEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         discountMultiplier = 1;
     }

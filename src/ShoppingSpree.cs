@@ -4,7 +4,7 @@ public class ShoppingSpree : SoulEnhancement, ICircumstantialSoulEnhancement
 {
     public float itemAmountMultiplier;
 
-    public ShoppingSpree(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public ShoppingSpree(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.itemAmountMultiplier = 1;
     }

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class ShoulderArmor : Armor
 {
-    public ShoulderArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Shoulders, name)
+    public ShoulderArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Shoulders as ArmorType, name)
     {
     }
 

@@ -7,7 +7,7 @@ public class ShowOnlyAbility : PassiveTalent
 	protected ModifierId modId;
 	protected ModifierType[] modTypes;
 
-	public ShowOnlyAbility(TalentRepository.TalentId talentId, string i18nKey, string iconResource, ModifierId modId, ModifierType[] modTypes)
+	public ShowOnlyAbility(TalentRepository.TalentId talentId, string i18nKey, string iconResource, ModifierId modId, params ModifierType[] modTypes)
 		: base(talentId, i18nKey, iconResource, 1)
 	{
 		this.modId = modId;

@@ -28,7 +28,7 @@ public class Talent
     private HashSet<TalentRepository.TalentId> talentDependencies;//This cannot be chosen without this talents.
 
     //By default talent are always enabled but you can force the talent to be enabled under some condition and only be enabled when entity has a modifier
-    private TemporalModifierType enabledUnderThisEffect;
+    private ModifierType enabledUnderThisEffect;
 
     public Talent(TalentRepository.TalentId id, int lvl, string i18nKey, string iconResource)
     {
@@ -120,7 +120,7 @@ public class Talent
         return rarityByClass.ContainsKey(entityClass) ? rarityByClass[entityClass] : defaultRarity;
     }
 
-    public Talent EnabledOnlyUnderThisEffect(TemporalModifierType enabledUnderThisEffect)
+    public Talent EnabledOnlyUnderThisEffect(ModifierType enabledUnderThisEffect)
     {
         this.enabledUnderThisEffect = enabledUnderThisEffect;
         return this;

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class WaistArmor : Armor
 {
-    public WaistArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Waist, name)
+    public WaistArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Waist as ArmorType, name)
     {
     }
 

@@ -4,7 +4,7 @@ public class WorldExploringEnhancement : SoulEnhancement, ICircumstantialSoulEnh
 {
     public float exploringBonusMultiplier;
 
-    public WorldExploringEnhancement(SoulEnhancement.Id id, string resourceKey, Id[] dependencies) : base(id, resourceKey, dependencies)
+    public WorldExploringEnhancement(SoulEnhancement.Id id, string resourceKey, params Id[] dependencies) : base(id, resourceKey, dependencies)
     {
         this.exploringBonusMultiplier = 1;
     }

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class WristsArmor : Armor
 {
-    public WristsArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Wrists, name)
+    public WristsArmor(int itemTemplateId, string i18nKey, string name) : base(itemTemplateId, i18nKey, ItemType.Wrists as ArmorType, name)
     {
     }
 
