@@ -1163,7 +1163,7 @@ public class LevelGenerator : MonoBehaviour {
 		return tilesWithExits;
 	}
 
-	public void AddOneWayExitToLocation(LevelMetaInfo levelInfo, string levelChangeTarget, DungeonLocation currentLvlChangeLocationPolicy, LevelChange.LvlChangeType lvlChangeType, bool carveIfNotRechable, Coordinates endLocationCoordinates) {
+	public void AddOneWayExitToLocation(LevelMetaInfo levelInfo, string levelChangeTarget, DungeonLocation currentLvlChangeLocationPolicy, LevelChange.LvlChangeType lvlChangeType, bool carveIfNotRechable, Coordinates endLocationCoordinates = null) {
 		Tile dungeonLevelChangeTile = GetFreeTileForLocation(currentLvlChangeLocationPolicy);
 		// carveIfNotRechable is not used here. Target locations are ignored only when no end
 		// coordinates are given.
@@ -1190,7 +1190,7 @@ public class LevelGenerator : MonoBehaviour {
 		return tileForLevelChange;
 	}
 
-	public void AddLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, LevelChange.LvlChangeType lvlChangeType, bool drawOnTopOfPlayer) {
+	public void AddLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, LevelChange.LvlChangeType lvlChangeType, bool drawOnTopOfPlayer = false) {
 		LevelMetaInfo lvlInfo = WorldMetaInfo.GetWorldInfo(GameManager.instance.campaign).GetLevelById(targetLevelId);
 		// Generated levels whose target is not in the world info get the next level's meta info
 		// created for it.
@@ -1201,7 +1201,7 @@ public class LevelGenerator : MonoBehaviour {
 		currentLevel.InformNewLevelChange(levelChange, levelChangeTile);
 	}
 
-	public void AddOneWayLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, Coordinates endCoordinates, LevelChange.LvlChangeType lvlChangeType, bool drawOnTopOfPlayer, bool ignoreLevelChangeTargetLocation) {
+	public void AddOneWayLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, Coordinates endCoordinates, LevelChange.LvlChangeType lvlChangeType, bool drawOnTopOfPlayer = false, bool ignoreLevelChangeTargetLocation = false) {
 		LevelMetaInfo lvlInfo = WorldMetaInfo.GetWorldInfo(GameManager.instance.campaign).GetLevelById(targetLevelId);
 		LevelChange levelChange = levelChangeTile.AddOneWayLevelChange(levelInfo, lvlInfo, lvlChangeType, endCoordinates, drawOnTopOfPlayer);
 		if (ignoreLevelChangeTargetLocation) {
@@ -1210,7 +1210,7 @@ public class LevelGenerator : MonoBehaviour {
 		currentLevel.InformNewLevelChange(levelChange, levelChangeTile);
 	}
 
-	public void AddLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, bool drawOnTopOfPlayer) {
+	public void AddLevelChange(LevelMetaInfo levelInfo, Level currentLevel, Tile levelChangeTile, string targetLevelId, bool drawOnTopOfPlayer = false) {
 		// In auto-created levels below the start, the exit back to the starting level is a blue
 		// portal. Every other exit is generic.
 		if (levelInfo.autoCreated && 
