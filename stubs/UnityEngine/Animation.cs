@@ -79,8 +79,8 @@ namespace UnityEngine
         public float speed = 1f;
         private readonly HashSet<string> triggers = new HashSet<string>();
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private string state;
-        private float stateTime;
+        [System.NonSerialized] private string state;
+        [System.NonSerialized] private float stateTime;
 
         public Animator()
         {

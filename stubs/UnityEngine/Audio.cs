@@ -32,9 +32,9 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public AudioMixerGroup outputAudioMixerGroup;
-        private bool playing;
-        private float startTime;
-        private double scheduledEndTime = double.MaxValue;
+        [System.NonSerialized] private bool playing;
+        [System.NonSerialized] private float startTime;
+        [System.NonSerialized] private double scheduledEndTime = double.MaxValue;
 
         public bool isPlaying
         {

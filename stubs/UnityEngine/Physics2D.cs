@@ -82,9 +82,9 @@ namespace UnityEngine
     /// Queries run against the enabled colliders of active scene objects. A collider that holds the start point
     /// is hit at the start (fraction 0), as with Unity's default queriesStartInColliders: SmoothTiles2D probes
     /// start inside the neighbour's collider, and Entity's old line of sight turns its own colliders off first.
-    /// Simulate, run once a frame before Update, sends OnTriggerEnter2D to both colliders of each pair that
-    /// begins to overlap (one a trigger, one on a Rigidbody2D), and OnMouseEnter/Over/Exit/Down to the object
-    /// under the mouse as seen through the main camera.
+    /// Once a frame, before Update, OnTriggerEnter2D goes to both colliders of each pair that begins to overlap
+    /// (one a trigger, one on a Rigidbody2D), and OnMouseEnter/Over/Exit/Down to the object under the mouse seen
+    /// through the main camera: the collider nearest the camera in z, on a tie the one made last.
     /// </summary>
     public static class Physics2D
     {
@@ -104,9 +104,9 @@ namespace UnityEngine
             RaycastHit2D best = new RaycastHit2D();
             float bestFraction = float.MaxValue;
             Vector2 delta = end - start;
-            foreach (Collider2D collider in Live.Active(Live.colliders))
+            foreach (Collider2D collider in Live.colliders)
             {
-                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
+                if (collider.isDestroyed || (layerMask & (1 << collider.go.layer)) == 0 || !collider.isActiveAndEnabled || !collider.go.InScene)
                 {
                     continue;
                 }
@@ -216,7 +216,7 @@ namespace UnityEngine
                     }
                     collider.GetBox(out Vector2 min, out Vector2 max);
                     float z = collider.transform.position.z;
-                    if (point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && z < nearest)
+                    if (point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && z <= nearest)
                     {
                         nearest = z;
                         over = collider.gameObject;

@@ -107,7 +107,7 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Material sharedMaterial = new Material(Shader.Find("Sprites/Default"));
-        private bool ownMaterial;
+        [System.NonSerialized] private bool ownMaterial;
 
         /// <summary>The renderer's own copy of its shared material, made on first use as Unity does.</summary>
         public Material material
@@ -258,7 +258,7 @@ namespace UnityEngine
         [SerializeField] private MinMaxCurve startSize = new MinMaxCurve(1f);
         [SerializeField] private MinMaxCurve rateOverTime = new MinMaxCurve(10f);
 
-        public bool isPlaying { get; private set; }
+        [field: System.NonSerialized] public bool isPlaying { get; private set; }
 
         public MainModule main
         {

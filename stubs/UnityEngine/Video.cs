@@ -32,8 +32,8 @@ namespace UnityEngine.Video
         public VideoAudioOutputMode audioOutputMode;
         public float targetCameraAlpha = 1f;
         [SerializeField] private VideoClip videoClip;
-        private bool playing;
-        private float startTime;
+        [System.NonSerialized] private bool playing;
+        [System.NonSerialized] private float startTime;
 
         public VideoClip clip
         {
@@ -46,7 +46,7 @@ namespace UnityEngine.Video
             }
         }
 
-        public bool isPrepared { get; private set; }
+        [field: System.NonSerialized] public bool isPrepared { get; private set; }
 
         public bool isPlaying
         {
