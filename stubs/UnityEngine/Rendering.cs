@@ -19,43 +19,22 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
+        /// <summary>In the sprite's own space, the pivot at the origin.</summary>
+        internal Bounds bounds { get; private set; }
 
-        public Sprite() : this(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f) { }
+        public Sprite() : this(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) { }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        private Sprite(Texture2D texture, Rect rect, Vector2 pivot)
         {
+            const float pixelsPerUnit = 100f;
             this.texture = texture;
-            this.rect = rect;
-            this.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            this.pixelsPerUnit = pixelsPerUnit;
+            Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
+            bounds = new Bounds(new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f), size);
         }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            if (texture == null)
-            {
-                throw new System.ArgumentNullException(nameof(texture));
-            }
-            return new Sprite(texture, rect, pivot, pixelsPerUnit);
-        }
-
-        /// <summary>Bounds in the sprite's own space, the pivot at the origin.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                Vector3 center = new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f);
-                return new Bounds(center, size);
-            }
+            return new Sprite(texture, rect, pivot);
         }
     }
 
