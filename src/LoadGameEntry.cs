@@ -15,7 +15,7 @@ public class LoadGameEntry : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     private static readonly string I18N_DESCRIPTION_PREFIX_2 = "LoadGameEntry.desc.2";
     private static readonly string I18N_DESCRIPTION_UNSUPPORTED_VERSION = "LoadGameEntry.unsuported";
 
-    public Outline outline;
+    public UnityEngine.UI.Outline outline;
     public Image backgroundImage;
     private LoadGameManager loadManager;
     public string characterName;

@@ -20,7 +20,7 @@ public class UIActionBarSlot : UIDragAndMoveHandler, IDropHandler, IPointerEnter
     public GameObject onCooldown;
     public GameObject charge;
     public Image chargeImage;
-    public Outline frameOutline;
+    public UnityEngine.UI.Outline frameOutline;
     public Text onCooldownValue;
     public Text hotKeyText;
     public Text amountText;

@@ -26,7 +26,7 @@ public class UIButtonFXHandler : MonoBehaviour, IPointerEnterHandler, IPointerEx
     private readonly string HOVER_SOUND_PATH = "Audio/UI/Buttons/Hover";
 
     // Outline when mouse hovers
-    public Outline outline;
+    public UnityEngine.UI.Outline outline;
     public Shadow shadow;
 
     // Lighten button image on hover if enabled
@@ -43,7 +43,7 @@ public class UIButtonFXHandler : MonoBehaviour, IPointerEnterHandler, IPointerEx
         // Inspector references win. Components on the same object are only a fallback.
         if (outline == null)
         {
-            outline = GetComponent<Outline>();
+            outline = GetComponent<UnityEngine.UI.Outline>();
         }
         if (shadow == null)
         {

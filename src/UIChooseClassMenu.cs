@@ -94,7 +94,7 @@ public class UIChooseClassMenu : MonoBehaviour
         }
         classKeyFeaturesContainer.DetachChildren();
 
-        buttonsByClassType[classType].entityImage.GetComponent<Outline>().enabled = true;
+        buttonsByClassType[classType].entityImage.GetComponent<UnityEngine.UI.Outline>().enabled = true;
 
         mainMenu.cCreator.SetClass(EntityClass.GetByClassType(classType));
 
@@ -120,7 +120,7 @@ public class UIChooseClassMenu : MonoBehaviour
     {
         foreach (UIChooseClassButtonHelper image in selectionOptions)
         {
-            image.entityImage.GetComponent<Outline>().enabled = false;
+            image.entityImage.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

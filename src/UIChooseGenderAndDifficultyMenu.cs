@@ -81,7 +81,7 @@ public class UIChooseGenderAndDifficultyMenu : MonoBehaviour
     {
         CleanGenderOutlines();
 
-        buttonsByGenderId[genderId].gameObject.GetComponent<Outline>().enabled = true;
+        buttonsByGenderId[genderId].gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = true;
 
         mainMenu.cCreator.SetGender(Gender.ById(genderId));
 
@@ -117,7 +117,7 @@ public class UIChooseGenderAndDifficultyMenu : MonoBehaviour
         }
         keyFeaturesContainer.DetachChildren();
 
-        buttonsByDifficultyId[difficultyId].button.gameObject.GetComponent<Outline>().enabled = true;
+        buttonsByDifficultyId[difficultyId].button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = true;
 
         mainMenu.cCreator.SetDifficulty(Difficulty.ById(difficultyId));
 
@@ -172,7 +172,7 @@ public class UIChooseGenderAndDifficultyMenu : MonoBehaviour
     {
         foreach (ButtonByGender image in genderSelectionOptions)
         {
-            image.button.gameObject.GetComponent<Outline>().enabled = false;
+            image.button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 
@@ -180,7 +180,7 @@ public class UIChooseGenderAndDifficultyMenu : MonoBehaviour
     {
         foreach (ButtonByDifficulty image in difficultySelectionOptions)
         {
-            image.button.gameObject.GetComponent<Outline>().enabled = false;
+            image.button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

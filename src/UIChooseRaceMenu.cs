@@ -70,7 +70,7 @@ public class UIChooseRaceMenu : MonoBehaviour
         }
         classKeyFeaturesContainer.DetachChildren();
 
-        buttonsByRaceId[raceId].gameObject.GetComponent<Outline>().enabled = true;
+        buttonsByRaceId[raceId].gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = true;
 
         // Same text as set again below, so this first assignment has no visible effect.
         descriptionText.text = LanguageManager.Instance.GetTextValue(I18N_RACE_DESCRIPTION_PREFIX + raceId);
@@ -96,7 +96,7 @@ public class UIChooseRaceMenu : MonoBehaviour
     {
         foreach (ButtonByRace image in selectionOptions)
         {
-            image.button.gameObject.GetComponent<Outline>().enabled = false;
+            image.button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

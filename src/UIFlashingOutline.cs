@@ -13,7 +13,7 @@ public class UIFlashingOutline : MonoBehaviour
 
     private bool flashing = false;
     private float timeEalpsed = 0;
-    Outline outline;
+    UnityEngine.UI.Outline outline;
     public float flashFrequency;
 
     /// <summary>
@@ -22,7 +22,7 @@ public class UIFlashingOutline : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        outline = gameObject.GetComponent<Outline>();
+        outline = gameObject.GetComponent<UnityEngine.UI.Outline>();
 
         if (outline == null)
         {

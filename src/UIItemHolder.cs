@@ -80,12 +80,12 @@ public class UIItemHolder : UIDragAndCopyHandler, System.IComparable<UIItemHolde
         // later unique check changes nothing.
         if (item.HasModifiers())
         {
-            icon.GetComponent<Outline>().enabled = true;
-            icon.GetComponent<Outline>().effectColor = ENCHANTED;
+            icon.GetComponent<UnityEngine.UI.Outline>().enabled = true;
+            icon.GetComponent<UnityEngine.UI.Outline>().effectColor = ENCHANTED;
         }
         else
         {
-            icon.GetComponent<Outline>().enabled = false;
+            icon.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
 
         if (item.IsUnique())
@@ -93,7 +93,7 @@ public class UIItemHolder : UIDragAndCopyHandler, System.IComparable<UIItemHolde
         }
         else if (!item.HasModifiers())
         {
-            icon.GetComponent<Outline>().enabled = false;
+            icon.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

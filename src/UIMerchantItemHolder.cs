@@ -37,22 +37,22 @@ public class UIMerchantItemHolder : MonoBehaviour
         // over it.
         if (item.HasModifiers())
         {
-            this.itemImage.GetComponent<Outline>().enabled = true;
-            this.itemImage.GetComponent<Outline>().effectColor = ENCHANTED;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().enabled = true;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().effectColor = ENCHANTED;
         }
         else
         {
-            this.itemImage.GetComponent<Outline>().enabled = false;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
         //make sure that magic or enchanted weapons do not overlab with unique items border.
         if (item.IsUnique())
         {
-            this.itemImage.GetComponent<Outline>().enabled = true;
-            this.itemImage.GetComponent<Outline>().effectColor = ColorUtils.LegendaryItemColor;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().enabled = true;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().effectColor = ColorUtils.LegendaryItemColor;
         }
         else if (!item.HasModifiers())
         {
-            this.itemImage.GetComponent<Outline>().enabled = false;
+            this.itemImage.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

@@ -62,7 +62,7 @@ public class UIPreludeChooseDifficultyMenu : MonoBehaviour
         }
         keyFeaturesContainer.DetachChildren();
 
-        buttonsByDifficultyId[difficultyId].button.gameObject.GetComponent<Outline>().enabled = true;
+        buttonsByDifficultyId[difficultyId].button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = true;
 
         mainMenu.cCreator.SetDifficulty(Difficulty.ById(difficultyId));
 
@@ -115,7 +115,7 @@ public class UIPreludeChooseDifficultyMenu : MonoBehaviour
     {
         foreach (ButtonByDifficulty image in difficultySelectionOptions)
         {
-            image.button.gameObject.GetComponent<Outline>().enabled = false;
+            image.button.gameObject.GetComponent<UnityEngine.UI.Outline>().enabled = false;
         }
     }
 

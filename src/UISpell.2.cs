@@ -12,7 +12,7 @@ public class UISpell : UIDragAndCopyHandler {
 	public Text spellName;
 	private UISpellsInfo spellsInfo;
 	public Image selectedImage;
-	public Outline outline;
+	public UnityEngine.UI.Outline outline;
     private ButtonKeyboardNavegator buttonKeyboardNavegator;
 
 

@@ -7,7 +7,7 @@ public class UISpell : UIDragAndCopyHandler, IPointerEnterHandler, IPointerExitH
     public UnityEngine.UI.Image spellImage;
     public UnityEngine.UI.Image selectedImage;
     public Text spellName;
-    public Outline outline;
+    public UnityEngine.UI.Outline outline;
     Spell spell;
     UISpellsInfo spellsInfo;
 

@@ -12,7 +12,7 @@ public class UITalent : UIDragAndCopyHandler {
 	public Text talentName;
 	private UITalentsInfo talentsInfo;
 	public Image selectedImage;
-	public Outline outline;
+	public UnityEngine.UI.Outline outline;
     private ButtonKeyboardNavegator buttonKeyboardNavegator;
     
 	
