@@ -34,6 +34,7 @@ public class JsonLevelChange
         {
             levelChange = GameManager.instance.levelManager.levelGenerator.CreateLevelChange(sourceLevelInfo, targetLevelInfo,
                 location, renderType, targetLocation, drawOnTopOfPlayer);
+            FillLevelChange(levelChange, location);
         }
         else
         {
