@@ -75,6 +75,8 @@ public class GameManager : MonoBehaviour {
     public bool timedGameMode;
     public bool storyGameMode;
     public Campaign campaign;
+    public GameChallengeModifier challengeModifier;
+    public PlayerBuilder playerBuilder;
     private SmartCamera mainCamera;
     private CharacterCreator cCreator;
     private HashSet<ICallOnGameTick> callsOnTick;

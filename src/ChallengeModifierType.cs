@@ -1,0 +1,3 @@
+public enum ChallengeModifierType {
+	NoMagicDamage, NoPhysicalDamage, NoMagicDamageAgainstNonPlayer, NoPhysicalDamageAgainstNonPlayer
+}

@@ -1,0 +1,4 @@
+public class DamageInfo {
+	public int magicDmgTotal;
+	public int physDmg;
+}

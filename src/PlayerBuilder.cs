@@ -1,0 +1,4 @@
+public class PlayerBuilder {
+	public float modMagicResistance;
+	public float modPhysResistance;
+}
