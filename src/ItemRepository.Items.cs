@@ -490,7 +490,6 @@ public static partial class ItemRepository {
 	/// Unique artefact: dropped by its boss when still available, drawn as a legendary and offered at the
 	/// warrior's altar.
 	/// </summary>
-
 	public static readonly Item WindfuryTrident = new TwoHandedWeaponWithActivable(11101, "Item.WindfuryTrident", WeaponType.Id.TRIDENT, "WindfuryTrident")
 		.SetActivable(ItemTalentsRepository.AngerOfTheWindfuryLord)
 		.SetBaseDamage(8, Dice.d6.X(3))
@@ -827,7 +826,6 @@ public static partial class ItemRepository {
 	/// Natural armors are a creature's own hide or shell: no sprite, no weight, never generated. They
 	/// cover most of the body, so coverage and points both rise from 1 to 7.
 	/// </summary>
-
 	public static readonly Armor NaturalArmor1 = new BodyArmor(16101, "Item.NaturalArmor1", Item.NOTHING_NAME)
 		.SetCoverageAndArmorPoints(0.3f, 3)
 		.Register() as Armor;
