@@ -19,22 +19,28 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        /// <summary>In pixels from the rect's corner, as Unity gives it.</summary>
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
         /// <summary>In the sprite's own space, the pivot at the origin.</summary>
         internal Bounds bounds { get; private set; }
 
-        public Sprite() : this(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) { }
+        public Sprite() : this(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f) { }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot)
+        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            const float pixelsPerUnit = 100f;
             this.texture = texture;
+            this.rect = rect;
+            this.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
+            this.pixelsPerUnit = pixelsPerUnit;
             Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
             bounds = new Bounds(new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f), size);
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite(texture, rect, pivot);
+            return new Sprite(texture, rect, pivot, pixelsPerUnit);
         }
     }
 
