@@ -7,7 +7,6 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Console.WriteLine("host: nothing to run yet");
-        return 0;
+        return Host.Run(args, Console.In, Console.Out);
     }
 }

@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Rewired;
+using TwitchChatter;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs the player loop and reads one command a line: a Rewired action name presses it for a frame; the other
+/// commands click, type, move the mouse, wait, chat, or print the status. After each command it runs frames
+/// until the game waits for input again.
+/// </summary>
+public static class Host
+{
+    public const float FrameTime = 1f / 30f;
+    const int MaxFramesPerCommand = 1800;
+    static TextWriter output;
+
+    public static int Run(string[] args, TextReader input, TextWriter output)
+    {
+        Host.output = output;
+        string scene = "splash";
+        Application.persistentDataPath = Path.GetFullPath("data");
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--data" when i + 1 < args.Length: Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
+                case "--editor": Application.isEditor = true; break;
+                case "--scene" when i + 1 < args.Length: scene = args[++i]; break;
+                default:
+                    output.WriteLine("usage: host [--data DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
+                    return 2;
+            }
+        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        Application.dataPath = FindSourceFolder();
+        ReInput.userDataStore = new KeyBindingsREDataStorage();
+        Watcher.output = output;
+        Engine.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene(scene);
+        Settle();
+
+        string line;
+        while (!Application.quitRequested && (line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            output.WriteLine("> " + line);
+            try
+            {
+                if (!Execute(line)) output.WriteLine("error: unknown command: " + line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidOperationException)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            output.Flush();
+        }
+        if (!Application.quitRequested) Application.Quit();
+        PlayerPrefs.Save();
+        output.Flush();
+        return 0;
+    }
+
+    /// <summary>The game's Assets folder: src/ beside the host project, looked for upwards from the program and from here.</summary>
+    static string FindSourceFolder()
+    {
+        foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
+            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj"))) return Path.Combine(d.FullName, "src");
+        return Path.GetFullPath("src");
+    }
+
+    static bool Execute(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "key":
+                ReInput.PressKey(Enum.Parse<KeyboardKeyCode>(words[1], true), words.Skip(2).Select(m => Enum.Parse<ModifierKey>(m, true)).ToArray());
+                break;
+            case "click":
+                EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
+                break;
+            case "type":
+            {
+                InputField field = Ui.Find<InputField>(words[1], false);
+                field.ActivateInputField();
+                field.text = rest.Substring(words[1].Length).Trim();
+                field.DeactivateInputField();
+                break;
+            }
+            case "toggle":
+            {
+                Toggle toggle = Ui.Find<Toggle>(string.Join(' ', words.Skip(1).SkipLast(1)), true);
+                if (toggle.isOn != (words[^1] == "on")) EventSystem.current.Click(toggle.gameObject);
+                break;
+            }
+            case "dropdown":
+            {
+                Dropdown dropdown = Ui.Find<Dropdown>(string.Join(' ', words.Skip(1).SkipLast(1)), true);
+                EventSystem.current.Click(dropdown.gameObject);
+                if (dropdown.IsExpanded) dropdown.value = int.Parse(words[^1]);
+                dropdown.Hide();
+                break;
+            }
+            case "mouse":
+                EventSystem.current?.PointAt(null);
+                Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+                break;
+            case "tile":
+                PointAtTile(int.Parse(words[1]), int.Parse(words[2]));
+                break;
+            case "clicktile":
+            {
+                PointAtTile(int.Parse(words[1]), int.Parse(words[2]));
+                int button = words.Length > 3 && words[3] == "right" ? 1 : 0;
+                Input.SetMouseButton(button, true);
+                Engine.RunFrame(FrameTime);
+                Watcher.Poll();
+                Input.SetMouseButton(button, false);
+                break;
+            }
+            case "drag":
+                EventSystem.current.DragAndDrop(Ui.FindObject(words[1]), Ui.FindObject(words[2]));
+                break;
+            case "wait":
+                if (words.Length > 1)
+                {
+                    for (int i = int.Parse(words[1]); i > 0; i--) Frame();
+                    Watcher.Report();
+                    return true;
+                }
+                Settle(90);
+                return true;
+            case "chat":
+                TwitchChatClient.Receive(words[1], rest.Substring(words[1].Length).Trim());
+                break;
+            case "status":
+                output.WriteLine(Status());
+                return true;
+            case "quit":
+                Application.Quit();
+                Frame();
+                Watcher.Report();
+                return true;
+            default:
+                if (words.Length > 1 || ReInput.mapping.GetAction(words[0]) == null) return false;
+                ReInput.Press(words[0]);
+                break;
+        }
+        Settle();
+        return true;
+    }
+
+    static void Frame()
+    {
+        Engine.RunFrame(FrameTime);
+        Watcher.Poll();
+    }
+
+    /// <summary>Runs frames until the game has waited for input for quietFrames frames in a row (or a cap), then reports.</summary>
+    static void Settle(int quietFrames = 2)
+    {
+        int quiet = 0;
+        for (int i = 0; i < MaxFramesPerCommand && quiet < quietFrames && !Application.quitRequested; i++)
+        {
+            Frame();
+            quiet = Busy() ? 0 : quiet + 1;
+        }
+        Watcher.Report();
+    }
+
+    /// <summary>
+    /// In the game scene: a level being set up, a move animating, a lock held, another entity's turn, or a window
+    /// that does not take input yet.
+    /// </summary>
+    static bool Busy()
+    {
+        GameManager gm = GameManager.instance;
+        if (gm == null || Engine.ActiveScene != "main") return false;
+        if (gm.doingSetup || gm.EntitiesStillMoving()) return true;
+        EntityScheduler scheduler = gm.entityScheduler;
+        if (scheduler == null || gm.player == null || gm.player.IsDead() || !gm.enabled) return false;
+        if (scheduler.IsLocked()) return true;
+        var entities = (IList)Private(scheduler, "entities");
+        int current = (int)Private(scheduler, "current");
+        bool playersTurn = entities.Count == 0 || current < entities.Count && entities[current] is Player && gm.player.energy > 0;
+        UIStoryPoint story = gm.storyManager != null ? gm.storyManager.uiStoryWindow : null;
+        bool storyOpening = story != null && story.gameObject.activeInHierarchy && (float)Private(story, "timeSinceOpened") <= 1f;
+        return !playersTurn || storyOpening;
+    }
+
+    static object Private(object o, string field) =>
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+    static void PointAtTile(int x, int y)
+    {
+        EventSystem.current?.PointAt(null);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+    }
+
+    static string Status()
+    {
+        GameManager gm = GameManager.instance;
+        if (gm == null || Engine.ActiveScene != "main") return "scene " + Engine.ActiveScene;
+        Player p = gm.player;
+        string where = p == null || p.tile == null ? "-" : p.tile.x + "," + p.tile.y;
+        string level = gm.GetCurrentLevel() != null ? gm.GetCurrentLevel().levelId : "-";
+        return "scene main, state " + gm.stateInputHandler.GetCurrentGameState() + ", level " + level + ", tile " + where
+            + (p == null ? "" : ", HP " + p.hitPoints + "/" + p.maxHitPoints + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level)
+            + ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>Builds the labelled UI parts a scene wires by hand, and finds them again by name or label for the commands.</summary>
+public static class Ui
+{
+    public static Text Label(GameObject parent, string name, string text)
+    {
+        Text t = Wiring.Child(parent, name).AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    public static Button Button(GameObject parent, string label, UnityAction onClick)
+    {
+        var b = (Button)Wiring.Add(Wiring.Child(parent, label), typeof(Button));
+        b.GetComponentInChildren<Text>(true).text = label;
+        if (onClick != null) b.onClick.AddListener(onClick);
+        return b;
+    }
+
+    public static Toggle Toggle(GameObject parent, string label, UnityAction<bool> onChange)
+    {
+        var t = (Toggle)Wiring.Add(Wiring.Child(parent, label), typeof(Toggle));
+        t.GetComponentInChildren<Text>(true).text = label;
+        t.onValueChanged.AddListener(onChange);
+        return t;
+    }
+
+    /// <summary>The active component of type T whose object is named name or whose label reads name; an interactable one first.</summary>
+    public static T Find<T>(string name, bool preferInteractable) where T : Component
+    {
+        T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => Matches(c.gameObject, name)).ToArray();
+        if (found.Length == 0) throw new ArgumentException("no " + typeof(T).Name + " named '" + name + "' on screen");
+        if (preferInteractable)
+            foreach (T c in found)
+                if (c is Selectable s && s.isActiveAndEnabled && s.IsInteractable()) return c;
+        return found[0];
+    }
+
+    public static GameObject FindObject(string name)
+    {
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (Matches(t.gameObject, name)) return t.gameObject;
+        throw new ArgumentException("nothing named '" + name + "' on screen");
+    }
+
+    static bool Matches(GameObject go, string name)
+    {
+        if (string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase)) return true;
+        Text label = go.GetComponentInChildren<Text>();
+        return label != null && string.Equals(label.text.Trim(), name, StringComparison.OrdinalIgnoreCase);
+    }
+}
