@@ -19,7 +19,7 @@ using UnityEngine.UI;
 public static class Host
 {
     public const float FrameTime = 1f / 30f;
-    const int MaxFramesPerCommand = 1800;
+    const int MaxFramesPerCommand = 900;
     static TextWriter output;
 
     public static int Run(string[] args, TextReader input, TextWriter output)
@@ -180,14 +180,15 @@ public static class Host
     }
 
     /// <summary>
-    /// In the game scene: a level being set up, a move animating, a lock held, another entity's turn, or a window
-    /// that does not take input yet.
+    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
+    /// entity's turn, or a window that does not take input yet.
     /// </summary>
     static bool Busy()
     {
+        if (Engine.ActiveScene == "" || Engine.ActiveScene == "splash") return true;
         GameManager gm = GameManager.instance;
         if (gm == null || Engine.ActiveScene != "main") return false;
-        if (gm.doingSetup || gm.EntitiesStillMoving()) return true;
+        if (gm.EntitiesStillMoving()) return true;
         EntityScheduler scheduler = gm.entityScheduler;
         if (scheduler == null || gm.player == null || gm.player.IsDead() || !gm.enabled) return false;
         if (scheduler.IsLocked()) return true;

@@ -316,6 +316,8 @@ public static class Prefabs
         fx.id = id;
         fx.maxTTL = 0.5f;
         fx.renderers = new Renderer[] { go.GetComponent<SpriteRenderer>() };
+        fx.effect = go.AddComponent<Animation>();
+        fx.effect.clip = new AnimationClip { length = 0.5f };
         if (fx is ProjectilHaloFX projectile)
         {
             projectile.speed = 15f;

@@ -253,6 +253,18 @@ public static class SceneData
         }).ToArray();
     }
 
+    /// <summary>One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window.</summary>
+    public static void EquipmentSlots(UIInventoryInfo inventory)
+    {
+        foreach (BodyPart.Id part in All<BodyPart.Id>().Except(new[] { BodyPart.Id.None, BodyPart.Id.LeftHandOffset, BodyPart.Id.RightHandOffSet }))
+        {
+            GameObject go = Wiring.Child(inventory.gameObject, "Slot " + part);
+            UIEquipedSlot slot = part == BodyPart.Id.Ammo ? go.AddComponent<UIEquipedQuiver>() : go.AddComponent<UIEquipedSlot>();
+            slot.typeId = part;
+            slot.uiInventoryInfo = inventory;
+        }
+    }
+
     public static void Supporters(UISupportersWindow w) =>
         w.supporterConfigurations = All<UISupportersWindow.SupporterType>().Select(t => new UISupportersWindow.SupporterConfiguration
             { supporterType = t, sprite = new Sprite(), i18nToolTipKey = "ui.mainMenu.supporters" }).ToArray();

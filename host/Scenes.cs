@@ -102,7 +102,7 @@ public static class Scenes
 
     static void MainMenuScene()
     {
-        Wiring.BeginScene(Root("Scene objects"));
+        Wiring.BeginScene(Root("Scene objects", typeof(RectTransform)));
         MainCamera(false);
         Root("CharacterCreator", typeof(CharacterCreator));
         GameObject canvas = Canvas();
@@ -334,7 +334,7 @@ public static class Scenes
         GameObject gmGO = Root("GameManager");
         GameManager gm = Wiring.Share(gmGO.AddComponent<GameManager>());
         GameObject managers = Root("Managers");
-        Wiring.BeginScene(Root("Scene objects"));
+        Wiring.BeginScene(Root("Scene objects", typeof(RectTransform)));
         foreach (Type t in new[] { typeof(GameSaver), typeof(StateInputHandler), typeof(SoulEssenceManager), typeof(LevelUpManager), typeof(HighScoreManager),
             typeof(StoryManager), typeof(TutorialManager), typeof(AchievementManager), typeof(TwitchManager), typeof(ShadowFormingManager), typeof(CursorManager),
             typeof(GraphicsManager), typeof(AudioManager), typeof(FXManager), typeof(BodyManager), typeof(FogTransitionManager), typeof(DecorationManager),
@@ -392,6 +392,7 @@ public static class Scenes
         SceneData.StatusEffects(top.currentStatusEffects);
         SceneData.DungeonDifficulty(Wiring.Share(Wiring.Child(canvas, "Difficulty").AddComponent<UIDungeonDifficulty>()));
         SceneData.LowHp(Wiring.Shared<LowHP>());
+        SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
 
         if (editor) EditorObjects(gm, canvas);

@@ -18,7 +18,7 @@ public static class Watcher
     static readonly FieldInfo showText = typeof(UIDynamicWorldText).GetField("showText", BindingFlags.Instance | BindingFlags.NonPublic);
     static readonly HashSet<int> logged = new HashSet<int>();
     static readonly HashSet<UIDynamicWorldText> floating = new HashSet<UIDynamicWorldText>();
-    static readonly Dictionary<GameObject, string[]> open = new Dictionary<GameObject, string[]>();
+    static readonly Dictionary<GameObject, Dictionary<Text, string>> open = new Dictionary<GameObject, Dictionary<Text, string>>();
 
     public static void Clear()
     {
@@ -56,32 +56,31 @@ public static class Watcher
                 open.Remove(window);
                 continue;
             }
-            string[] texts = Texts(window, shown);
-            if (!open.TryGetValue(window, out string[] before))
+            Dictionary<Text, string> texts = Texts(window, shown);
+            if (!open.TryGetValue(window, out Dictionary<Text, string> before))
             {
                 output.WriteLine("[" + window.name.Replace("(Clone)", "") + "]");
-                foreach (string t in texts) output.WriteLine("  " + t);
+                before = new Dictionary<Text, string>();
             }
-            else
-                foreach (string t in texts.Except(before)) output.WriteLine("  " + t);
+            foreach (var t in texts)
+                if (!before.TryGetValue(t.Key, out string old) || old != t.Value)
+                    foreach (string line in t.Value.Split('\n').Where(l => l.Trim().Length > 0)) output.WriteLine("  " + line.Trim());
             open[window] = texts;
         }
         foreach (GameObject gone in open.Keys.Where(w => w == null).ToList()) open.Remove(gone);
         output.Flush();
     }
 
-    /// <summary>The window's active, non-empty texts, one per line, without those of the windows inside it.</summary>
-    static string[] Texts(GameObject window, List<GameObject> all)
+    /// <summary>The window's active, non-empty texts, without those of the windows inside it.</summary>
+    static Dictionary<Text, string> Texts(GameObject window, List<GameObject> all)
     {
-        var lines = new List<string>();
+        var texts = new Dictionary<Text, string>();
         foreach (Text text in window.GetComponentsInChildren<Text>())
         {
             bool inner = false;
             for (Transform t = text.transform; t != window.transform && !inner; t = t.parent) inner = all.Contains(t.gameObject);
-            if (inner || !text.isActiveAndEnabled) continue;
-            foreach (string l in text.text.Split('\n'))
-                if (l.Trim().Length > 0) lines.Add(l.Trim());
+            if (!inner && text.isActiveAndEnabled && text.text.Trim().Length > 0) texts[text] = text.text;
         }
-        return lines.ToArray();
+        return texts;
     }
 }

@@ -10,10 +10,10 @@ using UnityEngine.UI;
 /// Fills what the hand-built scene leaves null, as the editor's serialised defaults and a scene's plain parts
 /// would: in the game's behaviours, each null public or [SerializeField] field gets a fresh child object for an
 /// engine type (the object's own component when it has one), a blank placeholder for art and sound (one in a
-/// list of them), one shared instance per game behaviour type (prefab templates get a child of their own
-/// instead), empty arrays and lists, empty strings, and a new instance of a serialisable class. Prefab fields
-/// are left to the prefab table; runtime state ([HideInInspector], and the world's tiles, entities and the
-/// like) is left alone.
+/// list of them), one shared instance per game behaviour type (a window's pieces, and all in prefab
+/// templates, get a child of their own instead; a link to a peer of the same type stays null), empty arrays
+/// and lists, empty strings, and a new instance of a serialisable class. Prefab fields are left to the prefab
+/// table; runtime state ([HideInInspector], and the world's tiles, entities and the like) is left alone.
 /// </summary>
 public static class Wiring
 {
@@ -22,6 +22,9 @@ public static class Wiring
     static readonly Type[] runtimeOnly = { typeof(Tile), typeof(MovingObject), typeof(Obstruction), typeof(Door), typeof(Trap),
         typeof(TileInteractable), typeof(DungeonRoom), typeof(LevelChange), typeof(Level), typeof(ItemBag), typeof(BaseBodyRenderer),
         typeof(BaseSpecialEffect), typeof(CharacterCreator), typeof(MainMenu) };
+    /// <summary>Pieces of the window that holds them (a stat line, a tooltip, a keyboard link): each field gets its own.</summary>
+    static readonly Type[] parts = { typeof(UIStatInfo), typeof(ButtonKeyboardNavegator), typeof(UIFlashingOutline), typeof(ToolTip),
+        typeof(SimpleTooltipHandler), typeof(UIItemDetailedInformation), typeof(UICardShowFX), typeof(UIFadingText) };
     static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
     static Transform sharedRoot;
 
@@ -101,24 +104,31 @@ public static class Wiring
             if (own != null && !(own is Graphic) && !(own is Selectable)) return own;
             return Add(Child(owner.gameObject, f.Name), concrete);
         }
-        if (t.IsAbstract || t.IsInterface || runtimeOnly.Any(r => r.IsAssignableFrom(t))) return null;
+        if (t.IsAbstract || t.IsInterface || runtimeOnly.Any(r => r.IsAssignableFrom(t)) || t == f.DeclaringType) return null;
         if (prefab && t.IsInstanceOfType(owner)) return owner;
-        Component made = prefab ? Companions(Child(owner.gameObject, f.Name), t).AddComponent(t) : SharedInstance(t);
+        Component made = prefab || parts.Any(p => p.IsAssignableFrom(t)) ? Companions(Child(owner.gameObject, f.Name), t).AddComponent(t) : SharedInstance(t, owner);
         queue.Enqueue(made);
         return made;
     }
 
-    static Component SharedInstance(Type t)
+    /// <summary>The shared instance, made the first time inside the UI object that first needs it (else at the scene's root).</summary>
+    static Component SharedInstance(Type t, Component owner = null)
     {
         if (!shared.TryGetValue(t, out Component c) || c == null)
-            shared[t] = c = Companions(Child(sharedRoot.gameObject, t.Name), t).AddComponent(t);
+        {
+            GameObject parent = owner != null && owner.transform is RectTransform ? owner.gameObject : sharedRoot.gameObject;
+            shared[t] = c = Companions(Child(parent, t.Name), t).AddComponent(t);
+        }
         return c;
     }
 
-    /// <summary>What a behaviour looks for on its own object, added before it.</summary>
+    static string Words(string name) => char.ToUpper(name[0]) + System.Text.RegularExpressions.Regex.Replace(name.Substring(1), "([A-Z])", " $1").ToLower();
+
+    /// <summary>What a behaviour looks for on its own object, added before it; a stat line's label.</summary>
     static GameObject Companions(GameObject go, Type t)
     {
         if (t == typeof(UIFlashingOutline) || t == typeof(UIButtonFXHandler)) go.AddComponent<UnityEngine.UI.Outline>();
+        if (typeof(UIStatInfo).IsAssignableFrom(t)) Child(go, "Label").AddComponent<Text>().text = Words(go.name);
         if (t == typeof(UIButtonFXHandler)) go.AddComponent<Image>();
         return go;
     }
@@ -132,7 +142,7 @@ public static class Wiring
         return null;
     }
 
-    /// <summary>Adds a component, with what the editor gives its kind: a button its image and label, a field its text.</summary>
+    /// <summary>Adds a component, with what the scene gives its kind: a button its image, label and keyboard link, an image its outline, a field its text.</summary>
     public static Component Add(GameObject go, Type t)
     {
         if (t == typeof(Button) || t == typeof(Toggle) || t == typeof(Dropdown))
@@ -140,9 +150,15 @@ public static class Wiring
             go.AddComponent<Image>();
             go.AddComponent<UnityEngine.UI.Outline>().enabled = false;
             Component c = go.AddComponent(t);
+            if (c is Button button) go.AddComponent<ButtonKeyboardNavegator>().button = button;
             Text label = Child(go, "Label").AddComponent<Text>();
             if (c is Dropdown d) d.captionText = label;
             return c;
+        }
+        if (t == typeof(Image))
+        {
+            go.AddComponent<UnityEngine.UI.Outline>().enabled = false;
+            return go.AddComponent<Image>();
         }
         if (t == typeof(InputField))
         {
