@@ -57,9 +57,14 @@ public static class Host
             {
                 if (!Execute(line)) output.WriteLine("error: unknown command: " + line);
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidOperationException)
+            catch (CommandException e)
             {
                 output.WriteLine("error: " + e.Message);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                Settle();
             }
             output.Flush();
         }
@@ -78,6 +83,19 @@ public static class Host
         return Path.GetFullPath("src");
     }
 
+    /// <summary>A command the host cannot carry out: the line is reported and the next one read.</summary>
+    public class CommandException : Exception
+    {
+        public CommandException(string message) : base(message) { }
+    }
+
+    static string Arg(string[] words, int i) => i < words.Length ? words[i] : throw new CommandException("missing argument in: " + string.Join(' ', words));
+
+    static int Number(string[] words, int i) => int.TryParse(Arg(words, i), out int n) ? n : throw new CommandException("not a number: " + words[i]);
+
+    static E Name<E>(string word) where E : struct, Enum => Enum.TryParse(word, true, out E e) ? e : throw new CommandException("no " + typeof(E).Name + " " + word);
+
+    /// <summary>Carries out one command; an exception from the game (a button's handler, say) is logged, as the engine logs it.</summary>
     static bool Execute(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -85,64 +103,65 @@ public static class Host
         switch (words[0])
         {
             case "key":
-                ReInput.PressKey(Enum.Parse<KeyboardKeyCode>(words[1], true), words.Skip(2).Select(m => Enum.Parse<ModifierKey>(m, true)).ToArray());
+                ReInput.PressKey(Name<KeyboardKeyCode>(Arg(words, 1)), words.Skip(2).Select(Name<ModifierKey>).ToArray());
                 break;
             case "click":
                 EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
                 break;
             case "type":
             {
-                InputField field = Ui.Find<InputField>(words[1], false);
+                (InputField field, string text) = Ui.FindByPrefix<InputField>(words.Skip(1).ToArray(), 0);
                 field.ActivateInputField();
-                field.text = rest.Substring(words[1].Length).Trim();
+                field.text = text;
                 field.DeactivateInputField();
                 break;
             }
             case "toggle":
             {
-                Toggle toggle = Ui.Find<Toggle>(string.Join(' ', words.Skip(1).SkipLast(1)), true);
-                if (toggle.isOn != (words[^1] == "on")) EventSystem.current.Click(toggle.gameObject);
+                (Toggle toggle, string state) = Ui.FindByPrefix<Toggle>(words.Skip(1).ToArray(), 1);
+                if (toggle.isOn != (state == "on")) EventSystem.current.Click(toggle.gameObject);
                 break;
             }
             case "dropdown":
             {
-                Dropdown dropdown = Ui.Find<Dropdown>(string.Join(' ', words.Skip(1).SkipLast(1)), true);
+                (Dropdown dropdown, string choice) = Ui.FindByPrefix<Dropdown>(words.Skip(1).ToArray(), 1);
+                int index = int.TryParse(choice, out int i) ? i : dropdown.options.FindIndex(o => o.text == choice);
+                if (index < 0) throw new CommandException("no option " + choice);
                 EventSystem.current.Click(dropdown.gameObject);
-                if (dropdown.IsExpanded) dropdown.value = int.Parse(words[^1]);
+                if (dropdown.IsExpanded) dropdown.value = index;
                 dropdown.Hide();
                 break;
             }
             case "mouse":
                 EventSystem.current?.PointAt(null);
-                Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+                Input.mousePosition = new Vector3(Number(words, 1), Number(words, 2), 0);
                 break;
             case "tile":
-                PointAtTile(int.Parse(words[1]), int.Parse(words[2]));
+                PointAtTile(Number(words, 1), Number(words, 2));
                 break;
             case "clicktile":
             {
-                PointAtTile(int.Parse(words[1]), int.Parse(words[2]));
+                PointAtTile(Number(words, 1), Number(words, 2));
                 int button = words.Length > 3 && words[3] == "right" ? 1 : 0;
                 Input.SetMouseButton(button, true);
-                Engine.RunFrame(FrameTime);
-                Watcher.Poll();
+                Frame();
                 Input.SetMouseButton(button, false);
                 break;
             }
             case "drag":
-                EventSystem.current.DragAndDrop(Ui.FindObject(words[1]), Ui.FindObject(words[2]));
+                EventSystem.current.DragAndDrop(Ui.FindObject(Arg(words, 1)), Ui.FindObject(Arg(words, 2)));
                 break;
             case "wait":
                 if (words.Length > 1)
                 {
-                    for (int i = int.Parse(words[1]); i > 0; i--) Frame();
+                    for (int i = Number(words, 1); i > 0; i--) Frame();
                     Watcher.Report();
                     return true;
                 }
                 Settle(90);
                 return true;
             case "chat":
-                TwitchChatClient.Receive(words[1], rest.Substring(words[1].Length).Trim());
+                TwitchChatClient.Receive(Arg(words, 1), rest.Substring(words[1].Length).Trim());
                 break;
             case "status":
                 output.WriteLine(Status());
@@ -212,12 +231,13 @@ public static class Host
     static string Status()
     {
         GameManager gm = GameManager.instance;
-        if (gm == null || Engine.ActiveScene != "main") return "scene " + Engine.ActiveScene;
+        Level level = gm != null ? gm.GetCurrentLevel() : null;
+        if (level == null) return "scene " + Engine.ActiveScene;
+        string line = "scene " + Engine.ActiveScene + ", state " + gm.stateInputHandler.GetCurrentGameState() + ", at " + level.levelId + " (" + level.width + "x" + level.height + ")";
         Player p = gm.player;
-        string where = p == null || p.tile == null ? "-" : p.tile.x + "," + p.tile.y;
-        string level = gm.GetCurrentLevel() != null ? gm.GetCurrentLevel().levelId : "-";
-        return "scene main, state " + gm.stateInputHandler.GetCurrentGameState() + ", level " + level + ", tile " + where
-            + (p == null ? "" : ", HP " + p.hitPoints + "/" + p.maxHitPoints + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level)
-            + ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        if (p != null)
+            line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
+        return line + ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
     }
 }

@@ -222,6 +222,7 @@ public static class Scenes
         RecordButtons(records);
         Button(panel, "High Scores", records.Open);
         var achievements = Window<UIAchievementsWindow>(canvas, "Achievements");
+        SceneData.Achievements(achievements.achievementManager = Wiring.Shared<AchievementManager>());
         Button(achievements.gameObject, "Close", achievements.Close);
         Button(panel, "Achievements", achievements.Open);
         var soul = Window<UISoulEssence>(canvas, "Soul Essence");
@@ -344,7 +345,9 @@ public static class Scenes
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
             Wiring.Share((Component)levelGO.AddComponent(t));
-        MainCamera(true).orthographicSize = 6;
+        Camera camera = MainCamera(!editor);
+        camera.orthographicSize = 6;
+        if (editor) camera.gameObject.AddComponent<NavigationController>();
         GameObject canvas = Canvas();
         UIHandler ui = Wiring.Share(Wiring.Child(canvas, "UI").AddComponent<UIHandler>());
         gm.uiHandler = ui;
@@ -414,12 +417,61 @@ public static class Scenes
 
     static void EditorScene() => GameScene(true);
 
+    /// <summary>
+    /// The editor's object (switched on first, so the GameManager finds it), its tool buttons, and the level form and
+    /// item tool its Level and Item tools open; the EditorManager's inspector fields (campaign, compressed saves) as a
+    /// dropdown and a toggle. The camera pans instead of following a player.
+    /// </summary>
     static void EditorObjects(GameManager gm, GameObject canvas)
     {
         GameObject go = Root("EditorManager");
-        EditorManager editor = go.AddComponent<EditorManager>();
+        EditorManager editor = Wiring.Share(go.AddComponent<EditorManager>());
         editor.instance = gm;
         roots.Remove(go);
         roots.Insert(0, go);
+        GameObject panel = Window(canvas, "Editor", true);
+        Dropdown campaign = Dropdown(panel, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
+        campaign.onValueChanged.AddListener(i => editor.campaign = (Campaign.Id)i);
+        Ui.Toggle(panel, "Save Compressed", on => editor.saveCompressed = on);
+
+        var tools = Wiring.Share(Wiring.Child(panel, "Tools").AddComponent<LevelEditorInputManager>());
+        tools.preview = Wiring.Child(Wiring.Child(tools.gameObject, "Preview"), "Image").AddComponent<Image>();
+        tools.toolDetails = (RectTransform)Window(tools.gameObject, "Tool Details").transform;
+        tools.removeObj = Button(tools.gameObject, "Remove", tools.SelectRemoveTool);
+        tools.addWall = Button(tools.gameObject, "Wall", tools.SelectAddWallTool);
+        tools.addFence = Button(tools.gameObject, "Fence", tools.SelectAddFenceTool);
+        tools.changeDestructibleObstacle = Button(tools.gameObject, "Destructible", tools.SelectChangeDestructableStatusTool);
+        tools.lvlChange = Button(tools.gameObject, "Level Change", tools.SelectAddLevelChange);
+        tools.door = Button(tools.gameObject, "Door", tools.SelectAddDoorTool);
+        tools.monster = Button(tools.gameObject, "Monster", tools.SelectMonsterTool);
+        tools.tileFloor = Button(tools.gameObject, "Floor", tools.SelectTileFloorTool);
+        tools.item = Button(tools.gameObject, "Item", tools.SelectItemTool);
+        tools.level = Button(tools.gameObject, "Level", tools.SelectLevelTool);
+        tools.interactable = Button(tools.gameObject, "Interactable", tools.SelectInteractableTool);
+        tools.decoration = Button(tools.gameObject, "Decoration", tools.SelectDecorationTool);
+        tools.cropMap = Button(tools.gameObject, "Crop", tools.SelectCropMapTool);
+        tools.addRiverBtn = Button(tools.gameObject, "River", tools.SelectAddRiverTool);
+        tools.addRoadBtn = Button(tools.gameObject, "Road", tools.SelectAddRoadTool);
+        tools.cropConfirmButton = Button(tools.gameObject, "Confirm Crop", tools.ConfirmCrop);
+        tools.cropConfirmButton.gameObject.SetActive(false);
+        Button(tools.gameObject, "Randomize Floors", tools.RandomizeTileGraphics);
+
+        var details = Window<LevelEditionDetails>(panel, "Level Details");
+        tools.levelEditionDetails = details;
+        foreach (var f in typeof(LevelEditionDetails).GetFields().Where(f => f.FieldType == typeof(InputField)))
+            f.SetValue(details, Wiring.Add(Wiring.Child(details.gameObject, f.Name), typeof(InputField)));
+        details.dungeonGenerationTypeDropDown = Dropdown(details.gameObject, "dungeonGenerationTypeDropDown", new string[0], details.OnDungeonGenerationChange);
+        details.dungeonThemeDropDown = Dropdown(details.gameObject, "dungeonThemeDropDown", new string[0], () => { });
+        Button(details.gameObject, "Prefill", details.Prefill);
+        Button(details.gameObject, "Generate", details.GenerateLevel);
+        Button(details.gameObject, "Load", details.LoadLevel);
+        Button(details.gameObject, "Save", details.SaveLevel);
+        details.layeredDungeonToolBtn = Button(details.gameObject, "Layered Dungeon", details.LayeredDungeonToolSelection);
+        Button(details.gameObject, "Save Layered Dungeon", details.SaveLayeredDungeon);
+
+        var items = Window<EditorItemCreation>(panel, "Item Creation");
+        tools.editorItemCreation = items;
+        items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
+        items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item", new string[0], () => { });
     }
 }

@@ -34,7 +34,7 @@ public static class Ui
     public static T Find<T>(string name, bool preferInteractable) where T : Component
     {
         T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => Matches(c.gameObject, name)).ToArray();
-        if (found.Length == 0) throw new ArgumentException("no " + typeof(T).Name + " named '" + name + "' on screen");
+        if (found.Length == 0) throw new Host.CommandException("no " + typeof(T).Name + " named '" + name + "' on screen");
         if (preferInteractable)
             foreach (T c in found)
                 if (c is Selectable s && s.isActiveAndEnabled && s.IsInteractable()) return c;
@@ -45,13 +45,32 @@ public static class Ui
     {
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             if (Matches(t.gameObject, name)) return t.gameObject;
-        throw new ArgumentException("nothing named '" + name + "' on screen");
+        throw new Host.CommandException("nothing named '" + name + "' on screen");
     }
 
+    /// <summary>
+    /// The control named by the first words of words (as many as match), and the rest of the line after its name.
+    /// </summary>
+    public static (T, string) FindByPrefix<T>(string[] words, int minRest) where T : Component
+    {
+        for (int n = words.Length - minRest; n >= 1; n--)
+        {
+            string name = string.Join(' ', words.Take(n));
+            if (UnityEngine.Object.FindObjectsOfType<T>().Any(c => Matches(c.gameObject, name)))
+                return (Find<T>(name, true), string.Join(' ', words.Skip(n)));
+        }
+        throw new Host.CommandException("no " + typeof(T).Name + " named '" + string.Join(' ', words) + "' on screen");
+    }
+
+    /// <summary>By the object's name, its label, or the label of the row it sits in (a trailing colon aside).</summary>
     static bool Matches(GameObject go, string name)
     {
-        if (string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase)) return true;
+        if (Same(go.name, name)) return true;
         Text label = go.GetComponentInChildren<Text>();
-        return label != null && string.Equals(label.text.Trim(), name, StringComparison.OrdinalIgnoreCase);
+        if (label != null && Same(label.text, name)) return true;
+        Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
+        return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
     }
+
+    static bool Same(string a, string b) => string.Equals(a.Trim().TrimEnd(':'), b.Trim().TrimEnd(':'), StringComparison.OrdinalIgnoreCase);
 }

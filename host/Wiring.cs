@@ -111,12 +111,14 @@ public static class Wiring
         return made;
     }
 
-    /// <summary>The shared instance, made the first time inside the UI object that first needs it (else at the scene's root).</summary>
+    /// <summary>The shared instance, made the first time inside the UI object that first needs it (a manager, and one a
+    /// world object needs, at the scene's root).</summary>
     static Component SharedInstance(Type t, Component owner = null)
     {
         if (!shared.TryGetValue(t, out Component c) || c == null)
         {
-            GameObject parent = owner != null && owner.transform is RectTransform ? owner.gameObject : sharedRoot.gameObject;
+            bool manager = t.Name.EndsWith("Manager");
+            GameObject parent = owner != null && owner.transform is RectTransform && !manager ? owner.gameObject : sharedRoot.gameObject;
             shared[t] = c = Companions(Child(parent, t.Name), t).AddComponent(t);
         }
         return c;
