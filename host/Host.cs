@@ -183,11 +183,15 @@ public static class Host
     static void Frame()
     {
         Engine.RunFrame(FrameTime);
+        Prefabs.WireInstances();
         Watcher.Poll();
     }
 
-    /// <summary>Runs frames until the game has waited for input for quietFrames frames in a row (or a cap), then reports.</summary>
-    static void Settle(int quietFrames = 2)
+    /// <summary>
+    /// Runs frames until the game has waited for input for quietFrames frames in a row (half a second by default, which
+    /// a menu's opening takes), or a cap, then reports.
+    /// </summary>
+    static void Settle(int quietFrames = 15)
     {
         int quiet = 0;
         for (int i = 0; i < MaxFramesPerCommand && quiet < quietFrames && !Application.quitRequested; i++)

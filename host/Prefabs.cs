@@ -350,27 +350,41 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>The method a row calls when its button is clicked, by the row's type.</summary>
+    static readonly Dictionary<Type, string> rowClicks = new Dictionary<Type, string>
+    {
+        [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
+        [typeof(UIItemHolder)] = "SelectItem", [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
+        [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
+        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
+        [typeof(UIItemCategoryButton)] = "ShowItemCategory",
+    };
+
+    /// <summary>The buttons the instantiated windows hold, and the method each calls.</summary>
+    static readonly Dictionary<Type, string[]> windowButtons = new Dictionary<Type, string[]>
+    {
+        [typeof(UITutorialWindow)] = new[] { "Close", "OpenManual" }, [typeof(UIWorldEvent)] = new[] { "Close" },
+        [typeof(UIWorldMapChoice)] = new[] { "Ok", "Close" },
+    };
+
     /// <summary>
-    /// The buttons of instantiated rows call the row they belong to, as the prefab's click events do; Instantiate
-    /// here copies no listeners, so each new row is wired once it appears.
+    /// The buttons of rows and popups call the object they belong to, as the prefab's click events do; Instantiate
+    /// here copies no listeners, so each new one is wired once it appears.
     /// </summary>
     public static void WireInstances()
     {
         foreach (MonoBehaviour row in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
             if (!wired.Add(row)) continue;
-            Button button = row.GetComponent<Button>();
-            switch (row)
+            if (rowClicks.TryGetValue(row.GetType(), out string click))
             {
-                case LoadGameEntry entry:
-                    button.onClick.AddListener(entry.Click);
-                    if (entry.overrideWithBackupBtn != null) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
-                    break;
-                case UIActionBarSlot slot: button.onClick.AddListener(slot.Click); break;
-                case UITutorialWindow tutorial:
-                    Ui.Button(tutorial.gameObject, "Close Tutorial", () => tutorial.Close());
-                    break;
+                Button button = row.GetComponent<Button>() ?? (Button)Wiring.Add(row.gameObject, typeof(Button));
+                button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
+            if (row is LoadGameEntry entry && entry.overrideWithBackupBtn != null) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (windowButtons.TryGetValue(row.GetType(), out string[] methods))
+                foreach (string method in methods)
+                    Ui.Button(row.gameObject, Wiring.Words(method), new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, method)));
         }
         wired.RemoveWhere(r => r == null);
     }

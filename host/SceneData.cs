@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using F = FloorConfiguration.Id;
 using T = Temperature.Id;
 using Theme = DungeonGenerationTheme.Id;
@@ -241,16 +242,28 @@ public static class SceneData
         new LowHP.Config { level = LowHP.Level.VERY_LOW, alphaMinIntensity = 0.3f, alphaMaxIntensity = 0.6f, intensityChangeSpeed = 1f },
     };
 
+    /// <summary>The focus options and the talent cards the level-up screens show, each a button.</summary>
     public static void LevelUp(UILevelUpHandler h)
     {
         h.allFocusOptions = All<LvLUpContemplation.Id>().Select(id => new UILevelUpHandler.FocusStruct { id = id, icon = new Sprite() }).ToArray();
         h.frames = Enumerable.Range(1, 3).Select(level => new UILevelUpHandler.FrameByLevel { level = level, frameImage = new Sprite() }).ToArray();
         h.uiFocusOptions = Enumerable.Range(1, 4).Select(i =>
         {
-            UILevelUpFocus focus = Wiring.Child(h.levelUpContainer, "Focus " + i, false).AddComponent<UILevelUpFocus>();
+            Button b = Ui.Button(h.levelUpContainer, "Focus " + i, null);
+            b.gameObject.SetActive(false);
+            UILevelUpFocus focus = b.gameObject.AddComponent<UILevelUpFocus>();
             focus.uiLevelUpHandler = h;
+            b.onClick.AddListener(focus.ChooseFocus);
             return focus;
         }).ToArray();
+        UILevelUpTalentDrawScreen draw = h.uiLevelUpTalentDrawScreen;
+        draw.slots = Enumerable.Range(0, 4).Select(i =>
+        {
+            Button b = Ui.Button(draw.gameObject, "Talent " + (i + 1), () => draw.ChooseOption(i));
+            UILevelUpTalentSlot slot = b.gameObject.AddComponent<UILevelUpTalentSlot>();
+            slot.uiLevelUpTalentDrawScreen = draw;
+            return slot;
+        }).ToList();
     }
 
     /// <summary>One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window.</summary>

@@ -53,15 +53,62 @@ public static class Scenes
 
     static Button Button(GameObject parent, string label, Action onClick) => Ui.Button(parent, label, onClick == null ? null : new UnityEngine.Events.UnityAction(onClick));
 
-    /// <summary>Fills what is left, sets the prefabs, then switches the roots on in order.</summary>
+    /// <summary>Fills what is left, wires the windows' buttons, sets the prefabs, then switches the roots on in order.</summary>
     static void Start()
     {
         foreach (GameObject root in roots)
             foreach (Component c in root.GetComponentsInChildren<Component>(true))
                 if (c is MonoBehaviour && !Wiring.IsShared(c.GetType())) Wiring.Share(c);
         foreach (GameObject root in roots) Wiring.Fill(root);
+        foreach (var (type, field, method) in controls)
+            if (Wiring.IsShared(type)) Control(Wiring.Shared(type), field, method);
         foreach (GameObject root in roots) Prefabs.Fill(root);
         foreach (GameObject root in roots) root.SetActive(true);
+    }
+
+    /// <summary>The buttons of the game's windows and the method each calls; the field, when named, holds the button.</summary>
+    static readonly (Type type, string field, string method)[] controls =
+    {
+        (typeof(UIDecisionPopup), "okBtn", "OkBtnClick"), (typeof(UIDecisionPopup), "cancelBtn", "CancelBtnClick"),
+        (typeof(UIQuestReward), null, "Close"), (typeof(UIGameOver), null, "MainGoToMenu"),
+        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"), (typeof(UISpeedRunFinished), null, "IgnoreHighscores"),
+        (typeof(UIPickUpWindow), "pickupButton", "PickUpSelected"), (typeof(UIPickUpWindow), "pickupAllButton", "PickUpAll"),
+        (typeof(UIPickUpWindow), "compareItemsBtn", "CompareItem"), (typeof(UIPickUpWindow), null, "Close"),
+        (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
+        (typeof(UIMerchantWindow), "originalItemsBtn", "ShowOriginalItems"), (typeof(UIMerchantWindow), "soldToItemsBtn", "ShowSoldToItems"),
+        (typeof(UIMerchantWindow), "sellItemsBtn", "ShowSellItems"), (typeof(UIMerchantWindow), "compareItemsBtn", "CompareItem"),
+        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "SellItemForWhatIsLeft"),
+        (typeof(UIMerchantWindow), null, "CloseSellForWhatIsLeftWindow"), (typeof(UIMerchantWindow), null, "Close"),
+        (typeof(UIAltarOfPowerPopUp), "extractRunesBtn", "ExtractRunesClick"), (typeof(UIAltarOfPowerPopUp), "craftLegendaryBtn", "CraftLegendaryClick"),
+        (typeof(UIAltarOfPowerPopUp), "forgeBtn", "ForgeClick"), (typeof(UIAltarOfPowerPopUp), "doRuneExtractionBtn", "DoRuneConversionClick"),
+        (typeof(UIAltarOfPowerPopUp), "runeOfferingBtn", "OfferRunesClick"), (typeof(UIAltarOfPowerPopUp), "cancelBtn", "CloseBtnClick"),
+        (typeof(UIAltarOfPowerPopUp), null, "OkBtnClick"),
+        (typeof(UILevelUpHandler), "drawTalentsButton", "GoToTalentSelection"), (typeof(UILevelUpHandler), "finishLevelUpButton", "FinishLevelUp"),
+        (typeof(UILevelUpHandler), null, "NextStep"), (typeof(UILevelUpTalentDrawScreen), "reShuffleBtn", "ReShuffle"),
+        (typeof(UIStoryPoint), "nextButton", "Close"),
+        (typeof(UIGold), "confirmDropBtn", "ConfirmGoldDrop"), (typeof(UIGold), "cancelDropBtn", "CancelGoldDrop"), (typeof(UIGold), null, "DropGoldAction"),
+        (typeof(UIExtendedGUI), null, "ShowCharacterInfo"), (typeof(UIExtendedGUI), null, "ShowInventoryInfo"), (typeof(UIExtendedGUI), null, "ShowTalentInfo"),
+        (typeof(UIExtendedGUI), null, "ShowQuestsInfo"), (typeof(UIExtendedGUI), "spellsBtn", "ShowSpellsInfoAction"), (typeof(UIExtendedGUI), null, "ShowMapInfoAction"),
+        (typeof(UIExtendedGUI), null, "CloseExtendedGUI"),
+        (typeof(UIItemDetail), "useBtn", "UseAction"), (typeof(UIItemDetail), "equipBtn", "EquipAction"), (typeof(UIItemDetail), "dropBtn", "DropAction"),
+        (typeof(UIItemDetail), "learnBtn", "LearnAction"), (typeof(UISpellLearning), null, "Confirm"), (typeof(UISpellLearning), null, "Close"),
+        (typeof(GameLog), "showBtn", "ShowLog"), (typeof(GameLog), "hideBtn", "HideLog"),
+        (typeof(UIInventoryHolder), "sortByNameBtn", "SortByName"), (typeof(UIInventoryHolder), "sortByTimeAddedBtn", "SortByTimeOfAddition"),
+        (typeof(UIActionBarsController), null, "GoToPreviusActionBar"), (typeof(UIActionBarsController), null, "GoToNextActionBar"),
+    };
+
+    /// <summary>The button in the field (or a new one) calls the method; its label says what it does.</summary>
+    static void Control(Component c, string field, string method)
+    {
+        string label = Wiring.Words(System.Text.RegularExpressions.Regex.Replace(method, "(BtnClick|Click|Action)$", ""));
+        var call = (Action)Delegate.CreateDelegate(typeof(Action), c, method);
+        Button b = field != null ? c.GetType().GetField(field).GetValue(c) as Button : null;
+        if (b == null) b = Button(c.gameObject, label, call);
+        else
+        {
+            b.GetComponentInChildren<Text>(true).text = label;
+            b.onClick.AddListener(new UnityEngine.Events.UnityAction(call));
+        }
     }
 
     static GameObject Canvas()
@@ -387,6 +434,8 @@ public static class Scenes
         MenuButtons(Wiring.Shared<UIMenu>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
+        levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
+        levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);

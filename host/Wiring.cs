@@ -46,6 +46,8 @@ public static class Wiring
 
     public static T Shared<T>() where T : Component => (T)SharedInstance(typeof(T));
 
+    public static Component Shared(Type t) => SharedInstance(t);
+
     /// <summary>Fills the null fields of every game behaviour in the hierarchy under root, and of what that makes.</summary>
     public static void Fill(GameObject root, bool prefab = false)
     {
@@ -124,7 +126,7 @@ public static class Wiring
         return c;
     }
 
-    static string Words(string name) => char.ToUpper(name[0]) + System.Text.RegularExpressions.Regex.Replace(name.Substring(1), "([A-Z])", " $1").ToLower();
+    public static string Words(string name) => char.ToUpper(name[0]) + System.Text.RegularExpressions.Regex.Replace(name.Substring(1), "([A-Z])", " $1").ToLower();
 
     /// <summary>What a behaviour looks for on its own object, added before it; a stat line's label.</summary>
     static GameObject Companions(GameObject go, Type t)
