@@ -237,7 +237,8 @@ public static class Host
         GameManager gm = GameManager.instance;
         Level level = gm != null ? gm.GetCurrentLevel() : null;
         if (level == null) return "scene " + Engine.ActiveScene;
-        string line = "scene " + Engine.ActiveScene + ", state " + gm.stateInputHandler.GetCurrentGameState() + ", at " + level.levelId + " (" + level.width + "x" + level.height + ")";
+        string line = "scene " + Engine.ActiveScene + ", state " + gm.stateInputHandler.GetCurrentGameState() + ", at " + level.levelId + " (" + level.width + "x" + level.height
+            + ", " + level.GetNPCs().Count + " NPCs)";
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints

@@ -443,6 +443,13 @@ public static class Scenes
         top.currentStatusEffects = Wiring.Share(Wiring.Child(top.gameObject, "Status").AddComponent<UIStatusEffectsGroup>());
         SceneData.StatusEffects(top.currentStatusEffects);
         SceneData.DungeonDifficulty(Wiring.Share(Wiring.Child(canvas, "Difficulty").AddComponent<UIDungeonDifficulty>()));
+        TwitchManager twitch = managers.GetComponent<TwitchManager>();
+        GameObject votes = Window(canvas, "Twitch Votes", true);
+        twitch.twitchVotingPanelText = Ui.Label(votes, "Votes", "");
+        twitch.twitchVotingPanelPositive = Window(votes, "Positive Vote");
+        twitch.twitchVotingPanelPositiveCommand = Ui.Label(twitch.twitchVotingPanelPositive, "Command", "");
+        twitch.twitchVotingPanelNegative = Window(votes, "Negative Vote");
+        twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
