@@ -33,7 +33,7 @@ public static class Host
             {
                 case "--data" when i + 1 < args.Length: Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--editor": Application.isEditor = true; break;
-                case "--scene" when i + 1 < args.Length: scene = args[++i]; break;
+                case "--scene" when i + 1 < args.Length && Scenes.names.Contains(args[i + 1]): scene = args[++i]; break;
                 default:
                     output.WriteLine("usage: host [--data DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
                     return 2;

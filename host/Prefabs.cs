@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,30 +42,30 @@ public static class Prefabs
         ["tutorialWindowPrefab"] = () => Row("Tutorial", typeof(UITutorialWindow)),
         ["uiAchievementPrefab"] = () => Row("Achievement", typeof(UIAchievement)),
         ["achievementDisplayPrefab"] = () => Row("AchievementRow", typeof(UIAchievementDisplay)),
-        ["actionButtonPrefab"] = () => Row("ActionSlot", typeof(Image), typeof(Button), typeof(UIActionBarSlot)),
-        ["loadGameEntryPrefab"] = () => Row("SavedGame", typeof(Image), typeof(Button), typeof(LoadGameEntry)),
+        ["actionButtonPrefab"] = () => Row("ActionSlot", typeof(Button), typeof(UIActionBarSlot)),
+        ["loadGameEntryPrefab"] = () => Row("SavedGame", typeof(Button), typeof(LoadGameEntry)),
         ["contextualTileMenuPrefab"] = () => Row("TileMenu", typeof(ContextualTileMenu)),
-        ["contextualTileMenuOptionPrefab"] = () => Row("TileMenuOption", typeof(Image), typeof(Button), typeof(ContextualTileMenuOption)),
+        ["contextualTileMenuOptionPrefab"] = () => Row("TileMenuOption", typeof(Button), typeof(ContextualTileMenuOption)),
         ["uiWorldMapEventPrefab"] = () => Row("WorldEvent", typeof(UIWorldEvent)),
         ["uiWorldMapEventChoicePrefab"] = () => Row("WorldEventChoice", typeof(UIWorldMapChoice)),
         ["impactPrefab"] = () => Row("Impact", typeof(UIWorldMapEventImpact)),
         ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
-        ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Image), typeof(Button), typeof(UIItemHolder)),
-        ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Image), typeof(Button), typeof(UIMerchantItemHolder)),
-        ["uiPickedItemItemHolderPrefab"] = () => Row("PickUpRow", typeof(Image), typeof(Button), typeof(UIPickUpItemHolder)),
-        ["uiTalentGOPrefab"] = () => Row("TalentRow", typeof(Image), typeof(Button), typeof(UITalent)),
-        ["uiSpellGOPrefab"] = () => Row("SpellRow", typeof(Image), typeof(Button), typeof(UISpell)),
-        ["uiQuestGOPrefab"] = () => Row("QuestRow", typeof(Image), typeof(Button), typeof(UIQuest)),
+        ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
+        ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
+        ["uiPickedItemItemHolderPrefab"] = () => Row("PickUpRow", typeof(Button), typeof(UIPickUpItemHolder)),
+        ["uiTalentGOPrefab"] = () => Row("TalentRow", typeof(Button), typeof(UITalent)),
+        ["uiSpellGOPrefab"] = () => Row("SpellRow", typeof(Button), typeof(UISpell)),
+        ["uiQuestGOPrefab"] = () => Row("QuestRow", typeof(Button), typeof(UIQuest)),
         ["uiQuestRequirementGOPrefab"] = () => Row("RequirementRow", typeof(UIQuestRequirement)),
         ["uiItemAdditionalInfoSlotPrefab"] = () => Row("InfoRow", typeof(UIItemAdditionalInfoSlot)),
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
-        ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Image), typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
-        ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Image), typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
+        ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
+        ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
         ["uiSpeedRunRecordPrefab"] = () => Row("RecordRow", typeof(UISpeedRunRecord)),
-        ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Image), typeof(Button), typeof(UIInputActionHelpTopic)),
-        ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Image), typeof(Button), typeof(UISoulEnhancement)),
+        ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
+        ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
         ["uiSupporterPrefab"] = () => Row("SupporterRow", typeof(UISupporter)),
         ["inputDetailPrefab"] = () => DetailRow(typeof(InputField)),
         ["dropdownDetailPrefab"] = () => DetailRow(typeof(Dropdown)),
@@ -86,7 +87,7 @@ public static class Prefabs
         {
             if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(GameObject).Assembly) continue;
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!byField.ContainsKey(f.Name) || f.GetValue(c) is UnityEngine.Object o && o != null) continue;
                     GameObject template = Get(f.Name);
@@ -363,7 +364,7 @@ public static class Prefabs
     /// <summary>The buttons the instantiated windows hold, and the method each calls.</summary>
     static readonly Dictionary<Type, string[]> windowButtons = new Dictionary<Type, string[]>
     {
-        [typeof(UITutorialWindow)] = new[] { "Close", "OpenManual" }, [typeof(UIWorldEvent)] = new[] { "Close" },
+        [typeof(UITutorialWindow)] = new[] { "Close" }, [typeof(UIWorldEvent)] = new[] { "Close" },
         [typeof(UIWorldMapChoice)] = new[] { "Ok", "Close" },
     };
 
@@ -381,7 +382,12 @@ public static class Prefabs
                 Button button = row.GetComponent<Button>() ?? (Button)Wiring.Add(row.gameObject, typeof(Button));
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
-            if (row is LoadGameEntry entry && entry.overrideWithBackupBtn != null) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is UITutorialWindow tutorial)
+            {
+                tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";
+                tutorial.manualBtn.onClick.AddListener(tutorial.OpenManual);
+            }
             if (windowButtons.TryGetValue(row.GetType(), out string[] methods))
                 foreach (string method in methods)
                     Ui.Button(row.gameObject, Wiring.Words(method), new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, method)));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,6 +13,7 @@ using UnityEngine.Video;
 /// </summary>
 public static class Scenes
 {
+    public static readonly string[] names = { "splash", "mainMenu", "main", "editor" };
     static readonly List<GameObject> roots = new List<GameObject>();
 
     public static void Build(string name)
@@ -54,7 +54,7 @@ public static class Scenes
     static Button Button(GameObject parent, string label, Action onClick) => Ui.Button(parent, label, onClick == null ? null : new UnityEngine.Events.UnityAction(onClick));
 
     /// <summary>Fills what is left, wires the windows' buttons, sets the prefabs, then switches the roots on in order.</summary>
-    static void Start()
+    static void Open()
     {
         foreach (GameObject root in roots)
             foreach (Component c in root.GetComponentsInChildren<Component>(true))
@@ -142,7 +142,7 @@ public static class Scenes
         splash.videosToPlay = new[] { new SplashScreenManager.VideoAndStructure { clip = new VideoClip(3), fadesAtEnd = true, secondsVideoIsCutShort = 0.5 } };
         splash.sceneToLoad = "mainMenu";
         splash.fadeDuration = 0.5;
-        Start();
+        Open();
     }
 
     // Main menu: the menu panel, the four creation menus, the load list and the menu's other screens.
@@ -281,7 +281,7 @@ public static class Scenes
         SceneData.Supporters(supporters);
         Button(supporters.gameObject, "Close", () => supporters.gameObject.SetActive(false));
         Button(panel, "Supporters", () => supporters.gameObject.SetActive(true));
-        Start();
+        Open();
     }
 
     /// <summary>A button whose helper forwards the click to its menu, as the creation menus' buttons do.</summary>
@@ -379,8 +379,7 @@ public static class Scenes
     /// </summary>
     static void GameScene(bool editor)
     {
-        GameObject gmGO = Root("GameManager");
-        GameManager gm = Wiring.Share(gmGO.AddComponent<GameManager>());
+        GameManager gm = Root("GameManager").AddComponent<GameManager>();
         GameObject managers = Root("Managers");
         Wiring.BeginScene(Root("Scene objects", typeof(RectTransform)));
         foreach (Type t in new[] { typeof(GameSaver), typeof(StateInputHandler), typeof(SoulEssenceManager), typeof(LevelUpManager), typeof(HighScoreManager),
@@ -453,9 +452,14 @@ public static class Scenes
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
+        DebugConsole console = Wiring.Shared<DebugConsole>();
+        console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));
+        console.text = console.inputField.textComponent;
+        console.inputField.onEndEdit.AddListener(_ => console.OnSubmit());
+        ui.debugConsoleInputGO = console.inputField.gameObject;
 
         if (editor) EditorObjects(gm, canvas);
-        Start();
+        Open();
     }
 
     static void MenuButtons(UIMenu m)
