@@ -145,7 +145,8 @@ public static class Scenes
         Open();
     }
 
-    // Main menu: the menu panel, the four creation menus, the load list and the menu's other screens.
+    // Main menu: the menu panel, the four creation menus (the difficulty screens with the timed and story mode toggles,
+    // whose text they change), the load list and the menu's other screens.
 
     static void MainMenuScene()
     {
@@ -160,8 +161,6 @@ public static class Scenes
         menu.mainCampaignButton = Button(panel, "Dawn of Shadows", menu.NewGame);
         menu.challengeDungeonButton = Button(panel, "Challenge Dungeon", menu.NewChallengeDungeon);
         menu.continueGameButton = Button(panel, "Continue", menu.ContinueLastGame);
-        Ui.Toggle(panel, "Timed Mode", menu.SetTimedMode);
-        Ui.Toggle(panel, "Story Mode", menu.SetStoryMode);
         Button(panel, "English", menu.ChangeLanguageToEnglish);
         menu.japaneseButtonText = Button(panel, "日本語", menu.ChangeLanguageToJapanese).GetComponentInChildren<Text>();
         Button(panel, "Quit", menu.QuitGame);
@@ -180,6 +179,8 @@ public static class Scenes
             Button b = Helper<UIChooseDifficultyButtonHelper>(gender.gameObject, id.ToString(), h => { h.chooseDifficultyMenu = gender; h.difficultyId = id; }, h => h.Click);
             return new UIChooseGenderAndDifficultyMenu.ButtonByDifficulty { button = b, difficultyId = id, features = DifficultyFeatures(id) };
         }).ToArray();
+        Ui.Toggle(gender.gameObject, "Timed Mode", menu.SetTimedMode);
+        Ui.Toggle(gender.gameObject, "Story Mode", menu.SetStoryMode);
         gender.confirmSelection = Button(gender.gameObject, "Confirm", gender.ConfirmSelection);
         Button(gender.gameObject, "Back", gender.Back);
         menu.chooseGenderAndDifficultyMenu = gender;
@@ -233,6 +234,8 @@ public static class Scenes
             Button b = Helper<UIChooseDifficultyForPreludeButtonHelper>(prelude.gameObject, id.ToString().Replace("Prelude", ""), h => { h.chooseDifficultyMenu = prelude; h.difficultyId = id; }, h => h.Click);
             return new UIPreludeChooseDifficultyMenu.ButtonByDifficulty { button = b, difficultyId = id, features = DifficultyFeatures(id) };
         }).ToArray();
+        Ui.Toggle(prelude.gameObject, "Timed Mode", menu.SetTimedMode);
+        Ui.Toggle(prelude.gameObject, "Story Mode", menu.SetStoryMode);
         prelude.confirmSelection = Button(prelude.gameObject, "Confirm", prelude.ConfirmSelection);
         Button(prelude.gameObject, "Back", prelude.Back);
         prelude.inhibitor = Wiring.Child(prelude.gameObject, "Inhibitor", false);

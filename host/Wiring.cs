@@ -92,7 +92,7 @@ public static class Wiring
 
     static Component MakeComponent(Component owner, FieldInfo f, Type t, bool prefab, Queue<Component> queue)
     {
-        if (t.Assembly == engine)
+        if (t.Assembly != typeof(GameManager).Assembly)
         {
             Type concrete = Concrete(t);
             if (concrete == null) return null;
@@ -137,6 +137,7 @@ public static class Wiring
         return go;
     }
 
+    /// <summary>An engine or outside type, or the abstract ones the game names (a renderer, a graphic, a collider).</summary>
     static Type Concrete(Type t)
     {
         if (!t.IsAbstract) return t;
