@@ -98,6 +98,7 @@ public static class Host
     /// <summary>Carries out one command; an exception from the game (a button's handler, say) is logged, as the engine logs it.</summary>
     static bool Execute(string line)
     {
+        Prefabs.WireInstances();
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = line.Substring(words[0].Length).Trim();
         switch (words[0])
@@ -183,7 +184,6 @@ public static class Host
     static void Frame()
     {
         Engine.RunFrame(FrameTime);
-        Prefabs.WireInstances();
         Watcher.Poll();
     }
 

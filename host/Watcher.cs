@@ -6,8 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// What a person would see, as text: new game-log lines and floating texts each frame, and after each command
-/// the texts of each window that opened and the changed texts of windows still open.
+/// What a person would see, as text: new game-log lines each frame and floating texts as they show (looked for
+/// every sixth frame; each shows for longer), and after each command the texts of each window that opened and
+/// the changed texts of windows still open.
 /// </summary>
 public static class Watcher
 {
@@ -35,6 +36,7 @@ public static class Watcher
             foreach (Transform entry in log.logEntriesContainer.transform)
                 if (logged.Add(entry.gameObject.GetInstanceID()) && entry.GetComponent<Text>() is Text line)
                     output.WriteLine("log: " + line.text);
+        if (Time.frameCount % 6 != 0) return;
         foreach (UIDynamicWorldText text in Object.FindObjectsOfType<UIDynamicWorldText>())
         {
             if (!(bool)showText.GetValue(text)) floating.Remove(text);
