@@ -98,7 +98,6 @@ public static class Host
     /// <summary>Carries out one command; an exception from the game (a button's handler, say) is logged, as the engine logs it.</summary>
     static bool Execute(string line)
     {
-        Prefabs.WireInstances();
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = line.Substring(words[0].Length).Trim();
         switch (words[0])
@@ -199,6 +198,7 @@ public static class Host
             Frame();
             quiet = Busy() ? 0 : quiet + 1;
         }
+        Prefabs.WireInstances();
         Watcher.Report();
     }
 

@@ -370,7 +370,7 @@ public static class Prefabs
 
     /// <summary>
     /// The buttons of rows and popups call the object they belong to, as the prefab's click events do; Instantiate
-    /// here copies no listeners, so each new one is wired before the next command can click it.
+    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it.
     /// </summary>
     public static void WireInstances()
     {
