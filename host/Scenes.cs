@@ -446,7 +446,9 @@ public static class Scenes
         SceneData.StatusEffects(top.currentStatusEffects);
         SceneData.DungeonDifficulty(Wiring.Share(Wiring.Child(canvas, "Difficulty").AddComponent<UIDungeonDifficulty>()));
         TwitchManager twitch = managers.GetComponent<TwitchManager>();
-        GameObject votes = Window(canvas, "Twitch Votes", true);
+        twitch.twitchClient = Wiring.Child(managers, "Twitch").AddComponent<TwitchChatter.TwitchChatClient>();
+        GameObject votes = twitch.twitchClient.gameplayWindow = Window(canvas, "Twitch Votes");
+        twitch.twitchClient.chatWindow = Window(canvas, "Twitch Chat");
         twitch.twitchVotingPanelText = Ui.Label(votes, "Votes", "");
         twitch.twitchVotingPanelPositive = Window(votes, "Positive Vote");
         twitch.twitchVotingPanelPositiveCommand = Ui.Label(twitch.twitchVotingPanelPositive, "Command", "");
