@@ -158,6 +158,8 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>A tile: its fog and explored renderers, its action animator and target square; a world-map tile also its
+    /// sight-blocking terrain, exploration amount, spreading shadow and quest icon, hidden.</summary>
     static GameObject TileTemplate(Type tileType)
     {
         GameObject go = Template(tileType.Name, typeof(SpriteRenderer));
@@ -169,6 +171,17 @@ public static class Prefabs
         tile.exploredRenderer = Wiring.Child(go, "Explored").AddComponent<SpriteRenderer>();
         tile.targetSquare = Wiring.Child(go, "Target", false);
         tile.targetSquare.AddComponent<SpriteRenderer>();
+        if (tile is WorldMapTile mapTile)
+        {
+            mapTile.lightBlocker = Wiring.Child(go, "Light Blocker", false);
+            mapTile.lightBlocker.layer = BlockingLayer;
+            mapTile.lightBlocker.AddComponent<BoxCollider2D>();
+            mapTile.explorationAmountGO = Wiring.Child(go, "Explored Amount", false);
+            Wiring.Child(mapTile.explorationAmountGO, "Text").AddComponent<Text>();
+            mapTile.shadowForming = Wiring.Child(go, "Shadow", false);
+            mapTile.questIcon = Wiring.Child(go, "Quest", false).AddComponent<QuestIcon>();
+            mapTile.questIcon.parent = mapTile;
+        }
         return go;
     }
 
