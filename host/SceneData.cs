@@ -64,6 +64,28 @@ public static class SceneData
         m.worldMapRoadsById = All<WorldMapRoad.Id>().Select(id => new DungeonThemeManager.WMRoadById { roadType = id, roadPrefab = Piece("Road " + id) }).ToArray();
     }
 
+    /// <summary>A few slow clouds over the levels that have them.</summary>
+    public static void Clouds(CloudManager m)
+    {
+        GameObject cloud = Engine.CreateAsset("Cloud");
+        Cloud c = cloud.AddComponent<Cloud>();
+        c.cloudSpriteRenderer = Wiring.Child(cloud, "Cloud").AddComponent<SpriteRenderer>();
+        c.cloudShadowRenderer = Wiring.Child(cloud, "Shadow").AddComponent<SpriteRenderer>();
+        c.fullColor = Color.white;
+        c.fullShadowColor = new Color(0, 0, 0, 0.3f);
+        c.lifetimeGrowing = c.lifetimeDying = 3;
+        m.cloudPrefabs = new[] { cloud };
+        m.minCloudSpeed = 0.2f;
+        m.maxCloudSpeed = 0.5f;
+        m.minCloudScale = 1;
+        m.maxCloudScale = 2;
+        m.cloudDurationMean = 30;
+        m.cloudDurationDeviation = 10;
+        m.timeBetweenCloudGeneration = 10;
+        m.minStartingClouds = 2;
+        m.maxStartingClouds = 5;
+    }
+
     /// <summary>One wall and one floor decoration for each theme, and each special decoration.</summary>
     public static void Decorations(DecorationManager m)
     {

@@ -394,6 +394,9 @@ public static class Scenes
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
             Wiring.Share((Component)levelGO.AddComponent(t));
+        GameObject world = Root("World effects");
+        world.AddComponent<SoulsManager>();
+        SceneData.Clouds(world.AddComponent<CloudManager>());
         Camera camera = MainCamera(!editor);
         camera.orthographicSize = 6;
         if (editor) camera.gameObject.AddComponent<NavigationController>();
