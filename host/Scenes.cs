@@ -264,17 +264,14 @@ public static class Scenes
         Button(panel, "Settings", settings.Open);
         var help = Window<UIHelp>(canvas, "Help");
         help.isInMainMenu = true;
-        Button(help.gameObject, "Done", help.Done);
-        Button(help.gameObject, "Reset Keys", help.ResetControllsToDefaut);
         Button(panel, "Help", help.Open);
         var records = Window<UISpeedRunTables>(canvas, "High Scores");
         records.inTitleScreen = true;
-        RecordButtons(records);
         Button(panel, "High Scores", records.Open);
         var achievements = Window<UIAchievementsWindow>(canvas, "Achievements");
         SceneData.Achievements(achievements.achievementManager = Wiring.Shared<AchievementManager>());
-        Button(achievements.gameObject, "Close", achievements.Close);
         Button(panel, "Achievements", achievements.Open);
+        ScreenButtons(help, achievements, records);
         var soul = Window<UISoulEssence>(canvas, "Soul Essence");
         soul.soulPointsManager = Wiring.Child(soul.gameObject, "SoulPoints").AddComponent<SoulEssenceManager>();
         SoulEssenceButtons(soul);
@@ -349,8 +346,12 @@ public static class Scenes
         return d;
     }
 
-    static void RecordButtons(UISpeedRunTables r)
+    /// <summary>The buttons of the screens the menu and the pause menu share: help, achievements and high scores.</summary>
+    static void ScreenButtons(UIHelp help, UIAchievementsWindow achievements, UISpeedRunTables r)
     {
+        Button(help.gameObject, "Done", help.Done);
+        Button(help.gameObject, "Reset Keys", help.ResetControllsToDefaut);
+        Button(achievements.gameObject, "Close", achievements.Close);
         r.eghossBtn = Button(r.gameObject, "Eghoss", r.SelectEghoss);
         r.dawnBtn = Button(r.gameObject, "Dawn", r.SelectDawn);
         r.challengeBtn = Button(r.gameObject, "Challenge", r.SelectChallenge);
@@ -437,6 +438,7 @@ public static class Scenes
         Wiring.Shared<UIMenu>().gameSettigns = Wiring.Shared<UISettings>();
         SettingsControls(Wiring.Shared<UISettings>());
         MenuButtons(Wiring.Shared<UIMenu>());
+        ScreenButtons(Wiring.Shared<UIHelp>(), Wiring.Shared<UIAchievementsWindow>(), Wiring.Shared<UISpeedRunTables>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
         levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
