@@ -26,7 +26,7 @@ public static class Host
     {
         Host.output = output;
         string scene = "splash";
-        Application.persistentDataPath = Path.GetFullPath("data");
+        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-host");
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
