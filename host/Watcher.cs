@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Watcher
 {
     public static TextWriter output;
-    /// <summary>The scene's windows: the screens the scene builder names, and the UI rows and popups the game instantiates.</summary>
+    /// <summary>The scene's windows as the scene builder names them; the popups the game instantiates are found by type.</summary>
     public static readonly List<GameObject> windows = new List<GameObject>();
     static readonly System.Type[] instantiatedWindows = { typeof(UITutorialWindow), typeof(UIWorldEvent), typeof(UIWorldMapChoice), typeof(UIAchievement), typeof(ContextualTileMenu) };
     static readonly FieldInfo showText = typeof(UIDynamicWorldText).GetField("showText", BindingFlags.Instance | BindingFlags.NonPublic);
