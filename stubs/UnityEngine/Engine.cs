@@ -278,20 +278,41 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, every OnDestroy of the tree runs while the whole tree is still there.
         static void DestroyTree(GameObject go)
         {
-            foreach (Transform child in go.tr.children.ToArray()) DestroyTree(child.go);
-            foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb) Forget(mb);
-            foreach (Component c in go.components) c.isDestroyed = true;
-            go.isDestroyed = true;
-            objects.Remove(go);
+            var tree = new List<GameObject>();
+            CollectTree(go, tree);
+            foreach (GameObject g in tree)
+                foreach (Component c in g.components.ToArray())
+                    if (c is MonoBehaviour mb) SendOnDestroy(mb);
+            foreach (GameObject g in tree)
+            {
+                foreach (Component c in g.components.ToArray())
+                    if (c is MonoBehaviour mb) Forget(mb);
+                foreach (Component c in g.components) c.isDestroyed = true;
+                g.isDestroyed = true;
+                objects.Remove(g);
+            }
+        }
+
+        static void CollectTree(GameObject go, List<GameObject> tree)
+        {
+            tree.Add(go);
+            foreach (Transform child in go.tr.children.ToArray()) CollectTree(child.go, tree);
+        }
+
+        static void SendOnDestroy(MonoBehaviour mb)
+        {
+            if (mb.isDestroyed || mb.onDestroySent) return;
+            mb.onDestroySent = true;
+            if (mb.awoken) Send(mb, "OnDestroy");
         }
 
         static void Forget(MonoBehaviour mb)
         {
             if (mb.isDestroyed) return;
-            if (mb.awoken) Send(mb, "OnDestroy");
+            SendOnDestroy(mb);
             mb.isDestroyed = true;
             behaviours.Remove(mb);
         }

@@ -245,7 +245,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, startQueued, onEnableCalled;
+        internal bool awoken, started, startQueued, onEnableCalled, onDestroySent;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
