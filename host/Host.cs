@@ -243,6 +243,26 @@ public static class Host
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
                 + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
-        return line + ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        return p == null ? line : line + "\n" + Sight(level, p);
+    }
+
+    /// <summary>What the screen shows around the player: the creatures, exits, doors, objects and items on the tiles in view.</summary>
+    static string Sight(Level level, Player p)
+    {
+        var seen = new List<string>();
+        foreach (Tile[] column in level.tiles)
+            foreach (Tile t in column)
+            {
+                if (t == null || t.visibleState != TileVisibilityState.VISIBLE) continue;
+                string at = " " + t.x + "," + t.y;
+                if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
+                if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
+                if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
+                if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
+                if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
+                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => i.ToString().Split('\n')[0])) + at);
+            }
+        return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }
 }

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// The start (host/) in a process of its own, driven as a person would: commands on standard input, the text it
+/// shows on standard output. Send runs one command and then the status command, and returns what the command
+/// printed; Status and Sight hold the status that followed it. Each session gets a data folder of its own unless
+/// one is passed, so that two sessions share saves and settings.
+/// </summary>
+public sealed class HostSession : IDisposable
+{
+    private readonly Process host;
+    private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+    public readonly string DataFolder;
+    public readonly StringBuilder All = new StringBuilder();
+    public string Status { get; private set; } = "";
+    public string Sight { get; private set; } = "";
+
+    public HostSession(string dataFolder = null, params string[] options)
+    {
+        DataFolder = dataFolder ?? NewDataFolder();
+        var start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        start.ArgumentList.Add("--data");
+        start.ArgumentList.Add(DataFolder);
+        foreach (string option in options) start.ArgumentList.Add(option);
+        host = Process.Start(start);
+        host.OutputDataReceived += (_, e) => { if (e.Data == null) lines.CompleteAdding(); else lines.Add(e.Data); };
+        host.ErrorDataReceived += (_, _) => { };
+        host.BeginOutputReadLine();
+        host.BeginErrorReadLine();
+    }
+
+    public static string NewDataFolder() => Directory.CreateTempSubdirectory("game-test-").FullName;
+
+    /// <summary>Runs the commands (one a line) and returns what they printed.</summary>
+    public string Send(string commands)
+    {
+        host.StandardInput.WriteLine(commands.Replace("\r", "").Trim());
+        host.StandardInput.WriteLine("status");
+        var printed = new StringBuilder();
+        for (string line = Next(printed); line != "> status"; line = Next(printed))
+            printed.AppendLine(line);
+        Status = Next(printed);
+        Sight = Status.Contains(", tile ") ? Next(printed) : "";
+        return printed.ToString();
+    }
+
+    private string Next(StringBuilder printed)
+    {
+        if (!lines.TryTake(out string line, TimeSpan.FromMinutes(5)))
+            throw new InvalidOperationException("The host stopped or hung; it printed:\n" + All);
+        All.AppendLine(line);
+        return line;
+    }
+
+    /// <summary>The player's tile in the last status.</summary>
+    public (int x, int y) Tile
+    {
+        get
+        {
+            Match m = Regex.Match(Status, @"tile (\d+),(\d+)");
+            return (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
+        }
+    }
+
+    /// <summary>A number of the last status, e.g. Number("HP") or Number("level").</summary>
+    public int Number(string name) => int.Parse(Regex.Match(Status, name + @" (\d+)").Groups[1].Value);
+
+    /// <summary>The tiles of what the last status saw whose description starts with the given words.</summary>
+    public (int x, int y)[] Seen(string what) =>
+        Regex.Matches(Sight, Regex.Escape(what) + @"[^;]*? (\d+),(\d+)(?=;|$)")
+            .Select(m => (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))).ToArray();
+
+    /// <summary>Creates a character from the main menu: campaign button, then the creation screens' defaults and the name.</summary>
+    public string NewGame(string campaign = "Challenge Dungeon", string race = "Human", string characterClass = "Warrior", string name = "Tester")
+    {
+        Send("click " + campaign);
+        return Send($"click Confirm\nclick {race}\nclick Confirm\nclick {characterClass}\ntype Name {name}\nclick Confirm");
+    }
+
+    public void Dispose()
+    {
+        try
+        {
+            if (!host.HasExited)
+            {
+                host.StandardInput.WriteLine("quit");
+                host.StandardInput.Close();
+                if (!host.WaitForExit(60_000)) host.Kill(true);
+            }
+        }
+        finally { host.Dispose(); }
+    }
+}
