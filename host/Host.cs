@@ -122,6 +122,12 @@ public static class Host
                 if (toggle.isOn != (state == "on")) EventSystem.current.Click(toggle.gameObject);
                 break;
             }
+            case "slider":
+            {
+                (Slider slider, string value) = Ui.FindByPrefix<Slider>(words.Skip(1).ToArray(), 1);
+                slider.value = float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : throw new CommandException("not a number: " + value);
+                break;
+            }
             case "dropdown":
             {
                 (Dropdown dropdown, string choice) = Ui.FindByPrefix<Dropdown>(words.Skip(1).ToArray(), 1);

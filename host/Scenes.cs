@@ -308,9 +308,11 @@ public static class Scenes
         s.musicVolumeSlider = Slider(s.gameObject, "Music Volume", v => s.musicManager.SetMusicVolume(v));
         s.ambientVolumeSlider = Slider(s.gameObject, "Ambient Volume", v => s.musicManager.SetAmbientVolume(v));
         s.sfxVolumeSlider = Slider(s.gameObject, "SFX Volume", v => s.musicManager.SetSFXVolume(v));
+        foreach (Slider volume in new[] { s.masterVolumeSlider, s.musicVolumeSlider, s.ambientVolumeSlider, s.sfxVolumeSlider }) volume.minValue = -80;
         s.movingAnimationSpeedSlider = Slider(s.gameObject, "Movement Speed", s.ChangeMovementAnimationSpeed);
         s.meleeAnimationSpeedSlider = Slider(s.gameObject, "Melee Speed", s.ChangeMeleeAnimationSpeed);
         s.cameraDistanceSlider = Slider(s.gameObject, "Camera Distance", s.SaveCameraDistanceSliderValue);
+        s.cameraDistanceSlider.onValueChanged.AddListener(v => s.graphicsManager.SetCameraDistance(v));
         s.shakingEnabled = Ui.Toggle(s.gameObject, "Camera Shaking", _ => s.ToggleCameraShaking());
         s.tutorialEnabled = Ui.Toggle(s.gameObject, "Tutorial", _ => s.ToggleTutorial());
         s.showEnergyBar = Ui.Toggle(s.gameObject, "Energy Bar", _ => s.ToggleEnergyBar());
@@ -368,6 +370,7 @@ public static class Scenes
         s.removeBtn = Button(s.gameObject, "Remove", s.RemoveSoulEnhancement);
         s.toggleActivateBtn = Button(s.gameObject, "Activate", s.ToogleSoulEnhancement);
         s.removeDialog = Window(s.gameObject, "Remove Enhancement");
+        s.removeDialogText = Ui.Label(s.removeDialog, "Question", "");
         s.inhibitor = Wiring.Child(s.gameObject, "Inhibitor", false);
         Button(s.removeDialog, "Confirm", s.RemoveSoulEnhancementConfirm);
         Button(s.removeDialog, "Cancel", () => { s.removeDialog.SetActive(false); s.inhibitor.SetActive(false); });

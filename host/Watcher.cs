@@ -19,7 +19,7 @@ public static class Watcher
     static readonly FieldInfo showText = typeof(UIDynamicWorldText).GetField("showText", BindingFlags.Instance | BindingFlags.NonPublic);
     static readonly HashSet<int> logged = new HashSet<int>();
     static readonly HashSet<UIDynamicWorldText> floating = new HashSet<UIDynamicWorldText>();
-    static readonly Dictionary<GameObject, Dictionary<Text, string>> open = new Dictionary<GameObject, Dictionary<Text, string>>();
+    static readonly Dictionary<GameObject, Dictionary<Component, string>> open = new Dictionary<GameObject, Dictionary<Component, string>>();
 
     public static void Clear()
     {
@@ -58,11 +58,11 @@ public static class Watcher
                 open.Remove(window);
                 continue;
             }
-            Dictionary<Text, string> texts = Texts(window, shown);
-            if (!open.TryGetValue(window, out Dictionary<Text, string> before))
+            Dictionary<Component, string> texts = Texts(window, shown);
+            if (!open.TryGetValue(window, out Dictionary<Component, string> before))
             {
                 output.WriteLine("[" + window.name.Replace("(Clone)", "") + "]");
-                before = new Dictionary<Text, string>();
+                before = new Dictionary<Component, string>();
             }
             foreach (var t in texts)
                 if (!before.TryGetValue(t.Key, out string old) || old != t.Value)
@@ -73,16 +73,26 @@ public static class Watcher
         output.Flush();
     }
 
-    /// <summary>The window's active, non-empty texts, without those of the windows inside it.</summary>
-    static Dictionary<Text, string> Texts(GameObject window, List<GameObject> all)
+    /// <summary>
+    /// The window's active, non-empty texts, without those of the windows inside it; a slider's position and a toggle's
+    /// state as "name: value"; an achievement not earned yet, greyed, marked so.
+    /// </summary>
+    static Dictionary<Component, string> Texts(GameObject window, List<GameObject> all)
     {
-        var texts = new Dictionary<Text, string>();
-        foreach (Text text in window.GetComponentsInChildren<Text>())
+        var texts = new Dictionary<Component, string>();
+        bool Inner(Component c)
         {
-            bool inner = false;
-            for (Transform t = text.transform; t != window.transform && !inner; t = t.parent) inner = all.Contains(t.gameObject);
-            if (!inner && text.isActiveAndEnabled && text.text.Trim().Length > 0) texts[text] = text.text;
+            for (Transform t = c.transform; t != window.transform; t = t.parent)
+                if (all.Contains(t.gameObject)) return true;
+            return false;
         }
+        foreach (Text text in window.GetComponentsInChildren<Text>())
+            if (!Inner(text) && text.isActiveAndEnabled && text.text.Trim().Length > 0)
+                texts[text] = text.text + (text.GetComponentInParent<UIAchievementDisplay>() is UIAchievementDisplay a && text == a.achievementTitle && a.myFrame.color.a < 1 ? " (greyed)" : "");
+        foreach (Slider slider in window.GetComponentsInChildren<Slider>())
+            if (!Inner(slider)) texts[slider] = slider.name + ": " + slider.value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+        foreach (Toggle toggle in window.GetComponentsInChildren<Toggle>())
+            if (!Inner(toggle)) texts[toggle] = toggle.name + ": " + (toggle.isOn ? "on" : "off");
         return texts;
     }
 }
