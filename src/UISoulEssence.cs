@@ -144,16 +144,15 @@ public class UISoulEssence : MonoBehaviour {
     }
 
     /// <summary>
-    /// The cost test is strict, so an enhancement costing exactly the available essence cannot be
-    /// bought. When the enhancement is acquired, the toggle label and state text follow whether it
-    /// is currently active.
+    /// When the enhancement is acquired, the toggle label and state text follow whether it is
+    /// currently active.
     /// </summary>
     public void Select(UISoulEnhancement enhancement)    {
         explanation.SetActive(false);
 
         this.selectedEnhancement = enhancement;
         //ACQUIER
-        if(enhancement.GetEnhancement().GetCost() < amountAvailable && !soulPointsManager.IsAcquired(enhancement.GetEnhancement().id)) {
+        if(enhancement.GetEnhancement().GetCost() <= amountAvailable && !soulPointsManager.IsAcquired(enhancement.GetEnhancement().id)) {
             EnableAcquire();
             SetStateToNotAcquired();
         } else {
