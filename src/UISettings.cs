@@ -118,16 +118,9 @@ public class UISettings : MonoBehaviour
 
         compressGameSaveFiles.isOn = GameSaver.CompressSaveGameFilesEnabled();
         
-        // Without a stored key the toggle keeps its scene value while the cache stays unset, so
-        // AreSeasonalEasterEggEnabled returns false even though PlayerPrefs would default to
-        // enabled.
-        if (PlayerPrefs.HasKey(ENABLE_SEASONAL_EASTER_EGGS))
-        {
-            int loadedSeasonalEasterEggs = PlayerPrefs.GetInt(ENABLE_SEASONAL_EASTER_EGGS, 1);
-            enableSeasonalEasterEggs.isOn = loadedSeasonalEasterEggs == 1;
-            seasonalEasterEggEnabled = enableSeasonalEasterEggs.isOn;
-            
-        }
+        int loadedSeasonalEasterEggs = PlayerPrefs.GetInt(ENABLE_SEASONAL_EASTER_EGGS, 1);
+        enableSeasonalEasterEggs.isOn = loadedSeasonalEasterEggs == 1;
+        seasonalEasterEggEnabled = enableSeasonalEasterEggs.isOn;
         seasonalEasterEggEnabledLoaded = true;
 
         frameRate.text = GameManager.GetCurrentFrameRate().ToString();
@@ -300,9 +293,9 @@ public class UISettings : MonoBehaviour
     public void RestartTutorialMessages()
     {
         TutorialManager.CleanPlayed();
-        if (!tutorialEnabled.enabled)
+        if (!tutorialEnabled.isOn)
         {
-            tutorialEnabled.enabled = true;
+            tutorialEnabled.isOn = true;
             TutorialManager.SetTutorialEnabled(true);
         }
     }
