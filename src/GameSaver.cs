@@ -928,7 +928,7 @@ public class GameSaver : MonoBehaviour
 				CompressSaveGameFilesEnabled() && !exists) {
 			SaveLevel(gameName, level, GameManager.instance.gameVersion);
 			if (!GameManager.instance.inEditorMode) {
-				File.Delete(path);
+				File.Delete(GetLevelFileName(gameName, levelId, GameManager.instance.gameVersion, !CompressSaveGameFilesEnabled()));
 			}
 		}
 	}
