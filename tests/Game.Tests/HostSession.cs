@@ -43,6 +43,14 @@ public sealed class HostSession : IDisposable
 
     public static string NewDataFolder() => Directory.CreateTempSubdirectory("game-test-").FullName;
 
+    /// <summary>A data folder whose PlayerPrefs already hold these whole numbers, as earlier runs left them.</summary>
+    public static string NewDataFolder(params (string key, int value)[] prefs)
+    {
+        string folder = NewDataFolder();
+        File.WriteAllLines(Path.Combine(folder, "PlayerPrefs.txt"), prefs.Select(p => "i\t" + p.key + "\t" + p.value));
+        return folder;
+    }
+
     /// <summary>Runs the commands (one a line) and returns what they printed.</summary>
     public string Send(string commands)
     {
@@ -87,6 +95,14 @@ public sealed class HostSession : IDisposable
     {
         Send("click " + campaign);
         return Send($"click Confirm\nclick {race}\nclick Confirm\nclick {characterClass}\ntype Name {name}\nclick Confirm");
+    }
+
+    /// <summary>Runs the last commands, the one that ends the program among them, and waits for it to end.</summary>
+    public bool Finish(string commands)
+    {
+        host.StandardInput.WriteLine(commands.Replace("\r", "").Trim());
+        host.StandardInput.Close();
+        return host.WaitForExit(60_000);
     }
 
     public void Dispose()
