@@ -289,11 +289,13 @@ namespace UnityEngine
             foreach (GameObject g in tree)
             {
                 foreach (Component c in g.components.ToArray())
-                    if (c is MonoBehaviour mb) Forget(mb);
+                    if (c is MonoBehaviour mb && !mb.isDestroyed) SendOnDestroy(mb);
                 foreach (Component c in g.components) c.isDestroyed = true;
                 g.isDestroyed = true;
-                objects.Remove(g);
             }
+            // One pass each, not one removal an object: a level's tree holds tens of thousands.
+            behaviours.RemoveAll(mb => mb.isDestroyed);
+            objects.RemoveAll(o => o.isDestroyed);
         }
 
         static void CollectTree(GameObject go, List<GameObject> tree)
