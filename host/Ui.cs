@@ -34,6 +34,7 @@ public static class Ui
     public static T Find<T>(string name, bool preferInteractable) where T : Component
     {
         T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => Matches(c.gameObject, name)).ToArray();
+        if (found.Any(c => Named(c.gameObject, name))) found = found.Where(c => Named(c.gameObject, name)).ToArray();
         if (found.Length == 0) throw new Host.CommandException("no " + typeof(T).Name + " named '" + name + "' on screen");
         if (preferInteractable)
             foreach (T c in found)
@@ -65,11 +66,16 @@ public static class Ui
     /// <summary>By the object's name, its label, or the label of the row it sits in (a trailing colon aside).</summary>
     static bool Matches(GameObject go, string name)
     {
-        if (Same(go.name, name)) return true;
-        Text label = go.GetComponentInChildren<Text>();
-        if (label != null && Same(label.text, name)) return true;
+        if (Named(go, name)) return true;
         Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
+    }
+
+    /// <summary>By the object's name or its own label: such a match goes before one by the row it sits in.</summary>
+    static bool Named(GameObject go, string name)
+    {
+        Text label = go.GetComponentInChildren<Text>();
+        return Same(go.name, name) || label != null && Same(label.text, name);
     }
 
     static bool Same(string a, string b) => string.Equals(a.Trim().TrimEnd(':'), b.Trim().TrimEnd(':'), StringComparison.OrdinalIgnoreCase);
