@@ -261,7 +261,7 @@ public static class Host
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
                 if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
-                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => i.ToString().Split('\n')[0])) + at);
+                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])) + at);
             }
         return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }
