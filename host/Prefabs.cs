@@ -395,7 +395,14 @@ public static class Prefabs
                 Button button = row.GetComponent<Button>() ?? (Button)Wiring.Add(row.gameObject, typeof(Button));
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
-            if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is LoadGameEntry entry)
+            {
+                entry.name = entry.characterName;
+                Text label = entry.overrideWithBackupBtn.GetComponentInChildren<Text>(true);
+                label.text = SmartLocalization.LanguageManager.Instance.GetTextValue("ui.mainMenu.restoreBackup");
+                label.gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu.restoreBackup";
+                entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            }
             if (row is UITutorialWindow tutorial)
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";

@@ -281,8 +281,20 @@ public static class Scenes
         SceneData.Supporters(supporters);
         Button(supporters.gameObject, "Close", () => supporters.gameObject.SetActive(false));
         Button(panel, "Supporters", () => supporters.gameObject.SetActive(true));
+        foreach (Selectable control in canvas.GetComponentsInChildren<Selectable>(true))
+            if (menuLabels.TryGetValue(control.name, out string key))
+                control.GetComponentInChildren<Text>(true).gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu." + key;
         Open();
     }
+
+    /// <summary>The menu's controls whose labels are LocalizedText, by name, and their keys; the language buttons keep their own names.</summary>
+    static readonly Dictionary<string, string> menuLabels = new Dictionary<string, string>
+    {
+        ["Prelude"] = "prelude", ["Dawn of Shadows"] = "mainCampaign", ["Challenge Dungeon"] = "challengeDungeon", ["Continue"] = "continue",
+        ["Quit"] = "quit", ["Load Game"] = "load", ["Settings"] = "settings", ["Help"] = "help", ["High Scores"] = "leaderboards",
+        ["Achievements"] = "achievements", ["Soul Essence"] = "soulEssence", ["Supporters"] = "supporters", ["Back"] = "back",
+        ["Timed Mode"] = "timedMode", ["Story Mode"] = "storyMode", ["Random Name"] = "randomName", ["Load"] = "load", ["Delete"] = "delete",
+    };
 
     /// <summary>A button whose helper forwards the click to its menu, as the creation menus' buttons do.</summary>
     static Button Helper<T>(GameObject parent, string label, Action<T> setUp, Func<T, Action> click) where T : MonoBehaviour
@@ -433,7 +445,7 @@ public static class Scenes
             typeof(UISpeedRunFinished), typeof(UIGameOver), typeof(UIMerchantWindow), typeof(UIPickUpWindow), typeof(UIQuestReward), typeof(UIDecisionPopup),
             typeof(UIAltarOfPowerPopUp), typeof(UIStoryPoint), typeof(UIShadowAdvance), typeof(DebugConsole), typeof(UICharacterInfo), typeof(UIInventoryInfo),
             typeof(UITalentsInfo), typeof(UIQuestsInfo), typeof(UISpellsInfo), typeof(UIMapInfo), typeof(UISpellLearning), typeof(UILevelUpStatsScreen),
-            typeof(UILevelUpTalentDrawScreen), typeof(LowHP) })
+            typeof(UILevelUpTalentDrawScreen), typeof(LowHP), typeof(UITimedGame) })
             Wiring.Share(Window(canvas, t.Name).AddComponent(t));
         Wiring.Shared<UIMenu>().gameSettigns = Wiring.Shared<UISettings>();
         SettingsControls(Wiring.Shared<UISettings>());
