@@ -56,6 +56,17 @@ public sealed class HostSession : IDisposable
         return printed.ToString();
     }
 
+    /// <summary>Runs the commands, the last of which ends the program, and returns what they printed; false when it goes on running.</summary>
+    public bool Finish(string commands, out string printed)
+    {
+        host.StandardInput.WriteLine(commands.Replace("\r", "").Trim());
+        var text = new StringBuilder();
+        while (lines.TryTake(out string line, TimeSpan.FromSeconds(30))) text.AppendLine(line);
+        printed = text.ToString();
+        All.Append(printed);
+        return host.WaitForExit(10_000);
+    }
+
     private string Next(StringBuilder printed)
     {
         if (!lines.TryTake(out string line, TimeSpan.FromMinutes(5)))
