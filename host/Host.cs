@@ -204,7 +204,7 @@ public static class Host
 
     /// <summary>
     /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
-    /// entity's turn, or a window that does not take input yet.
+    /// entity's turn, or a window that does not take input (a story card opening or fading out).
     /// </summary>
     static bool Busy()
     {
@@ -219,7 +219,7 @@ public static class Host
         int current = (int)Private(scheduler, "current");
         bool playersTurn = entities.Count == 0 || current < entities.Count && entities[current] is Player && gm.player.energy > 0;
         UIStoryPoint story = gm.storyManager != null ? gm.storyManager.uiStoryWindow : null;
-        bool storyOpening = story != null && story.gameObject.activeInHierarchy && (float)Private(story, "timeSinceOpened") <= 1f;
+        bool storyOpening = story != null && story.gameObject.activeInHierarchy && ((float)Private(story, "timeSinceOpened") <= 1f || (bool)Private(story, "closing"));
         return !playersTurn || storyOpening;
     }
 

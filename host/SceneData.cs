@@ -222,6 +222,15 @@ public static class SceneData
             musicMood = storyMusic.TryGetValue(id, out MusicMood.Id mood) ? mood : id.ToString().StartsWith("MAIN_CAMPAING_INTRO") ? MusicMood.Id.Home : MusicMood.Id.General,
         }).ToList();
 
+    /// <summary>The story window: its picture fades in over a second, then its text scrolls up from below for three.</summary>
+    public static void StoryWindow(UIStoryPoint w)
+    {
+        w.storyIllustrationApperanceTime = 1;
+        w.textSpeed = 100;
+        w.textContainer = Wiring.Child(w.gameObject, "Text Container");
+        w.textContainer.transform.localPosition = new Vector3(0, -400, 0);
+    }
+
     public static void Bodies(BodyManager m) =>
         m.bodyHandlers = All<NPCTemplate.Id>().Select(id => new BodyManager.BodyHandlerForEntity { entityId = id, bodyPrefab = Prefabs.Get("body") }).ToArray();
 

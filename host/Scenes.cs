@@ -456,6 +456,7 @@ public static class Scenes
         levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
         levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
+        SceneData.StoryWindow(Wiring.Shared<UIStoryPoint>());
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);
         UITopGameGUI top = Wiring.Share(Wiring.Child(canvas, "Top").AddComponent<UITopGameGUI>());
