@@ -56,6 +56,40 @@ public class MenuTests
     }
 
     [Fact]
+    public void NewPreludeGameOpensOnItsStoryCardAndAsksBeforeReplacingTheSave()
+    {
+        using var game = new HostSession();
+        game.Send("click Prelude\nclick Hard");
+        Assert.Contains("[UIStoryPoint]", game.Send("click Confirm"));
+        Assert.Contains("state StoryTelling, at lvl_0", game.Status);
+        game.Send("Confirm");
+        Assert.Contains("state InGame, at lvl_0", game.Status);
+        game.Send("Cancel\nclick Exit to Main Menu");
+        Assert.Contains("\"difficulty\":" + (int)Difficulty.Id.PreludeHard, Read(Path.Combine(SaveFolder(game, "Prelude", "Eghoss"), "compressed", "character.rec")));
+
+        game.Send("click Prelude");
+        Assert.Contains("[Prelude Already Exists]", game.Send("click Confirm"));
+        game.Send("click Cancel");
+        Assert.Equal("scene mainMenu", game.Status);
+        game.Send("click Confirm\nclick Replace");
+        Assert.Contains("at lvl_0", game.Status);
+    }
+
+    [Fact]
+    public void NewMainCampaignGameStartsAtHomeWithTheChosenCharacter()
+    {
+        using var game = new HostSession();
+        game.Send("click Dawn of Shadows\nclick Female\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Druid");
+        string name = game.Send("click Random Name").Split('\n')[1].Trim();
+        Assert.Contains("Main campaing intro troll", game.Send("click Confirm"));
+        Assert.Contains("at home", game.Status);
+        game.Send("Confirm");
+        string sheet = game.Send("ViewCharacterInfo");
+        foreach (string shown in new[] { name, "Female", "Troll", "Druid" }) Assert.Contains("  " + shown + "\n", sheet);
+        Assert.True(File.Exists(Path.Combine(SaveFolder(game, "Main", name), "compressed", "character.rec")));
+    }
+
+    [Fact]
     public void ContinueAndTheLoadListLoadRestoreAndDelete()
     {
         string folder = HostSession.NewDataFolder();
