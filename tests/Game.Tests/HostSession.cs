@@ -64,6 +64,17 @@ public sealed class HostSession : IDisposable
         return printed.ToString();
     }
 
+    /// <summary>Runs the commands, the last of which ends the program, and returns what they printed; false when it goes on running.</summary>
+    public bool Finish(string commands, out string printed)
+    {
+        host.StandardInput.WriteLine(commands.Replace("\r", "").Trim());
+        var text = new StringBuilder();
+        while (lines.TryTake(out string line, TimeSpan.FromSeconds(30))) text.AppendLine(line);
+        printed = text.ToString();
+        All.Append(printed);
+        return host.WaitForExit(10_000);
+    }
+
     private string Next(StringBuilder printed)
     {
         if (!lines.TryTake(out string line, TimeSpan.FromMinutes(5)))
@@ -95,14 +106,6 @@ public sealed class HostSession : IDisposable
     {
         Send("click " + campaign);
         return Send($"click Confirm\nclick {race}\nclick Confirm\nclick {characterClass}\ntype Name {name}\nclick Confirm");
-    }
-
-    /// <summary>Runs the last commands, the one that ends the program among them, and waits for it to end.</summary>
-    public bool Finish(string commands)
-    {
-        host.StandardInput.WriteLine(commands.Replace("\r", "").Trim());
-        host.StandardInput.Close();
-        return host.WaitForExit(60_000);
     }
 
     public void Dispose()

@@ -51,7 +51,7 @@ public class PauseMenuTests
             game.Send("click Continue");
             Assert.Equal(tile, game.Tile);
             Meta.PauseMenu(game);
-            Assert.True(game.Finish("click Exit Game"));
+            Assert.True(game.Finish("click Exit Game", out _));
         }
         using (var again = new HostSession(data))
         {
