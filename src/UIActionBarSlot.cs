@@ -108,12 +108,10 @@ public class UIActionBarSlot : UIDragAndMoveHandler, IDropHandler, IPointerEnter
                 charge.SetActive(false);
             }
             UpdateItemAmounts();
+            tooltip.RemoveAll();
+            tooltip.AddItemToDescribe(usable);
+            usableMappedId = usable.GetUsableMappedId();
         }
-        // The tooltip and id lines also run when usable is null, and GetUsableMappedId would then
-        // be called on null.
-        tooltip.RemoveAll();
-        tooltip.AddItemToDescribe(usable);
-        usableMappedId = usable.GetUsableMappedId();
         return oldUsable;
     }
 
