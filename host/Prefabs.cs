@@ -33,7 +33,8 @@ public static class Prefabs
         ["itemBagPrefab"] = () => Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(ItemBag), typeof(ItemOnFloorTooltip)),
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
-        ["tilePathFXPrefab"] = () => Template("PathStep", typeof(SpriteRenderer)),
+        ["tilePathFXPrefab"] = () => Template("PathStep", typeof(ParticleSystem)),
+        ["fxTargetGOPrefab"] = () => Template("ProjectileTarget"),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
         ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
@@ -42,7 +43,7 @@ public static class Prefabs
         ["tutorialWindowPrefab"] = () => Row("Tutorial", typeof(UITutorialWindow)),
         ["uiAchievementPrefab"] = () => Row("Achievement", typeof(UIAchievement)),
         ["achievementDisplayPrefab"] = () => Row("AchievementRow", typeof(UIAchievementDisplay)),
-        ["actionButtonPrefab"] = () => Row("ActionSlot", typeof(Button), typeof(UIActionBarSlot)),
+        ["actionButtonPrefab"] = () => Row("ActionSlot", typeof(Button), typeof(CanvasGroup), typeof(UIActionBarSlot)),
         ["loadGameEntryPrefab"] = () => Row("SavedGame", typeof(Button), typeof(LoadGameEntry)),
         ["contextualTileMenuPrefab"] = () => Row("TileMenu", typeof(ContextualTileMenu)),
         ["contextualTileMenuOptionPrefab"] = () => Row("TileMenuOption", typeof(Button), typeof(ContextualTileMenuOption)),
@@ -138,11 +139,11 @@ public static class Prefabs
         return go;
     }
 
-    /// <summary>A body: its sprite, an anchor for each body part, and the entity it belongs to.</summary>
+    /// <summary>A body: its sprite (an object of its own, which a shapeshift hides), an anchor for each body part, and the entity it belongs to.</summary>
     static TBody Body<TBody>(GameObject bodyGO, Entity owner) where TBody : BaseBodyRenderer
     {
-        bodyGO.AddComponent<SpriteRenderer>();
         TBody body = bodyGO.AddComponent<TBody>();
+        body.bodyRenderer = Wiring.Child(bodyGO, "Sprite").AddComponent<SpriteRenderer>();
         body.owner = owner;
         body.bodyParts = Enum.GetValues<BodyPart.Id>().Select(id => new BaseBodyRenderer.BodyPartStruct { bodyPartId = id, bodyPartGO = Wiring.Child(bodyGO, id.ToString()) }).ToArray();
         foreach (var part in body.bodyParts) part.bodyPartGO.AddComponent<SpriteRenderer>();
@@ -364,11 +365,11 @@ public static class Prefabs
         return go;
     }
 
-    /// <summary>The method a row calls when its button is clicked, by the row's type.</summary>
+    /// <summary>The method a row calls when its button is clicked, by the row's type (an inventory row takes the click itself).</summary>
     static readonly Dictionary<Type, string> rowClicks = new Dictionary<Type, string>
     {
         [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
-        [typeof(UIItemHolder)] = "SelectItem", [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
+        [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
         [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
         [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
         [typeof(UIItemCategoryButton)] = "ShowItemCategory",
@@ -395,6 +396,7 @@ public static class Prefabs
                 Button button = row.GetComponent<Button>() ?? (Button)Wiring.Add(row.gameObject, typeof(Button));
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
+            if (row is UIActionBarSlot slot) slot.name = "Slot " + slot.hotKeyText.text;
             if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
             if (row is UITutorialWindow tutorial)
             {
