@@ -149,8 +149,11 @@ public static class Host
                 break;
             }
             case "drag":
-                EventSystem.current.DragAndDrop(Ui.FindObject(Arg(words, 1)), Ui.FindObject(Arg(words, 2)));
+            {
+                string[] ends = rest.Contains(" onto ") ? rest.Split(" onto ", 2) : new[] { Arg(words, 1), Arg(words, 2) };
+                EventSystem.current.DragAndDrop(Ui.FindObject(ends[0].Trim(), typeof(IDragHandler)), Ui.FindObject(ends[1].Trim(), typeof(IDropHandler)));
                 break;
+            }
             case "wait":
                 if (words.Length > 1)
                 {
@@ -165,6 +168,9 @@ public static class Host
                 break;
             case "status":
                 output.WriteLine(Status());
+                return true;
+            case "bar":
+                output.WriteLine(ActionBar());
                 return true;
             case "quit":
                 Application.Quit();
@@ -242,9 +248,26 @@ public static class Host
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
-                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level
+                + (p.targetedTile != null && p.targetedTile.targetSquare.activeSelf ? ", target " + p.targetedTile.x + "," + p.targetedTile.y : "");
         line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
         return p == null ? line : line + "\n" + Sight(level, p);
+    }
+
+    /// <summary>The active action bar as its icons show it: each mapped slot's key, what it holds, and its cooldown or count.</summary>
+    static string ActionBar()
+    {
+        GameManager gm = GameManager.instance;
+        if (gm == null || gm.actionBars == null) return "no action bar";
+        var slots = new List<string>();
+        foreach (UIActionBarSlot slot in gm.GetCurrentlyActiveActionBar().actionButtons)
+        {
+            if (!(Private(slot, "usable") is IUsable u)) continue;
+            string name = u is Spell s ? s.GetName() : u is Talent t ? t.GetTalentTranslatedName() : u.ToString().Split('\n')[0];
+            string state = slot.onCooldown.activeSelf ? " (" + (slot.onCooldownValue.text.Length > 0 ? "cooldown " + slot.onCooldownValue.text : "disabled") + ")" : "";
+            slots.Add(slot.hotKeyText.text + " " + name + state + (slot.amountText.text.Length > 0 ? " " + slot.amountText.text : ""));
+        }
+        return "action bar " + (gm.currentlyActiveActionBarIndex + 1) + ": " + (slots.Count == 0 ? "empty" : string.Join("; ", slots));
     }
 
     /// <summary>What the screen shows around the player: the creatures, exits, doors, objects and items on the tiles in view.</summary>

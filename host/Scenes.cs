@@ -406,9 +406,10 @@ public static class Scenes
         gm.uiHandler = ui;
         GameLog log = Wiring.Share(Wiring.Child(canvas, "GameLog").AddComponent<GameLog>());
         log.initialMaxLogEntries = 50;
-        UIActionBar bar = Wiring.Share(Wiring.Child(canvas, "ActionBar").AddComponent<UIActionBar>());
-        gm.actionBars = new[] { bar };
-        gm.actionBarsController = bar.gameObject.AddComponent<UIActionBarsController>();
+        GameObject bars = Wiring.Child(canvas, "ActionBars");
+        gm.actionBars = Enumerable.Range(1, 3).Select(i => Wiring.Child(bars, "ActionBar " + i).AddComponent<UIActionBar>()).ToArray();
+        Wiring.Share(gm.actionBars[0]);
+        gm.actionBarsController = bars.AddComponent<UIActionBarsController>();
         gm.dynamicWorldTextsContainer = Wiring.Child(canvas, "World Texts");
 
         GraphicsManager graphics = managers.GetComponent<GraphicsManager>();
@@ -461,6 +462,7 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
+        Wiring.Share(Wiring.Child(Wiring.Shared<UIInventoryInfo>().gameObject, "Item Detail").AddComponent<UIItemDetail>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));

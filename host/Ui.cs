@@ -41,11 +41,12 @@ public static class Ui
         return found[0];
     }
 
-    public static GameObject FindObject(string name)
+    /// <summary>The active object named name or whose label reads name; one with a component of type prefer first.</summary>
+    public static GameObject FindObject(string name, Type prefer = null)
     {
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (Matches(t.gameObject, name)) return t.gameObject;
-        throw new Host.CommandException("nothing named '" + name + "' on screen");
+        GameObject[] found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(go => Matches(go, name)).ToArray();
+        if (found.Length == 0) throw new Host.CommandException("nothing named '" + name + "' on screen");
+        return found.FirstOrDefault(go => prefer != null && go.GetComponent(prefer) != null) ?? found[0];
     }
 
     /// <summary>
@@ -62,11 +63,11 @@ public static class Ui
         throw new Host.CommandException("no " + typeof(T).Name + " named '" + string.Join(' ', words) + "' on screen");
     }
 
-    /// <summary>By the object's name, its label, or the label of the row it sits in (a trailing colon aside).</summary>
+    /// <summary>By the object's name, its label (its first text that reads anything), or the label of the row it sits in (a trailing colon aside).</summary>
     static bool Matches(GameObject go, string name)
     {
         if (Same(go.name, name)) return true;
-        Text label = go.GetComponentInChildren<Text>();
+        Text label = go.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text.Trim().Length > 0);
         if (label != null && Same(label.text, name)) return true;
         Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
