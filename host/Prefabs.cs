@@ -34,7 +34,6 @@ public static class Prefabs
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(ParticleSystem)),
-        ["fxTargetGOPrefab"] = () => Template("ProjectileTarget"),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
         ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
@@ -52,6 +51,7 @@ public static class Prefabs
         ["impactPrefab"] = () => Row("Impact", typeof(UIWorldMapEventImpact)),
         ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
+        ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
         ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
         ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
@@ -397,7 +397,14 @@ public static class Prefabs
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
             if (row is UIActionBarSlot slot) slot.name = "Slot " + slot.hotKeyText.text;
-            if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is LoadGameEntry entry)
+            {
+                entry.name = entry.characterName;
+                Text label = entry.overrideWithBackupBtn.GetComponentInChildren<Text>(true);
+                label.text = SmartLocalization.LanguageManager.Instance.GetTextValue("ui.mainMenu.restoreBackup");
+                label.gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu.restoreBackup";
+                entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            }
             if (row is UITutorialWindow tutorial)
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";
