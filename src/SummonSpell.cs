@@ -135,10 +135,7 @@ public class SummonSpell : SpellTemplate
                                     bool fromItem, float tearing, bool summonsDieOnSummmonerDeath,  int forceSummonArea, bool countForSummonerPool)
     {
         List<Tile> summonArea = GetSummonArea(targetTile, numSummons, forceSummonArea);
-        // The comparer ignores which tile is nearer the target and only returns the negated
-        // distance between the two tiles. It never returns a positive value for distinct tiles, so
-        // the resulting order is not a ranking by distance.
-        summonArea.Sort((Tile x, Tile y) => { return -Mathf.RoundToInt(Tile.StdDistance(x, y)); });
+        summonArea.Sort((Tile x, Tile y) => { return Tile.StdDistance(x, targetTile).CompareTo(Tile.StdDistance(y, targetTile)); });
         int numSpawned = 0;
         // Stops at numSummons or when the area runs out. If too few tiles are walkable, fewer
         // creatures spawn than were rolled, with no retry.
