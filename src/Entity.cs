@@ -418,10 +418,12 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	protected void AddSpell(Spell spell) {
 		Spell originalSpell = knownSpells.Find((Spell s) => s.GetTemplate().GetId() == spell.GetTemplate().GetId());
 
-		// An existing spell keeps the higher of the two levels and takes the new action-bar slots.
+		// An existing spell keeps the higher of the two levels and takes the new action-bar slots
+		// and the id the bars map it by.
 		if (originalSpell != null) {
 			originalSpell.SetLevel (Mathf.Max (spell.GetSpellLevel (), originalSpell.GetSpellLevel ()));
 			originalSpell.SetActionBarSlotsUsed(spell.GetActionBarSlotsUsed());
+			originalSpell.SetUsableMappedId(spell.GetUsableMappedId());
 		} else {
 			knownSpells.Add (spell);
 		}
