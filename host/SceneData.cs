@@ -250,6 +250,7 @@ public static class SceneData
         g.uiStatusEffects = All<StatusEffect.Id>().Select(id =>
         {
             GameObject icon = Wiring.Child(g.gameObject, id.ToString(), false);
+            icon.AddComponent<Image>();
             UIStatusEffect effect = icon.AddComponent<UIStatusEffect>();
             effect.statusEffectId = id;
             return new UIStatusEffectsGroup.UIStatusEffectStruct { statusEffectId = id, uiStatusEffect = effect };
