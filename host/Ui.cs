@@ -42,10 +42,10 @@ public static class Ui
         return found[0];
     }
 
-    /// <summary>The active object named name or whose label reads name; one with a component of type prefer first.</summary>
+    /// <summary>The active UI object named name or whose label reads name; one with a component of type prefer first.</summary>
     public static GameObject FindObject(string name, Type prefer = null)
     {
-        GameObject[] found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(go => Matches(go, name)).ToArray();
+        GameObject[] found = UnityEngine.Object.FindObjectsOfType<RectTransform>().Select(t => t.gameObject).Where(go => Matches(go, name)).ToArray();
         if (found.Length == 0) throw new Host.CommandException("nothing named '" + name + "' on screen");
         return found.FirstOrDefault(go => prefer != null && go.GetComponent(prefer) != null) ?? found[0];
     }
