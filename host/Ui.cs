@@ -42,11 +42,12 @@ public static class Ui
         return found[0];
     }
 
-    public static GameObject FindObject(string name)
+    /// <summary>The active UI object named name or whose label reads name; one with a component of type prefer first.</summary>
+    public static GameObject FindObject(string name, Type prefer = null)
     {
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (Matches(t.gameObject, name)) return t.gameObject;
-        throw new Host.CommandException("nothing named '" + name + "' on screen");
+        GameObject[] found = UnityEngine.Object.FindObjectsOfType<RectTransform>().Select(t => t.gameObject).Where(go => Matches(go, name)).ToArray();
+        if (found.Length == 0) throw new Host.CommandException("nothing named '" + name + "' on screen");
+        return found.FirstOrDefault(go => prefer != null && go.GetComponent(prefer) != null) ?? found[0];
     }
 
     /// <summary>
