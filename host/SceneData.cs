@@ -225,9 +225,13 @@ public static class SceneData
     public static void Bodies(BodyManager m) =>
         m.bodyHandlers = All<NPCTemplate.Id>().Select(id => new BodyManager.BodyHandlerForEntity { entityId = id, bodyPrefab = Prefabs.Get("body") }).ToArray();
 
-    /// <summary>One minute-long song for each mood the game defines.</summary>
-    public static void Music(AudioManager m) =>
+    /// <summary>One minute-long song for each mood the game defines, and the dodge, pick-up and drop sounds.</summary>
+    public static void Music(AudioManager m)
+    {
         m.songsInMoods = MusicMood.GetMoods().Select(mood => new AudioManager.SongsInMood { musicMod = mood.id, clips = new[] { AudioClip.Create(mood.id.ToString(), 44100 * 60, 1, 44100, false) } }).ToArray();
+        m.gameStaticSounds = new AudioManager.StaticGameSounds { dodgeSound = AudioClip.Create("dodge", 4410, 1, 44100, false),
+            pickupItem = AudioClip.Create("pickup", 4410, 1, 44100, false), dropItem = AudioClip.Create("drop", 4410, 1, 44100, false) };
+    }
 
     public static void Fog(FogTransitionManager m) =>
         m.configurations = All<FogTransitionManager.InnerFogId>().Select(id => new FogTransitionManager.InnerFogConfiguration { id = id, sprite = new Sprite() }).ToArray();
