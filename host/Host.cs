@@ -242,8 +242,11 @@ public static class Host
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
-                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level + ", xp " + p.currentXP;
         line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        // The status-effect icons the top bar shows.
+        List<string> effects = p == null ? new List<string>() : gm.uiHandler.uiTopGameGUI.currentStatusEffects.GetComponentsInChildren<UIStatusEffect>().Select(e => e.statusEffectId.ToString()).ToList();
+        if (effects.Count > 0) line += ", effects " + string.Join(" ", effects);
         return p == null ? line : line + "\n" + Sight(level, p);
     }
 
