@@ -889,7 +889,7 @@ public static class Formulas
         // the defender's rating outpaces the attacker's. Both ratings use a 0.15 power, so stat
         // gaps are heavily flattened: agility 100 against perception 100 at fate 0 gives about
         // 1.995 each, and 1 - 2.995 / (1 + 1.995 * 1.1) ≈ 0.04.
-        float sum = flatDodgeModifier + BASE_DODGE_CHANCE + Math.Max(0, 1 - ((1 + ratingOffensive) / (1 + ratingDefensyve * DODGE_DEFENDER_MULTIPLIER))) * DODGE_CAP + flatDodgeModifier;
+        float sum = flatDodgeModifier + BASE_DODGE_CHANCE + Math.Max(0, 1 - ((1 + ratingOffensive) / (1 + ratingDefensyve * DODGE_DEFENDER_MULTIPLIER))) * DODGE_CAP;
 
         foreach (ITemporalModifier donneTo in entity.GetTemporalModifiers(TemporalModifierType.ChangeFlatDodgeChance))
         {
