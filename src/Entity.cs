@@ -2602,12 +2602,11 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 
 	public int MitigateWithBlockAndArmor(int damage, out int blockedDamage, HashSet<WeaponType.DamageType> damageTypes, Entity attacker, Weapon attackerWeapon) {
 		blockedDamage = DoBlock(damage, damageTypes, attacker, attackerWeapon);
+		// The blocked amount comes off first; armor only reduces the portion left after blocking.
+		damage -= blockedDamage;
 
 		if (Formulas.HitWasCoveredByArmor (this)) {			
-			// Armor only reduces the portion left after blocking. If the hit is not covered by
-			// armor, the blocked amount is not subtracted from the returned damage, and the caller
-			// receives the unblocked total with blockedDamage reported separately.
-			damage = Formulas.MitigateDamageWithArmor (this, damage - blockedDamage);
+			damage = Formulas.MitigateDamageWithArmor (this, damage);
 		}
 
 		return damage;
