@@ -337,7 +337,6 @@ public static class Prefabs
         {
             projectile.speed = 15f;
             projectile.destroyOnHitInmediate = true;
-            projectile.fxTargetGOPrefab = Template(id + "Target");
         }
         if (fx is LightningEffect lightning) lightning.line = go.AddComponent<LineRenderer>();
         Finish(go);
