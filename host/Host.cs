@@ -283,6 +283,10 @@ public static class Host
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
+        // The creatures the player sees or senses, as the screen marks them, also on tiles out of sight.
+        foreach (Entity e in p.entitiesInView)
+            if (e is NPC sensed && sensed.tile != null && sensed.tile.visibleState != TileVisibilityState.VISIBLE && !sensed.IsDead())
+                seen.Add((p.IsEnemy(sensed) ? "enemy " : "npc ") + sensed.GetTranslatedName() + " " + sensed.tile.x + "," + sensed.tile.y);
         foreach (Tile[] column in level.tiles)
             foreach (Tile t in column)
             {
