@@ -52,9 +52,9 @@ public static class Prefabs
         ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
-        ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
-        ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
-        ["uiPickedItemItemHolderPrefab"] = () => Row("PickUpRow", typeof(Button), typeof(UIPickUpItemHolder)),
+        ["uiItemHolderPrefab"] = () => ButtonRow("ItemRow", typeof(UIItemHolder)),
+        ["uiMerchantItemHolderPrefab"] = () => ButtonRow("MerchantRow", typeof(UIMerchantItemHolder)),
+        ["uiPickedItemItemHolderPrefab"] = () => ButtonRow("PickUpRow", typeof(UIPickUpItemHolder)),
         ["uiTalentGOPrefab"] = () => Row("TalentRow", typeof(Button), typeof(UITalent)),
         ["uiSpellGOPrefab"] = () => Row("SpellRow", typeof(Button), typeof(UISpell)),
         ["uiQuestGOPrefab"] = () => Row("QuestRow", typeof(Button), typeof(UIQuest)),
@@ -123,6 +123,16 @@ public static class Prefabs
 
     /// <summary>A UI template: laid out by a RectTransform, as everything on a canvas is.</summary>
     static GameObject Row(string name, params Type[] components) => Template(name, components.Prepend(typeof(RectTransform)).ToArray());
+
+    /// <summary>A list row that is a button: its button and keyboard link fields are the row's own, as the row's code looks itself up through them.</summary>
+    static GameObject ButtonRow(string name, Type row)
+    {
+        GameObject go = Row(name, typeof(Button), row);
+        Component c = go.GetComponent(row);
+        foreach (FieldInfo f in row.GetFields())
+            if (f.FieldType == typeof(Button) || f.FieldType == typeof(ButtonKeyboardNavegator)) f.SetValue(c, go.GetComponent(f.FieldType));
+        return go;
+    }
 
     static GameObject Entity<TEntity, TBody>(string name) where TEntity : Entity where TBody : BaseBodyRenderer
     {
@@ -364,11 +374,11 @@ public static class Prefabs
         return go;
     }
 
-    /// <summary>The method a row calls when its button is clicked, by the row's type.</summary>
+    /// <summary>The method a row calls when its button is clicked, by the row's type (an inventory row takes the click itself).</summary>
     static readonly Dictionary<Type, string> rowClicks = new Dictionary<Type, string>
     {
         [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
-        [typeof(UIItemHolder)] = "SelectItem", [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
+        [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
         [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
         [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
         [typeof(UIItemCategoryButton)] = "ShowItemCategory",

@@ -288,16 +288,61 @@ public static class SceneData
         }).ToList();
     }
 
-    /// <summary>One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window.</summary>
+    /// <summary>
+    /// One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window, named
+    /// for the part ("BodySlot"); each with its hover tooltip, a hidden panel holding the item's details.
+    /// </summary>
     public static void EquipmentSlots(UIInventoryInfo inventory)
     {
         foreach (BodyPart.Id part in All<BodyPart.Id>().Except(new[] { BodyPart.Id.None, BodyPart.Id.LeftHandOffset, BodyPart.Id.RightHandOffSet }))
         {
-            GameObject go = Wiring.Child(inventory.gameObject, "Slot " + part);
+            GameObject go = Wiring.Child(inventory.gameObject, part + "Slot");
             UIEquipedSlot slot = part == BodyPart.Id.Ammo ? go.AddComponent<UIEquipedQuiver>() : go.AddComponent<UIEquipedSlot>();
             slot.typeId = part;
             slot.uiInventoryInfo = inventory;
+            GameObject tooltip = Wiring.Child(go, part + " Tooltip", false);
+            Watcher.windows.Add(tooltip);
+            slot.uiToolTipItemDetailedInformation = Wiring.Child(tooltip, "Details").AddComponent<UIItemDetailedInformation>();
         }
+    }
+
+    /// <summary>
+    /// The inventory's category tabs: a button for each group (weapons, armor, other) followed by its container of
+    /// category buttons, one per item type, each with its tooltip; all shown until a group is picked.
+    /// </summary>
+    public static void InventoryCategories(UIInventoryHolder holder)
+    {
+        holder.categoriesContainer = Wiring.Child(holder.gameObject, "Categories");
+        var groups = new (string name, ItemType.Id[] types)[]
+        {
+            ("Weapons", new[] { ItemType.Id.OneHandedWeapon, ItemType.Id.TwoHandedWeapon, ItemType.Id.RangedWeapon, ItemType.Id.Staff }),
+            ("Armor", new[] { ItemType.Id.Shield, ItemType.Id.BodyArmor, ItemType.Id.HeadGear, ItemType.Id.Shoulders, ItemType.Id.Hands, ItemType.Id.Wrist,
+                ItemType.Id.Waist, ItemType.Id.Legs, ItemType.Id.Feet, ItemType.Id.Ring }),
+            ("Other", new[] { ItemType.Id.Potion, ItemType.Id.Food, ItemType.Id.Wand, ItemType.Id.Scroll, ItemType.Id.SpellBook, ItemType.Id.GemsAndRunes,
+                ItemType.Id.Ammo, ItemType.Id.Key, ItemType.Id.Tool }),
+        };
+        var containers = new List<GameObject>();
+        for (int i = 0; i < groups.Length; i++)
+        {
+            UIInventoryGroupedCategory group = null;
+            Button tab = Ui.Button(holder.categoriesContainer, groups[i].name, () => group.ToggleCategory());
+            group = tab.gameObject.AddComponent<UIInventoryGroupedCategory>();
+            group.id = i;
+            group.inventoryHolder = holder;
+            group.groupedCategoryContainer = Wiring.Child(holder.categoriesContainer, groups[i].name + " Categories");
+            containers.Add(group.groupedCategoryContainer);
+            foreach (ItemType.Id type in groups[i].types)
+            {
+                UIItemCategoryButton category = null;
+                Button b = Ui.Button(group.groupedCategoryContainer, SmartLocalization.LanguageManager.Instance.GetTextValue(ItemType.I18N_ITEM_SUBTYPE_PREFIX + type), () => category.ShowItemCategory());
+                Wiring.Child(b.gameObject, "Tooltip").AddComponent<ToolTip>();
+                category = b.gameObject.AddComponent<UIItemCategoryButton>();
+                category.inventoryHolder = holder;
+                category.itemTypeId = type;
+            }
+        }
+        foreach (UIInventoryGroupedCategory group in holder.categoriesContainer.GetComponentsInChildren<UIInventoryGroupedCategory>(true))
+            group.groupedCategoryContainers = containers.ToArray();
     }
 
     public static void Supporters(UISupportersWindow w) =>

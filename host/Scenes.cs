@@ -461,6 +461,14 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
+        GameObject inventory = Wiring.Shared<UIInventoryInfo>().gameObject;
+        Wiring.Share(Wiring.Child(inventory, "Item Detail").AddComponent<UIItemDetail>());
+        SceneData.InventoryCategories(Wiring.Share(Wiring.Child(inventory, "Items").AddComponent<UIInventoryHolder>()));
+        UIGold gold = Wiring.Share(Wiring.Child(inventory, "Gold").AddComponent<UIGold>());
+        gold.amountInquiry = Window(gold.gameObject, "Drop Gold");
+        gold.amountToDropField = (InputField)Wiring.Add(Wiring.Child(gold.amountInquiry, "Amount"), typeof(InputField));
+        gold.confirmDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Confirm"), typeof(Button));
+        gold.cancelDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Cancel"), typeof(Button));
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));

@@ -21,7 +21,7 @@ public static class Wiring
     /// <summary>World objects the code links at run time; never made up for a field.</summary>
     static readonly Type[] runtimeOnly = { typeof(Tile), typeof(MovingObject), typeof(Obstruction), typeof(Door), typeof(Trap),
         typeof(TileInteractable), typeof(DungeonRoom), typeof(LevelChange), typeof(Level), typeof(ItemBag), typeof(BaseBodyRenderer),
-        typeof(BaseSpecialEffect), typeof(CharacterCreator), typeof(MainMenu) };
+        typeof(BaseSpecialEffect), typeof(CharacterCreator), typeof(MainMenu), typeof(UIItemHolder) };
     /// <summary>Pieces of the window that holds them (a stat line, a tooltip, a keyboard link): each field gets its own.</summary>
     static readonly Type[] parts = { typeof(UIStatInfo), typeof(ButtonKeyboardNavegator), typeof(UIFlashingOutline), typeof(ToolTip),
         typeof(SimpleTooltipHandler), typeof(UIItemDetailedInformation), typeof(UICardShowFX), typeof(UIFadingText) };
