@@ -108,6 +108,14 @@ public static class Host
             case "click":
                 EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
                 break;
+            case "doubleclick":
+            {
+                GameObject target = Ui.Find<Selectable>(rest, true).gameObject;
+                EventSystem.current.Click(target);
+                Frame();
+                EventSystem.current.Click(target);
+                break;
+            }
             case "type":
             {
                 (InputField field, string text) = Ui.FindByPrefix<InputField>(words.Skip(1).ToArray(), 0);

@@ -62,15 +62,18 @@ public static class Ui
         throw new Host.CommandException("no " + typeof(T).Name + " named '" + string.Join(' ', words) + "' on screen");
     }
 
-    /// <summary>By the object's name, its label, or the label of the row it sits in (a trailing colon aside).</summary>
+    /// <summary>By the object's name, its label (or the label's first line), or the label of the row it sits in (a trailing colon aside).</summary>
     static bool Matches(GameObject go, string name)
     {
         if (Same(go.name, name)) return true;
-        Text label = go.GetComponentInChildren<Text>();
-        if (label != null && Same(label.text, name)) return true;
+        Text label = Label(go);
+        if (label != null && (Same(label.text, name) || Same(label.text.Split('\n')[0], name))) return true;
         Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
     }
+
+    /// <summary>The first text that reads something (a row's empty button label aside).</summary>
+    static Text Label(GameObject go) => go.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text.Trim().Length > 0);
 
     static bool Same(string a, string b) => string.Equals(a.Trim().TrimEnd(':'), b.Trim().TrimEnd(':'), StringComparison.OrdinalIgnoreCase);
 }
