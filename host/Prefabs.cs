@@ -34,6 +34,7 @@ public static class Prefabs
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(SpriteRenderer)),
+        ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
         ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
