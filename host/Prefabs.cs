@@ -62,8 +62,8 @@ public static class Prefabs
         ["uiQuestRequirementGOPrefab"] = () => Row("RequirementRow", typeof(UIQuestRequirement)),
         ["uiItemAdditionalInfoSlotPrefab"] = () => Row("InfoRow", typeof(UIItemAdditionalInfoSlot)),
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
-        ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
-        ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
+        ["legendaryItemOptionPrefab"] = () => ButtonRow("LegendaryOption", typeof(UIAltarOfPowerArtefactOption)),
+        ["legendaryOwnedItemOptionPrefab"] = () => ButtonRow("OwnedLegendaryOption", typeof(UIAltarOfPowerOwnedArtefactOption)),
         ["uiSpeedRunRecordPrefab"] = () => Row("RecordRow", typeof(UISpeedRunRecord)),
         ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
         ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
@@ -381,7 +381,7 @@ public static class Prefabs
         [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
         [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
         [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
-        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
+        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIAltarOfPowerOwnedArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
         [typeof(UIItemCategoryButton)] = "ShowItemCategory",
     };
 
@@ -394,7 +394,8 @@ public static class Prefabs
 
     /// <summary>
     /// The buttons of rows and popups call the object they belong to, as the prefab's click events do; Instantiate
-    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it.
+    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it. A
+    /// merchant's row, which shows only the item's picture and count, gets its picture's name as a label.
     /// </summary>
     public static void WireInstances()
     {
@@ -407,6 +408,8 @@ public static class Prefabs
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
             if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is UIMerchantItemHolder stock && stock.itemImage.sprite != null)
+                Ui.Label(row.gameObject, "Icon", stock.itemImage.sprite.name).transform.SetSiblingIndex(0);
             if (row is UITutorialWindow tutorial)
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";

@@ -345,6 +345,68 @@ public static class SceneData
             group.groupedCategoryContainers = containers.ToArray();
     }
 
+    /// <summary>
+    /// The altar's two tabs and their sections: the rune offering (three rune slots, each with its glow, and the
+    /// not-enough-runes note), the forge (the legendary options and the chosen one's details) and the rune extraction
+    /// (the owned artefacts and the chosen one's details), each section holding its own button.
+    /// </summary>
+    public static void AltarOfPower(UIAltarOfPowerPopUp p)
+    {
+        p.titleTxt = Ui.Label(p.gameObject, "Title", "");
+        p.craftLegendarySection = Wiring.Child(p.gameObject, "Legendary");
+        p.runeOfferingSection = Wiring.Child(p.craftLegendarySection, "Rune Offering");
+        p.runes = Enumerable.Range(1, 3).Select(i =>
+        {
+            Image rune = Wiring.Child(p.runeOfferingSection, "Rune " + i).AddComponent<Image>();
+            Wiring.Child(rune.gameObject, "Glow").AddComponent<Image>();
+            return rune;
+        }).ToArray();
+        p.notEnoughRunes = Ui.Label(p.runeOfferingSection, "Not Enough Runes", "Three runes are needed.");
+        p.runeOfferingBtn = (Button)Wiring.Add(Wiring.Child(p.runeOfferingSection, "runeOfferingBtn"), typeof(Button));
+        p.forgeSection = Wiring.Child(p.craftLegendarySection, "Forge");
+        p.legendaryItemOptionsContainer = Wiring.Child(p.forgeSection, "Options");
+        p.selectedOptionInformation = Wiring.Child(p.forgeSection, "Chosen").AddComponent<UIItemDetailedInformation>();
+        p.forgeBtn = (Button)Wiring.Add(Wiring.Child(p.forgeSection, "forgeBtn"), typeof(Button));
+        p.extractRunesSection = Wiring.Child(p.gameObject, "Extract Runes", false);
+        p.actorLegendaryItemsContainer = Wiring.Child(p.extractRunesSection, "Owned");
+        p.selectedOwnedArtefactInformation = Wiring.Child(p.extractRunesSection, "Chosen").AddComponent<UIItemDetailedInformation>();
+        p.doRuneExtractionBtn = (Button)Wiring.Add(Wiring.Child(p.extractRunesSection, "doRuneExtractionBtn"), typeof(Button));
+    }
+
+    /// <summary>
+    /// The merchant window's parts: the player's and the merchant's gold under their labels, the chosen item's details
+    /// and price, the compare panel, the restock price beside its button, and the sell-for-less question with its two
+    /// buttons, hidden until the merchant cannot pay in full.
+    /// </summary>
+    public static void MerchantWindow(UIMerchantWindow w)
+    {
+        w.amountOfGoldText = Labelled(w.gameObject, "Your Gold", "Your gold:");
+        w.amountOfGoldForMerchantText = Labelled(w.gameObject, "Merchant Gold", "Merchant's gold:");
+        w.itemsContainer = Wiring.Child(w.gameObject, "Items");
+        w.uiItemDetailedInformation = Wiring.Child(w.gameObject, "Details").AddComponent<UIItemDetailedInformation>();
+        w.itemValueText = Labelled(w.gameObject, "Price", "Price:");
+        w.feedbackText = Ui.Label(w.gameObject, "Feedback", "");
+        w.compareGO = Wiring.Child(w.gameObject, "Compare", false);
+        w.compareTitle = Ui.Label(w.compareGO, "Title", "");
+        w.compareText = Ui.Label(w.compareGO, "Text", "");
+        w.uiComparedItemDetailedInformation = Wiring.Child(w.compareGO, "Equipped").AddComponent<UIItemDetailedInformation>();
+        w.restockGO = Wiring.Child(w.gameObject, "Restock");
+        w.restockPrice = Labelled(w.restockGO, "Restock Price", "Restock price:");
+        w.restockBtn = (Button)Wiring.Add(Wiring.Child(w.restockGO, "restockBtn"), typeof(Button));
+        w.sellForLessContainer = Wiring.Child(w.gameObject, "Sell For Less", false);
+        Ui.Label(w.sellForLessContainer, "Question", "The merchant cannot pay all of it. Sell for the gold it has left?");
+        Ui.Button(w.sellForLessContainer, "Sell", w.SellItemForWhatIsLeft);
+        w.cancelSellForLessBtnKeyboardNavigator = Ui.Button(w.sellForLessContainer, "Keep", w.CloseSellForWhatIsLeftWindow).GetComponent<ButtonKeyboardNavegator>();
+    }
+
+    /// <summary>A value shown after its label.</summary>
+    static Text Labelled(GameObject parent, string name, string label)
+    {
+        GameObject go = Wiring.Child(parent, name);
+        Ui.Label(go, "Label", label);
+        return Ui.Label(go, "Value", "");
+    }
+
     public static void Supporters(UISupportersWindow w) =>
         w.supporterConfigurations = All<UISupportersWindow.SupporterType>().Select(t => new UISupportersWindow.SupporterConfiguration
             { supporterType = t, sprite = new Sprite(), i18nToolTipKey = "ui.mainMenu.supporters" }).ToArray();

@@ -77,8 +77,7 @@ public static class Scenes
         (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
         (typeof(UIMerchantWindow), "originalItemsBtn", "ShowOriginalItems"), (typeof(UIMerchantWindow), "soldToItemsBtn", "ShowSoldToItems"),
         (typeof(UIMerchantWindow), "sellItemsBtn", "ShowSellItems"), (typeof(UIMerchantWindow), "compareItemsBtn", "CompareItem"),
-        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "SellItemForWhatIsLeft"),
-        (typeof(UIMerchantWindow), null, "CloseSellForWhatIsLeftWindow"), (typeof(UIMerchantWindow), null, "Close"),
+        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "Close"),
         (typeof(UIAltarOfPowerPopUp), "extractRunesBtn", "ExtractRunesClick"), (typeof(UIAltarOfPowerPopUp), "craftLegendaryBtn", "CraftLegendaryClick"),
         (typeof(UIAltarOfPowerPopUp), "forgeBtn", "ForgeClick"), (typeof(UIAltarOfPowerPopUp), "doRuneExtractionBtn", "DoRuneConversionClick"),
         (typeof(UIAltarOfPowerPopUp), "runeOfferingBtn", "OfferRunesClick"), (typeof(UIAltarOfPowerPopUp), "cancelBtn", "CloseBtnClick"),
@@ -463,6 +462,8 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
+        SceneData.AltarOfPower(Wiring.Shared<UIAltarOfPowerPopUp>());
+        SceneData.MerchantWindow(Wiring.Shared<UIMerchantWindow>());
         GameObject inventory = Wiring.Shared<UIInventoryInfo>().gameObject;
         Wiring.Share(Wiring.Child(inventory, "Item Detail").AddComponent<UIItemDetail>());
         SceneData.InventoryCategories(Wiring.Share(Wiring.Child(inventory, "Items").AddComponent<UIInventoryHolder>()));
