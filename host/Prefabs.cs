@@ -30,7 +30,7 @@ public static class Prefabs
         ["worldMapTilePrefab"] = () => TileTemplate(typeof(WorldMapTile)),
         ["roomPrefab"] = () => Template("Room", typeof(DungeonRoom)),
         ["specialDoorPrefab"] = () => DoorTemplate(Door.DoorGraphics.Special),
-        ["itemBagPrefab"] = () => Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(ItemBag), typeof(ItemOnFloorTooltip)),
+        ["itemBagPrefab"] = ItemBagTemplate,
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(SpriteRenderer)),
@@ -158,6 +158,14 @@ public static class Prefabs
         body.bodyParts = Enum.GetValues<BodyPart.Id>().Select(id => new BaseBodyRenderer.BodyPartStruct { bodyPartId = id, bodyPartGO = Wiring.Child(bodyGO, id.ToString()) }).ToArray();
         foreach (var part in body.bodyParts) part.bodyPartGO.AddComponent<SpriteRenderer>();
         return body;
+    }
+
+    /// <summary>An item bag: its sprite, outline and collider (the mouse hovers it), and its tooltip, a hidden child listing what lies there.</summary>
+    static GameObject ItemBagTemplate()
+    {
+        GameObject go = Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(BoxCollider2D), typeof(ItemBag));
+        go.GetComponent<ItemBag>().itemsTooltip = Wiring.Child(go, "Tooltip", false).AddComponent<ItemOnFloorTooltip>();
+        return go;
     }
 
     static GameObject HpBar()

@@ -15,7 +15,7 @@ public static class Watcher
     public static TextWriter output;
     /// <summary>The scene's windows as the scene builder names them; the popups the game instantiates are found by type.</summary>
     public static readonly List<GameObject> windows = new List<GameObject>();
-    static readonly System.Type[] instantiatedWindows = { typeof(UITutorialWindow), typeof(UIWorldEvent), typeof(UIWorldMapChoice), typeof(UIAchievement), typeof(ContextualTileMenu) };
+    static readonly System.Type[] instantiatedWindows = { typeof(UITutorialWindow), typeof(UIWorldEvent), typeof(UIWorldMapChoice), typeof(UIAchievement), typeof(ContextualTileMenu), typeof(ItemOnFloorTooltip) };
     static readonly FieldInfo showText = typeof(UIDynamicWorldText).GetField("showText", BindingFlags.Instance | BindingFlags.NonPublic);
     static readonly HashSet<int> logged = new HashSet<int>();
     static readonly HashSet<UIDynamicWorldText> floating = new HashSet<UIDynamicWorldText>();
