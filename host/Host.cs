@@ -212,7 +212,7 @@ public static class Host
 
     /// <summary>
     /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
-    /// entity's turn, or a window that does not take input yet.
+    /// entity's turn, or a window that does not take input (a story card opening or fading out).
     /// </summary>
     static bool Busy()
     {
@@ -227,7 +227,7 @@ public static class Host
         int current = (int)Private(scheduler, "current");
         bool playersTurn = entities.Count == 0 || current < entities.Count && entities[current] is Player && gm.player.energy > 0;
         UIStoryPoint story = gm.storyManager != null ? gm.storyManager.uiStoryWindow : null;
-        bool storyOpening = story != null && story.gameObject.activeInHierarchy && (float)Private(story, "timeSinceOpened") <= 1f;
+        bool storyOpening = story != null && story.gameObject.activeInHierarchy && ((float)Private(story, "timeSinceOpened") <= 1f || (bool)Private(story, "closing"));
         return !playersTurn || storyOpening;
     }
 
@@ -269,7 +269,7 @@ public static class Host
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
                 if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
-                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => i.ToString().Split('\n')[0])) + at);
+                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])) + at);
             }
         return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }

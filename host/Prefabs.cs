@@ -34,7 +34,6 @@ public static class Prefabs
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(SpriteRenderer)),
-        ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
         ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
@@ -52,6 +51,7 @@ public static class Prefabs
         ["impactPrefab"] = () => Row("Impact", typeof(UIWorldMapEventImpact)),
         ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
+        ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
         ["uiItemHolderPrefab"] = () => ButtonRow("ItemRow", typeof(UIItemHolder)),
         ["uiMerchantItemHolderPrefab"] = () => ButtonRow("MerchantRow", typeof(UIMerchantItemHolder)),
@@ -415,7 +415,14 @@ public static class Prefabs
                 Button button = row.GetComponent<Button>() ?? (Button)Wiring.Add(row.gameObject, typeof(Button));
                 button.onClick.AddListener(new UnityEngine.Events.UnityAction((Action)Delegate.CreateDelegate(typeof(Action), row, click)));
             }
-            if (row is LoadGameEntry entry) entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            if (row is LoadGameEntry entry)
+            {
+                entry.name = entry.characterName;
+                Text label = entry.overrideWithBackupBtn.GetComponentInChildren<Text>(true);
+                label.text = SmartLocalization.LanguageManager.Instance.GetTextValue("ui.mainMenu.restoreBackup");
+                label.gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu.restoreBackup";
+                entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
+            }
             if (row is UIMerchantItemHolder stock && stock.itemImage.sprite != null)
                 Ui.Label(row.gameObject, "Icon", stock.itemImage.sprite.name).transform.SetSiblingIndex(0);
             if (row is UITutorialWindow tutorial)

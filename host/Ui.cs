@@ -34,6 +34,7 @@ public static class Ui
     public static T Find<T>(string name, bool preferInteractable) where T : Component
     {
         T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => Matches(c.gameObject, name)).ToArray();
+        if (found.Any(c => Named(c.gameObject, name))) found = found.Where(c => Named(c.gameObject, name)).ToArray();
         if (found.Length == 0) throw new Host.CommandException("no " + typeof(T).Name + " named '" + name + "' on screen");
         if (preferInteractable)
             foreach (T c in found)
@@ -62,18 +63,30 @@ public static class Ui
         throw new Host.CommandException("no " + typeof(T).Name + " named '" + string.Join(' ', words) + "' on screen");
     }
 
-    /// <summary>By the object's name, its label (or the label's first line), or the label of the row it sits in (a trailing colon aside).</summary>
+    /// <summary>By the object's name, its label, or the label of the row it sits in (a trailing colon aside).</summary>
     static bool Matches(GameObject go, string name)
     {
-        if (Same(go.name, name)) return true;
-        Text label = Label(go);
-        if (label != null && (Same(label.text, name) || Same(label.text.Split('\n')[0], name))) return true;
+        if (Named(go, name)) return true;
         Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
     }
 
-    /// <summary>The first text that reads something (a row's empty button label aside).</summary>
-    static Text Label(GameObject go) => go.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text.Trim().Length > 0);
+    /// <summary>
+    /// By the object's name or its own label, its first text that reads something (a row's empty button label aside)
+    /// and is not a control's inside it, whole or its first line: such a match goes before one by the row it sits in.
+    /// </summary>
+    static bool Named(GameObject go, string name)
+    {
+        Text label = go.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text.Trim().Length > 0 && !InnerControl(t.transform, go.transform));
+        return Same(go.name, name) || label != null && (Same(label.text, name) || Same(label.text.Split('\n')[0], name));
+    }
+
+    static bool InnerControl(Transform t, Transform owner)
+    {
+        for (; t != owner; t = t.parent)
+            if (t.GetComponent<Selectable>() != null) return true;
+        return false;
+    }
 
     static bool Same(string a, string b) => string.Equals(a.Trim().TrimEnd(':'), b.Trim().TrimEnd(':'), StringComparison.OrdinalIgnoreCase);
 }
