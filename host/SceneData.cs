@@ -298,12 +298,13 @@ public static class SceneData
     }
 
     /// <summary>
-    /// One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window, named
-    /// for the part ("BodySlot"); each with its hover tooltip, a hidden panel holding the item's details.
+    /// One equipped-item slot per body part that holds gear (the ammo one a quiver; the second weapon set's hands too,
+    /// where an item goes when the first set's are taken), in the inventory window, named for the part ("BodySlot");
+    /// each with its hover tooltip, a hidden panel holding the item's details.
     /// </summary>
     public static void EquipmentSlots(UIInventoryInfo inventory)
     {
-        foreach (BodyPart.Id part in All<BodyPart.Id>().Except(new[] { BodyPart.Id.None, BodyPart.Id.LeftHandOffset, BodyPart.Id.RightHandOffSet }))
+        foreach (BodyPart.Id part in All<BodyPart.Id>().Except(new[] { BodyPart.Id.None }))
         {
             GameObject go = Wiring.Child(inventory.gameObject, part + "Slot");
             UIEquipedSlot slot = part == BodyPart.Id.Ammo ? go.AddComponent<UIEquipedQuiver>() : go.AddComponent<UIEquipedSlot>();
