@@ -43,6 +43,14 @@ public sealed class HostSession : IDisposable
 
     public static string NewDataFolder() => Directory.CreateTempSubdirectory("game-test-").FullName;
 
+    /// <summary>A data folder whose PlayerPrefs already hold these whole numbers, as earlier runs left them.</summary>
+    public static string NewDataFolder(params (string key, int value)[] prefs)
+    {
+        string folder = NewDataFolder();
+        File.WriteAllLines(Path.Combine(folder, "PlayerPrefs.txt"), prefs.Select(p => "i\t" + p.key + "\t" + p.value));
+        return folder;
+    }
+
     /// <summary>Runs the commands (one a line) and returns what they printed.</summary>
     public string Send(string commands)
     {
