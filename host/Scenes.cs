@@ -439,8 +439,6 @@ public static class Scenes
         SceneData.Stories(managers.GetComponent<StoryManager>());
         SceneData.Bodies(managers.GetComponent<BodyManager>());
         SceneData.Music(managers.GetComponent<AudioManager>());
-        managers.GetComponent<AudioManager>().gameStaticSounds = new AudioManager.StaticGameSounds
-            { dodgeSound = AudioClip.Create("dodge", 4410, 1, 44100, false), pickupItem = AudioClip.Create("pickup", 4410, 1, 44100, false), dropItem = AudioClip.Create("drop", 4410, 1, 44100, false) };
         SceneData.Fog(managers.GetComponent<FogTransitionManager>());
         SceneData.Cursors(managers.GetComponent<CursorManager>());
         SceneData.Decorations(managers.GetComponent<DecorationManager>());
