@@ -140,12 +140,17 @@ public class ItemsTests
     [Fact]
     public void CarryingMoreThanTheCapacityEncumbers()
     {
-        using var game = EditorGame("Item.ShadowsteelFullPlate", "Item.ShadowsteelFullPlate", "Item.ShadowsteelFullPlate");
+        using var game = EditorGame(Enumerable.Repeat("Item.ShadowsteelFullPlate", 4).ToArray());
         game.Send("PickUpDetails");
         Assert.Contains("log: Tester: You are encumbered!", game.Send("click Pick up all"));
         Match weight = Regex.Match(game.Send("ViewInventory"), @"  (\d+)/(\d+)\n");
         Assert.True(int.Parse(weight.Groups[1].Value) > int.Parse(weight.Groups[2].Value), weight.Value);
-        Assert.Contains("You are no longer encumbered.", game.Send("click Shadowsteel full plate\nclick Drop"));
+        string dropped = "";
+        for (int plates = 4; plates > 0 && !dropped.Contains("You are no longer encumbered."); plates--)
+            dropped += game.Send("click Shadowsteel full plate\nclick Drop");
+        weight = Regex.Matches(dropped, @"  (\d+)/(\d+)\n").Last();
+        Assert.Contains("You are no longer encumbered.", dropped);
+        Assert.True(int.Parse(weight.Groups[1].Value) < int.Parse(weight.Groups[2].Value), weight.Value);
     }
 
     [Fact]
