@@ -63,7 +63,7 @@ public static class Scenes
         foreach (var (type, field, method) in controls)
             if (Wiring.IsShared(type)) Control(Wiring.Shared(type), field, method);
         foreach (GameObject root in roots) Prefabs.Fill(root);
-        foreach (GameObject root in roots) root.SetActive(true);
+        Engine.LoadSceneObjects(roots.ToArray());
     }
 
     /// <summary>The buttons of the game's windows and the method each calls; the field, when named, holds the button.</summary>

@@ -85,6 +85,16 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// A scene's load: all its roots become active together, then the behaviours wake root by root in the given
+        /// order (the script execution order), so the first one's Awake already sees the others' objects active.
+        /// </summary>
+        public static void LoadSceneObjects(params GameObject[] roots)
+        {
+            foreach (GameObject root in roots) root.selfActive = true;
+            foreach (GameObject root in roots) if (root.activeInHierarchy) Activate(root);
+        }
+
         public static void RegisterResource(string path, Object asset) => Resources.registered[path] = asset;
 
         public static void SetFocus(bool focus)
