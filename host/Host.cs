@@ -244,6 +244,8 @@ public static class Host
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
                 + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
         line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        if (gm.uiHandler.uiTimedGame.isActiveAndEnabled)
+            line += ", hourglass " + new[] { "Resting", "Full", "Half", "Low", "Empty" }.First(s => gm.uiHandler.uiTimedGame.hourGlasses.GetCurrentAnimatorStateInfo(0).IsName(s)).ToLower();
         return p == null ? line : line + "\n" + Sight(level, p);
     }
 

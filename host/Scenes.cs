@@ -71,7 +71,7 @@ public static class Scenes
     {
         (typeof(UIDecisionPopup), "okBtn", "OkBtnClick"), (typeof(UIDecisionPopup), "cancelBtn", "CancelBtnClick"),
         (typeof(UIQuestReward), null, "Close"), (typeof(UIGameOver), null, "MainGoToMenu"),
-        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"), (typeof(UISpeedRunFinished), null, "IgnoreHighscores"),
+        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"),
         (typeof(UIPickUpWindow), "pickupButton", "PickUpSelected"), (typeof(UIPickUpWindow), "pickupAllButton", "PickUpAll"),
         (typeof(UIPickUpWindow), "compareItemsBtn", "CompareItem"), (typeof(UIPickUpWindow), null, "Close"),
         (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
@@ -372,6 +372,27 @@ public static class Scenes
         r.hardBtn = Button(r.gameObject, "Hard", r.SelectHard);
         r.scoreSeasonDropDown = Dropdown(r.gameObject, "Season", new string[0], r.ChangeSeason);
         Button(r.gameObject, "Close", r.Close);
+        Ui.Label(r.gameObject, "Local Heading", "Your records:");
+        r.localRecordsContainer = Wiring.Child(r.gameObject, "Local Records");
+        Ui.Label(r.gameObject, "Global Heading", "World records:");
+        r.globalRecordsContainer = Wiring.Child(r.gameObject, "Global Records");
+    }
+
+    /// <summary>
+    /// The end-of-run screen's name field, whose placeholder the screen tints when it is left empty, and the button
+    /// that goes on without a record, labelled by the screen (story mode or not); the timed game's hourglass, whose
+    /// sand runs from full through half and low to empty over the turn (its clip lasts 6 s at speed 1) and which goes
+    /// back to rest when stopped.
+    /// </summary>
+    static void RunEndControls(UISpeedRunFinished finished, UITimedGame timed)
+    {
+        finished.input = (InputField)Wiring.Add(Wiring.Child(finished.gameObject, "Name"), typeof(InputField));
+        finished.input.placeholder = Ui.Label(finished.input.gameObject, "Placeholder", "Enter a name for the record");
+        finished.input.onValueChanged.AddListener(_ => finished.InputEdited());
+        finished.noHighscoreButtonText = Button(finished.gameObject, "Ignore Highscores", finished.IgnoreHighscores).GetComponentInChildren<Text>();
+        timed.hourGlasses = Wiring.Child(timed.gameObject, "Hourglass").AddComponent<Animator>();
+        timed.hourGlasses.runtimeAnimatorController = Prefabs.Controller("Resting", null, (null, "BackToBaseState", 0, "Resting"),
+            (null, "Animate", 0, "Full"), ("Full", null, 2, "Half"), ("Half", null, 2, "Low"), ("Low", null, 2, "Empty"));
     }
 
     static void SoulEssenceButtons(UISoulEssence s)
@@ -431,6 +452,7 @@ public static class Scenes
         SceneData.Traps(managers.GetComponent<TrapsManager>());
         SceneData.Interactables(managers.GetComponent<TileInteractableManager>());
         SceneData.Exits(levelGO.GetComponent<LevelGenerator>());
+        SceneData.RoomFeatures(levelGO.GetComponent<RoomFeatureGenerator>());
         SceneData.Effects(managers.GetComponent<FXManager>());
         SceneData.Achievements(managers.GetComponent<AchievementManager>());
         SceneData.Stories(managers.GetComponent<StoryManager>());
@@ -451,6 +473,7 @@ public static class Scenes
         SettingsControls(Wiring.Shared<UISettings>());
         MenuButtons(Wiring.Shared<UIMenu>());
         ScreenButtons(Wiring.Shared<UIHelp>(), Wiring.Shared<UIAchievementsWindow>(), Wiring.Shared<UISpeedRunTables>());
+        RunEndControls(Wiring.Shared<UISpeedRunFinished>(), Wiring.Shared<UITimedGame>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
         levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
