@@ -277,11 +277,14 @@ public static class Prefabs
         return trap;
     }
 
-    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states.</summary>
+    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states; one that reacts
+    /// to what steps onto it (OnTriggerEnter2D) with a trigger collider over its tile.</summary>
     public static GameObject Interactable(TileInteractable.Id id, Type type, Action<TileInteractable> setUp = null)
     {
         GameObject go = Template(id.ToString(), typeof(AudioSource));
         var interactable = (TileInteractable)go.AddComponent(type);
+        if (type.GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
         GameObject animated = Wiring.Child(go, "Animated");
         Animator animator = animated.AddComponent<Animator>();
         animated.AddComponent<SpriteRenderer>();
@@ -313,7 +316,7 @@ public static class Prefabs
         return go;
     }
 
-    static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
+    public static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
     {
         var c = new RuntimeAnimatorController { defaultState = idle };
         foreach (var t in transitions) c.transitions.Add(new RuntimeAnimatorController.Transition(t.from, t.trigger, t.exit, t.to));
