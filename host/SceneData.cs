@@ -185,6 +185,10 @@ public static class SceneData
         g.levelChanges = All<LevelChange.LvlChangeType>().Select(t => new LevelGenerator.LevelChangePrefab { lvlChangeType = t, levelChangeGO = Prefabs.LevelChangeTemplate(t) }).ToArray();
     }
 
+    /// <summary>Each kind of special room, equally likely.</summary>
+    public static void RoomFeatures(RoomFeatureGenerator g) =>
+        g.availableRoomFeatures = All<RoomFeatureGenerator.RoomFeatureID>().Select(id => new RoomFeatureGenerator.RoomFeatureConfig { id = id, chance = 1 }).ToList();
+
     static readonly BaseSpecialEffect.Id[] blasts = { BaseSpecialEffect.Id.WATER_SPLASH_FX, BaseSpecialEffect.Id.FIRE_FLARE,
         BaseSpecialEffect.Id.LIGHTNING_SHOCK_I, BaseSpecialEffect.Id.THROWN_KNIVE };
 
