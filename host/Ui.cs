@@ -42,11 +42,12 @@ public static class Ui
         return found[0];
     }
 
-    public static GameObject FindObject(string name)
+    /// <summary>The active UI object named name or whose label reads name; one with a component of type prefer first.</summary>
+    public static GameObject FindObject(string name, Type prefer = null)
     {
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (Matches(t.gameObject, name)) return t.gameObject;
-        throw new Host.CommandException("nothing named '" + name + "' on screen");
+        GameObject[] found = UnityEngine.Object.FindObjectsOfType<RectTransform>().Select(t => t.gameObject).Where(go => Matches(go, name)).ToArray();
+        if (found.Length == 0) throw new Host.CommandException("nothing named '" + name + "' on screen");
+        return found.FirstOrDefault(go => prefer != null && go.GetComponent(prefer) != null) ?? found[0];
     }
 
     /// <summary>
@@ -67,16 +68,16 @@ public static class Ui
     static bool Matches(GameObject go, string name)
     {
         if (Named(go, name)) return true;
-        Text row = go.transform.parent != null ? go.transform.parent.GetComponentInChildren<Text>() : null;
+        Text row = go.transform.parent != null ? Label(go.transform.parent.gameObject) : null;
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
     }
 
     /// <summary>By the object's name or its own label: such a match goes before one by the row it sits in.</summary>
-    static bool Named(GameObject go, string name)
-    {
-        Text label = go.GetComponentInChildren<Text>();
-        return Same(go.name, name) || label != null && Same(label.text, name);
-    }
+    static bool Named(GameObject go, string name) => Same(go.name, name) || Label(go) is Text label && Same(label.text, name);
+
+    /// <summary>The first text that shows something, not that of a control inside: a button's label, a row's title.</summary>
+    static Text Label(GameObject go) => go.GetComponentsInChildren<Text>()
+        .FirstOrDefault(t => t.text.Trim().Length > 0 && (t.GetComponentInParent<Selectable>() is not Selectable s || s.gameObject == go || !s.transform.IsChildOf(go.transform)));
 
     static bool Same(string a, string b) => string.Equals(a.Trim().TrimEnd(':'), b.Trim().TrimEnd(':'), StringComparison.OrdinalIgnoreCase);
 }
