@@ -64,7 +64,7 @@ public static class Prefabs
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
         ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
         ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
-        ["uiSpeedRunRecordPrefab"] = () => Row("RecordRow", typeof(UISpeedRunRecord)),
+        ["uiSpeedRunRecordPrefab"] = RecordRow,
         ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
         ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
         ["uiSupporterPrefab"] = () => Row("SupporterRow", typeof(UISupporter)),
@@ -148,6 +148,18 @@ public static class Prefabs
         body.bodyParts = Enum.GetValues<BodyPart.Id>().Select(id => new BaseBodyRenderer.BodyPartStruct { bodyPartId = id, bodyPartGO = Wiring.Child(bodyGO, id.ToString()) }).ToArray();
         foreach (var part in body.bodyParts) part.bodyPartGO.AddComponent<SpriteRenderer>();
         return body;
+    }
+
+    /// <summary>A board's row, whose timed-mode and Twitch marks start hidden and show for a record that has them.</summary>
+    static GameObject RecordRow()
+    {
+        GameObject go = Row("RecordRow", typeof(UISpeedRunRecord));
+        UISpeedRunRecord row = go.GetComponent<UISpeedRunRecord>();
+        row.timedModeGO = Wiring.Child(go, "Timed Mode", false);
+        Ui.Label(row.timedModeGO, "Mark", "(timed)");
+        row.twitchGO = Wiring.Child(go, "Twitch", false);
+        Ui.Label(row.twitchGO, "Mark", "(Twitch)");
+        return go;
     }
 
     static GameObject HpBar()
