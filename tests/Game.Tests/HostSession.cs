@@ -108,6 +108,22 @@ public sealed class HostSession : IDisposable
         return Send($"click Confirm\nclick {race}\nclick Confirm\nclick {characterClass}\ntype Name {name}\nclick Confirm");
     }
 
+    /// <summary>
+    /// Plays on, auto-exploring and waiting while an enemy is in view or near, until done holds for what the last
+    /// command printed or the cap is reached; returns all that was printed.
+    /// </summary>
+    public string PlayUntil(Func<string, bool> done, int cap = 300)
+    {
+        var printed = new StringBuilder();
+        string last = "";
+        for (int i = 0; i < cap && !done(last); i++)
+        {
+            bool near = Sight.Contains("enemy") || last.Contains("enemies near");
+            printed.Append(last = Send(near ? "Wait" : "AutoExplore"));
+        }
+        return printed.ToString();
+    }
+
     public void Dispose()
     {
         try
