@@ -108,6 +108,14 @@ public static class Host
             case "click":
                 EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
                 break;
+            case "doubleclick":
+            {
+                GameObject target = Ui.Find<Selectable>(rest, true).gameObject;
+                EventSystem.current.Click(target);
+                Frame();
+                EventSystem.current.Click(target);
+                break;
+            }
             case "type":
             {
                 (InputField field, string text) = Ui.FindByPrefix<InputField>(words.Skip(1).ToArray(), 0);
@@ -285,6 +293,10 @@ public static class Host
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
+        // The creatures the player sees or senses, as the screen marks them, also on tiles out of sight.
+        foreach (Entity e in p.entitiesInView)
+            if (e is NPC sensed && sensed.tile != null && sensed.tile.visibleState != TileVisibilityState.VISIBLE && !sensed.IsDead())
+                seen.Add((p.IsEnemy(sensed) ? "enemy " : "npc ") + sensed.GetTranslatedName() + " " + sensed.tile.x + "," + sensed.tile.y);
         foreach (Tile[] column in level.tiles)
             foreach (Tile t in column)
             {

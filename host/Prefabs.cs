@@ -30,7 +30,7 @@ public static class Prefabs
         ["worldMapTilePrefab"] = () => TileTemplate(typeof(WorldMapTile)),
         ["roomPrefab"] = () => Template("Room", typeof(DungeonRoom)),
         ["specialDoorPrefab"] = () => DoorTemplate(Door.DoorGraphics.Special),
-        ["itemBagPrefab"] = () => Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(ItemBag), typeof(ItemOnFloorTooltip)),
+        ["itemBagPrefab"] = ItemBagTemplate,
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(ParticleSystem)),
@@ -53,17 +53,17 @@ public static class Prefabs
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
         ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
-        ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
-        ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
-        ["uiPickedItemItemHolderPrefab"] = () => Row("PickUpRow", typeof(Button), typeof(UIPickUpItemHolder)),
+        ["uiItemHolderPrefab"] = () => ButtonRow("ItemRow", typeof(UIItemHolder)),
+        ["uiMerchantItemHolderPrefab"] = () => ButtonRow("MerchantRow", typeof(UIMerchantItemHolder)),
+        ["uiPickedItemItemHolderPrefab"] = () => ButtonRow("PickUpRow", typeof(UIPickUpItemHolder)),
         ["uiTalentGOPrefab"] = () => Row("TalentRow", typeof(Button), typeof(UITalent)),
         ["uiSpellGOPrefab"] = () => Row("SpellRow", typeof(Button), typeof(UISpell)),
         ["uiQuestGOPrefab"] = () => Row("QuestRow", typeof(Button), typeof(UIQuest)),
         ["uiQuestRequirementGOPrefab"] = () => Row("RequirementRow", typeof(UIQuestRequirement)),
         ["uiItemAdditionalInfoSlotPrefab"] = () => Row("InfoRow", typeof(UIItemAdditionalInfoSlot)),
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
-        ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
-        ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
+        ["legendaryItemOptionPrefab"] = () => ButtonRow("LegendaryOption", typeof(UIAltarOfPowerArtefactOption)),
+        ["legendaryOwnedItemOptionPrefab"] = () => ButtonRow("OwnedLegendaryOption", typeof(UIAltarOfPowerOwnedArtefactOption)),
         ["uiSpeedRunRecordPrefab"] = RecordRow,
         ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
         ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
@@ -125,6 +125,16 @@ public static class Prefabs
     /// <summary>A UI template: laid out by a RectTransform, as everything on a canvas is.</summary>
     static GameObject Row(string name, params Type[] components) => Template(name, components.Prepend(typeof(RectTransform)).ToArray());
 
+    /// <summary>A list row that is a button: its button and keyboard link fields are the row's own, as the row's code looks itself up through them.</summary>
+    static GameObject ButtonRow(string name, Type row)
+    {
+        GameObject go = Row(name, typeof(Button), row);
+        Component c = go.GetComponent(row);
+        foreach (FieldInfo f in row.GetFields())
+            if (f.FieldType == typeof(Button) || f.FieldType == typeof(ButtonKeyboardNavegator)) f.SetValue(c, go.GetComponent(f.FieldType));
+        return go;
+    }
+
     static GameObject Entity<TEntity, TBody>(string name) where TEntity : Entity where TBody : BaseBodyRenderer
     {
         GameObject go = Template(name, typeof(Rigidbody2D), typeof(BoxCollider2D));
@@ -159,6 +169,14 @@ public static class Prefabs
         Ui.Label(row.timedModeGO, "Mark", "(timed)");
         row.twitchGO = Wiring.Child(go, "Twitch", false);
         Ui.Label(row.twitchGO, "Mark", "(Twitch)");
+        return go;
+    }
+
+    /// <summary>An item bag: its sprite, outline and collider (the mouse hovers it), and its tooltip, a hidden child listing what lies there.</summary>
+    static GameObject ItemBagTemplate()
+    {
+        GameObject go = Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(BoxCollider2D), typeof(ItemBag));
+        go.GetComponent<ItemBag>().itemsTooltip = Wiring.Child(go, "Tooltip", false).AddComponent<ItemOnFloorTooltip>();
         return go;
     }
 
@@ -386,7 +404,7 @@ public static class Prefabs
         [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
         [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
         [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
-        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
+        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIAltarOfPowerOwnedArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
         [typeof(UIItemCategoryButton)] = "ShowItemCategory",
     };
 
@@ -399,7 +417,8 @@ public static class Prefabs
 
     /// <summary>
     /// The buttons of rows and popups call the object they belong to, as the prefab's click events do; Instantiate
-    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it.
+    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it. A
+    /// merchant's row, which shows only the item's picture and count, gets its picture's name as a label.
     /// </summary>
     public static void WireInstances()
     {
@@ -420,6 +439,8 @@ public static class Prefabs
                 label.gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu.restoreBackup";
                 entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
             }
+            if (row is UIMerchantItemHolder stock && stock.itemImage.sprite != null)
+                Ui.Label(row.gameObject, "Icon", stock.itemImage.sprite.name).transform.SetSiblingIndex(0);
             if (row is UITutorialWindow tutorial)
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";

@@ -77,8 +77,7 @@ public static class Scenes
         (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
         (typeof(UIMerchantWindow), "originalItemsBtn", "ShowOriginalItems"), (typeof(UIMerchantWindow), "soldToItemsBtn", "ShowSoldToItems"),
         (typeof(UIMerchantWindow), "sellItemsBtn", "ShowSellItems"), (typeof(UIMerchantWindow), "compareItemsBtn", "CompareItem"),
-        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "SellItemForWhatIsLeft"),
-        (typeof(UIMerchantWindow), null, "CloseSellForWhatIsLeftWindow"), (typeof(UIMerchantWindow), null, "Close"),
+        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "Close"),
         (typeof(UIAltarOfPowerPopUp), "extractRunesBtn", "ExtractRunesClick"), (typeof(UIAltarOfPowerPopUp), "craftLegendaryBtn", "CraftLegendaryClick"),
         (typeof(UIAltarOfPowerPopUp), "forgeBtn", "ForgeClick"), (typeof(UIAltarOfPowerPopUp), "doRuneExtractionBtn", "DoRuneConversionClick"),
         (typeof(UIAltarOfPowerPopUp), "runeOfferingBtn", "OfferRunesClick"), (typeof(UIAltarOfPowerPopUp), "cancelBtn", "CloseBtnClick"),
@@ -501,7 +500,16 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
-        Wiring.Share(Wiring.Child(Wiring.Shared<UIInventoryInfo>().gameObject, "Item Detail").AddComponent<UIItemDetail>());
+        SceneData.AltarOfPower(Wiring.Shared<UIAltarOfPowerPopUp>());
+        SceneData.MerchantWindow(Wiring.Shared<UIMerchantWindow>());
+        GameObject inventory = Wiring.Shared<UIInventoryInfo>().gameObject;
+        Wiring.Share(Wiring.Child(inventory, "Item Detail").AddComponent<UIItemDetail>());
+        SceneData.InventoryCategories(Wiring.Share(Wiring.Child(inventory, "Items").AddComponent<UIInventoryHolder>()));
+        UIGold gold = Wiring.Share(Wiring.Child(inventory, "Gold").AddComponent<UIGold>());
+        gold.amountInquiry = Window(gold.gameObject, "Drop Gold");
+        gold.amountToDropField = (InputField)Wiring.Add(Wiring.Child(gold.amountInquiry, "Amount"), typeof(InputField));
+        gold.confirmDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Confirm"), typeof(Button));
+        gold.cancelDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Cancel"), typeof(Button));
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));

@@ -72,8 +72,8 @@ public static class Ui
         return row != null && !row.transform.IsChildOf(go.transform) && Same(row.text, name);
     }
 
-    /// <summary>By the object's name or its own label: such a match goes before one by the row it sits in.</summary>
-    static bool Named(GameObject go, string name) => Same(go.name, name) || Label(go) is Text label && Same(label.text, name);
+    /// <summary>By the object's name or its own label, whole or its first line: such a match goes before one by the row it sits in.</summary>
+    static bool Named(GameObject go, string name) => Same(go.name, name) || Label(go) is Text label && (Same(label.text, name) || Same(label.text.Split('\n')[0], name));
 
     /// <summary>The first text that shows something, not that of a control inside: a button's label, a row's title.</summary>
     static Text Label(GameObject go) => go.GetComponentsInChildren<Text>()
