@@ -268,6 +268,8 @@ public static class Host
         // The status-effect icons the top bar shows.
         List<string> effects = p == null ? new List<string>() : gm.uiHandler.uiTopGameGUI.currentStatusEffects.GetComponentsInChildren<UIStatusEffect>().Select(e => e.statusEffectId.ToString()).ToList();
         if (effects.Count > 0) line += ", effects " + string.Join(" ", effects);
+        if (gm.uiHandler.uiTimedGame.isActiveAndEnabled)
+            line += ", hourglass " + new[] { "Resting", "Full", "Half", "Low", "Empty" }.First(s => gm.uiHandler.uiTimedGame.hourGlasses.GetCurrentAnimatorStateInfo(0).IsName(s)).ToLower();
         return p == null ? line : line + "\n" + Sight(level, p);
     }
 

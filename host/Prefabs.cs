@@ -64,7 +64,7 @@ public static class Prefabs
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
         ["legendaryItemOptionPrefab"] = () => ButtonRow("LegendaryOption", typeof(UIAltarOfPowerArtefactOption)),
         ["legendaryOwnedItemOptionPrefab"] = () => ButtonRow("OwnedLegendaryOption", typeof(UIAltarOfPowerOwnedArtefactOption)),
-        ["uiSpeedRunRecordPrefab"] = () => Row("RecordRow", typeof(UISpeedRunRecord)),
+        ["uiSpeedRunRecordPrefab"] = RecordRow,
         ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
         ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
         ["uiSupporterPrefab"] = () => Row("SupporterRow", typeof(UISupporter)),
@@ -158,6 +158,18 @@ public static class Prefabs
         body.bodyParts = Enum.GetValues<BodyPart.Id>().Select(id => new BaseBodyRenderer.BodyPartStruct { bodyPartId = id, bodyPartGO = Wiring.Child(bodyGO, id.ToString()) }).ToArray();
         foreach (var part in body.bodyParts) part.bodyPartGO.AddComponent<SpriteRenderer>();
         return body;
+    }
+
+    /// <summary>A board's row, whose timed-mode and Twitch marks start hidden and show for a record that has them.</summary>
+    static GameObject RecordRow()
+    {
+        GameObject go = Row("RecordRow", typeof(UISpeedRunRecord));
+        UISpeedRunRecord row = go.GetComponent<UISpeedRunRecord>();
+        row.timedModeGO = Wiring.Child(go, "Timed Mode", false);
+        Ui.Label(row.timedModeGO, "Mark", "(timed)");
+        row.twitchGO = Wiring.Child(go, "Twitch", false);
+        Ui.Label(row.twitchGO, "Mark", "(Twitch)");
+        return go;
     }
 
     /// <summary>An item bag: its sprite, outline and collider (the mouse hovers it), and its tooltip, a hidden child listing what lies there.</summary>
@@ -295,11 +307,14 @@ public static class Prefabs
         return trap;
     }
 
-    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states.</summary>
+    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states; one that reacts
+    /// to what steps onto it (OnTriggerEnter2D) with a trigger collider over its tile.</summary>
     public static GameObject Interactable(TileInteractable.Id id, Type type, Action<TileInteractable> setUp = null)
     {
         GameObject go = Template(id.ToString(), typeof(AudioSource));
         var interactable = (TileInteractable)go.AddComponent(type);
+        if (type.GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
         GameObject animated = Wiring.Child(go, "Animated");
         Animator animator = animated.AddComponent<Animator>();
         animated.AddComponent<SpriteRenderer>();
@@ -331,7 +346,7 @@ public static class Prefabs
         return go;
     }
 
-    static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
+    public static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
     {
         var c = new RuntimeAnimatorController { defaultState = idle };
         foreach (var t in transitions) c.transitions.Add(new RuntimeAnimatorController.Transition(t.from, t.trigger, t.exit, t.to));
