@@ -44,7 +44,9 @@ public class SpellsTests
         Assert.Contains("state InGame,", game.Status);
         // Swapping needs a friend on the tile, a door a tile next to the player.
         Assert.Contains("Can only swap with friends", game.Send($"SwapPosition\ntile {x} {y + 1}\nConfirmTarget"));
-        Assert.Contains("Too far away from the door", game.Send($"ChangeDoorState\nclicktile {x + 4} {y + 4}"));
+        // Two tiles towards the level's middle, away from the screen's edges and the panels there.
+        int width = int.Parse(Regex.Match(game.Status, @"\((\d+)x").Groups[1].Value);
+        Assert.Contains("Too far away from the door", game.Send($"ChangeDoorState\nclicktile {(x < width / 2 ? x + 2 : x - 2)} {y}"));
         Assert.Equal((x, y), game.Tile);
     }
 
