@@ -342,11 +342,12 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>An editor tool's detail: its label first, then the field on the row itself, so the field is found by its label.</summary>
     static GameObject DetailRow(Type field)
     {
         GameObject go = Row("Detail");
         Wiring.Child(go, "Label").AddComponent<Text>();
-        Wiring.Add(Wiring.Child(go, field.Name), field);
+        Wiring.Add(go, field);
         return go;
     }
 

@@ -344,7 +344,7 @@ public static class Scenes
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
             Wiring.Share((Component)levelGO.AddComponent(t));
-        MainCamera(true).orthographicSize = 6;
+        MainCamera(!editor).orthographicSize = 6;
         GameObject canvas = Canvas();
         UIHandler ui = Wiring.Share(Wiring.Child(canvas, "UI").AddComponent<UIHandler>());
         gm.uiHandler = ui;
@@ -395,8 +395,10 @@ public static class Scenes
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
 
-        if (editor) EditorObjects(gm, canvas);
+        EditorManager editorManager = editor ? EditorObjects(gm, canvas) : null;
         Start();
+        // The editor's Start reads the level the GameManager's Start builds, so it starts after it.
+        if (editor) editorManager.enabled = true;
     }
 
     static void MenuButtons(UIMenu m)
@@ -414,12 +416,89 @@ public static class Scenes
 
     static void EditorScene() => GameScene(true);
 
-    static void EditorObjects(GameManager gm, GameObject canvas)
+    static EditorManager EditorObjects(GameManager gm, GameObject canvas)
     {
         GameObject go = Root("EditorManager");
         EditorManager editor = go.AddComponent<EditorManager>();
         editor.instance = gm;
+        editor.enabled = false;
         roots.Remove(go);
         roots.Insert(0, go);
+        Dropdown campaign = null;
+        campaign = Dropdown(canvas, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => editor.campaign = (Campaign.Id)campaign.value);
+
+        GameObject panel = Wiring.Child(canvas, "Level Editor");
+        LevelEditorInputManager tools = panel.AddComponent<LevelEditorInputManager>();
+        tools.toolDetails = (RectTransform)Window(panel, "Tool Details").transform;
+        tools.preview = Wiring.Child(Wiring.Child(panel, "Preview"), "Image").AddComponent<Image>();
+        tools.removeObj = Button(panel, "Remove Tool", tools.SelectRemoveTool);
+        tools.addWall = Button(panel, "Wall Tool", tools.SelectAddWallTool);
+        tools.addFence = Button(panel, "Fence Tool", tools.SelectAddFenceTool);
+        tools.changeDestructibleObstacle = Button(panel, "Destructible Tool", tools.SelectChangeDestructableStatusTool);
+        tools.lvlChange = Button(panel, "Level Change Tool", tools.SelectAddLevelChange);
+        tools.door = Button(panel, "Door Tool", tools.SelectAddDoorTool);
+        tools.monster = Button(panel, "Monster Tool", tools.SelectMonsterTool);
+        tools.tileFloor = Button(panel, "Floor Tool", tools.SelectTileFloorTool);
+        tools.item = Button(panel, "Item Tool", tools.SelectItemTool);
+        tools.level = Button(panel, "Level Tool", tools.SelectLevelTool);
+        tools.interactable = Button(panel, "Interactable Tool", tools.SelectInteractableTool);
+        tools.decoration = Button(panel, "Decoration Tool", tools.SelectDecorationTool);
+        tools.cropMap = Button(panel, "Crop Tool", tools.SelectCropMapTool);
+        tools.addRiverBtn = Button(panel, "River Tool", tools.SelectAddRiverTool);
+        tools.addRoadBtn = Button(panel, "Road Tool", tools.SelectAddRoadTool);
+        Button(panel, "Randomize Floors", tools.RandomizeTileGraphics);
+        tools.cropConfirmButton = Button(panel, "Confirm Crop", tools.ConfirmCrop);
+        tools.cropConfirmButton.gameObject.SetActive(false);
+
+        var items = tools.editorItemCreation = Window<EditorItemCreation>(panel, "Item Creation");
+        items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
+        items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item Template", new string[0], () => { });
+        items.itemLvlInput = Field(items.gameObject, "ItemLevel", "1");
+
+        var level = tools.levelEditionDetails = Window<LevelEditionDetails>(panel, "Level Details");
+        level.loadExtension = GameSaver.templateExtension;
+        level.levelIdField = Field(level.gameObject, "LevelId", "");
+        level.dungeonGenerationTypeDropDown = Dropdown(level.gameObject, "Generation Type", new string[0], level.OnDungeonGenerationChange);
+        level.dungeonThemeDropDown = Dropdown(level.gameObject, "Theme", new string[0], () => { });
+        level.columns = Field(level.gameObject, "Columns", "20");
+        level.rows = Field(level.gameObject, "Rows", "15");
+        level.dungeonDepth = Field(level.gameObject, "Depth", "0");
+        level.dungeonDangerLevel = Field(level.gameObject, "DangerLevel", "1");
+        level.goesToLevels = Field(level.gameObject, "GoesTo", "");
+        level.avgNumTrapsGenerated = Field(level.gameObject, "AvgTraps", "-1");
+        level.trapsLevel = Field(level.gameObject, "TrapsLevel", "0");
+        level.trapsLevelDeviation = Field(level.gameObject, "TrapsDeviation", "0");
+        level.avgEnemyCount = Field(level.gameObject, "AvgEnemies", "0");
+        level.enemiesMinLvl = Field(level.gameObject, "EnemiesMinLvl", "1");
+        level.enemiesMaxLvl = Field(level.gameObject, "EnemiesMaxLvl", "1");
+        level.floorDecorationChance = Field(level.gameObject, "DecorationChance", "0");
+        level.dungeonItemsLvl = Field(level.gameObject, "ItemsLvl", "1");
+        level.minNumItems = Field(level.gameObject, "MinItems", "0");
+        level.maxNumItems = Field(level.gameObject, "MaxItems", "0");
+        level.recursiveRoomGenerationDepth = Field(level.gameObject, "RecursionDepth", "5");
+        level.doorCreationChanceOnPassageOpening = Field(level.gameObject, "DoorChance", "0.5");
+        level.chanceNoSplit = Field(level.gameObject, "NoSplitChance", "0.5");
+        level.minNumInitialSplits = Field(level.gameObject, "MinSplits", "2");
+        level.roomGenSplitMinRatio = Field(level.gameObject, "SplitMinRatio", "0.35");
+        level.roomGenSplitMaxRatio = Field(level.gameObject, "SplitMaxRatio", "0.65");
+        level.maxRoomWidth = Field(level.gameObject, "MaxRoomWidth", "12");
+        level.maxRoomHeight = Field(level.gameObject, "MaxRoomHeight", "12");
+        level.onlyForCustumizedRegularDungeons = new[] { level.recursiveRoomGenerationDepth, level.doorCreationChanceOnPassageOpening, level.chanceNoSplit,
+            level.minNumInitialSplits, level.roomGenSplitMinRatio, level.roomGenSplitMaxRatio, level.maxRoomWidth, level.maxRoomHeight }.Select(f => f.gameObject).ToArray();
+        foreach (GameObject custom in level.onlyForCustumizedRegularDungeons) custom.SetActive(false);
+        Button(level.gameObject, "Generate", level.GenerateLevel);
+        Button(level.gameObject, "Load", level.LoadLevel);
+        Button(level.gameObject, "Save", level.SaveLevel);
+        level.layeredDungeonToolBtn = Button(level.gameObject, "Layered Dungeon Tool", level.LayeredDungeonToolSelection);
+        Button(level.gameObject, "Save Layered Dungeon", level.SaveLayeredDungeon);
+        return editor;
+    }
+
+    /// <summary>An input field the editor's panels read, with the text the scene gives it.</summary>
+    static InputField Field(GameObject parent, string name, string text)
+    {
+        var field = (InputField)Wiring.Add(Wiring.Child(parent, name), typeof(InputField));
+        field.text = text;
+        return field;
     }
 }
