@@ -108,7 +108,9 @@ public static class Host
             {
                 Dropdown dropdown = Ui.Find<Dropdown>(string.Join(' ', words.Skip(1).SkipLast(1)), true);
                 EventSystem.current.Click(dropdown.gameObject);
-                if (dropdown.IsExpanded) dropdown.value = int.Parse(words[^1]);
+                int option = int.TryParse(words[^1], out int index) ? index : dropdown.options.FindIndex(o => o.text == words[^1]);
+                if (option < 0) throw new ArgumentException("no option '" + words[^1] + "' in " + dropdown.name);
+                if (dropdown.IsExpanded) dropdown.value = option;
                 dropdown.Hide();
                 break;
             }
@@ -129,6 +131,10 @@ public static class Host
                 Input.SetMouseButton(button, false);
                 break;
             }
+            case "press":
+            case "release":
+                Input.SetMouseButton(words.Length > 1 && words[1] == "right" ? 1 : 0, words[0] == "press");
+                break;
             case "drag":
                 EventSystem.current.DragAndDrop(Ui.FindObject(words[1]), Ui.FindObject(words[2]));
                 break;
