@@ -168,6 +168,16 @@ public static class Prefabs
         tile.exploredRenderer = Wiring.Child(go, "Explored").AddComponent<SpriteRenderer>();
         tile.targetSquare = Wiring.Child(go, "Target", false);
         tile.targetSquare.AddComponent<SpriteRenderer>();
+        if (tile is WorldMapTile mapTile)
+        {
+            // Off until the shadow reaches the tile, its floor blocks light or it is being explored.
+            mapTile.shadowForming = Wiring.Child(go, "ShadowForming", false);
+            mapTile.lightBlocker = Wiring.Child(go, "LightBlocker", false);
+            mapTile.lightBlocker.layer = BlockingLayer;
+            mapTile.lightBlocker.AddComponent<BoxCollider2D>();
+            mapTile.explorationAmountGO = Wiring.Child(go, "ExplorationAmount", false);
+            Wiring.Child(mapTile.explorationAmountGO, "Text").AddComponent<Text>();
+        }
         return go;
     }
 
