@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using F = FloorConfiguration.Id;
 using T = Temperature.Id;
 using Theme = DungeonGenerationTheme.Id;
@@ -61,6 +62,28 @@ public static class SceneData
         }).ToArray();
         m.worldMapRiverById = All<WorldMapRiver.Id>().Select(id => new DungeonThemeManager.WMRiverById { riverType = id, riverPrefab = Piece("River " + id) }).ToArray();
         m.worldMapRoadsById = All<WorldMapRoad.Id>().Select(id => new DungeonThemeManager.WMRoadById { roadType = id, roadPrefab = Piece("Road " + id) }).ToArray();
+    }
+
+    /// <summary>A few slow clouds over the levels that have them.</summary>
+    public static void Clouds(CloudManager m)
+    {
+        GameObject cloud = Engine.CreateAsset("Cloud");
+        Cloud c = cloud.AddComponent<Cloud>();
+        c.cloudSpriteRenderer = Wiring.Child(cloud, "Cloud").AddComponent<SpriteRenderer>();
+        c.cloudShadowRenderer = Wiring.Child(cloud, "Shadow").AddComponent<SpriteRenderer>();
+        c.fullColor = Color.white;
+        c.fullShadowColor = new Color(0, 0, 0, 0.3f);
+        c.lifetimeGrowing = c.lifetimeDying = 3;
+        m.cloudPrefabs = new[] { cloud };
+        m.minCloudSpeed = 0.2f;
+        m.maxCloudSpeed = 0.5f;
+        m.minCloudScale = 1;
+        m.maxCloudScale = 2;
+        m.cloudDurationMean = 30;
+        m.cloudDurationDeviation = 10;
+        m.timeBetweenCloudGeneration = 10;
+        m.minStartingClouds = 2;
+        m.maxStartingClouds = 5;
     }
 
     /// <summary>One wall and one floor decoration for each theme, and each special decoration.</summary>
@@ -241,16 +264,28 @@ public static class SceneData
         new LowHP.Config { level = LowHP.Level.VERY_LOW, alphaMinIntensity = 0.3f, alphaMaxIntensity = 0.6f, intensityChangeSpeed = 1f },
     };
 
+    /// <summary>The focus options and the talent cards the level-up screens show, each a button.</summary>
     public static void LevelUp(UILevelUpHandler h)
     {
         h.allFocusOptions = All<LvLUpContemplation.Id>().Select(id => new UILevelUpHandler.FocusStruct { id = id, icon = new Sprite() }).ToArray();
         h.frames = Enumerable.Range(1, 3).Select(level => new UILevelUpHandler.FrameByLevel { level = level, frameImage = new Sprite() }).ToArray();
         h.uiFocusOptions = Enumerable.Range(1, 4).Select(i =>
         {
-            UILevelUpFocus focus = Wiring.Child(h.levelUpContainer, "Focus " + i, false).AddComponent<UILevelUpFocus>();
+            Button b = Ui.Button(h.levelUpContainer, "Focus " + i, null);
+            b.gameObject.SetActive(false);
+            UILevelUpFocus focus = b.gameObject.AddComponent<UILevelUpFocus>();
             focus.uiLevelUpHandler = h;
+            b.onClick.AddListener(focus.ChooseFocus);
             return focus;
         }).ToArray();
+        UILevelUpTalentDrawScreen draw = h.uiLevelUpTalentDrawScreen;
+        draw.slots = Enumerable.Range(0, 4).Select(i =>
+        {
+            Button b = Ui.Button(draw.gameObject, "Talent " + (i + 1), () => draw.ChooseOption(i));
+            UILevelUpTalentSlot slot = b.gameObject.AddComponent<UILevelUpTalentSlot>();
+            slot.uiLevelUpTalentDrawScreen = draw;
+            return slot;
+        }).ToList();
     }
 
     /// <summary>One equipped-item slot per body part that holds gear (the ammo one a quiver), in the inventory window.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,6 +13,7 @@ using UnityEngine.Video;
 /// </summary>
 public static class Scenes
 {
+    public static readonly string[] names = { "splash", "mainMenu", "main", "editor" };
     static readonly List<GameObject> roots = new List<GameObject>();
 
     public static void Build(string name)
@@ -53,15 +53,62 @@ public static class Scenes
 
     static Button Button(GameObject parent, string label, Action onClick) => Ui.Button(parent, label, onClick == null ? null : new UnityEngine.Events.UnityAction(onClick));
 
-    /// <summary>Fills what is left, sets the prefabs, then switches the roots on in order.</summary>
-    static void Start()
+    /// <summary>Fills what is left, wires the windows' buttons, sets the prefabs, then switches the roots on in order.</summary>
+    static void Open()
     {
         foreach (GameObject root in roots)
             foreach (Component c in root.GetComponentsInChildren<Component>(true))
                 if (c is MonoBehaviour && !Wiring.IsShared(c.GetType())) Wiring.Share(c);
         foreach (GameObject root in roots) Wiring.Fill(root);
+        foreach (var (type, field, method) in controls)
+            if (Wiring.IsShared(type)) Control(Wiring.Shared(type), field, method);
         foreach (GameObject root in roots) Prefabs.Fill(root);
         foreach (GameObject root in roots) root.SetActive(true);
+    }
+
+    /// <summary>The buttons of the game's windows and the method each calls; the field, when named, holds the button.</summary>
+    static readonly (Type type, string field, string method)[] controls =
+    {
+        (typeof(UIDecisionPopup), "okBtn", "OkBtnClick"), (typeof(UIDecisionPopup), "cancelBtn", "CancelBtnClick"),
+        (typeof(UIQuestReward), null, "Close"), (typeof(UIGameOver), null, "MainGoToMenu"),
+        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"), (typeof(UISpeedRunFinished), null, "IgnoreHighscores"),
+        (typeof(UIPickUpWindow), "pickupButton", "PickUpSelected"), (typeof(UIPickUpWindow), "pickupAllButton", "PickUpAll"),
+        (typeof(UIPickUpWindow), "compareItemsBtn", "CompareItem"), (typeof(UIPickUpWindow), null, "Close"),
+        (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
+        (typeof(UIMerchantWindow), "originalItemsBtn", "ShowOriginalItems"), (typeof(UIMerchantWindow), "soldToItemsBtn", "ShowSoldToItems"),
+        (typeof(UIMerchantWindow), "sellItemsBtn", "ShowSellItems"), (typeof(UIMerchantWindow), "compareItemsBtn", "CompareItem"),
+        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "SellItemForWhatIsLeft"),
+        (typeof(UIMerchantWindow), null, "CloseSellForWhatIsLeftWindow"), (typeof(UIMerchantWindow), null, "Close"),
+        (typeof(UIAltarOfPowerPopUp), "extractRunesBtn", "ExtractRunesClick"), (typeof(UIAltarOfPowerPopUp), "craftLegendaryBtn", "CraftLegendaryClick"),
+        (typeof(UIAltarOfPowerPopUp), "forgeBtn", "ForgeClick"), (typeof(UIAltarOfPowerPopUp), "doRuneExtractionBtn", "DoRuneConversionClick"),
+        (typeof(UIAltarOfPowerPopUp), "runeOfferingBtn", "OfferRunesClick"), (typeof(UIAltarOfPowerPopUp), "cancelBtn", "CloseBtnClick"),
+        (typeof(UIAltarOfPowerPopUp), null, "OkBtnClick"),
+        (typeof(UILevelUpHandler), "drawTalentsButton", "GoToTalentSelection"), (typeof(UILevelUpHandler), "finishLevelUpButton", "FinishLevelUp"),
+        (typeof(UILevelUpHandler), null, "NextStep"), (typeof(UILevelUpTalentDrawScreen), "reShuffleBtn", "ReShuffle"),
+        (typeof(UIStoryPoint), "nextButton", "Close"),
+        (typeof(UIGold), "confirmDropBtn", "ConfirmGoldDrop"), (typeof(UIGold), "cancelDropBtn", "CancelGoldDrop"), (typeof(UIGold), null, "DropGoldAction"),
+        (typeof(UIExtendedGUI), null, "ShowCharacterInfo"), (typeof(UIExtendedGUI), null, "ShowInventoryInfo"), (typeof(UIExtendedGUI), null, "ShowTalentInfo"),
+        (typeof(UIExtendedGUI), null, "ShowQuestsInfo"), (typeof(UIExtendedGUI), "spellsBtn", "ShowSpellsInfoAction"), (typeof(UIExtendedGUI), null, "ShowMapInfoAction"),
+        (typeof(UIExtendedGUI), null, "CloseExtendedGUI"),
+        (typeof(UIItemDetail), "useBtn", "UseAction"), (typeof(UIItemDetail), "equipBtn", "EquipAction"), (typeof(UIItemDetail), "dropBtn", "DropAction"),
+        (typeof(UIItemDetail), "learnBtn", "LearnAction"), (typeof(UISpellLearning), null, "Confirm"), (typeof(UISpellLearning), null, "Close"),
+        (typeof(GameLog), "showBtn", "ShowLog"), (typeof(GameLog), "hideBtn", "HideLog"),
+        (typeof(UIInventoryHolder), "sortByNameBtn", "SortByName"), (typeof(UIInventoryHolder), "sortByTimeAddedBtn", "SortByTimeOfAddition"),
+        (typeof(UIActionBarsController), null, "GoToPreviusActionBar"), (typeof(UIActionBarsController), null, "GoToNextActionBar"),
+    };
+
+    /// <summary>The button in the field (or a new one) calls the method; its label says what it does.</summary>
+    static void Control(Component c, string field, string method)
+    {
+        string label = Wiring.Words(System.Text.RegularExpressions.Regex.Replace(method, "(BtnClick|Click|Action)$", ""));
+        var call = (Action)Delegate.CreateDelegate(typeof(Action), c, method);
+        Button b = field != null ? c.GetType().GetField(field).GetValue(c) as Button : null;
+        if (b == null) b = Button(c.gameObject, label, call);
+        else
+        {
+            b.GetComponentInChildren<Text>(true).text = label;
+            b.onClick.AddListener(new UnityEngine.Events.UnityAction(call));
+        }
     }
 
     static GameObject Canvas()
@@ -95,10 +142,11 @@ public static class Scenes
         splash.videosToPlay = new[] { new SplashScreenManager.VideoAndStructure { clip = new VideoClip(3), fadesAtEnd = true, secondsVideoIsCutShort = 0.5 } };
         splash.sceneToLoad = "mainMenu";
         splash.fadeDuration = 0.5;
-        Start();
+        Open();
     }
 
-    // Main menu: the menu panel, the four creation menus, the load list and the menu's other screens.
+    // Main menu: the menu panel, the four creation menus (the difficulty screens with the timed and story mode toggles,
+    // whose text they change), the load list and the menu's other screens.
 
     static void MainMenuScene()
     {
@@ -113,8 +161,6 @@ public static class Scenes
         menu.mainCampaignButton = Button(panel, "Dawn of Shadows", menu.NewGame);
         menu.challengeDungeonButton = Button(panel, "Challenge Dungeon", menu.NewChallengeDungeon);
         menu.continueGameButton = Button(panel, "Continue", menu.ContinueLastGame);
-        Ui.Toggle(panel, "Timed Mode", menu.SetTimedMode);
-        Ui.Toggle(panel, "Story Mode", menu.SetStoryMode);
         Button(panel, "English", menu.ChangeLanguageToEnglish);
         menu.japaneseButtonText = Button(panel, "日本語", menu.ChangeLanguageToJapanese).GetComponentInChildren<Text>();
         Button(panel, "Quit", menu.QuitGame);
@@ -133,6 +179,8 @@ public static class Scenes
             Button b = Helper<UIChooseDifficultyButtonHelper>(gender.gameObject, id.ToString(), h => { h.chooseDifficultyMenu = gender; h.difficultyId = id; }, h => h.Click);
             return new UIChooseGenderAndDifficultyMenu.ButtonByDifficulty { button = b, difficultyId = id, features = DifficultyFeatures(id) };
         }).ToArray();
+        Ui.Toggle(gender.gameObject, "Timed Mode", menu.SetTimedMode);
+        Ui.Toggle(gender.gameObject, "Story Mode", menu.SetStoryMode);
         gender.confirmSelection = Button(gender.gameObject, "Confirm", gender.ConfirmSelection);
         Button(gender.gameObject, "Back", gender.Back);
         menu.chooseGenderAndDifficultyMenu = gender;
@@ -186,6 +234,8 @@ public static class Scenes
             Button b = Helper<UIChooseDifficultyForPreludeButtonHelper>(prelude.gameObject, id.ToString().Replace("Prelude", ""), h => { h.chooseDifficultyMenu = prelude; h.difficultyId = id; }, h => h.Click);
             return new UIPreludeChooseDifficultyMenu.ButtonByDifficulty { button = b, difficultyId = id, features = DifficultyFeatures(id) };
         }).ToArray();
+        Ui.Toggle(prelude.gameObject, "Timed Mode", menu.SetTimedMode);
+        Ui.Toggle(prelude.gameObject, "Story Mode", menu.SetStoryMode);
         prelude.confirmSelection = Button(prelude.gameObject, "Confirm", prelude.ConfirmSelection);
         Button(prelude.gameObject, "Back", prelude.Back);
         prelude.inhibitor = Wiring.Child(prelude.gameObject, "Inhibitor", false);
@@ -214,16 +264,14 @@ public static class Scenes
         Button(panel, "Settings", settings.Open);
         var help = Window<UIHelp>(canvas, "Help");
         help.isInMainMenu = true;
-        Button(help.gameObject, "Done", help.Done);
-        Button(help.gameObject, "Reset Keys", help.ResetControllsToDefaut);
         Button(panel, "Help", help.Open);
         var records = Window<UISpeedRunTables>(canvas, "High Scores");
         records.inTitleScreen = true;
-        RecordButtons(records);
         Button(panel, "High Scores", records.Open);
         var achievements = Window<UIAchievementsWindow>(canvas, "Achievements");
-        Button(achievements.gameObject, "Close", achievements.Close);
+        SceneData.Achievements(achievements.achievementManager = Wiring.Shared<AchievementManager>());
         Button(panel, "Achievements", achievements.Open);
+        ScreenButtons(help, achievements, records);
         var soul = Window<UISoulEssence>(canvas, "Soul Essence");
         soul.soulPointsManager = Wiring.Child(soul.gameObject, "SoulPoints").AddComponent<SoulEssenceManager>();
         SoulEssenceButtons(soul);
@@ -233,7 +281,7 @@ public static class Scenes
         SceneData.Supporters(supporters);
         Button(supporters.gameObject, "Close", () => supporters.gameObject.SetActive(false));
         Button(panel, "Supporters", () => supporters.gameObject.SetActive(true));
-        Start();
+        Open();
     }
 
     /// <summary>A button whose helper forwards the click to its menu, as the creation menus' buttons do.</summary>
@@ -298,8 +346,12 @@ public static class Scenes
         return d;
     }
 
-    static void RecordButtons(UISpeedRunTables r)
+    /// <summary>The buttons of the screens the menu and the pause menu share: help, achievements and high scores.</summary>
+    static void ScreenButtons(UIHelp help, UIAchievementsWindow achievements, UISpeedRunTables r)
     {
+        Button(help.gameObject, "Done", help.Done);
+        Button(help.gameObject, "Reset Keys", help.ResetControllsToDefaut);
+        Button(achievements.gameObject, "Close", achievements.Close);
         r.eghossBtn = Button(r.gameObject, "Eghoss", r.SelectEghoss);
         r.dawnBtn = Button(r.gameObject, "Dawn", r.SelectDawn);
         r.challengeBtn = Button(r.gameObject, "Challenge", r.SelectChallenge);
@@ -331,8 +383,7 @@ public static class Scenes
     /// </summary>
     static void GameScene(bool editor)
     {
-        GameObject gmGO = Root("GameManager");
-        GameManager gm = Wiring.Share(gmGO.AddComponent<GameManager>());
+        GameManager gm = Root("GameManager").AddComponent<GameManager>();
         GameObject managers = Root("Managers");
         Wiring.BeginScene(Root("Scene objects", typeof(RectTransform)));
         foreach (Type t in new[] { typeof(GameSaver), typeof(StateInputHandler), typeof(SoulEssenceManager), typeof(LevelUpManager), typeof(HighScoreManager),
@@ -344,7 +395,12 @@ public static class Scenes
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
             Wiring.Share((Component)levelGO.AddComponent(t));
-        MainCamera(!editor).orthographicSize = 6;
+        GameObject world = Root("World effects");
+        world.AddComponent<SoulsManager>();
+        SceneData.Clouds(world.AddComponent<CloudManager>());
+        Camera camera = MainCamera(!editor);
+        camera.orthographicSize = 6;
+        if (editor) camera.gameObject.AddComponent<NavigationController>();
         GameObject canvas = Canvas();
         UIHandler ui = Wiring.Share(Wiring.Child(canvas, "UI").AddComponent<UIHandler>());
         gm.uiHandler = ui;
@@ -382,8 +438,11 @@ public static class Scenes
         Wiring.Shared<UIMenu>().gameSettigns = Wiring.Shared<UISettings>();
         SettingsControls(Wiring.Shared<UISettings>());
         MenuButtons(Wiring.Shared<UIMenu>());
+        ScreenButtons(Wiring.Shared<UIHelp>(), Wiring.Shared<UIAchievementsWindow>(), Wiring.Shared<UISpeedRunTables>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
+        levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
+        levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);
@@ -391,12 +450,26 @@ public static class Scenes
         top.currentStatusEffects = Wiring.Share(Wiring.Child(top.gameObject, "Status").AddComponent<UIStatusEffectsGroup>());
         SceneData.StatusEffects(top.currentStatusEffects);
         SceneData.DungeonDifficulty(Wiring.Share(Wiring.Child(canvas, "Difficulty").AddComponent<UIDungeonDifficulty>()));
+        TwitchManager twitch = managers.GetComponent<TwitchManager>();
+        twitch.twitchClient = Wiring.Child(managers, "Twitch").AddComponent<TwitchChatter.TwitchChatClient>();
+        GameObject votes = twitch.twitchClient.gameplayWindow = Window(canvas, "Twitch Votes");
+        twitch.twitchClient.chatWindow = Window(canvas, "Twitch Chat");
+        twitch.twitchVotingPanelText = Ui.Label(votes, "Votes", "");
+        twitch.twitchVotingPanelPositive = Window(votes, "Positive Vote");
+        twitch.twitchVotingPanelPositiveCommand = Ui.Label(twitch.twitchVotingPanelPositive, "Command", "");
+        twitch.twitchVotingPanelNegative = Window(votes, "Negative Vote");
+        twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
+        DebugConsole console = Wiring.Shared<DebugConsole>();
+        console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));
+        console.text = console.inputField.textComponent;
+        console.inputField.onEndEdit.AddListener(_ => console.OnSubmit());
+        ui.debugConsoleInputGO = console.inputField.gameObject;
 
         EditorManager editorManager = editor ? EditorObjects(gm, canvas) : null;
-        Start();
+        Open();
         // The editor's Start reads the level the GameManager's Start builds, so it starts after it.
         if (editor) editorManager.enabled = true;
     }
@@ -416,89 +489,64 @@ public static class Scenes
 
     static void EditorScene() => GameScene(true);
 
+    /// <summary>
+    /// The editor's object (switched on first, so the GameManager finds it), its tool buttons, and the level form and
+    /// item tool its Level and Item tools open; the EditorManager's inspector fields (campaign, compressed saves) as a
+    /// dropdown and a toggle. The camera pans instead of following a player.
+    /// </summary>
     static EditorManager EditorObjects(GameManager gm, GameObject canvas)
     {
         GameObject go = Root("EditorManager");
-        EditorManager editor = go.AddComponent<EditorManager>();
+        EditorManager editor = Wiring.Share(go.AddComponent<EditorManager>());
         editor.instance = gm;
         editor.enabled = false;
         roots.Remove(go);
         roots.Insert(0, go);
-        Dropdown campaign = null;
-        campaign = Dropdown(canvas, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => editor.campaign = (Campaign.Id)campaign.value);
+        GameObject panel = Window(canvas, "Editor", true);
+        Dropdown campaign = Dropdown(panel, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
+        campaign.onValueChanged.AddListener(i => editor.campaign = (Campaign.Id)i);
+        Ui.Toggle(panel, "Save Compressed", on => editor.saveCompressed = on);
 
-        GameObject panel = Wiring.Child(canvas, "Level Editor");
-        LevelEditorInputManager tools = panel.AddComponent<LevelEditorInputManager>();
-        tools.toolDetails = (RectTransform)Window(panel, "Tool Details").transform;
-        tools.preview = Wiring.Child(Wiring.Child(panel, "Preview"), "Image").AddComponent<Image>();
-        tools.removeObj = Button(panel, "Remove Tool", tools.SelectRemoveTool);
-        tools.addWall = Button(panel, "Wall Tool", tools.SelectAddWallTool);
-        tools.addFence = Button(panel, "Fence Tool", tools.SelectAddFenceTool);
-        tools.changeDestructibleObstacle = Button(panel, "Destructible Tool", tools.SelectChangeDestructableStatusTool);
-        tools.lvlChange = Button(panel, "Level Change Tool", tools.SelectAddLevelChange);
-        tools.door = Button(panel, "Door Tool", tools.SelectAddDoorTool);
-        tools.monster = Button(panel, "Monster Tool", tools.SelectMonsterTool);
-        tools.tileFloor = Button(panel, "Floor Tool", tools.SelectTileFloorTool);
-        tools.item = Button(panel, "Item Tool", tools.SelectItemTool);
-        tools.level = Button(panel, "Level Tool", tools.SelectLevelTool);
-        tools.interactable = Button(panel, "Interactable Tool", tools.SelectInteractableTool);
-        tools.decoration = Button(panel, "Decoration Tool", tools.SelectDecorationTool);
-        tools.cropMap = Button(panel, "Crop Tool", tools.SelectCropMapTool);
-        tools.addRiverBtn = Button(panel, "River Tool", tools.SelectAddRiverTool);
-        tools.addRoadBtn = Button(panel, "Road Tool", tools.SelectAddRoadTool);
-        Button(panel, "Randomize Floors", tools.RandomizeTileGraphics);
-        tools.cropConfirmButton = Button(panel, "Confirm Crop", tools.ConfirmCrop);
+        var tools = Wiring.Share(Wiring.Child(panel, "Tools").AddComponent<LevelEditorInputManager>());
+        tools.preview = Wiring.Child(Wiring.Child(tools.gameObject, "Preview"), "Image").AddComponent<Image>();
+        tools.toolDetails = (RectTransform)Window(tools.gameObject, "Tool Details").transform;
+        tools.removeObj = Button(tools.gameObject, "Remove", tools.SelectRemoveTool);
+        tools.addWall = Button(tools.gameObject, "Wall", tools.SelectAddWallTool);
+        tools.addFence = Button(tools.gameObject, "Fence", tools.SelectAddFenceTool);
+        tools.changeDestructibleObstacle = Button(tools.gameObject, "Destructible", tools.SelectChangeDestructableStatusTool);
+        tools.lvlChange = Button(tools.gameObject, "Level Change", tools.SelectAddLevelChange);
+        tools.door = Button(tools.gameObject, "Door", tools.SelectAddDoorTool);
+        tools.monster = Button(tools.gameObject, "Monster", tools.SelectMonsterTool);
+        tools.tileFloor = Button(tools.gameObject, "Floor", tools.SelectTileFloorTool);
+        tools.item = Button(tools.gameObject, "Item", tools.SelectItemTool);
+        tools.level = Button(tools.gameObject, "Level", tools.SelectLevelTool);
+        tools.interactable = Button(tools.gameObject, "Interactable", tools.SelectInteractableTool);
+        tools.decoration = Button(tools.gameObject, "Decoration", tools.SelectDecorationTool);
+        tools.cropMap = Button(tools.gameObject, "Crop", tools.SelectCropMapTool);
+        tools.addRiverBtn = Button(tools.gameObject, "River", tools.SelectAddRiverTool);
+        tools.addRoadBtn = Button(tools.gameObject, "Road", tools.SelectAddRoadTool);
+        tools.cropConfirmButton = Button(tools.gameObject, "Confirm Crop", tools.ConfirmCrop);
         tools.cropConfirmButton.gameObject.SetActive(false);
+        Button(tools.gameObject, "Randomize Floors", tools.RandomizeTileGraphics);
 
-        var items = tools.editorItemCreation = Window<EditorItemCreation>(panel, "Item Creation");
+        var details = Window<LevelEditionDetails>(panel, "Level Details");
+        tools.levelEditionDetails = details;
+        details.loadExtension = GameSaver.templateExtension;
+        foreach (var f in typeof(LevelEditionDetails).GetFields().Where(f => f.FieldType == typeof(InputField)))
+            f.SetValue(details, Wiring.Add(Wiring.Child(details.gameObject, f.Name), typeof(InputField)));
+        details.dungeonGenerationTypeDropDown = Dropdown(details.gameObject, "dungeonGenerationTypeDropDown", new string[0], details.OnDungeonGenerationChange);
+        details.dungeonThemeDropDown = Dropdown(details.gameObject, "dungeonThemeDropDown", new string[0], () => { });
+        Button(details.gameObject, "Prefill", details.Prefill);
+        Button(details.gameObject, "Generate", details.GenerateLevel);
+        Button(details.gameObject, "Load", details.LoadLevel);
+        Button(details.gameObject, "Save", details.SaveLevel);
+        details.layeredDungeonToolBtn = Button(details.gameObject, "Layered Dungeon", details.LayeredDungeonToolSelection);
+        Button(details.gameObject, "Save Layered Dungeon", details.SaveLayeredDungeon);
+
+        var items = Window<EditorItemCreation>(panel, "Item Creation");
+        tools.editorItemCreation = items;
         items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
-        items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item Template", new string[0], () => { });
-        items.itemLvlInput = Field(items.gameObject, "ItemLevel", "1");
-
-        var level = tools.levelEditionDetails = Window<LevelEditionDetails>(panel, "Level Details");
-        level.loadExtension = GameSaver.templateExtension;
-        level.levelIdField = Field(level.gameObject, "LevelId", "");
-        level.dungeonGenerationTypeDropDown = Dropdown(level.gameObject, "Generation Type", new string[0], level.OnDungeonGenerationChange);
-        level.dungeonThemeDropDown = Dropdown(level.gameObject, "Theme", new string[0], () => { });
-        level.columns = Field(level.gameObject, "Columns", "20");
-        level.rows = Field(level.gameObject, "Rows", "15");
-        level.dungeonDepth = Field(level.gameObject, "Depth", "0");
-        level.dungeonDangerLevel = Field(level.gameObject, "DangerLevel", "1");
-        level.goesToLevels = Field(level.gameObject, "GoesTo", "");
-        level.avgNumTrapsGenerated = Field(level.gameObject, "AvgTraps", "-1");
-        level.trapsLevel = Field(level.gameObject, "TrapsLevel", "0");
-        level.trapsLevelDeviation = Field(level.gameObject, "TrapsDeviation", "0");
-        level.avgEnemyCount = Field(level.gameObject, "AvgEnemies", "0");
-        level.enemiesMinLvl = Field(level.gameObject, "EnemiesMinLvl", "1");
-        level.enemiesMaxLvl = Field(level.gameObject, "EnemiesMaxLvl", "1");
-        level.floorDecorationChance = Field(level.gameObject, "DecorationChance", "0");
-        level.dungeonItemsLvl = Field(level.gameObject, "ItemsLvl", "1");
-        level.minNumItems = Field(level.gameObject, "MinItems", "0");
-        level.maxNumItems = Field(level.gameObject, "MaxItems", "0");
-        level.recursiveRoomGenerationDepth = Field(level.gameObject, "RecursionDepth", "5");
-        level.doorCreationChanceOnPassageOpening = Field(level.gameObject, "DoorChance", "0.5");
-        level.chanceNoSplit = Field(level.gameObject, "NoSplitChance", "0.5");
-        level.minNumInitialSplits = Field(level.gameObject, "MinSplits", "2");
-        level.roomGenSplitMinRatio = Field(level.gameObject, "SplitMinRatio", "0.35");
-        level.roomGenSplitMaxRatio = Field(level.gameObject, "SplitMaxRatio", "0.65");
-        level.maxRoomWidth = Field(level.gameObject, "MaxRoomWidth", "12");
-        level.maxRoomHeight = Field(level.gameObject, "MaxRoomHeight", "12");
-        level.onlyForCustumizedRegularDungeons = new[] { level.recursiveRoomGenerationDepth, level.doorCreationChanceOnPassageOpening, level.chanceNoSplit,
-            level.minNumInitialSplits, level.roomGenSplitMinRatio, level.roomGenSplitMaxRatio, level.maxRoomWidth, level.maxRoomHeight }.Select(f => f.gameObject).ToArray();
-        foreach (GameObject custom in level.onlyForCustumizedRegularDungeons) custom.SetActive(false);
-        Button(level.gameObject, "Generate", level.GenerateLevel);
-        Button(level.gameObject, "Load", level.LoadLevel);
-        Button(level.gameObject, "Save", level.SaveLevel);
-        level.layeredDungeonToolBtn = Button(level.gameObject, "Layered Dungeon Tool", level.LayeredDungeonToolSelection);
-        Button(level.gameObject, "Save Layered Dungeon", level.SaveLayeredDungeon);
+        items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item", new string[0], () => { });
         return editor;
-    }
-
-    /// <summary>An input field the editor's panels read, with the text the scene gives it.</summary>
-    static InputField Field(GameObject parent, string name, string text)
-    {
-        var field = (InputField)Wiring.Add(Wiring.Child(parent, name), typeof(InputField));
-        field.text = text;
-        return field;
     }
 }

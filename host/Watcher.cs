@@ -6,13 +6,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// What a person would see, as text: new game-log lines and floating texts each frame, and after each command
-/// the texts of each window that opened and the changed texts of windows still open.
+/// What a person would see, as text: new game-log lines each frame and floating texts as they show (looked for
+/// every sixth frame; each shows for longer), and after each command the texts of each window that opened and
+/// the changed texts of windows still open.
 /// </summary>
 public static class Watcher
 {
     public static TextWriter output;
-    /// <summary>The scene's windows: the screens the scene builder names, and the UI rows and popups the game instantiates.</summary>
+    /// <summary>The scene's windows as the scene builder names them; the popups the game instantiates are found by type.</summary>
     public static readonly List<GameObject> windows = new List<GameObject>();
     static readonly System.Type[] instantiatedWindows = { typeof(UITutorialWindow), typeof(UIWorldEvent), typeof(UIWorldMapChoice), typeof(UIAchievement), typeof(ContextualTileMenu) };
     static readonly FieldInfo showText = typeof(UIDynamicWorldText).GetField("showText", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -35,6 +36,7 @@ public static class Watcher
             foreach (Transform entry in log.logEntriesContainer.transform)
                 if (logged.Add(entry.gameObject.GetInstanceID()) && entry.GetComponent<Text>() is Text line)
                     output.WriteLine("log: " + line.text);
+        if (Time.frameCount % 6 != 0) return;
         foreach (UIDynamicWorldText text in Object.FindObjectsOfType<UIDynamicWorldText>())
         {
             if (!(bool)showText.GetValue(text)) floating.Remove(text);

@@ -46,6 +46,8 @@ public static class Wiring
 
     public static T Shared<T>() where T : Component => (T)SharedInstance(typeof(T));
 
+    public static Component Shared(Type t) => SharedInstance(t);
+
     /// <summary>Fills the null fields of every game behaviour in the hierarchy under root, and of what that makes.</summary>
     public static void Fill(GameObject root, bool prefab = false)
     {
@@ -90,7 +92,7 @@ public static class Wiring
 
     static Component MakeComponent(Component owner, FieldInfo f, Type t, bool prefab, Queue<Component> queue)
     {
-        if (t.Assembly == engine)
+        if (t.Assembly != typeof(GameManager).Assembly)
         {
             Type concrete = Concrete(t);
             if (concrete == null) return null;
@@ -111,18 +113,20 @@ public static class Wiring
         return made;
     }
 
-    /// <summary>The shared instance, made the first time inside the UI object that first needs it (else at the scene's root).</summary>
+    /// <summary>The shared instance, made the first time inside the UI object that first needs it (a manager, and one a
+    /// world object needs, at the scene's root).</summary>
     static Component SharedInstance(Type t, Component owner = null)
     {
         if (!shared.TryGetValue(t, out Component c) || c == null)
         {
-            GameObject parent = owner != null && owner.transform is RectTransform ? owner.gameObject : sharedRoot.gameObject;
+            bool manager = t.Name.EndsWith("Manager");
+            GameObject parent = owner != null && owner.transform is RectTransform && !manager ? owner.gameObject : sharedRoot.gameObject;
             shared[t] = c = Companions(Child(parent, t.Name), t).AddComponent(t);
         }
         return c;
     }
 
-    static string Words(string name) => char.ToUpper(name[0]) + System.Text.RegularExpressions.Regex.Replace(name.Substring(1), "([A-Z])", " $1").ToLower();
+    public static string Words(string name) => char.ToUpper(name[0]) + System.Text.RegularExpressions.Regex.Replace(name.Substring(1), "([A-Z])", " $1").ToLower();
 
     /// <summary>What a behaviour looks for on its own object, added before it; a stat line's label.</summary>
     static GameObject Companions(GameObject go, Type t)
@@ -133,6 +137,7 @@ public static class Wiring
         return go;
     }
 
+    /// <summary>An engine or outside type, or the abstract ones the game names (a renderer, a graphic, a collider).</summary>
     static Type Concrete(Type t)
     {
         if (!t.IsAbstract) return t;
