@@ -148,6 +148,22 @@ public static class Host
                 Input.SetMouseButton(button, false);
                 break;
             }
+            case "clicktiles":
+                // Each tile of the rectangle from (x0,y0) to (x1,y1) clicked in turn, column by column, as one sweep of the mouse.
+                for (int x = Number(words, 1); x <= Number(words, 3); x++)
+                    for (int y = Number(words, 2); y <= Number(words, 4); y++)
+                    {
+                        PointAtTile(x, y);
+                        Input.SetMouseButton(0, true);
+                        Frame();
+                        Input.SetMouseButton(0, false);
+                        Frame();
+                    }
+                break;
+            case "press":
+            case "release":
+                Input.SetMouseButton(words.Length > 1 && words[1] == "right" ? 1 : 0, words[0] == "press");
+                break;
             case "drag":
                 EventSystem.current.DragAndDrop(Ui.FindObject(Arg(words, 1)), Ui.FindObject(Arg(words, 2)));
                 break;
