@@ -122,6 +122,12 @@ public static class Host
                 if (toggle.isOn != (state == "on")) EventSystem.current.Click(toggle.gameObject);
                 break;
             }
+            case "slider":
+            {
+                (Slider slider, string value) = Ui.FindByPrefix<Slider>(words.Skip(1).ToArray(), 1);
+                slider.value = float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : throw new CommandException("not a number: " + value);
+                break;
+            }
             case "dropdown":
             {
                 (Dropdown dropdown, string choice) = Ui.FindByPrefix<Dropdown>(words.Skip(1).ToArray(), 1);
@@ -165,8 +171,11 @@ public static class Host
                 Input.SetMouseButton(words.Length > 1 && words[1] == "right" ? 1 : 0, words[0] == "press");
                 break;
             case "drag":
-                EventSystem.current.DragAndDrop(Ui.FindObject(Arg(words, 1)), Ui.FindObject(Arg(words, 2)));
+            {
+                string[] ends = rest.Contains(" onto ") ? rest.Split(" onto ", 2) : new[] { Arg(words, 1), Arg(words, 2) };
+                EventSystem.current.DragAndDrop(Ui.FindObject(ends[0].Trim(), typeof(IDragHandler)), Ui.FindObject(ends[1].Trim(), typeof(IDropHandler)));
                 break;
+            }
             case "wait":
                 if (words.Length > 1)
                 {
@@ -181,6 +190,9 @@ public static class Host
                 break;
             case "status":
                 output.WriteLine(Status());
+                return true;
+            case "bar":
+                output.WriteLine(ActionBar());
                 return true;
             case "quit":
                 Application.Quit();
@@ -220,7 +232,7 @@ public static class Host
 
     /// <summary>
     /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
-    /// entity's turn, or a window that does not take input yet.
+    /// entity's turn, or a window that does not take input (a story card opening or fading out).
     /// </summary>
     static bool Busy()
     {
@@ -235,7 +247,7 @@ public static class Host
         int current = (int)Private(scheduler, "current");
         bool playersTurn = entities.Count == 0 || current < entities.Count && entities[current] is Player && gm.player.energy > 0;
         UIStoryPoint story = gm.storyManager != null ? gm.storyManager.uiStoryWindow : null;
-        bool storyOpening = story != null && story.gameObject.activeInHierarchy && (float)Private(story, "timeSinceOpened") <= 1f;
+        bool storyOpening = story != null && story.gameObject.activeInHierarchy && ((float)Private(story, "timeSinceOpened") <= 1f || (bool)Private(story, "closing"));
         return !playersTurn || storyOpening;
     }
 
@@ -258,7 +270,44 @@ public static class Host
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
-                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
-        return line + ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level
+                + (p.targetedTile != null && p.targetedTile.targetSquare.activeSelf ? ", target " + p.targetedTile.x + "," + p.targetedTile.y : "");
+        line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        return p == null ? line : line + "\n" + Sight(level, p);
+    }
+
+    /// <summary>The active action bar as its icons show it: each mapped slot's key, what it holds, and its cooldown or count.</summary>
+    static string ActionBar()
+    {
+        GameManager gm = GameManager.instance;
+        if (gm == null || gm.actionBars == null) return "no action bar";
+        var slots = new List<string>();
+        foreach (UIActionBarSlot slot in gm.GetCurrentlyActiveActionBar().actionButtons)
+        {
+            if (!(Private(slot, "usable") is IUsable u)) continue;
+            string name = u is Spell s ? s.GetName() : u is Talent t ? t.GetTalentTranslatedName() : u.ToString().Split('\n')[0];
+            string state = slot.onCooldown.activeSelf ? " (" + (slot.onCooldownValue.text.Length > 0 ? "cooldown " + slot.onCooldownValue.text : "disabled") + ")" : "";
+            slots.Add(slot.hotKeyText.text + " " + name + state + (slot.amountText.text.Length > 0 ? " " + slot.amountText.text : ""));
+        }
+        return "action bar " + (gm.currentlyActiveActionBarIndex + 1) + ": " + (slots.Count == 0 ? "empty" : string.Join("; ", slots));
+    }
+
+    /// <summary>What the screen shows around the player: the creatures, exits, doors, objects and items on the tiles in view.</summary>
+    static string Sight(Level level, Player p)
+    {
+        var seen = new List<string>();
+        foreach (Tile[] column in level.tiles)
+            foreach (Tile t in column)
+            {
+                if (t == null || t.visibleState != TileVisibilityState.VISIBLE) continue;
+                string at = " " + t.x + "," + t.y;
+                if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
+                if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
+                if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
+                if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
+                if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
+                if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])) + at);
+            }
+        return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }
 }

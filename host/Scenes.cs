@@ -281,8 +281,20 @@ public static class Scenes
         SceneData.Supporters(supporters);
         Button(supporters.gameObject, "Close", () => supporters.gameObject.SetActive(false));
         Button(panel, "Supporters", () => supporters.gameObject.SetActive(true));
+        foreach (Selectable control in canvas.GetComponentsInChildren<Selectable>(true))
+            if (menuLabels.TryGetValue(control.name, out string key))
+                control.GetComponentInChildren<Text>(true).gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu." + key;
         Open();
     }
+
+    /// <summary>The menu's controls whose labels are LocalizedText, by name, and their keys; the language buttons keep their own names.</summary>
+    static readonly Dictionary<string, string> menuLabels = new Dictionary<string, string>
+    {
+        ["Prelude"] = "prelude", ["Dawn of Shadows"] = "mainCampaign", ["Challenge Dungeon"] = "challengeDungeon", ["Continue"] = "continue",
+        ["Quit"] = "quit", ["Load Game"] = "load", ["Settings"] = "settings", ["Help"] = "help", ["High Scores"] = "leaderboards",
+        ["Achievements"] = "achievements", ["Soul Essence"] = "soulEssence", ["Supporters"] = "supporters", ["Back"] = "back",
+        ["Timed Mode"] = "timedMode", ["Story Mode"] = "storyMode", ["Random Name"] = "randomName", ["Load"] = "load", ["Delete"] = "delete",
+    };
 
     /// <summary>A button whose helper forwards the click to its menu, as the creation menus' buttons do.</summary>
     static Button Helper<T>(GameObject parent, string label, Action<T> setUp, Func<T, Action> click) where T : MonoBehaviour
@@ -308,9 +320,11 @@ public static class Scenes
         s.musicVolumeSlider = Slider(s.gameObject, "Music Volume", v => s.musicManager.SetMusicVolume(v));
         s.ambientVolumeSlider = Slider(s.gameObject, "Ambient Volume", v => s.musicManager.SetAmbientVolume(v));
         s.sfxVolumeSlider = Slider(s.gameObject, "SFX Volume", v => s.musicManager.SetSFXVolume(v));
+        foreach (Slider volume in new[] { s.masterVolumeSlider, s.musicVolumeSlider, s.ambientVolumeSlider, s.sfxVolumeSlider }) volume.minValue = -80;
         s.movingAnimationSpeedSlider = Slider(s.gameObject, "Movement Speed", s.ChangeMovementAnimationSpeed);
         s.meleeAnimationSpeedSlider = Slider(s.gameObject, "Melee Speed", s.ChangeMeleeAnimationSpeed);
         s.cameraDistanceSlider = Slider(s.gameObject, "Camera Distance", s.SaveCameraDistanceSliderValue);
+        s.cameraDistanceSlider.onValueChanged.AddListener(v => s.graphicsManager.SetCameraDistance(v));
         s.shakingEnabled = Ui.Toggle(s.gameObject, "Camera Shaking", _ => s.ToggleCameraShaking());
         s.tutorialEnabled = Ui.Toggle(s.gameObject, "Tutorial", _ => s.ToggleTutorial());
         s.showEnergyBar = Ui.Toggle(s.gameObject, "Energy Bar", _ => s.ToggleEnergyBar());
@@ -368,6 +382,7 @@ public static class Scenes
         s.removeBtn = Button(s.gameObject, "Remove", s.RemoveSoulEnhancement);
         s.toggleActivateBtn = Button(s.gameObject, "Activate", s.ToogleSoulEnhancement);
         s.removeDialog = Window(s.gameObject, "Remove Enhancement");
+        s.removeDialogText = Ui.Label(s.removeDialog, "Question", "");
         s.inhibitor = Wiring.Child(s.gameObject, "Inhibitor", false);
         Button(s.removeDialog, "Confirm", s.RemoveSoulEnhancementConfirm);
         Button(s.removeDialog, "Cancel", () => { s.removeDialog.SetActive(false); s.inhibitor.SetActive(false); });
@@ -406,9 +421,10 @@ public static class Scenes
         gm.uiHandler = ui;
         GameLog log = Wiring.Share(Wiring.Child(canvas, "GameLog").AddComponent<GameLog>());
         log.initialMaxLogEntries = 50;
-        UIActionBar bar = Wiring.Share(Wiring.Child(canvas, "ActionBar").AddComponent<UIActionBar>());
-        gm.actionBars = new[] { bar };
-        gm.actionBarsController = bar.gameObject.AddComponent<UIActionBarsController>();
+        GameObject bars = Wiring.Child(canvas, "ActionBars");
+        gm.actionBars = Enumerable.Range(1, 3).Select(i => Wiring.Child(bars, "ActionBar " + i).AddComponent<UIActionBar>()).ToArray();
+        Wiring.Share(gm.actionBars[0]);
+        gm.actionBarsController = bars.AddComponent<UIActionBarsController>();
         gm.dynamicWorldTextsContainer = Wiring.Child(canvas, "World Texts");
 
         GraphicsManager graphics = managers.GetComponent<GraphicsManager>();
@@ -433,7 +449,7 @@ public static class Scenes
             typeof(UISpeedRunFinished), typeof(UIGameOver), typeof(UIMerchantWindow), typeof(UIPickUpWindow), typeof(UIQuestReward), typeof(UIDecisionPopup),
             typeof(UIAltarOfPowerPopUp), typeof(UIStoryPoint), typeof(UIShadowAdvance), typeof(DebugConsole), typeof(UICharacterInfo), typeof(UIInventoryInfo),
             typeof(UITalentsInfo), typeof(UIQuestsInfo), typeof(UISpellsInfo), typeof(UIMapInfo), typeof(UISpellLearning), typeof(UILevelUpStatsScreen),
-            typeof(UILevelUpTalentDrawScreen), typeof(LowHP) })
+            typeof(UILevelUpTalentDrawScreen), typeof(LowHP), typeof(UITimedGame) })
             Wiring.Share(Window(canvas, t.Name).AddComponent(t));
         Wiring.Shared<UIMenu>().gameSettigns = Wiring.Shared<UISettings>();
         SettingsControls(Wiring.Shared<UISettings>());
@@ -444,6 +460,7 @@ public static class Scenes
         levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
         levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
+        SceneData.StoryWindow(Wiring.Shared<UIStoryPoint>());
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);
         UITopGameGUI top = Wiring.Share(Wiring.Child(canvas, "Top").AddComponent<UITopGameGUI>());
@@ -461,6 +478,7 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
+        Wiring.Share(Wiring.Child(Wiring.Shared<UIInventoryInfo>().gameObject, "Item Detail").AddComponent<UIItemDetail>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));
