@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -126,15 +127,9 @@ public class ShadowFormingManager : MonoBehaviour, ICallOnGameTick {
 			// outward from there.
 			Tile shadowSource = cl.tiles[3][9];
 
-			flattenedTileList.Sort(delegate(int idx1, int idx2) {
-				WorldMapTile idx1Tile = GetTileFromFlattenedIndex(idx1, cl);
-				WorldMapTile idx2Tile = GetTileFromFlattenedIndex(idx2, cl);
-
-				// Normal noise with spread 33 is added to one side of each comparison, making the
-				// front ragged. Because the comparison is not consistent, the result varies
-				// between runs.
-				return Tile.StdDistance(idx1Tile,shadowSource).CompareTo(Tile.StdDistance(idx2Tile,shadowSource) + RandomFromDistribution.RandomNormalDistribution(0, 33));
-			});
+			// Normal noise with spread 33 is added to each tile's distance, making the front
+			// ragged, so the result varies between runs.
+			flattenedTileList = flattenedTileList.OrderBy(idx => Tile.StdDistance(GetTileFromFlattenedIndex(idx, cl), shadowSource) + RandomFromDistribution.RandomNormalDistribution(0, 33)).ToList();
 		}
 	}
 
