@@ -108,6 +108,14 @@ public static class Host
             case "click":
                 EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
                 break;
+            case "doubleclick":
+            {
+                GameObject target = Ui.Find<Selectable>(rest, true).gameObject;
+                EventSystem.current.Click(target);
+                Frame();
+                EventSystem.current.Click(target);
+                break;
+            }
             case "type":
             {
                 (InputField field, string text) = Ui.FindByPrefix<InputField>(words.Skip(1).ToArray(), 0);
@@ -270,9 +278,14 @@ public static class Host
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
-                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level + ", xp " + p.currentXP
                 + (p.targetedTile != null && p.targetedTile.targetSquare.activeSelf ? ", target " + p.targetedTile.x + "," + p.targetedTile.y : "");
         line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
+        // The status-effect icons the top bar shows.
+        List<string> effects = p == null ? new List<string>() : gm.uiHandler.uiTopGameGUI.currentStatusEffects.GetComponentsInChildren<UIStatusEffect>().Select(e => e.statusEffectId.ToString()).ToList();
+        if (effects.Count > 0) line += ", effects " + string.Join(" ", effects);
+        if (gm.uiHandler.uiTimedGame.isActiveAndEnabled)
+            line += ", hourglass " + new[] { "Resting", "Full", "Half", "Low", "Empty" }.First(s => gm.uiHandler.uiTimedGame.hourGlasses.GetCurrentAnimatorStateInfo(0).IsName(s)).ToLower();
         return p == null ? line : line + "\n" + Sight(level, p);
     }
 
@@ -296,6 +309,10 @@ public static class Host
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
+        // The creatures the player sees or senses, as the screen marks them, also on tiles out of sight.
+        foreach (Entity e in p.entitiesInView)
+            if (e is NPC sensed && sensed.tile != null && sensed.tile.visibleState != TileVisibilityState.VISIBLE && !sensed.IsDead())
+                seen.Add((p.IsEnemy(sensed) ? "enemy " : "npc ") + sensed.GetTranslatedName() + " " + sensed.tile.x + "," + sensed.tile.y);
         foreach (Tile[] column in level.tiles)
             foreach (Tile t in column)
             {
