@@ -521,9 +521,10 @@ public static class Scenes
         roots.Remove(go);
         roots.Insert(0, go);
         GameObject panel = Window(canvas, "Editor", true);
-        Dropdown campaign = Dropdown(panel, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
+        GameObject inspector = Wiring.Child(panel, "EditorManager Inspector");
+        Dropdown campaign = Dropdown(inspector, "Editor Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
         campaign.onValueChanged.AddListener(i => editor.campaign = (Campaign.Id)i);
-        Ui.Toggle(panel, "Save Compressed", on => editor.saveCompressed = on);
+        Ui.Toggle(inspector, "Save Compressed", on => editor.saveCompressed = on);
 
         var tools = Wiring.Share(Wiring.Child(panel, "Tools").AddComponent<LevelEditorInputManager>());
         tools.preview = Wiring.Child(Wiring.Child(tools.gameObject, "Preview"), "Image").AddComponent<Image>();
