@@ -486,8 +486,10 @@ public static class Scenes
         console.inputField.onEndEdit.AddListener(_ => console.OnSubmit());
         ui.debugConsoleInputGO = console.inputField.gameObject;
 
-        if (editor) EditorObjects(gm, canvas);
+        EditorManager editorManager = editor ? EditorObjects(gm, canvas) : null;
         Open();
+        // The editor's Start reads the level the GameManager's Start builds, so it starts after it.
+        if (editor) editorManager.enabled = true;
     }
 
     static void MenuButtons(UIMenu m)
@@ -510,17 +512,19 @@ public static class Scenes
     /// item tool its Level and Item tools open; the EditorManager's inspector fields (campaign, compressed saves) as a
     /// dropdown and a toggle. The camera pans instead of following a player.
     /// </summary>
-    static void EditorObjects(GameManager gm, GameObject canvas)
+    static EditorManager EditorObjects(GameManager gm, GameObject canvas)
     {
         GameObject go = Root("EditorManager");
         EditorManager editor = Wiring.Share(go.AddComponent<EditorManager>());
         editor.instance = gm;
+        editor.enabled = false;
         roots.Remove(go);
         roots.Insert(0, go);
         GameObject panel = Window(canvas, "Editor", true);
-        Dropdown campaign = Dropdown(panel, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
+        GameObject inspector = Wiring.Child(panel, "EditorManager Inspector");
+        Dropdown campaign = Dropdown(inspector, "Editor Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
         campaign.onValueChanged.AddListener(i => editor.campaign = (Campaign.Id)i);
-        Ui.Toggle(panel, "Save Compressed", on => editor.saveCompressed = on);
+        Ui.Toggle(inspector, "Save Compressed", on => editor.saveCompressed = on);
 
         var tools = Wiring.Share(Wiring.Child(panel, "Tools").AddComponent<LevelEditorInputManager>());
         tools.preview = Wiring.Child(Wiring.Child(tools.gameObject, "Preview"), "Image").AddComponent<Image>();
@@ -546,6 +550,7 @@ public static class Scenes
 
         var details = Window<LevelEditionDetails>(panel, "Level Details");
         tools.levelEditionDetails = details;
+        details.loadExtension = GameSaver.templateExtension;
         foreach (var f in typeof(LevelEditionDetails).GetFields().Where(f => f.FieldType == typeof(InputField)))
             f.SetValue(details, Wiring.Add(Wiring.Child(details.gameObject, f.Name), typeof(InputField)));
         details.dungeonGenerationTypeDropDown = Dropdown(details.gameObject, "dungeonGenerationTypeDropDown", new string[0], details.OnDungeonGenerationChange);
@@ -561,5 +566,6 @@ public static class Scenes
         tools.editorItemCreation = items;
         items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
         items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item", new string[0], () => { });
+        return editor;
     }
 }
