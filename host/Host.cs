@@ -25,7 +25,7 @@ public static class Host
     public static int Run(string[] args, TextReader input, TextWriter output)
     {
         Host.output = output;
-        string scene = "splash";
+        string scene = "splash", assets = null;
         Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-host");
         for (int i = 0; i < args.Length; i++)
         {
@@ -33,14 +33,15 @@ public static class Host
             {
                 case "--data" when i + 1 < args.Length: Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--editor": Application.isEditor = true; break;
+                case "--assets" when i + 1 < args.Length: assets = Path.GetFullPath(args[++i]); break;
                 case "--scene" when i + 1 < args.Length && Scenes.names.Contains(args[i + 1]): scene = args[++i]; break;
                 default:
-                    output.WriteLine("usage: host [--data DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
+                    output.WriteLine("usage: host [--data DIR] [--assets DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
                     return 2;
             }
         }
         Directory.CreateDirectory(Application.persistentDataPath);
-        Application.dataPath = FindSourceFolder();
+        Application.dataPath = assets ?? FindSourceFolder();
         ReInput.userDataStore = new KeyBindingsREDataStorage();
         Watcher.output = output;
         Engine.SceneBuilder = Scenes.Build;
@@ -191,6 +192,9 @@ public static class Host
             case "status":
                 output.WriteLine(Status());
                 return true;
+            case "show":
+                output.WriteLine(Show(Number(words, 1), Number(words, 2)));
+                return true;
             case "bar":
                 output.WriteLine(ActionBar());
                 return true;
@@ -277,6 +281,35 @@ public static class Host
         List<string> effects = p == null ? new List<string>() : gm.uiHandler.uiTopGameGUI.currentStatusEffects.GetComponentsInChildren<UIStatusEffect>().Select(e => e.statusEffectId.ToString()).ToList();
         if (effects.Count > 0) line += ", effects " + string.Join(" ", effects);
         return p == null ? line : line + "\n" + Sight(level, p);
+    }
+
+    /// <summary>
+    /// What one tile of the level shows, as the level editor draws it: its floor, wall or fence, decoration, door, exit,
+    /// creature, items, object, trap, river and road.
+    /// </summary>
+    static string Show(int x, int y)
+    {
+        Level level = GameManager.instance != null ? GameManager.instance.GetCurrentLevel() : null;
+        Tile t = level != null && x >= 0 && y >= 0 && x < level.tiles.Length && y < level.tiles[x].Length ? level.tiles[x][y] : null;
+        if (t == null) throw new CommandException("no tile " + x + "," + y);
+        if (t.unexploredRender != null && t.unexploredRender.enabled) return "tile " + x + "," + y + ": unexplored";
+        var parts = new List<string>();
+        if (t.tileFloor != null) parts.Add("floor " + t.tileFloor.floorGraphicalId);
+        if (t.obstruction != null && t.obstruction.gameObject.activeSelf) parts.Add(t.obstruction.GetType().Name.ToLower() + (t.obstruction.isIndestructibleInGame ? " (indestructible)" : ""));
+        foreach (GameObject d in new[] { t.decoration, t.specialDecoration })
+            if (d != null && d.activeInHierarchy && d.transform.IsChildOf(t.transform) && d.GetComponent<SpriteRenderer>() != null) parts.Add(d.name.Replace("(Clone)", ""));
+        if (t.HasDoor()) parts.Add(t.door.doorGraphics + " door, " + t.door.doorState);
+        if (t.HasLevelChange()) parts.Add("exit to " + t.levelChange.targetLevelId);
+        if (t.HasEntity()) parts.Add((t._entity is NPC npc ? npc.GetTranslatedName() : "player") + " level " + t._entity.level);
+        if (t.HasAnyItem()) parts.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])));
+        if (t.HasInteractable()) parts.Add(t.interactable.GetType().Name);
+        if (t.HasTrap()) parts.Add("trap");
+        if (t is WorldMapTile m)
+        {
+            if (m.riverId != WorldMapRiver.Id.NoRiver) parts.Add("river " + m.riverId);
+            if (m.roadId != WorldMapRoad.Id.NoRoad) parts.Add("road " + m.roadId);
+        }
+        return "tile " + x + "," + y + ": " + string.Join("; ", parts);
     }
 
     /// <summary>The active action bar as its icons show it: each mapped slot's key, what it holds, and its cooldown or count.</summary>
