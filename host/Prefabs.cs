@@ -35,7 +35,7 @@ public static class Prefabs
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(ParticleSystem)),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
-        ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
+        ["IsNotDestructibleInGamePrefab"] = () => Template("IsNotDestructibleInGame", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
         ["textItemPrefab"] = () => Row("ConsoleLine", typeof(Text)),
         ["TextInfoSlotPrefab"] = TextRow,
@@ -201,7 +201,7 @@ public static class Prefabs
     /// <summary>An obstruction that blocks sight: a wall with its sprite pieces, a fence, or a simple one.</summary>
     public static GameObject Obstruction(Type type, bool blocksLight)
     {
-        GameObject go = Template(type.Name, typeof(BoxCollider2D));
+        GameObject go = Template(type.Name, typeof(BoxCollider2D), typeof(SpriteRenderer));
         go.layer = BlockingLayer;
         var o = (Obstruction)go.AddComponent(type);
         o.doesNotBlockLight = !blocksLight;

@@ -566,6 +566,7 @@ public static class Scenes
         tools.editorItemCreation = items;
         items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
         items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item", new string[0], () => { });
+        items.itemLvlInput = (InputField)Wiring.Add(Wiring.Child(items.gameObject, "Item Level"), typeof(InputField));
         return editor;
     }
 }
