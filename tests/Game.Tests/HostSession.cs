@@ -16,6 +16,7 @@ public sealed class HostSession : IDisposable
 {
     private readonly Process host;
     private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+    private readonly ConcurrentQueue<string> log = new ConcurrentQueue<string>();
     public readonly string DataFolder;
     public readonly StringBuilder All = new StringBuilder();
     public string Status { get; private set; } = "";
@@ -36,7 +37,7 @@ public sealed class HostSession : IDisposable
         foreach (string option in options) start.ArgumentList.Add(option);
         host = Process.Start(start);
         host.OutputDataReceived += (_, e) => { if (e.Data == null) lines.CompleteAdding(); else lines.Add(e.Data); };
-        host.ErrorDataReceived += (_, _) => { };
+        host.ErrorDataReceived += (_, e) => { if (e.Data != null) log.Enqueue(e.Data); };
         host.BeginOutputReadLine();
         host.BeginErrorReadLine();
     }
@@ -62,6 +63,13 @@ public sealed class HostSession : IDisposable
         Status = Next(printed);
         Sight = Status.Contains(", tile ") ? Next(printed) : "";
         return printed.ToString();
+    }
+
+    /// <summary>Whether the game's log (Debug.Log, on standard error) has a line holding text, waiting a moment for it.</summary>
+    public bool Logged(string text)
+    {
+        for (int i = 0; i < 50 && !log.Any(l => l.Contains(text)); i++) System.Threading.Thread.Sleep(100);
+        return log.Any(l => l.Contains(text));
     }
 
     /// <summary>Runs the commands, the last of which ends the program, and returns what they printed; false when it goes on running.</summary>
