@@ -179,10 +179,13 @@ public static class SceneData
             minPlusItemLvl = minItem, maxPlusItemLvl = maxItem, minPlusModLvl = minMod, maxPlusModLvl = maxMod,
         };
 
+    /// <summary>Each door and exit kind, and each special room feature, all as likely.</summary>
     public static void Exits(LevelGenerator g)
     {
         g.doorTypes = All<Door.DoorGraphics>().Select(d => new LevelGenerator.DoorPrefab { type = d, doorGO = Prefabs.DoorTemplate(d) }).ToArray();
         g.levelChanges = All<LevelChange.LvlChangeType>().Select(t => new LevelGenerator.LevelChangePrefab { lvlChangeType = t, levelChangeGO = Prefabs.LevelChangeTemplate(t) }).ToArray();
+        g.GetComponent<RoomFeatureGenerator>().availableRoomFeatures = All<RoomFeatureGenerator.RoomFeatureID>()
+            .Select(id => new RoomFeatureGenerator.RoomFeatureConfig { id = id, chance = 1f }).ToList();
     }
 
     static readonly BaseSpecialEffect.Id[] blasts = { BaseSpecialEffect.Id.WATER_SPLASH_FX, BaseSpecialEffect.Id.FIRE_FLARE,
@@ -234,9 +237,13 @@ public static class SceneData
     public static void Bodies(BodyManager m) =>
         m.bodyHandlers = All<NPCTemplate.Id>().Select(id => new BodyManager.BodyHandlerForEntity { entityId = id, bodyPrefab = Prefabs.Get("body") }).ToArray();
 
-    /// <summary>One minute-long song for each mood the game defines.</summary>
-    public static void Music(AudioManager m) =>
+    /// <summary>One minute-long song for each mood the game defines, and the short sounds of a dodge, a pick-up and a drop.</summary>
+    public static void Music(AudioManager m)
+    {
         m.songsInMoods = MusicMood.GetMoods().Select(mood => new AudioManager.SongsInMood { musicMod = mood.id, clips = new[] { AudioClip.Create(mood.id.ToString(), 44100 * 60, 1, 44100, false) } }).ToArray();
+        m.gameStaticSounds = new AudioManager.StaticGameSounds { dodgeSound = AudioClip.Create("dodge", 4410, 1, 44100, false),
+            pickupItem = AudioClip.Create("pickup", 4410, 1, 44100, false), dropItem = AudioClip.Create("drop", 4410, 1, 44100, false) };
+    }
 
     public static void Fog(FogTransitionManager m) =>
         m.configurations = All<FogTransitionManager.InnerFogId>().Select(id => new FogTransitionManager.InnerFogConfiguration { id = id, sprite = new Sprite() }).ToArray();
@@ -244,16 +251,20 @@ public static class SceneData
     public static void Cursors(CursorManager m) =>
         m.targetsAvailable = All<CursorManager.TargetType>().Select(t => new CursorManager.TargetByType { type = t, targetSprite = new Sprite() }).ToArray();
 
-    /// <summary>One icon per status effect, made under the group that shows them.</summary>
+    /// <summary>One icon per status effect, made under the group that shows them, and one for each that the levels switch
+    /// on and off themselves (the Challenge Dungeon's and the eventful levels').</summary>
     public static void StatusEffects(UIStatusEffectsGroup g)
     {
-        g.uiStatusEffects = All<StatusEffect.Id>().Select(id =>
+        UIStatusEffectsGroup.UIStatusEffectStruct Icon(StatusEffect.Id id, string name)
         {
-            GameObject icon = Wiring.Child(g.gameObject, id.ToString(), false);
+            GameObject icon = Wiring.Child(g.gameObject, name, false);
             UIStatusEffect effect = icon.AddComponent<UIStatusEffect>();
             effect.statusEffectId = id;
             return new UIStatusEffectsGroup.UIStatusEffectStruct { statusEffectId = id, uiStatusEffect = effect };
-        }).ToArray();
+        }
+        g.uiStatusEffects = All<StatusEffect.Id>().Select(id => Icon(id, id.ToString())).ToArray();
+        g.manuallySwitched = BaseEventfullLevelConfiguration.ALL_EVENTFULL_TYPES_STATUS_EFFECTS.Append(StatusEffect.Id.ChallengeDungeon)
+            .Select(id => Icon(id, id + " (level)")).ToArray();
         g.uiWorldMapTerrainIcons = floors[Theme.WORLD_MAP].Select(f => new UIStatusEffectsGroup.UIWorldMapTerrainStruct
             { floorType = f.config, temperature = f.temperature, icon = new Sprite(), i18nTooltipKey = "" }).ToArray();
     }

@@ -124,9 +124,9 @@ public class LevelGenerator : MonoBehaviour {
 		// other type through LevelChange.
 		LevelChange levelChange = GetScript(lvlChangeType, levelChangeGO);
 		
-		// An auto-created level with end coordinates but no known target gets the next level's
-		// meta info created for it here.
-		if(endCoordinates != null && targetLevelMetaInfo == null && currentLevelMetaInfo.autoCreated) {
+		// An auto-created level's exit with no end coordinates and no known target gets the next
+		// level's meta info created for it here.
+		if(endCoordinates == null && targetLevelMetaInfo == null && currentLevelMetaInfo.autoCreated) {
 			targetLevelMetaInfo = DungeonMetaInfoCreator.CreateNextLevelMetaInfo(currentLevelMetaInfo);
 		}
 
