@@ -247,22 +247,26 @@ public static class Host
         return p == null ? line : line + "\n" + Sight(level, p);
     }
 
-    /// <summary>What the screen shows around the player: the creatures, exits, doors, objects and items on the tiles in view.</summary>
+    /// <summary>What the screen shows around the player: how many tiles are lit and out of the fog, and the creatures, exits, doors,
+    /// objects and items on the tiles in view.</summary>
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
+        int lit = 0, explored = 0;
         foreach (Tile[] column in level.tiles)
             foreach (Tile t in column)
             {
+                if (t != null && t.visibleState != TileVisibilityState.UNEXPLORED) explored++;
                 if (t == null || t.visibleState != TileVisibilityState.VISIBLE) continue;
+                lit++;
                 string at = " " + t.x + "," + t.y;
                 if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
                 if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
-                if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
+                if (t.trap != null && (t.trap.WasDiscoveredBy(p) || t.trap.WasTriggered())) seen.Add((t.trap.WasTriggered() ? "sprung trap" : "trap") + at);
                 if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])) + at);
             }
-        return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
+        return "in view (" + lit + " tiles lit, " + explored + " explored): " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }
 }

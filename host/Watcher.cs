@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// What a person would see, as text: new game-log lines each frame and floating texts as they show (looked for
-/// every sixth frame; each shows for longer), and after each command the texts of each window that opened and
+/// every sixth frame; each shows for longer), the camera turning to something other than the player, and after each command the texts of each window that opened and
 /// the changed texts of windows still open.
 /// </summary>
 public static class Watcher
@@ -20,6 +20,8 @@ public static class Watcher
     static readonly HashSet<int> logged = new HashSet<int>();
     static readonly HashSet<UIDynamicWorldText> floating = new HashSet<UIDynamicWorldText>();
     static readonly Dictionary<GameObject, Dictionary<Text, string>> open = new Dictionary<GameObject, Dictionary<Text, string>>();
+    static readonly FieldInfo cameraTarget = typeof(SmartCamera).GetField("target", BindingFlags.Instance | BindingFlags.NonPublic);
+    static Transform lookingAt;
 
     public static void Clear()
     {
@@ -36,6 +38,10 @@ public static class Watcher
             foreach (Transform entry in log.logEntriesContainer.transform)
                 if (logged.Add(entry.gameObject.GetInstanceID()) && entry.GetComponent<Text>() is Text line)
                     output.WriteLine("log: " + line.text);
+        SmartCamera view = Camera.main != null ? Camera.main.GetComponent<SmartCamera>() : null;
+        Transform target = view != null ? (Transform)cameraTarget.GetValue(view) : null;
+        if (target != lookingAt && (lookingAt = target) != null && GameManager.instance?.player != null && target != GameManager.instance.player.transform)
+            output.WriteLine("camera on " + Mathf.RoundToInt(target.position.x) + "," + Mathf.RoundToInt(target.position.y));
         if (Time.frameCount % 6 != 0) return;
         foreach (UIDynamicWorldText text in Object.FindObjectsOfType<UIDynamicWorldText>())
         {
