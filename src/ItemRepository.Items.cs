@@ -1244,6 +1244,35 @@ public static partial class ItemRepository {
 
 	#endregion
 
+	#region Keys
+
+	/// <summary>
+	/// One template per key type (Key.GetTemplateFor): the round and square keys open the random doors and
+	/// chests; the hatchery key is never generated at random.
+	/// </summary>
+	public static readonly Item BronzeRoundKey = new Key(8001, "Item.BronzeRoundKey", Key.KeyType.BronzeRoundKey, "BronzeRoundKey")
+		.SetWeight(0.1f).SetBaseGoldValue(10).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item SilverRoundKey = new Key(8002, "Item.SilverRoundKey", Key.KeyType.SilverRoundKey, "SilverRoundKey")
+		.SetWeight(0.1f).SetBaseGoldValue(20).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item GoldenRoundKey = new Key(8003, "Item.GoldenRoundKey", Key.KeyType.GoldenRoundKey, "GoldenRoundKey")
+		.SetWeight(0.1f).SetBaseGoldValue(40).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item BronzeSquareKey = new Key(8004, "Item.BronzeSquareKey", Key.KeyType.BronzeSquareKey, "BronzeSquareKey")
+		.SetWeight(0.1f).SetBaseGoldValue(10).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item SilverSquareKey = new Key(8005, "Item.SilverSquareKey", Key.KeyType.SilverSquareKey, "SilverSquareKey")
+		.SetWeight(0.1f).SetBaseGoldValue(20).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item GoldenSquareKey = new Key(8006, "Item.GoldenSquareKey", Key.KeyType.GoldenSquareKey, "GoldenSquareKey")
+		.SetWeight(0.1f).SetBaseGoldValue(40).SetItemGenerationDistribution(0, int.MaxValue, 10).Register();
+
+	public static readonly Item InsectoidsHatcheryKey = new Key(8007, "Item.InsectoidsHatcheryKey", Key.KeyType.InsectoidsHatcheryKey, "InsectoidsHatcheryKey")
+		.SetNotRandomlyGenerated().SetWeight(0.1f).Register();
+
+	#endregion
+
 	#region Gems, runes, wands and rings
 
 	public static readonly Item ManaGemRegular = new ManaGem(5001, "Item.ManaGemRegular", Dice.d6.X(2), "ManaGemRegular")

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Exploration in a new Challenge Dungeon game: moving, the view and the fog, the exits.</summary>
+/// <summary>Exploration in a new Challenge Dungeon game: moving, the view and the fog, the exits and the keys.</summary>
 public class ExplorationTests
 {
     static readonly Dictionary<string, (int dx, int dy)> moves = new Dictionary<string, (int, int)>
@@ -58,5 +58,16 @@ public class ExplorationTests
         game.Send("Wait\nWait");
         Assert.Equal(tile, game.Tile);
         Assert.NotEqual(time, Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value);
+    }
+
+    [Fact]
+    public void EveryRandomDoorHasAKeyThatFitsIt()
+    {
+        Assert.NotNull(ItemRepository.GoldCoins);
+        List<Key.KeyType> doorKeys = Key.GetRandomDoorKeyTypes();
+        Assert.NotEmpty(doorKeys);
+        foreach (Key.KeyType type in doorKeys)
+            Assert.Equal(type, Key.GetTemplateFor(type).GetKeyType());
+        Assert.DoesNotContain(Key.KeyType.InsectoidsHatcheryKey, doorKeys);
     }
 }
