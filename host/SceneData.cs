@@ -179,6 +179,7 @@ public static class SceneData
             minPlusItemLvl = minItem, maxPlusItemLvl = maxItem, minPlusModLvl = minMod, maxPlusModLvl = maxMod,
         };
 
+    /// <summary>Each door and exit kind, and each special room feature, all as likely.</summary>
     public static void Exits(LevelGenerator g)
     {
         g.doorTypes = All<Door.DoorGraphics>().Select(d => new LevelGenerator.DoorPrefab { type = d, doorGO = Prefabs.DoorTemplate(d) }).ToArray();
@@ -252,17 +253,21 @@ public static class SceneData
     public static void Cursors(CursorManager m) =>
         m.targetsAvailable = All<CursorManager.TargetType>().Select(t => new CursorManager.TargetByType { type = t, targetSprite = new Sprite() }).ToArray();
 
-    /// <summary>One icon per status effect, made under the group that shows them.</summary>
+    /// <summary>One icon per status effect, made under the group that shows them, and one for each that the levels switch
+    /// on and off themselves (the Challenge Dungeon's and the eventful levels').</summary>
     public static void StatusEffects(UIStatusEffectsGroup g)
     {
-        g.uiStatusEffects = All<StatusEffect.Id>().Select(id =>
+        UIStatusEffectsGroup.UIStatusEffectStruct Icon(StatusEffect.Id id, string name)
         {
-            GameObject icon = Wiring.Child(g.gameObject, id.ToString(), false);
+            GameObject icon = Wiring.Child(g.gameObject, name, false);
             icon.AddComponent<Image>();
             UIStatusEffect effect = icon.AddComponent<UIStatusEffect>();
             effect.statusEffectId = id;
             return new UIStatusEffectsGroup.UIStatusEffectStruct { statusEffectId = id, uiStatusEffect = effect };
-        }).ToArray();
+        }
+        g.uiStatusEffects = All<StatusEffect.Id>().Select(id => Icon(id, id.ToString())).ToArray();
+        g.manuallySwitched = BaseEventfullLevelConfiguration.ALL_EVENTFULL_TYPES_STATUS_EFFECTS.Append(StatusEffect.Id.ChallengeDungeon)
+            .Select(id => Icon(id, id + " (level)")).ToArray();
         g.uiWorldMapTerrainIcons = floors[Theme.WORLD_MAP].Select(f => new UIStatusEffectsGroup.UIWorldMapTerrainStruct
             { floorType = f.config, temperature = f.temperature, icon = new Sprite(), i18nTooltipKey = "" }).ToArray();
     }
