@@ -32,7 +32,7 @@ public class CombatTests
             return game.Send($"clicktile {ex} {ey}");
         }
         string printed = game.Send("AutoExplore");
-        return game.Tile == (x, y) ? printed + game.Send("Wait") : printed;
+        return game.Tile == (x, y) ? printed + game.Send(printed.Contains("Can't auto-explore") ? HostSession.NextStep(printed, x + y) : "Wait") : printed;
     }
 
     [Fact]

@@ -117,20 +117,25 @@ public sealed class HostSession : IDisposable
     }
 
     /// <summary>
-    /// Plays on, auto-exploring and waiting while an enemy is in view or near, until done holds for what the last
-    /// command printed or the cap is reached; returns all that was printed.
+    /// Plays on, auto-exploring and waiting while an enemy is in view, until done holds for what the last command
+    /// printed or the cap is reached; returns all that was printed.
     /// </summary>
     public string PlayUntil(Func<string, bool> done, int cap = 300)
     {
         var printed = new StringBuilder();
         string last = "";
         for (int i = 0; i < cap && !done(last); i++)
-        {
-            bool near = Sight.Contains("enemy") || last.Contains("enemies near");
-            printed.Append(last = Send(near ? "Wait" : "AutoExplore"));
-        }
+            printed.Append(last = Send(Sight.Contains("enemy") ? "Wait" : NextStep(last, i)));
         return printed.ToString();
     }
+
+    static readonly string[] steps = { "MoveUp", "MoveRight", "MoveDown", "MoveLeft" };
+
+    /// <summary>
+    /// Auto-explore, or, where it just stopped before an enemy that the next tile would see and this one does not, a
+    /// step of the player's own (the i-th of four ways) that brings it into view.
+    /// </summary>
+    public static string NextStep(string printed, int i) => printed.Contains("Can't auto-explore") ? steps[i % 4] : "AutoExplore";
 
     public void Dispose()
     {

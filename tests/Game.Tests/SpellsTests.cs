@@ -9,12 +9,13 @@ public class SpellsTests
     /// <summary>Explores, then waits, until an enemy stands within range of the player; null if none came.</summary>
     static (int x, int y)? EnemyWithin(HostSession game, int range)
     {
+        string last = "";
         for (int i = 0; i < 80 && game.Number("HP") > 0; i++)
         {
             var (x, y) = game.Tile;
             var near = game.Seen("enemy").Where(e => Math.Max(Math.Abs(e.x - x), Math.Abs(e.y - y)) <= range).ToArray();
             if (near.Length > 0) return near[0];
-            game.Send(game.Seen("enemy").Length > 0 ? "Wait" : "AutoExplore");
+            last = game.Send(game.Seen("enemy").Length > 0 ? "Wait" : HostSession.NextStep(last, i));
         }
         return null;
     }
