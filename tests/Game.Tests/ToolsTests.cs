@@ -10,7 +10,7 @@ public class ToolsTests
     /// <summary>From the Main campaign's first level through its way out to the next level, which is generated; what that printed.</summary>
     static string GoToTheWoods(HostSession game)
     {
-        for (int i = 0; i < 12 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
         var exit = game.Seen("exit to HOME_WOODS_1").Single();
         game.Send($"clicktile {exit.x} {exit.y}");
         Assert.Equal(exit, game.Tile);
@@ -65,7 +65,7 @@ public class ToolsTests
             Assert.Contains("[DebugConsole]", game.Send("Console"));
             Assert.Contains("state DebugConsole", game.Status);
             Assert.Contains("  create Item.MagicRations\n", game.Send("type Command create Item.MagicRations"));
-            Assert.Contains("Magic rations " + game.Tile.x + "," + game.Tile.y, game.Sight);
+            Assert.Matches($"Magic rations[^;]* {game.Tile.x},{game.Tile.y}", game.Sight);
             Assert.DoesNotContain("  create", game.Send("type Command create Item.NoSuchThing"));
             Assert.True(game.Logged("Could not find item 'Item.NoSuchThing' in repository"));
             game.Send("type Command lang xx\ntype Command mem\ntype Command ca\ntype Command cgc\ntype Command dance");
@@ -184,11 +184,13 @@ click Generate";
         game.NewGame("Dawn of Shadows");
         game.Send("Confirm");
         Assert.Contains("at home (13x9, 1 NPCs), tile 6,3", game.Status);
-        Assert.Contains("Wooden club 4,5", game.Sight);
+        // The new character's gear and the level's own items may lie on the same tile.
+        Assert.Matches(@"[:;] [^;]*Wooden club[^;]* 4,5", game.Sight);
         Assert.Contains("Chest 8,5", game.Sight);
         game.Send("MoveLeft\nMoveLeft\nMoveLeft");
         Assert.Contains("locked door 3,2", game.Sight);
-        for (int i = 0; i < 12 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        // The level's monster may stand in the way: a move into it is a blow.
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
         Assert.Equal((11, 4), game.Seen("exit to HOME_WOODS_1").Single());
     }
 }
