@@ -191,6 +191,7 @@ click Generate";
         Assert.Contains("locked door 3,2", game.Sight);
         // The level's monster may stand in the way: a move into it is a blow.
         for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        Assert.True(game.Seen("exit to HOME_WOODS_1").Length > 0, game.All.ToString());
         Assert.Equal((11, 4), game.Seen("exit to HOME_WOODS_1").Single());
     }
 }
