@@ -187,6 +187,94 @@ public class ItemsTests
         string details = game.Send("PickUpDetails");
         foreach (string line in new[] { "One-handed weapon", "Short sword", "Weight: 2 stones", "piercing damage" }) Assert.Contains(line, details);
     }
+
+    /// <summary>
+    /// The Main campaign's first level as a town holds them, made in the level editor in an Assets folder of its own:
+    /// beside the player's start (6,3) a town merchant at 5,4 and an Ancient Altar of the Warrior at 7,3.
+    /// </summary>
+    static readonly Lazy<string> TownAssets = new Lazy<string>(() =>
+    {
+        string assets = ToolsTests.AssetsFolder();
+        using var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets);
+        editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "SMALL_TOWN", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
+        editor.Send("click Monster\ndropdown Entity type: NPC\ndropdown Entity tier: Elite\ndropdown Entity: ArensalArensalMerchant\ntype Level: 5\nclicktile 5 4");
+        editor.Send("click Interactable\ndropdown Interactable type: AncientAltarOfTheWarrior\nclicktile 7 3");
+        editor.Send("click Level\ntype levelIdField home\nclick Save");
+        return assets;
+    });
+
+    /// <summary>A new Dawn of Shadows game (with the debug console) on that level, its story card and tutorial closed.</summary>
+    static HostSession TownGame()
+    {
+        var game = new HostSession(null, "--editor", "--assets", TownAssets.Value);
+        game.NewGame("Dawn of Shadows");
+        game.Send("Confirm");
+        Assert.Contains("at home (14x10, 1 NPCs), tile 6,3", game.Status);
+        Assert.Contains("npc Arensal Merchant 5,4", game.Sight);
+        return game;
+    }
+
+    static string Create(string key, int times) => "Console\n" + string.Concat(Enumerable.Repeat("type Command create " + key + "\n", times)) + "Console";
+
+    [Fact]
+    public void TheAltarOfPowerForgesALegendaryForThreeRunesAndTurnsOneBackIntoARune()
+    {
+        using var game = TownGame();
+        game.Send(Create("Item.AncientRuneOfPower", 3) + "\nPickItem\nPickItem");
+        Assert.Contains("[UIAltarOfPowerPopUp]\n  Ancient Altar of the Warrior", game.Send("MoveRight").Replace("\r", ""));
+        Assert.Contains("Three runes are needed.", game.Send("click Offer runes"));
+        game.Send("click Close\nPickItem");
+        game.Send("MoveRight\nclick Offer runes\nwait 90");
+        Assert.Contains("state InDecisionPopup", game.Status);
+        game.Send("click Forge\nwait 90");
+        string legendary = Regex.Match(game.Sight, @"AncientAltarOfPower 7,3; ([^;]+) 7,3").Groups[1].Value;
+        Assert.NotEqual("", legendary);
+        Assert.DoesNotContain("Ancient rune of power", game.Send("ViewInventory\nViewInventory"));
+
+        game.Send("MoveRight");
+        Assert.Contains("log: Tester: " + legendary, game.Send("PickItem"));
+        Assert.Contains("  " + legendary + "\n", game.Send("MoveLeft\nMoveRight\nclick Extract runes").Replace("\r", ""));
+        game.Send("click Do rune conversion\nwait 90");
+        Assert.Contains("state InGame", game.Status);
+        Assert.Contains("Ancient rune of power 7,3", game.Sight);
+        Assert.DoesNotContain(legendary, game.Send("ViewInventory"));
+    }
+
+    /// <summary>The figure of a window's text on the line after the label, e.g. "Your gold:".</summary>
+    static int Figure(string text, string label) => int.Parse(Regex.Match(text, Regex.Escape(label) + @"\n  (\d+)\n").Groups[1].Value);
+
+    /// <summary>The chosen item's price at the end of its details as a click printed them; a price as the last one is not printed again.</summary>
+    static int Price(string printed, int last)
+    {
+        Match price = Regex.Match(printed.Replace("\r", ""), @"\n  (\d+)\n$");
+        return price.Success ? int.Parse(price.Groups[1].Value) : last;
+    }
+
+    [Fact]
+    public void TheMerchantSellsOnlyForGoldEnoughAndBuysThePlayersItems()
+    {
+        using var game = TownGame();
+        string window = game.Send("MoveUpLeft").Replace("\r", "");
+        Assert.Equal(0, Figure(window, "Your gold:"));
+        string[] stock = Regex.Matches(window.Split("Merchant's gold:")[1].Split("  Price:")[0], @"\n  ([A-Za-z]+)\n  \d+(?=\n)")
+            .Select(m => m.Groups[1].Value).ToArray();
+        Assert.NotEmpty(stock);
+        int price = Price(game.Send("click " + stock[0]), -1);
+        Assert.Contains("You don't have enough gold", game.Send("click Buy item"));
+
+        game.Send("Cancel\n" + Create("Item.GoldCoins", 8) + "\nPickUpDetails\nclick Pick up all");
+        window = game.Send("MoveUpLeft").Replace("\r", "");
+        (int gold, int merchantGold) = (Figure(window, "Your gold:"), Figure(window, "Merchant's gold:"));
+        string cheap = stock.First(item => (price = Price(game.Send("click " + item), price)) <= gold);
+        Assert.StartsWith($"  {gold - price}\n  {merchantGold + price}\n", game.Send("click Buy item").Replace("\r", "").Split('\n', 2)[1]);
+        Assert.Contains("  " + cheap + "\n", game.Send("click Show sell items").Replace("\r", ""));
+
+        (gold, merchantGold) = (gold - price, merchantGold + price);
+        price = Price(game.Send("click MinorHealthPotion"), -1);
+        Assert.True(price > 0);
+        Assert.StartsWith($"  {gold + price}\n  {merchantGold - price}\n", game.Send("click Sell item").Replace("\r", "").Split('\n', 2)[1]);
+        Assert.Contains("  MinorHealthPotion\n  1\n", game.Send("click Show sold to items").Replace("\r", ""));
+    }
 }
 
 /// <summary>The item catalogue and the starting gear, in-process: the tables a new character's gear is drawn from.</summary>
