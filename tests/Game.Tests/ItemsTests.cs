@@ -274,6 +274,15 @@ public class ItemsTests
         Assert.True(price > 0);
         Assert.StartsWith($"  {gold + price}\n  {merchantGold - price}\n", game.Send("click Sell item").Replace("\r", "").Split('\n', 2)[1]);
         Assert.Contains("  MinorHealthPotion\n  1\n", game.Send("click Show sold to items").Replace("\r", ""));
+
+        // A new stock costs what the window shows, and the next one more.
+        game.Send("Cancel\n" + Create("Item.GoldCoins", 20) + "\nPickUpDetails\nclick Pick up all");
+        window = game.Send("MoveUpLeft").Replace("\r", "");
+        (gold, int restock) = (Figure(window, "Your gold:"), Figure(window, "Restock price:"));
+        Assert.True(gold >= restock, window);
+        Match renewed = Regex.Match(game.Send("click Re new stock if possible").Replace("\r", ""), @"^> [^\n]*\n  (\d+)\n(?:.*\n)*  (\d+)\n$");
+        Assert.Equal(gold - restock, int.Parse(renewed.Groups[1].Value));
+        Assert.True(int.Parse(renewed.Groups[2].Value) > restock);
     }
 }
 
