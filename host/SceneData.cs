@@ -270,6 +270,9 @@ public static class SceneData
             .Select(id => Icon(id, id + " (level)")).ToArray();
         g.uiWorldMapTerrainIcons = floors[Theme.WORLD_MAP].Select(f => new UIStatusEffectsGroup.UIWorldMapTerrainStruct
             { floorType = f.config, temperature = f.temperature, icon = new Sprite(), i18nTooltipKey = "" }).ToArray();
+        // The world map's terrain icon, whose sprite follows the tile the player stands on.
+        g.uiWorldMapTerrainStatus = Wiring.Child(g.gameObject, "WorldMapTerrain", false);
+        g.uiWorldMapTerrainStatus.AddComponent<Image>();
     }
 
     public static void DungeonDifficulty(UIDungeonDifficulty d) =>

@@ -409,9 +409,8 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Advances the clock by one turn. Each rollover resets to its floor rather than carrying, so
-    /// the whole amount must stay at or under 60 minutes per call; 50 minutes at 45 past gives 0
-    /// past, losing 35.
+    /// Advances the clock by one turn; whole hours and days carry over, so 120 minutes (a world-map
+    /// turn) at 09:35 gives 11:35.
     /// </summary>
     public void TickTime(int minutes) {
         minutesInHour += minutes;
@@ -420,11 +419,11 @@ public class GameManager : MonoBehaviour {
         // Months are fixed at 30 days and 12 months whatever the world meta info's starting values
         // were.
         if (minutesInHour >= 60) {
-            minutesInHour = 0;
-            hoursInDay++;
+            hoursInDay += minutesInHour / 60;
+            minutesInHour %= 60;
         }
         if (hoursInDay >= 24) {
-            hoursInDay = 0;
+            hoursInDay -= 24;
             daysInMonth++;
         }
         if (daysInMonth > 30) {
