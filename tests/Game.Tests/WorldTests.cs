@@ -69,4 +69,22 @@ public class WorldTests
         Assert.NotEqual(start, Clock(game));
         Assert.Equal(start.Split(':')[1].Substring(0, 2), Clock(game).Split(':')[1].Substring(0, 2));
     }
+
+    [Fact]
+    public void RestPassesTimeTillHealedWhileHungerGrows()
+    {
+        using var game = NewMainGame();
+        // The new character starts hurt: resting heals it, the clock runs on and the stomach empties.
+        Assert.True(game.Number("HP") < int.Parse(Regex.Match(game.Status, @"HP \d+/(\d+)").Groups[1].Value), game.Status);
+        string start = Clock(game);
+        int fed = Satiation(game);
+        Assert.Contains("No more rest needed", game.Send("Rest\nwait 300"));
+        Assert.Matches(@"HP (\d+)/\1,", game.Status);
+        Assert.NotEqual(start, Clock(game));
+        Assert.True(Satiation(game) < fed, game.All.ToString());
+        // Once healed there is nothing to rest for, and no time passes.
+        string healed = Clock(game);
+        Assert.Contains("No more rest needed", game.Send("Rest"));
+        Assert.Equal(healed, Clock(game));
+    }
 }
