@@ -49,7 +49,7 @@ public static class Prefabs
         ["uiWorldMapEventPrefab"] = () => Row("WorldEvent", typeof(UIWorldEvent)),
         ["uiWorldMapEventChoicePrefab"] = () => Row("WorldEventChoice", typeof(UIWorldMapChoice)),
         ["impactPrefab"] = () => Row("Impact", typeof(UIWorldMapEventImpact)),
-        ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
+        ["rollIconPrefab"] = () => Row("Roll", typeof(UIWorldMapEventImpact)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
         ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
