@@ -312,7 +312,7 @@ public static class SceneData
     }
 
     /// <summary>
-    /// One equipped-item slot per body part that holds gear (the ammo one a quiver; the second weapon set's hands too,
+    /// One equipped-item slot per body part that holds gear (the ammo one a quiver, with its amount; the second weapon set's hands too,
     /// where an item goes when the first set's are taken), in the inventory window, named for the part ("BodySlot");
     /// each with its hover tooltip, a hidden panel holding the item's details.
     /// </summary>
@@ -324,6 +324,7 @@ public static class SceneData
             UIEquipedSlot slot = part == BodyPart.Id.Ammo ? go.AddComponent<UIEquipedQuiver>() : go.AddComponent<UIEquipedSlot>();
             slot.typeId = part;
             slot.uiInventoryInfo = inventory;
+            if (slot is UIEquipedQuiver quiver) quiver.amountTxt = Ui.Label(go, "Amount", "");
             GameObject tooltip = Wiring.Child(go, part + " Tooltip", false);
             Watcher.windows.Add(tooltip);
             slot.uiToolTipItemDetailedInformation = Wiring.Child(tooltip, "Details").AddComponent<UIItemDetailedInformation>();

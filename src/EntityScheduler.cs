@@ -84,6 +84,11 @@ public class EntityScheduler
             }
             // Taken off directly: Player.ChangeEnergyBy is for energy drained by effects.
             e.energy -= energyUsed;
+            if (!isPlayer && GameManager.instance.player != null)
+            {
+                // What an NPC did may change what the player sees: its view is redone on its next Update.
+                GameManager.instance.player.UpdateView();
+            }
             if (isPlayer)
             {
                 if (playerTurnCounting)

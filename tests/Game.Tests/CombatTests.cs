@@ -21,6 +21,33 @@ public class CombatTests
         return game;
     }
 
+    static HostSession NewHero(string characterClass, string difficulty = "Easy", params string[] gear)
+    {
+        var game = new HostSession();
+        game.Send("wait");
+        game.Send("click Challenge Dungeon");
+        game.Send($"click {difficulty}\nclick Confirm\nclick Human\nclick Confirm\nclick {characterClass}\ntype Name Tester\nclick Confirm\nclick Close");
+        var home = game.Tile;
+        foreach (string item in gear)
+        {
+            var at = game.Seen(item)[0];
+            game.Send(Step(home, at) + "\nPickItem\n" + Step(at, home) + "\nwait");
+            game.Send(game.Status.Contains("Tutorial") ? "click Close" : "wait");
+        }
+        game.Send("ViewInventory\nclick " + gear[0] + "\nclick Equip\nCancel\nwait");
+        game.Send(game.Status.Contains("state InGame") ? "wait" : "click Close\nCancel");
+        Assert.Contains("state InGame", game.Status);
+        return game;
+    }
+
+    /// <summary>The move action that steps from one tile onto a neighbouring one (up is y + 1).</summary>
+    static string Step((int x, int y) from, (int x, int y) to) =>
+        "Move" + (to.y > from.y ? "Up" : to.y < from.y ? "Down" : "") + (to.x > from.x ? "Right" : to.x < from.x ? "Left" : "");
+
+    static int Distance((int x, int y) a, (int x, int y) b) => System.Math.Max(System.Math.Abs(a.x - b.x), System.Math.Abs(a.y - b.y));
+
+    static int steps;
+
     /// <summary>One turn: toward the nearest enemy in view (a step, or a blow when next to it), else exploring or waiting.</summary>
     static string Turn(HostSession game)
     {
@@ -32,7 +59,7 @@ public class CombatTests
             return game.Send($"clicktile {ex} {ey}");
         }
         string printed = game.Send("AutoExplore");
-        return game.Tile == (x, y) ? printed + game.Send(printed.Contains("Can't auto-explore") ? HostSession.NextStep(printed, x + y) : "Wait") : printed;
+        return game.Tile == (x, y) ? printed + game.Send(printed.Contains("Can't auto-explore") ? HostSession.NextStep(printed, steps++) : "Wait") : printed;
     }
 
     [Fact]
@@ -71,5 +98,69 @@ public class CombatTests
         Assert.True(game.Number("xp") > 0, game.All.ToString());
         Assert.Matches(blowLogged, printed.ToString());
         Assert.Matches(@"~ \d+ dmg", printed.ToString());
+    }
+
+    [Fact]
+    public void AnArcherShootsFromAfarAndSpendsTheArrowsItIsAskedToEquip()
+    {
+        using var game = NewHero("Archer", "Easy", "Bow", "Steel arrows");
+        var printed = new StringBuilder();
+        string asked = "";
+        for (int i = 0; i < 100 && asked == ""; i++)
+            if (game.Seen("enemy").Length == 0) printed.Append(Turn(game));
+            else if ((printed.Append(Turn(game)).ToString()).Contains("[UIDecisionPopup]")) asked = printed.ToString();
+        Assert.Contains("Equip the extra ammo as well?", asked);
+        Assert.Contains("~ Not enough ammo", game.Send("click Cancel"));
+        printed.Clear();
+        const string shot = @"log: Tester (hit|critically hit|missed) the ";
+        bool fromAfar = false;
+        for (int i = 0; i < 100 && !fromAfar; i++)
+        {
+            if (game.Status.Contains("InDecisionPopup")) { game.Send("click OK"); continue; }
+            var enemies = game.Seen("enemy");
+            bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
+            string turn = Turn(game);
+            printed.Append(turn);
+            fromAfar = far && Regex.IsMatch(turn, shot);
+        }
+        Assert.True(fromAfar, game.All.ToString());
+        string inventory = game.Send("ViewInventory");
+        int arrows = int.Parse(Regex.Match(inventory, @"\[UIInventoryInfo\]\n  (\d+)\n").Groups[1].Value);
+        Assert.InRange(arrows, 1, 99);
+    }
+
+    [Fact]
+    public void AMageStrikesWithItsStaffFromAfarAndTheLogSaysSoOfFoesThatCameIntoView()
+    {
+        using var game = NewHero("Mage", "Easy", "Wooden staff");
+        const string blow = @"log: Tester (hit|critically hit|missed) the ";
+        bool fromAfar = false;
+        var kills = new StringBuilder();
+        for (int i = 0; i < 150 && !(fromAfar && kills.Length > 0) && !Regex.IsMatch(game.Status, @"HP (-|0/)|GameOver"); i++)
+        {
+            var enemies = game.Seen("enemy");
+            bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
+            int xp = game.Number("xp");
+            string turn = Turn(game);
+            fromAfar |= far && Regex.IsMatch(turn, blow);
+            if (game.Number("xp") > xp) kills.Append(turn + "\n---\n");
+        }
+        Assert.True(fromAfar, game.All.ToString());
+        Assert.True(kills.Length > 0, game.All.ToString());
+        // every kill of the player's is in the log, whether the foe was first seen on the player's move or came into view on its own
+        foreach (string kill in kills.ToString().Split("\n---\n").Where(k => k != ""))
+            Assert.Matches(@"log: Tester (critically )?hit the ", kill);
+    }
+
+    [Fact]
+    public void ThePlayerDiesWhenItsHitPointsRunOut()
+    {
+        using var game = NewHero("Mage", "Hard", "Wooden staff");
+        string printed = "";
+        for (int i = 0; i < 400 && !game.Status.Contains("GameOver"); i++)
+            printed = game.Status.Contains("InGame") ? Turn(game) : game.Send(game.Status.Contains("Popup") ? "click OK" : "click Close");
+        Assert.Contains("state GameOver", game.Status);
+        Assert.Matches(@"HP (-\d+|0)/", game.Status);
+        Assert.Contains("You died", printed);
     }
 }
