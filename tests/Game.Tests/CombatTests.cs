@@ -163,4 +163,29 @@ public class CombatTests
         Assert.Matches(@"HP (-\d+|0)/", game.Status);
         Assert.Contains("You died", printed);
     }
+
+    [Fact]
+    public void AFightWithSeveralFoesLogsHitsAndMissesBothWays()
+    {
+        using var game = NewFighter();
+        game.Send("click Close");
+        var printed = new StringBuilder();
+        string[] wanted =
+        {
+            @"log: Tester (hit|critically hit) the ", @"log: Tester missed the ",
+            @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
+        };
+        const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
+        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && game.Status.Contains("InGame"); i++)
+        {
+            var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
+            bool low = int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value);
+            printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
+        }
+        string fight = printed.ToString();
+        foreach (string w in wanted) Assert.Matches(w, fight);
+        Assert.True(Foes(fight, foe) > 1, fight);
+    }
+
+    static int Foes(string printed, string pattern) => Regex.Matches(printed, pattern).Select(m => m.Groups[1].Value).Distinct().Count();
 }
