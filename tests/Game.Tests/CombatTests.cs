@@ -155,11 +155,14 @@ public class CombatTests
     [Fact]
     public void ThePlayerDiesWhenItsHitPointsRunOut()
     {
-        using var game = NewHero("Mage", "Hard", "Wooden staff");
+        using var game = new HostSession();
+        game.Send("wait");
+        game.Send("click Challenge Dungeon");
+        game.Send("click Hard\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Tester\nclick Confirm\nclick Close");
         string printed = "";
         for (int i = 0; i < 400 && !game.Status.Contains("GameOver"); i++)
             printed = game.Status.Contains("InGame") ? Turn(game) : game.Send(game.Status.Contains("Popup") ? "click OK" : "click Close");
-        Assert.Contains("state GameOver", game.Status);
+        Assert.True(game.Status.Contains("state GameOver"), game.All.ToString());
         Assert.Matches(@"HP (-\d+|0)/", game.Status);
         Assert.Contains("You died", printed);
     }
