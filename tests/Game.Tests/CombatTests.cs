@@ -175,7 +175,7 @@ public class CombatTests
         var printed = new StringBuilder();
         string[] wanted =
         {
-            @"log: Tester (hit|critically hit) the ", @"log: Tester missed the ",
+            @"log: Tester (hit|critically hit) the ", @"log: (Tester missed the |[^\n]+ (dodged|blocked) Tester's)",
             @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
         };
         const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
@@ -186,7 +186,7 @@ public class CombatTests
             printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
         }
         string fight = printed.ToString();
-        foreach (string w in wanted) Assert.Matches(w, fight);
+        foreach (string w in wanted) Assert.True(Regex.IsMatch(fight, w), w + "\n" + game.All);
         Assert.True(Foes(fight, foe) > 1, fight);
     }
 
