@@ -42,9 +42,11 @@ public class ExplorationTests
             {
                 var before = game.Tile;
                 var viewBefore = View(game);
+                bool foesNear = game.Seen("enemy").Length > 0;
                 game.Send(move.Key);
                 var after = game.Tile;
-                if (after == before) continue;
+                // A blocked move stays; a foe in view may push or pull the player in its turn.
+                if (after == before || foesNear || game.Seen("enemy").Length > 0) continue;
                 moved++;
                 Assert.Equal((before.x + move.Value.dx, before.y + move.Value.dy), after);
                 var view = View(game);
