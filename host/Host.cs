@@ -242,7 +242,7 @@ public static class Host
         Player p = gm.player;
         if (p != null)
             line += ", tile " + (p.tile == null ? "-" : p.tile.x + "," + p.tile.y) + ", HP " + p.hitPoints + "/" + p.maxHitPoints
-                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level;
+                + ", mana " + p.mana + "/" + p.maxMana + ", level " + p.level + ", xp " + p.currentXP;
         line += ", time " + gm.hoursInDay.ToString("00") + ":" + gm.minutesInHour.ToString("00") + " day " + gm.daysInMonth;
         return p == null ? line : line + "\n" + Sight(level, p);
     }
