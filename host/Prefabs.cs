@@ -51,6 +51,7 @@ public static class Prefabs
         ["impactPrefab"] = () => Row("Impact", typeof(UIWorldMapEventImpact)),
         ["rollIconPrefab"] = () => Row("Roll", typeof(Image)),
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
+        ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
         ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
         ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
