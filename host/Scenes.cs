@@ -441,6 +441,12 @@ public static class Scenes
         ScreenButtons(Wiring.Shared<UIHelp>(), Wiring.Shared<UIAchievementsWindow>(), Wiring.Shared<UISpeedRunTables>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
+        levelUp.levelReachedLabelTxt = Ui.Label(levelUp.levelUpContainer, "Level Reached", "");
+        levelUp.newLevelNumberIncreaseTxt = Ui.Label(levelUp.levelUpContainer, "New Level", "");
+        levelUp.focusChoiceDescriptionTxt = Ui.Label(levelUp.levelUpContainer, "Focus Description", "");
+        levelUp.drawTalentsButton = Ui.Button(levelUp.levelUpContainer, "Draw Talents", null);
+        levelUp.drawTalentsButton.gameObject.SetActive(false);
+        levelUp.finishLevelUpButton = Ui.Button(levelUp.levelUpContainer, "Finish", null);
         levelUp.uiLevelUpTalentDrawScreen = Wiring.Shared<UILevelUpTalentDrawScreen>();
         levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
