@@ -203,8 +203,9 @@ public static class Host
     }
 
     /// <summary>
-    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
-    /// entity's turn, or a window that does not take input (a story card opening or fading out).
+    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held (but for the
+    /// level-up window's, which waits for input), another entity's turn, or a window that does not take input (a
+    /// story card opening or fading out).
     /// </summary>
     static bool Busy()
     {
@@ -214,6 +215,7 @@ public static class Host
         if (gm.EntitiesStillMoving()) return true;
         EntityScheduler scheduler = gm.entityScheduler;
         if (scheduler == null || gm.player == null || gm.player.IsDead() || !gm.enabled) return false;
+        if (gm.stateInputHandler.GetCurrentGameState() == GameState.LevelingUp) return false;
         if (scheduler.IsLocked()) return true;
         var entities = (IList)Private(scheduler, "entities");
         int current = (int)Private(scheduler, "current");
