@@ -408,6 +408,7 @@ public static class Prefabs
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";
                 tutorial.manualBtn.onClick.AddListener(tutorial.OpenManual);
+                tutorial.disableTutorial.GetComponentInChildren<Text>(true).text = "Disable Tutorial";
             }
             if (windowButtons.TryGetValue(row.GetType(), out string[] methods))
                 foreach (string method in methods)

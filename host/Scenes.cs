@@ -463,6 +463,8 @@ public static class Scenes
         levelUp.uiLevelUpStatsScreen = Wiring.Shared<UILevelUpStatsScreen>();
         SceneData.LevelUp(levelUp);
         SceneData.StoryWindow(Wiring.Shared<UIStoryPoint>());
+        UIQuestsInfo quests = Wiring.Shared<UIQuestsInfo>();
+        quests.trackQuestsToggle = Ui.Toggle(quests.gameObject, "Track Quests", quests.EnableQuestTracking);
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);
         UITopGameGUI top = Wiring.Share(Wiring.Child(canvas, "Top").AddComponent<UITopGameGUI>());
