@@ -73,11 +73,16 @@ public static class Prefabs
         ["toggleDetailPrefab"] = () => DetailRow(typeof(Toggle)),
     };
 
-    /// <summary>The quest-reward rows share one shape: an icon and a line.</summary>
+    /// <summary>The quest-reward rows share one shape: an icon, which says what is rewarded, and a line.</summary>
     static Prefabs()
     {
         foreach (string reward in new[] { "strength", "agility", "constitution", "spellPower", "intelligence", "perception", "fate", "xp", "giveAnotherExploreTileQuest" })
-            byField[reward + "RewardPrefab"] = () => Row("RewardRow", typeof(UIAttributeRewardItem));
+            byField[reward + "RewardPrefab"] = () =>
+            {
+                GameObject row = Row("RewardRow", typeof(UIAttributeRewardItem));
+                Ui.Label(row, "Icon", reward == "xp" ? "XP" : Wiring.Words(reward));
+                return row;
+            };
         byField["itemRewardPrefab"] = () => Row("ItemRewardRow", typeof(UIItemReward));
     }
 
