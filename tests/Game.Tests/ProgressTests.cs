@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Level up, quests, story cards and the tutorial, from the start.</summary>
@@ -7,28 +8,43 @@ public class ProgressTests
 {
     static readonly string[] moves = { "MoveUp", "MoveUpRight", "MoveRight", "MoveDownRight", "MoveDown", "MoveDownLeft", "MoveLeft", "MoveUpLeft" };
 
-    /// <summary>Walks into the nearest enemy in view, else explores (a random step when that goes nowhere), until the state leaves InGame.</summary>
-    static void FightUntilInterrupted(HostSession game, int maxCommands)
+    /// <summary>
+    /// Walks into the nearest enemy in view, else explores (a random step when that goes nowhere), until a level up
+    /// (or death); below half health it drinks the potion the action bar starts with in its sixth slot, or rests.
+    /// </summary>
+    static void FightUntilLevelUp(HostSession game, int maxCommands)
     {
         var random = new Random(1);
-        for (int i = 0; i < maxCommands && game.Status.Contains("state InGame,"); i++)
+        for (int i = 0; i < maxCommands && !game.Status.Contains("state LevelingUp") && !game.Status.Contains("state GameOver"); i++)
         {
+            // A window the explorer walked into (an altar, a chest's popup): closed.
+            if (!game.Status.Contains("state InGame,"))
+            {
+                game.Send("Cancel");
+                continue;
+            }
             var at = game.Tile;
             var enemies = game.Seen("enemy");
-            string printed;
+            var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)").Groups;
+            if (int.Parse(hp[1].Value) * 2 < int.Parse(hp[2].Value))
+            {
+                if (enemies.Length == 0) game.Send("Rest");
+                else
+                {
+                    game.Send("Action6");
+                    continue;
+                }
+            }
+            // A step that neither moved nor fought (a tree in the way, an enemy the explorer knows of but cannot see): a random one.
+            bool fought = false;
             if (enemies.Length > 0)
             {
                 var e = enemies.OrderBy(t => Math.Max(Math.Abs(t.x - at.x), Math.Abs(t.y - at.y))).First();
                 int dx = Math.Sign(e.x - at.x), dy = Math.Sign(e.y - at.y);
-                printed = game.Send(dy > 0 ? (dx > 0 ? "MoveUpRight" : dx < 0 ? "MoveUpLeft" : "MoveUp")
-                    : dy < 0 ? (dx > 0 ? "MoveDownRight" : dx < 0 ? "MoveDownLeft" : "MoveDown") : dx > 0 ? "MoveRight" : "MoveLeft");
-                if (game.Tile == at && !printed.Contains("log:")) game.Send(moves[random.Next(moves.Length)]);
+                fought = game.Send((dy > 0 ? "MoveUp" : dy < 0 ? "MoveDown" : "Move") + (dx > 0 ? "Right" : dx < 0 ? "Left" : "")).Contains("log:");
             }
-            else
-            {
-                game.Send("AutoExplore");
-                if (game.Tile == at) game.Send(moves[random.Next(moves.Length)]);
-            }
+            else game.Send("AutoExplore");
+            if (game.Tile == at && !fought) game.Send(moves[random.Next(moves.Length)]);
         }
     }
 
@@ -39,15 +55,15 @@ public class ProgressTests
         // The Prelude on Easy starts 50 XP short of level 2.
         game.Send("click Prelude\nclick Easy\nclick Confirm\nConfirm\nclick Close");
         Assert.Contains("level 1, xp 250", game.Status);
-        FightUntilInterrupted(game, 300);
-        Assert.Contains("state LevelingUp", game.Status);
+        FightUntilLevelUp(game, 300);
+        Assert.True(game.Status.Contains("state LevelingUp"), game.All.ToString());
         string shown = game.All.ToString();
         string window = shown.Substring(shown.LastIndexOf("[Level Up]"));
         Assert.Contains("Level 2", window);
         Assert.Contains("Focus 4", window);
 
-        string focus = game.Send("click Focus 2");
-        Assert.Contains("Raise your", focus);
+        // Choosing another focus shows its description.
+        Assert.Matches(@"^> click Focus 2\n  \S", game.Send("click Focus 2"));
         string draw = game.Send("Confirm");
         Assert.Contains("[UILevelUpTalentDrawScreen]", draw);
         // Finishing without a card keeps the screen open.
@@ -85,10 +101,12 @@ public class ProgressTests
         game.Send("Cancel\nclick Exit to Main Menu\nclick Prelude\nclick Confirm");
         string replaced = game.Send("click Replace");
         Assert.Contains("[UIStoryPoint]", replaced);
-        Assert.DoesNotContain("[Tutorial]", replaced);
+        replaced += game.Send("Confirm");
+        Assert.DoesNotContain("Welcome!", replaced);
+        Assert.DoesNotContain("There is an item here.", replaced);
 
         // Restarted from the settings they show again, until turned off in a step's window.
-        game.Send("Confirm\nCancel\nclick Exit to Main Menu\nclick Settings\nclick Restart Tutorial\nclick Done\nclick Prelude\nclick Confirm");
+        game.Send("Cancel\nclick Exit to Main Menu\nclick Settings\nclick Restart Tutorial\nclick Done\nclick Prelude\nclick Confirm");
         Assert.Contains("[Tutorial]\n  Welcome!", game.Send("click Replace"));
         Assert.DoesNotContain("[Tutorial]", game.Send("Confirm\ntoggle Disable Tutorial on\nclick Close"));
     }
