@@ -320,9 +320,11 @@ public static class Scenes
         s.musicVolumeSlider = Slider(s.gameObject, "Music Volume", v => s.musicManager.SetMusicVolume(v));
         s.ambientVolumeSlider = Slider(s.gameObject, "Ambient Volume", v => s.musicManager.SetAmbientVolume(v));
         s.sfxVolumeSlider = Slider(s.gameObject, "SFX Volume", v => s.musicManager.SetSFXVolume(v));
+        foreach (Slider volume in new[] { s.masterVolumeSlider, s.musicVolumeSlider, s.ambientVolumeSlider, s.sfxVolumeSlider }) volume.minValue = -80;
         s.movingAnimationSpeedSlider = Slider(s.gameObject, "Movement Speed", s.ChangeMovementAnimationSpeed);
         s.meleeAnimationSpeedSlider = Slider(s.gameObject, "Melee Speed", s.ChangeMeleeAnimationSpeed);
         s.cameraDistanceSlider = Slider(s.gameObject, "Camera Distance", s.SaveCameraDistanceSliderValue);
+        s.cameraDistanceSlider.onValueChanged.AddListener(v => s.graphicsManager.SetCameraDistance(v));
         s.shakingEnabled = Ui.Toggle(s.gameObject, "Camera Shaking", _ => s.ToggleCameraShaking());
         s.tutorialEnabled = Ui.Toggle(s.gameObject, "Tutorial", _ => s.ToggleTutorial());
         s.showEnergyBar = Ui.Toggle(s.gameObject, "Energy Bar", _ => s.ToggleEnergyBar());
@@ -380,6 +382,7 @@ public static class Scenes
         s.removeBtn = Button(s.gameObject, "Remove", s.RemoveSoulEnhancement);
         s.toggleActivateBtn = Button(s.gameObject, "Activate", s.ToogleSoulEnhancement);
         s.removeDialog = Window(s.gameObject, "Remove Enhancement");
+        s.removeDialogText = Ui.Label(s.removeDialog, "Question", "");
         s.inhibitor = Wiring.Child(s.gameObject, "Inhibitor", false);
         Button(s.removeDialog, "Confirm", s.RemoveSoulEnhancementConfirm);
         Button(s.removeDialog, "Cancel", () => { s.removeDialog.SetActive(false); s.inhibitor.SetActive(false); });
@@ -418,9 +421,10 @@ public static class Scenes
         gm.uiHandler = ui;
         GameLog log = Wiring.Share(Wiring.Child(canvas, "GameLog").AddComponent<GameLog>());
         log.initialMaxLogEntries = 50;
-        UIActionBar bar = Wiring.Share(Wiring.Child(canvas, "ActionBar").AddComponent<UIActionBar>());
-        gm.actionBars = new[] { bar };
-        gm.actionBarsController = bar.gameObject.AddComponent<UIActionBarsController>();
+        GameObject bars = Wiring.Child(canvas, "ActionBars");
+        gm.actionBars = Enumerable.Range(1, 3).Select(i => Wiring.Child(bars, "ActionBar " + i).AddComponent<UIActionBar>()).ToArray();
+        Wiring.Share(gm.actionBars[0]);
+        gm.actionBarsController = bars.AddComponent<UIActionBarsController>();
         gm.dynamicWorldTextsContainer = Wiring.Child(canvas, "World Texts");
 
         GraphicsManager graphics = managers.GetComponent<GraphicsManager>();
@@ -482,6 +486,7 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
+        Wiring.Share(Wiring.Child(Wiring.Shared<UIInventoryInfo>().gameObject, "Item Detail").AddComponent<UIItemDetail>());
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));

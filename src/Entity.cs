@@ -418,10 +418,12 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	protected void AddSpell(Spell spell) {
 		Spell originalSpell = knownSpells.Find((Spell s) => s.GetTemplate().GetId() == spell.GetTemplate().GetId());
 
-		// An existing spell keeps the higher of the two levels and takes the new action-bar slots.
+		// An existing spell keeps the higher of the two levels and takes the new action-bar slots
+		// and the id the bars map it by.
 		if (originalSpell != null) {
 			originalSpell.SetLevel (Mathf.Max (spell.GetSpellLevel (), originalSpell.GetSpellLevel ()));
 			originalSpell.SetActionBarSlotsUsed(spell.GetActionBarSlotsUsed());
+			originalSpell.SetUsableMappedId(spell.GetUsableMappedId());
 		} else {
 			knownSpells.Add (spell);
 		}
@@ -2602,12 +2604,11 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 
 	public int MitigateWithBlockAndArmor(int damage, out int blockedDamage, HashSet<WeaponType.DamageType> damageTypes, Entity attacker, Weapon attackerWeapon) {
 		blockedDamage = DoBlock(damage, damageTypes, attacker, attackerWeapon);
+		// The blocked amount comes off first; armor only reduces the portion left after blocking.
+		damage -= blockedDamage;
 
 		if (Formulas.HitWasCoveredByArmor (this)) {			
-			// Armor only reduces the portion left after blocking. If the hit is not covered by
-			// armor, the blocked amount is not subtracted from the returned damage, and the caller
-			// receives the unblocked total with blockedDamage reported separately.
-			damage = Formulas.MitigateDamageWithArmor (this, damage - blockedDamage);
+			damage = Formulas.MitigateDamageWithArmor (this, damage);
 		}
 
 		return damage;
