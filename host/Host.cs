@@ -25,7 +25,7 @@ public static class Host
     public static int Run(string[] args, TextReader input, TextWriter output)
     {
         Host.output = output;
-        string scene = "splash";
+        string scene = "splash", assets = null;
         Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-host");
         for (int i = 0; i < args.Length; i++)
         {
@@ -33,14 +33,15 @@ public static class Host
             {
                 case "--data" when i + 1 < args.Length: Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--editor": Application.isEditor = true; break;
+                case "--assets" when i + 1 < args.Length: assets = Path.GetFullPath(args[++i]); break;
                 case "--scene" when i + 1 < args.Length && Scenes.names.Contains(args[i + 1]): scene = args[++i]; break;
                 default:
-                    output.WriteLine("usage: host [--data DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
+                    output.WriteLine("usage: host [--data DIR] [--assets DIR] [--editor] [--scene splash|mainMenu|main|editor] < commands");
                     return 2;
             }
         }
         Directory.CreateDirectory(Application.persistentDataPath);
-        Application.dataPath = FindSourceFolder();
+        Application.dataPath = assets ?? FindSourceFolder();
         ReInput.userDataStore = new KeyBindingsREDataStorage();
         Watcher.output = output;
         Engine.SceneBuilder = Scenes.Build;
@@ -108,6 +109,14 @@ public static class Host
             case "click":
                 EventSystem.current.Click(Ui.Find<Selectable>(rest, true).gameObject);
                 break;
+            case "doubleclick":
+            {
+                GameObject target = Ui.Find<Selectable>(rest, true).gameObject;
+                EventSystem.current.Click(target);
+                Frame();
+                EventSystem.current.Click(target);
+                break;
+            }
             case "type":
             {
                 (InputField field, string text) = Ui.FindByPrefix<InputField>(words.Skip(1).ToArray(), 0);
@@ -154,6 +163,22 @@ public static class Host
                 Input.SetMouseButton(button, false);
                 break;
             }
+            case "clicktiles":
+                // Each tile of the rectangle from (x0,y0) to (x1,y1) clicked in turn, column by column, as one sweep of the mouse.
+                for (int x = Number(words, 1); x <= Number(words, 3); x++)
+                    for (int y = Number(words, 2); y <= Number(words, 4); y++)
+                    {
+                        PointAtTile(x, y);
+                        Input.SetMouseButton(0, true);
+                        Frame();
+                        Input.SetMouseButton(0, false);
+                        Frame();
+                    }
+                break;
+            case "press":
+            case "release":
+                Input.SetMouseButton(words.Length > 1 && words[1] == "right" ? 1 : 0, words[0] == "press");
+                break;
             case "drag":
             {
                 string[] ends = rest.Contains(" onto ") ? rest.Split(" onto ", 2) : new[] { Arg(words, 1), Arg(words, 2) };
@@ -174,6 +199,9 @@ public static class Host
                 break;
             case "status":
                 output.WriteLine(Status());
+                return true;
+            case "show":
+                output.WriteLine(Show(Number(words, 1), Number(words, 2)));
                 return true;
             case "bar":
                 output.WriteLine(ActionBar());
@@ -262,7 +290,38 @@ public static class Host
         // The status-effect icons the top bar shows.
         List<string> effects = p == null ? new List<string>() : gm.uiHandler.uiTopGameGUI.currentStatusEffects.GetComponentsInChildren<UIStatusEffect>().Select(e => e.statusEffectId.ToString()).ToList();
         if (effects.Count > 0) line += ", effects " + string.Join(" ", effects);
+        if (gm.uiHandler.uiTimedGame.isActiveAndEnabled)
+            line += ", hourglass " + new[] { "Resting", "Full", "Half", "Low", "Empty" }.First(s => gm.uiHandler.uiTimedGame.hourGlasses.GetCurrentAnimatorStateInfo(0).IsName(s)).ToLower();
         return p == null ? line : line + "\n" + Sight(level, p);
+    }
+
+    /// <summary>
+    /// What one tile of the level shows, as the level editor draws it: its floor, wall or fence, decoration, door, exit,
+    /// creature, items, object, trap, river and road.
+    /// </summary>
+    static string Show(int x, int y)
+    {
+        Level level = GameManager.instance != null ? GameManager.instance.GetCurrentLevel() : null;
+        Tile t = level != null && x >= 0 && y >= 0 && x < level.tiles.Length && y < level.tiles[x].Length ? level.tiles[x][y] : null;
+        if (t == null) throw new CommandException("no tile " + x + "," + y);
+        if (t.unexploredRender != null && t.unexploredRender.enabled) return "tile " + x + "," + y + ": unexplored";
+        var parts = new List<string>();
+        if (t.tileFloor != null) parts.Add("floor " + t.tileFloor.floorGraphicalId);
+        if (t.obstruction != null && t.obstruction.gameObject.activeSelf) parts.Add(t.obstruction.GetType().Name.ToLower() + (t.obstruction.isIndestructibleInGame ? " (indestructible)" : ""));
+        foreach (GameObject d in new[] { t.decoration, t.specialDecoration })
+            if (d != null && d.activeInHierarchy && d.transform.IsChildOf(t.transform) && d.GetComponent<SpriteRenderer>() != null) parts.Add(d.name.Replace("(Clone)", ""));
+        if (t.HasDoor()) parts.Add(t.door.doorGraphics + " door, " + t.door.doorState);
+        if (t.HasLevelChange()) parts.Add("exit to " + t.levelChange.targetLevelId);
+        if (t.HasEntity()) parts.Add((t._entity is NPC npc ? npc.GetTranslatedName() : "player") + " level " + t._entity.level);
+        if (t.HasAnyItem()) parts.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])));
+        if (t.HasInteractable()) parts.Add(t.interactable.GetType().Name);
+        if (t.HasTrap()) parts.Add("trap");
+        if (t is WorldMapTile m)
+        {
+            if (m.riverId != WorldMapRiver.Id.NoRiver) parts.Add("river " + m.riverId);
+            if (m.roadId != WorldMapRoad.Id.NoRoad) parts.Add("road " + m.roadId);
+        }
+        return "tile " + x + "," + y + ": " + string.Join("; ", parts);
     }
 
     /// <summary>The active action bar as its icons show it: each mapped slot's key, what it holds, and its cooldown or count.</summary>
@@ -281,22 +340,30 @@ public static class Host
         return "action bar " + (gm.currentlyActiveActionBarIndex + 1) + ": " + (slots.Count == 0 ? "empty" : string.Join("; ", slots));
     }
 
-    /// <summary>What the screen shows around the player: the creatures, exits, doors, objects and items on the tiles in view.</summary>
+    /// <summary>What the screen shows around the player: how many tiles are lit and out of the fog, and the creatures, exits, doors,
+    /// objects and items on the tiles in view.</summary>
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
+        int lit = 0, explored = 0;
+        // The creatures the player sees or senses, as the screen marks them, also on tiles out of sight.
+        foreach (Entity e in p.entitiesInView)
+            if (e is NPC sensed && sensed.tile != null && sensed.tile.visibleState != TileVisibilityState.VISIBLE && !sensed.IsDead())
+                seen.Add((p.IsEnemy(sensed) ? "enemy " : "npc ") + sensed.GetTranslatedName() + " " + sensed.tile.x + "," + sensed.tile.y);
         foreach (Tile[] column in level.tiles)
             foreach (Tile t in column)
             {
+                if (t != null && t.visibleState != TileVisibilityState.UNEXPLORED) explored++;
                 if (t == null || t.visibleState != TileVisibilityState.VISIBLE) continue;
+                lit++;
                 string at = " " + t.x + "," + t.y;
                 if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
                 if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
-                if (t.trap != null && t.trap.WasDiscoveredBy(p)) seen.Add("trap" + at);
+                if (t.trap != null && (t.trap.WasDiscoveredBy(p) || t.trap.WasTriggered())) seen.Add((t.trap.WasTriggered() ? "sprung trap" : "trap") + at);
                 if (t.GetItemBag() != null && t.GetItemBag().ListAll().Count > 0) seen.Add(string.Join(", ", t.GetItemBag().ListAll().Select(i => (i.ToString() ?? "").Split('\n')[0])) + at);
             }
-        return "in view: " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
+        return "in view (" + lit + " tiles lit, " + explored + " explored): " + (seen.Count == 0 ? "nothing" : string.Join("; ", seen));
     }
 }

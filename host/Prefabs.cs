@@ -30,12 +30,12 @@ public static class Prefabs
         ["worldMapTilePrefab"] = () => TileTemplate(typeof(WorldMapTile)),
         ["roomPrefab"] = () => Template("Room", typeof(DungeonRoom)),
         ["specialDoorPrefab"] = () => DoorTemplate(Door.DoorGraphics.Special),
-        ["itemBagPrefab"] = () => Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(ItemBag), typeof(ItemOnFloorTooltip)),
+        ["itemBagPrefab"] = ItemBagTemplate,
         ["singleItemHolderPrefab"] = () => Row("ItemOnFloor", typeof(ItemToolTip)),
         ["fogRendererObjectPrefab"] = () => Template("Fog", typeof(SpriteRenderer)),
         ["tilePathFXPrefab"] = () => Template("PathStep", typeof(ParticleSystem)),
         ["temporalAudioSourcePrefab"] = () => Template("TemporalAudio", typeof(AudioSource), typeof(TemporalAudioSource)),
-        ["IsNotDestructibleInGamePrefab"] = () => Template("Indestructible", typeof(SpriteRenderer)),
+        ["IsNotDestructibleInGamePrefab"] = () => Template("IsNotDestructibleInGame", typeof(SpriteRenderer)),
         ["logEntryPrefab"] = LogEntry,
         ["textItemPrefab"] = () => Row("ConsoleLine", typeof(Text)),
         ["TextInfoSlotPrefab"] = TextRow,
@@ -53,18 +53,18 @@ public static class Prefabs
         ["levelUpEffectPrefab"] = () => Template("LevelUpFX", typeof(ParticleSystem)),
         ["fxTargetGOPrefab"] = () => Template("FXTarget"),
         ["draggableImagePrefab"] = () => Row("Dragged", typeof(Image)),
-        ["uiItemHolderPrefab"] = () => Row("ItemRow", typeof(Button), typeof(UIItemHolder)),
-        ["uiMerchantItemHolderPrefab"] = () => Row("MerchantRow", typeof(Button), typeof(UIMerchantItemHolder)),
-        ["uiPickedItemItemHolderPrefab"] = () => Row("PickUpRow", typeof(Button), typeof(UIPickUpItemHolder)),
+        ["uiItemHolderPrefab"] = () => ButtonRow("ItemRow", typeof(UIItemHolder)),
+        ["uiMerchantItemHolderPrefab"] = () => ButtonRow("MerchantRow", typeof(UIMerchantItemHolder)),
+        ["uiPickedItemItemHolderPrefab"] = () => ButtonRow("PickUpRow", typeof(UIPickUpItemHolder)),
         ["uiTalentGOPrefab"] = () => Row("TalentRow", typeof(Button), typeof(UITalent)),
         ["uiSpellGOPrefab"] = () => Row("SpellRow", typeof(Button), typeof(UISpell)),
         ["uiQuestGOPrefab"] = () => Row("QuestRow", typeof(Button), typeof(UIQuest)),
         ["uiQuestRequirementGOPrefab"] = () => Row("RequirementRow", typeof(UIQuestRequirement)),
         ["uiItemAdditionalInfoSlotPrefab"] = () => Row("InfoRow", typeof(UIItemAdditionalInfoSlot)),
         ["uiResistancePrefab"] = () => Row("ResistanceRow", typeof(UIResistance)),
-        ["legendaryItemOptionPrefab"] = () => Row("LegendaryOption", typeof(Button), typeof(UIAltarOfPowerArtefactOption)),
-        ["legendaryOwnedItemOptionPrefab"] = () => Row("OwnedLegendaryOption", typeof(Button), typeof(UIAltarOfPowerOwnedArtefactOption)),
-        ["uiSpeedRunRecordPrefab"] = () => Row("RecordRow", typeof(UISpeedRunRecord)),
+        ["legendaryItemOptionPrefab"] = () => ButtonRow("LegendaryOption", typeof(UIAltarOfPowerArtefactOption)),
+        ["legendaryOwnedItemOptionPrefab"] = () => ButtonRow("OwnedLegendaryOption", typeof(UIAltarOfPowerOwnedArtefactOption)),
+        ["uiSpeedRunRecordPrefab"] = RecordRow,
         ["helpTopicPrefab"] = () => Row("HelpTopic", typeof(Button), typeof(UIInputActionHelpTopic)),
         ["uiSoulEnhancementPrefab"] = () => Row("SoulEnhancementRow", typeof(Button), typeof(UISoulEnhancement)),
         ["uiSupporterPrefab"] = () => Row("SupporterRow", typeof(UISupporter)),
@@ -130,6 +130,16 @@ public static class Prefabs
     /// <summary>A UI template: laid out by a RectTransform, as everything on a canvas is.</summary>
     static GameObject Row(string name, params Type[] components) => Template(name, components.Prepend(typeof(RectTransform)).ToArray());
 
+    /// <summary>A list row that is a button: its button and keyboard link fields are the row's own, as the row's code looks itself up through them.</summary>
+    static GameObject ButtonRow(string name, Type row)
+    {
+        GameObject go = Row(name, typeof(Button), row);
+        Component c = go.GetComponent(row);
+        foreach (FieldInfo f in row.GetFields())
+            if (f.FieldType == typeof(Button) || f.FieldType == typeof(ButtonKeyboardNavegator)) f.SetValue(c, go.GetComponent(f.FieldType));
+        return go;
+    }
+
     static GameObject Entity<TEntity, TBody>(string name) where TEntity : Entity where TBody : BaseBodyRenderer
     {
         GameObject go = Template(name, typeof(Rigidbody2D), typeof(BoxCollider2D));
@@ -153,6 +163,26 @@ public static class Prefabs
         body.bodyParts = Enum.GetValues<BodyPart.Id>().Select(id => new BaseBodyRenderer.BodyPartStruct { bodyPartId = id, bodyPartGO = Wiring.Child(bodyGO, id.ToString()) }).ToArray();
         foreach (var part in body.bodyParts) part.bodyPartGO.AddComponent<SpriteRenderer>();
         return body;
+    }
+
+    /// <summary>A board's row, whose timed-mode and Twitch marks start hidden and show for a record that has them.</summary>
+    static GameObject RecordRow()
+    {
+        GameObject go = Row("RecordRow", typeof(UISpeedRunRecord));
+        UISpeedRunRecord row = go.GetComponent<UISpeedRunRecord>();
+        row.timedModeGO = Wiring.Child(go, "Timed Mode", false);
+        Ui.Label(row.timedModeGO, "Mark", "(timed)");
+        row.twitchGO = Wiring.Child(go, "Twitch", false);
+        Ui.Label(row.twitchGO, "Mark", "(Twitch)");
+        return go;
+    }
+
+    /// <summary>An item bag: its sprite, outline and collider (the mouse hovers it), and its tooltip, a hidden child listing what lies there.</summary>
+    static GameObject ItemBagTemplate()
+    {
+        GameObject go = Template("ItemBag", typeof(SpriteRenderer), typeof(Outline), typeof(BoxCollider2D), typeof(ItemBag));
+        go.GetComponent<ItemBag>().itemsTooltip = Wiring.Child(go, "Tooltip", false).AddComponent<ItemOnFloorTooltip>();
+        return go;
     }
 
     static GameObject HpBar()
@@ -206,7 +236,7 @@ public static class Prefabs
     /// <summary>An obstruction that blocks sight: a wall with its sprite pieces, a fence, or a simple one.</summary>
     public static GameObject Obstruction(Type type, bool blocksLight)
     {
-        GameObject go = Template(type.Name, typeof(BoxCollider2D));
+        GameObject go = Template(type.Name, typeof(BoxCollider2D), typeof(SpriteRenderer));
         go.layer = BlockingLayer;
         var o = (Obstruction)go.AddComponent(type);
         o.doesNotBlockLight = !blocksLight;
@@ -282,11 +312,14 @@ public static class Prefabs
         return trap;
     }
 
-    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states.</summary>
+    /// <summary>An interactable with the animator its kind plays: a lever's, a plate's or a chest's states; one that reacts
+    /// to what steps onto it (OnTriggerEnter2D) with a trigger collider over its tile.</summary>
     public static GameObject Interactable(TileInteractable.Id id, Type type, Action<TileInteractable> setUp = null)
     {
         GameObject go = Template(id.ToString(), typeof(AudioSource));
         var interactable = (TileInteractable)go.AddComponent(type);
+        if (type.GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
         GameObject animated = Wiring.Child(go, "Animated");
         Animator animator = animated.AddComponent<Animator>();
         animated.AddComponent<SpriteRenderer>();
@@ -318,7 +351,7 @@ public static class Prefabs
         return go;
     }
 
-    static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
+    public static RuntimeAnimatorController Controller(string idle, StateMachineBehaviour onIdle, params (string from, string trigger, float exit, string to)[] transitions)
     {
         var c = new RuntimeAnimatorController { defaultState = idle };
         foreach (var t in transitions) c.transitions.Add(new RuntimeAnimatorController.Transition(t.from, t.trigger, t.exit, t.to));
@@ -376,7 +409,7 @@ public static class Prefabs
         [typeof(LoadGameEntry)] = "Click", [typeof(UIActionBarSlot)] = "Click", [typeof(ContextualTileMenuOption)] = "Click",
         [typeof(UIMerchantItemHolder)] = "Click", [typeof(UIPickUpItemHolder)] = "SelectItem",
         [typeof(UITalent)] = "Click", [typeof(UISpell)] = "Click", [typeof(UIQuest)] = "Click", [typeof(UISoulEnhancement)] = "Click",
-        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
+        [typeof(UIAltarOfPowerArtefactOption)] = "ClickOption", [typeof(UIAltarOfPowerOwnedArtefactOption)] = "ClickOption", [typeof(UIInputActionHelpTopic)] = "ChangeKeyBinding",
         [typeof(UIItemCategoryButton)] = "ShowItemCategory",
     };
 
@@ -389,7 +422,8 @@ public static class Prefabs
 
     /// <summary>
     /// The buttons of rows and popups call the object they belong to, as the prefab's click events do; Instantiate
-    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it.
+    /// here copies no listeners, so each new one is wired when a command has run, before the next can click it. A
+    /// merchant's row, which shows only the item's picture and count, gets its picture's name as a label.
     /// </summary>
     public static void WireInstances()
     {
@@ -410,6 +444,8 @@ public static class Prefabs
                 label.gameObject.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "ui.mainMenu.restoreBackup";
                 entry.overrideWithBackupBtn.onClick.AddListener(entry.OverrideWithBackup);
             }
+            if (row is UIMerchantItemHolder stock && stock.itemImage.sprite != null)
+                Ui.Label(row.gameObject, "Icon", stock.itemImage.sprite.name).transform.SetSiblingIndex(0);
             if (row is UITutorialWindow tutorial)
             {
                 tutorial.manualBtn.GetComponentInChildren<Text>(true).text = "Manual";

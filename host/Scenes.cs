@@ -63,7 +63,7 @@ public static class Scenes
         foreach (var (type, field, method) in controls)
             if (Wiring.IsShared(type)) Control(Wiring.Shared(type), field, method);
         foreach (GameObject root in roots) Prefabs.Fill(root);
-        foreach (GameObject root in roots) root.SetActive(true);
+        Engine.LoadSceneObjects(roots.ToArray());
     }
 
     /// <summary>The buttons of the game's windows and the method each calls; the field, when named, holds the button.</summary>
@@ -71,14 +71,13 @@ public static class Scenes
     {
         (typeof(UIDecisionPopup), "okBtn", "OkBtnClick"), (typeof(UIDecisionPopup), "cancelBtn", "CancelBtnClick"),
         (typeof(UIQuestReward), null, "Close"), (typeof(UIGameOver), null, "MainGoToMenu"),
-        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"), (typeof(UISpeedRunFinished), null, "IgnoreHighscores"),
+        (typeof(UISpeedRunFinished), "highscoreButton", "GoToHighscores"),
         (typeof(UIPickUpWindow), "pickupButton", "PickUpSelected"), (typeof(UIPickUpWindow), "pickupAllButton", "PickUpAll"),
         (typeof(UIPickUpWindow), "compareItemsBtn", "CompareItem"), (typeof(UIPickUpWindow), null, "Close"),
         (typeof(UIMerchantWindow), "buyButton", "BuyItem"), (typeof(UIMerchantWindow), "sellButton", "SellItem"),
         (typeof(UIMerchantWindow), "originalItemsBtn", "ShowOriginalItems"), (typeof(UIMerchantWindow), "soldToItemsBtn", "ShowSoldToItems"),
         (typeof(UIMerchantWindow), "sellItemsBtn", "ShowSellItems"), (typeof(UIMerchantWindow), "compareItemsBtn", "CompareItem"),
-        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "SellItemForWhatIsLeft"),
-        (typeof(UIMerchantWindow), null, "CloseSellForWhatIsLeftWindow"), (typeof(UIMerchantWindow), null, "Close"),
+        (typeof(UIMerchantWindow), "restockBtn", "ReNewStockIfPossible"), (typeof(UIMerchantWindow), null, "Close"),
         (typeof(UIAltarOfPowerPopUp), "extractRunesBtn", "ExtractRunesClick"), (typeof(UIAltarOfPowerPopUp), "craftLegendaryBtn", "CraftLegendaryClick"),
         (typeof(UIAltarOfPowerPopUp), "forgeBtn", "ForgeClick"), (typeof(UIAltarOfPowerPopUp), "doRuneExtractionBtn", "DoRuneConversionClick"),
         (typeof(UIAltarOfPowerPopUp), "runeOfferingBtn", "OfferRunesClick"), (typeof(UIAltarOfPowerPopUp), "cancelBtn", "CloseBtnClick"),
@@ -374,6 +373,27 @@ public static class Scenes
         r.hardBtn = Button(r.gameObject, "Hard", r.SelectHard);
         r.scoreSeasonDropDown = Dropdown(r.gameObject, "Season", new string[0], r.ChangeSeason);
         Button(r.gameObject, "Close", r.Close);
+        Ui.Label(r.gameObject, "Local Heading", "Your records:");
+        r.localRecordsContainer = Wiring.Child(r.gameObject, "Local Records");
+        Ui.Label(r.gameObject, "Global Heading", "World records:");
+        r.globalRecordsContainer = Wiring.Child(r.gameObject, "Global Records");
+    }
+
+    /// <summary>
+    /// The end-of-run screen's name field, whose placeholder the screen tints when it is left empty, and the button
+    /// that goes on without a record, labelled by the screen (story mode or not); the timed game's hourglass, whose
+    /// sand runs from full through half and low to empty over the turn (its clip lasts 6 s at speed 1) and which goes
+    /// back to rest when stopped.
+    /// </summary>
+    static void RunEndControls(UISpeedRunFinished finished, UITimedGame timed)
+    {
+        finished.input = (InputField)Wiring.Add(Wiring.Child(finished.gameObject, "Name"), typeof(InputField));
+        finished.input.placeholder = Ui.Label(finished.input.gameObject, "Placeholder", "Enter a name for the record");
+        finished.input.onValueChanged.AddListener(_ => finished.InputEdited());
+        finished.noHighscoreButtonText = Button(finished.gameObject, "Ignore Highscores", finished.IgnoreHighscores).GetComponentInChildren<Text>();
+        timed.hourGlasses = Wiring.Child(timed.gameObject, "Hourglass").AddComponent<Animator>();
+        timed.hourGlasses.runtimeAnimatorController = Prefabs.Controller("Resting", null, (null, "BackToBaseState", 0, "Resting"),
+            (null, "Animate", 0, "Full"), ("Full", null, 2, "Half"), ("Half", null, 2, "Low"), ("Low", null, 2, "Empty"));
     }
 
     static void SoulEssenceButtons(UISoulEssence s)
@@ -435,6 +455,7 @@ public static class Scenes
         SceneData.Traps(managers.GetComponent<TrapsManager>());
         SceneData.Interactables(managers.GetComponent<TileInteractableManager>());
         SceneData.Exits(levelGO.GetComponent<LevelGenerator>());
+        SceneData.RoomFeatures(levelGO.GetComponent<RoomFeatureGenerator>());
         SceneData.Effects(managers.GetComponent<FXManager>());
         SceneData.Achievements(managers.GetComponent<AchievementManager>());
         SceneData.Stories(managers.GetComponent<StoryManager>());
@@ -455,6 +476,7 @@ public static class Scenes
         SettingsControls(Wiring.Shared<UISettings>());
         MenuButtons(Wiring.Shared<UIMenu>());
         ScreenButtons(Wiring.Shared<UIHelp>(), Wiring.Shared<UIAchievementsWindow>(), Wiring.Shared<UISpeedRunTables>());
+        RunEndControls(Wiring.Shared<UISpeedRunFinished>(), Wiring.Shared<UITimedGame>());
         UILevelUpHandler levelUp = Wiring.Share(Wiring.Child(canvas, "LevelUp").AddComponent<UILevelUpHandler>());
         levelUp.levelUpContainer = Window(levelUp.gameObject, "Level Up");
         levelUp.levelReachedLabelTxt = Ui.Label(levelUp.levelUpContainer, "Level Reached", "");
@@ -486,7 +508,16 @@ public static class Scenes
         twitch.twitchVotingPanelNegativeCommand = Ui.Label(twitch.twitchVotingPanelNegative, "Command", "");
         SceneData.LowHp(Wiring.Shared<LowHP>());
         SceneData.EquipmentSlots(Wiring.Shared<UIInventoryInfo>());
-        Wiring.Share(Wiring.Child(Wiring.Shared<UIInventoryInfo>().gameObject, "Item Detail").AddComponent<UIItemDetail>());
+        SceneData.AltarOfPower(Wiring.Shared<UIAltarOfPowerPopUp>());
+        SceneData.MerchantWindow(Wiring.Shared<UIMerchantWindow>());
+        GameObject inventory = Wiring.Shared<UIInventoryInfo>().gameObject;
+        Wiring.Share(Wiring.Child(inventory, "Item Detail").AddComponent<UIItemDetail>());
+        SceneData.InventoryCategories(Wiring.Share(Wiring.Child(inventory, "Items").AddComponent<UIInventoryHolder>()));
+        UIGold gold = Wiring.Share(Wiring.Child(inventory, "Gold").AddComponent<UIGold>());
+        gold.amountInquiry = Window(gold.gameObject, "Drop Gold");
+        gold.amountToDropField = (InputField)Wiring.Add(Wiring.Child(gold.amountInquiry, "Amount"), typeof(InputField));
+        gold.confirmDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Confirm"), typeof(Button));
+        gold.cancelDropBtn = (Button)Wiring.Add(Wiring.Child(gold.amountInquiry, "Cancel"), typeof(Button));
         Wiring.Shared<TutorialManager>().tutorialContainer = Wiring.Child(canvas, "Tutorials");
         DebugConsole console = Wiring.Shared<DebugConsole>();
         console.inputField = (InputField)Wiring.Add(Wiring.Child(console.gameObject, "Command"), typeof(InputField));
@@ -494,8 +525,10 @@ public static class Scenes
         console.inputField.onEndEdit.AddListener(_ => console.OnSubmit());
         ui.debugConsoleInputGO = console.inputField.gameObject;
 
-        if (editor) EditorObjects(gm, canvas);
+        EditorManager editorManager = editor ? EditorObjects(gm, canvas) : null;
         Open();
+        // The editor's Start reads the level the GameManager's Start builds, so it starts after it.
+        if (editor) editorManager.enabled = true;
     }
 
     static void MenuButtons(UIMenu m)
@@ -518,17 +551,19 @@ public static class Scenes
     /// item tool its Level and Item tools open; the EditorManager's inspector fields (campaign, compressed saves) as a
     /// dropdown and a toggle. The camera pans instead of following a player.
     /// </summary>
-    static void EditorObjects(GameManager gm, GameObject canvas)
+    static EditorManager EditorObjects(GameManager gm, GameObject canvas)
     {
         GameObject go = Root("EditorManager");
         EditorManager editor = Wiring.Share(go.AddComponent<EditorManager>());
         editor.instance = gm;
+        editor.enabled = false;
         roots.Remove(go);
         roots.Insert(0, go);
         GameObject panel = Window(canvas, "Editor", true);
-        Dropdown campaign = Dropdown(panel, "Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
+        GameObject inspector = Wiring.Child(panel, "EditorManager Inspector");
+        Dropdown campaign = Dropdown(inspector, "Editor Campaign", Enum.GetNames(typeof(Campaign.Id)), () => { });
         campaign.onValueChanged.AddListener(i => editor.campaign = (Campaign.Id)i);
-        Ui.Toggle(panel, "Save Compressed", on => editor.saveCompressed = on);
+        Ui.Toggle(inspector, "Save Compressed", on => editor.saveCompressed = on);
 
         var tools = Wiring.Share(Wiring.Child(panel, "Tools").AddComponent<LevelEditorInputManager>());
         tools.preview = Wiring.Child(Wiring.Child(tools.gameObject, "Preview"), "Image").AddComponent<Image>();
@@ -554,6 +589,7 @@ public static class Scenes
 
         var details = Window<LevelEditionDetails>(panel, "Level Details");
         tools.levelEditionDetails = details;
+        details.loadExtension = GameSaver.templateExtension;
         foreach (var f in typeof(LevelEditionDetails).GetFields().Where(f => f.FieldType == typeof(InputField)))
             f.SetValue(details, Wiring.Add(Wiring.Child(details.gameObject, f.Name), typeof(InputField)));
         details.dungeonGenerationTypeDropDown = Dropdown(details.gameObject, "dungeonGenerationTypeDropDown", new string[0], details.OnDungeonGenerationChange);
@@ -569,5 +605,7 @@ public static class Scenes
         tools.editorItemCreation = items;
         items.itemTypesDropdown = Dropdown(items.gameObject, "Item Type", new string[0], items.ItemTypeSet);
         items.itemsTemplatesDropdown = Dropdown(items.gameObject, "Item", new string[0], () => { });
+        items.itemLvlInput = (InputField)Wiring.Add(Wiring.Child(items.gameObject, "Item Level"), typeof(InputField));
+        return editor;
     }
 }
