@@ -270,6 +270,9 @@ public static class SceneData
             .Select(id => Icon(id, id + " (level)")).ToArray();
         g.uiWorldMapTerrainIcons = floors[Theme.WORLD_MAP].Select(f => new UIStatusEffectsGroup.UIWorldMapTerrainStruct
             { floorType = f.config, temperature = f.temperature, icon = new Sprite(), i18nTooltipKey = "" }).ToArray();
+        // The world-map terrain marker shows its terrain's icon.
+        g.uiWorldMapTerrainStatus = Wiring.Child(g.gameObject, "Terrain");
+        g.uiWorldMapTerrainStatus.AddComponent<Image>();
     }
 
     public static void DungeonDifficulty(UIDungeonDifficulty d) =>
