@@ -491,6 +491,7 @@ public static class Scenes
         SceneData.StoryWindow(Wiring.Shared<UIStoryPoint>());
         UIQuestsInfo quests = Wiring.Shared<UIQuestsInfo>();
         quests.trackQuestsToggle = Ui.Toggle(quests.gameObject, "Track Quests", quests.EnableQuestTracking);
+        QuestTrackerObjects(camera);
         UIExtendedGUI sheets = Wiring.Share(Wiring.Child(canvas, "Sheets").AddComponent<UIExtendedGUI>());
         sheets.topExtendedGUIMenu = Wiring.Child(sheets.gameObject, "Sheet Tabs", false);
         UITopGameGUI top = Wiring.Share(Wiring.Child(canvas, "Top").AddComponent<UITopGameGUI>());
@@ -529,6 +530,27 @@ public static class Scenes
         Open();
         // The editor's Start reads the level the GameManager's Start builds, so it starts after it.
         if (editor) editorManager.enabled = true;
+    }
+
+    /// <summary>
+    /// The world-map quest pointer with its title, and the box the size of the view (with the camera, on the layer
+    /// mouse and default queries ignore) at whose edge it stops.
+    /// </summary>
+    static void QuestTrackerObjects(Camera camera)
+    {
+        const int trackerBoxLayer = 2;
+        GameObject go = Root("Quest Tracker");
+        Watcher.windows.Add(go);
+        QuestTracker tracker = go.AddComponent<QuestTracker>();
+        tracker.iconForRotation = Wiring.Child(go, "Arrow");
+        tracker.trackerImage = tracker.iconForRotation.AddComponent<SpriteRenderer>();
+        tracker.questTitle = Ui.Label(go, "Title", "");
+        GameObject box = Wiring.Child(camera.gameObject, "View Box");
+        box.layer = trackerBoxLayer;
+        ColliderScreenSizedBox sized = tracker.colliderScreenSizedBox = box.AddComponent<ColliderScreenSizedBox>();
+        sized.boxCollider2D = box.AddComponent<BoxCollider2D>();
+        sized.percOfSizeHeight = sized.percOfSizeWidth = 0.9f;
+        tracker.maskToHitWhenFindingTrackedTarget = 1 << trackerBoxLayer;
     }
 
     static void MenuButtons(UIMenu m)
