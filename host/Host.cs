@@ -341,7 +341,7 @@ public static class Host
     }
 
     /// <summary>What the screen shows around the player: how many tiles are lit and out of the fog, and the creatures, exits, doors,
-    /// objects and items on the tiles in view.</summary>
+    /// quest signs, objects and items on the tiles in view.</summary>
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
@@ -359,6 +359,7 @@ public static class Host
                 string at = " " + t.x + "," + t.y;
                 if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
                 if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
+                if (t is WorldMapTile m && m.questIcon != null && m.questIcon.gameObject.activeSelf) seen.Add("quest sign" + at);
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
                 if (t.trap != null && (t.trap.WasDiscoveredBy(p) || t.trap.WasTriggered())) seen.Add((t.trap.WasTriggered() ? "sprung trap" : "trap") + at);
