@@ -124,4 +124,23 @@ public class ProgressTests
         game.Send("Cancel");
         Assert.Contains("state InGame", game.Status);
     }
+
+    [Fact]
+    public void TheQuestTrackerNamesTheTrackedQuestOnTheWorldMapWhileTrackingIsOn()
+    {
+        // The world map through the shortcut WorldTests makes in the level editor: home's exit leads there.
+        using var game = WorldTests.NewMainGame();
+        game.Send("MoveUp");
+        for (int i = 0; i < 10 && game.Tile != (12, 4); i++) game.Send("MoveRight");
+        string arrived = game.Send("ChangeLevel");
+        Assert.Contains("at world_map", game.Status);
+        Assert.Contains("  Destroy the barriers\n", arrived);
+
+        // Tracking turned off in the quests screen hides the pointer; turned on again, its title shows anew.
+        game.Send("ViewQuestsInfo");
+        Assert.Equal("> toggle Track Quests off\n  Track Quests: off\n> Cancel\n", game.Send("toggle Track Quests off\nCancel"));
+        game.Send("ViewQuestsInfo");
+        Assert.Contains("  Destroy the barriers\n", game.Send("toggle Track Quests on\nCancel"));
+        Assert.Contains("state InGame", game.Status);
+    }
 }

@@ -32,7 +32,7 @@ public class WorldTests
         return folder;
     }
 
-    static HostSession NewMainGame()
+    internal static HostSession NewMainGame()
     {
         var game = new HostSession(null, "--assets", assets.Value);
         game.Send("click Dawn of Shadows\nclick Male\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm\nConfirm");
