@@ -70,4 +70,37 @@ public class ExplorationTests
             Assert.Equal(type, Key.GetTemplateFor(type).GetKeyType());
         Assert.DoesNotContain(Key.KeyType.InsectoidsHatcheryKey, doorKeys);
     }
+
+    [Fact]
+    public void AutoExploreFindsTheStairsAMousePathWalksThereAndTheyLeadDownAndBackUp()
+    {
+        using var game = new HostSession();
+        game.Send("wait");
+        game.Send("click Dawn of Shadows\nclick Female\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm");
+        game.Send("Confirm\nclick Close");
+        Assert.Contains("at home", game.Status);
+        Assert.Contains("No exit found yet", game.Send("LookForExit"));
+        // Off the stairs, taking them does nothing.
+        var start = game.Tile;
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("AutoExplore");
+        Assert.NotEqual(start, game.Tile);
+        var stairs = Assert.Single(game.Seen("exit to HOME_WOODS_1"));
+        Assert.Contains($"camera on {stairs.x},{stairs.y}", game.Send("LookForExit"));
+
+        // The mouse path back to the first tile, and then to the stairs.
+        game.Send($"clicktile {start.x} {start.y}");
+        Assert.Equal(start, game.Tile);
+        game.Send($"clicktile {stairs.x} {stairs.y}");
+        Assert.Equal(stairs, game.Tile);
+
+        game.Send("ChangeLevel");
+        Assert.Contains("at HOME_WOODS_1", game.Status);
+        Assert.Equal(game.Tile, Assert.Single(game.Seen("exit to home")));
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+        Assert.Equal(stairs, game.Tile);
+    }
 }
