@@ -103,4 +103,61 @@ public class ExplorationTests
         Assert.Contains("at home", game.Status);
         Assert.Equal(stairs, game.Tile);
     }
+
+    [Fact]
+    public void DoorsOpenAndCloseALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
+    {
+        // The Main campaign's first level made in the level editor: a door and a locked one between walls, two keys, a chest.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        {
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
+            editor.Send("click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2");
+            editor.Send("click Door\nclicktile 3 2\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2");
+            editor.Send("click Item\ndropdown Item Type Key\ntype Item Level 1\ndropdown Item golden square key\nclicktile 5 4\ndropdown Item silver square key\nclicktile 6 4");
+            editor.Send("click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
+            editor.Send("click Level\ntype levelIdField home\nclick Save");
+        }
+        using var game = new HostSession(null, "--assets", assets);
+        game.NewGame("Dawn of Shadows");
+        game.Send("Confirm");
+        Assert.Contains("at home (14x10", game.Status);
+
+        // Walking into the door opens it; the door action closes it and opens it again; then it lets the player through.
+        game.Send("MoveLeft\nMoveLeft\nMoveLeft");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Matches("[:;] door 3,2", game.Sight);
+        game.Send("MoveDown");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Contains("open door 3,2", game.Sight);
+        game.Send("ChangeDoorState\nMoveDown");
+        Assert.Matches("[:;] door 3,2", game.Sight);
+        game.Send("ChangeDoorState\nMoveDown\nMoveDown\nMoveDown");
+        Assert.Equal((3, 1), game.Tile);
+
+        // The locked door stays shut with no key and with the wrong one, and opens with its own.
+        game.Send("clicktile 9 3");
+        Assert.Equal((9, 3), game.Tile);
+        Assert.Contains("Locked. It needs a silver square key.", game.Send("MoveDown"));
+        Assert.Contains("golden square key", game.Send("clicktile 5 4\nPickItem"));
+        game.Send("clicktile 9 3");
+        Assert.Contains("Locked. It needs a silver square key.", game.Send("MoveDown"));
+        Assert.Contains("locked door 9,2", game.Sight);
+        Assert.Contains("silver square key", game.Send("clicktile 6 4\nPickItem"));
+        game.Send("clicktile 9 3");
+        Assert.Contains("Door unlocked", game.Send("MoveDown"));
+        Assert.Matches("[:;] door 9,2", game.Sight);
+        game.Send("MoveDown");
+        Assert.Contains("open door 9,2", game.Sight);
+        game.Send("MoveDown\nMoveDown");
+        Assert.Equal((9, 1), game.Tile);
+
+        // The chest opens when walked into and leaves its loot on its tile.
+        game.Send("clicktile 8 4");
+        Assert.Equal((8, 4), game.Tile);
+        Assert.DoesNotMatch("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+        game.Send("MoveUp");
+        Assert.Equal((8, 4), game.Tile);
+        Assert.Matches("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+    }
 }

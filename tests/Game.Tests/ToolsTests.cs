@@ -87,7 +87,7 @@ public class ToolsTests
     /// A folder for the game's Assets: the language files of src/, and a level template folder of its own holding the
     /// one the editor's start level needs, so that what the editor saves stays out of src/LvlTemplates.
     /// </summary>
-    static string AssetsFolder()
+    internal static string AssetsFolder()
     {
         DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(root.FullName, "src", "Game.csproj"))) root = root.Parent;
@@ -100,7 +100,7 @@ public class ToolsTests
     }
 
     /// <summary>The level form, open, filled for a small open level with nothing laid about, and the level generated.</summary>
-    static string Generate(string id, string theme, int columns, int rows) => $@"type levelIdField {id}
+    internal static string Generate(string id, string theme, int columns, int rows) => $@"type levelIdField {id}
 dropdown dungeonGenerationTypeDropDown VERY_OPEN
 dropdown dungeonThemeDropDown {theme}
 type columns {columns}
@@ -120,7 +120,7 @@ type maxNumItems 0
 click Generate";
 
     /// <summary>What the generator scattered cleared: three sweeps of the remove tool (a click takes one thing away).</summary>
-    static string Clear(int columns, int rows) => "click Remove" + string.Concat(Enumerable.Repeat($"\nclicktiles 1 1 {columns - 2} {rows - 2}", 3));
+    internal static string Clear(int columns, int rows) => "click Remove" + string.Concat(Enumerable.Repeat($"\nclicktiles 1 1 {columns - 2} {rows - 2}", 3));
 
     /// <summary>What the editor shows on a tile.</summary>
     static string Show(HostSession editor, int x, int y) => editor.Send($"show {x} {y}").Trim().Split('\n').Last();
