@@ -160,4 +160,27 @@ public class ExplorationTests
         Assert.Equal((8, 4), game.Tile);
         Assert.Matches("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
     }
+
+    [Fact]
+    public void TheInputStateFollowsTheInventoryAndTheMenuOpeningAndClosing()
+    {
+        using var game = new HostSession();
+        NewGame(game);
+        string State() => Regex.Match(game.Status, @"state (\w+)").Groups[1].Value;
+        var tile = game.Tile;
+        Assert.Contains("[UIInventoryInfo]", game.Send("ViewInventory"));
+        Assert.Equal("Inventory", State());
+        game.Send("MoveUp\nMoveRight");
+        Assert.Equal(tile, game.Tile);
+        game.Send("ViewInventory");
+        Assert.Equal("InGame", State());
+        game.Send("ViewInventory\nCancel");
+        Assert.Equal("InGame", State());
+        Assert.Contains("[UIMenu]", game.Send("Cancel"));
+        Assert.Equal("InMenu", State());
+        game.Send("MoveUp");
+        Assert.Equal(tile, game.Tile);
+        game.Send("click Return to Game");
+        Assert.Equal("InGame", State());
+    }
 }
