@@ -105,7 +105,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void DoorsOpenAndCloseALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
+    public void DoorsOpenCloseAndAreKickedInALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
     {
         // The Main campaign's first level made in the level editor: a door and a locked one between walls, two keys, a chest.
         string assets = ToolsTests.AssetsFolder();
@@ -159,6 +159,14 @@ public class ExplorationTests
         game.Send("MoveUp");
         Assert.Equal((8, 4), game.Tile);
         Assert.Matches("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+
+        // The first door, closed again, kicked in.
+        game.Send("clicktile 3 3\nChangeDoorState\nMoveDown");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Contains("Wooden door, DoorClosed", game.Send("show 3 2"));
+        game.Send("Kick\nMoveDown");
+        Assert.Contains("Wooden door, Broken", game.Send("show 3 2"));
+        Assert.Contains("open door 3,2", game.Sight);
     }
 
     [Fact]
