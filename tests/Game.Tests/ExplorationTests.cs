@@ -72,7 +72,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void AutoExploreFindsTheStairsAMousePathWalksThereAndTheyLeadDownAndBackUp()
+    public void RunAutoExploreFindsTheStairsAMousePathWalksThereAndTheyLeadDownAndBackUp()
     {
         using var game = new HostSession();
         game.Send("wait");
@@ -84,6 +84,10 @@ public class ExplorationTests
         var start = game.Tile;
         game.Send("ChangeLevel");
         Assert.Contains("at home", game.Status);
+        // Running goes on along the row until something stops it.
+        game.Send("ContinousMove\nMoveLeft");
+        Assert.True(game.Tile.x < start.x - 1 && game.Tile.y == start.y, game.All.ToString());
+        start = game.Tile;
 
         for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("AutoExplore");
         Assert.NotEqual(start, game.Tile);
