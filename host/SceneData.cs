@@ -270,6 +270,9 @@ public static class SceneData
             .Select(id => Icon(id, id + " (level)")).ToArray();
         g.uiWorldMapTerrainIcons = floors[Theme.WORLD_MAP].Select(f => new UIStatusEffectsGroup.UIWorldMapTerrainStruct
             { floorType = f.config, temperature = f.temperature, icon = new Sprite(), i18nTooltipKey = "" }).ToArray();
+        // The world map's terrain icon, whose sprite follows the tile the player stands on.
+        g.uiWorldMapTerrainStatus = Wiring.Child(g.gameObject, "WorldMapTerrain", false);
+        g.uiWorldMapTerrainStatus.AddComponent<Image>();
     }
 
     public static void DungeonDifficulty(UIDungeonDifficulty d) =>
@@ -312,7 +315,7 @@ public static class SceneData
     }
 
     /// <summary>
-    /// One equipped-item slot per body part that holds gear (the ammo one a quiver; the second weapon set's hands too,
+    /// One equipped-item slot per body part that holds gear (the ammo one a quiver, with its amount; the second weapon set's hands too,
     /// where an item goes when the first set's are taken), in the inventory window, named for the part ("BodySlot");
     /// each with its hover tooltip, a hidden panel holding the item's details.
     /// </summary>
@@ -324,6 +327,7 @@ public static class SceneData
             UIEquipedSlot slot = part == BodyPart.Id.Ammo ? go.AddComponent<UIEquipedQuiver>() : go.AddComponent<UIEquipedSlot>();
             slot.typeId = part;
             slot.uiInventoryInfo = inventory;
+            if (slot is UIEquipedQuiver quiver) quiver.amountTxt = Ui.Label(go, "Amount", "");
             GameObject tooltip = Wiring.Child(go, part + " Tooltip", false);
             Watcher.windows.Add(tooltip);
             slot.uiToolTipItemDetailedInformation = Wiring.Child(tooltip, "Details").AddComponent<UIItemDetailedInformation>();
