@@ -55,8 +55,12 @@ public class ExplorationTests
 
         string time = Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value;
         var tile = game.Tile;
-        game.Send("Wait\nWait");
-        Assert.Equal(tile, game.Tile);
+        // The clock shows whole steps of minutes, which a turn's wait may not fill.
+        for (int i = 0; i < 6 && time == Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value; i++)
+        {
+            game.Send("Wait");
+            Assert.Equal(tile, game.Tile);
+        }
         Assert.NotEqual(time, Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value);
     }
 
