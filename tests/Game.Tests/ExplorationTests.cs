@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Exploration in a new Challenge Dungeon game: moving, the view and the fog, the exits and the keys.</summary>
+/// <summary>Exploration: moving, running, waiting, auto-explore, the mouse path, the view and the fog, stairs both ways, doors and keys, chests, the input state.</summary>
 public class ExplorationTests
 {
     static readonly Dictionary<string, (int dx, int dy)> moves = new Dictionary<string, (int, int)>
@@ -27,11 +27,20 @@ public class ExplorationTests
         return game.Send("click Close");
     }
 
+    /// <summary>A new Main campaign game, at home, where no creature is about.</summary>
+    static void HomeGame(HostSession game)
+    {
+        game.Send("wait");
+        game.Send("click Dawn of Shadows\nclick Female\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm");
+        game.Send("Confirm\nclick Close");
+        Assert.Contains("at home", game.Status);
+    }
+
     [Fact]
     public void EachMoveGoesOneTileItsWayAndTheViewAndFogFollow()
     {
         using var game = new HostSession();
-        NewGame(game);
+        HomeGame(game);
         Assert.Contains("state InGame", game.Status);
         string look = game.Send("LookForExit");
         Assert.True(look.Contains("No exit found yet") || look.Contains("camera on "), game.All.ToString());
@@ -81,10 +90,7 @@ public class ExplorationTests
     public void RunAutoExploreFindsTheStairsAMousePathWalksThereAndTheyLeadDownAndBackUp()
     {
         using var game = new HostSession();
-        game.Send("wait");
-        game.Send("click Dawn of Shadows\nclick Female\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm");
-        game.Send("Confirm\nclick Close");
-        Assert.Contains("at home", game.Status);
+        HomeGame(game);
         Assert.Contains("No exit found yet", game.Send("LookForExit"));
         // Off the stairs, taking them does nothing.
         var start = game.Tile;
