@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Exploration in a new Challenge Dungeon game: moving, the view and the fog, the exits and the keys.</summary>
+/// <summary>Exploration: moving, running, waiting, auto-explore, the mouse path, the view and the fog, stairs both ways, doors and keys, chests, the input state.</summary>
 public class ExplorationTests
 {
     static readonly Dictionary<string, (int dx, int dy)> moves = new Dictionary<string, (int, int)>
@@ -27,11 +27,20 @@ public class ExplorationTests
         return game.Send("click Close");
     }
 
+    /// <summary>A new Main campaign game, at home, where no creature is about.</summary>
+    static void HomeGame(HostSession game)
+    {
+        game.Send("wait");
+        game.Send("click Dawn of Shadows\nclick Female\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm");
+        game.Send("Confirm\nclick Close");
+        Assert.Contains("at home", game.Status);
+    }
+
     [Fact]
     public void EachMoveGoesOneTileItsWayAndTheViewAndFogFollow()
     {
         using var game = new HostSession();
-        NewGame(game);
+        HomeGame(game);
         Assert.Contains("state InGame", game.Status);
         string look = game.Send("LookForExit");
         Assert.True(look.Contains("No exit found yet") || look.Contains("camera on "), game.All.ToString());
@@ -57,8 +66,12 @@ public class ExplorationTests
 
         string time = Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value;
         var tile = game.Tile;
-        game.Send("Wait\nWait");
-        Assert.Equal(tile, game.Tile);
+        // The clock shows whole steps of minutes, which a turn's wait may not fill.
+        for (int i = 0; i < 6 && time == Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value; i++)
+        {
+            game.Send("Wait");
+            Assert.Equal(tile, game.Tile);
+        }
         Assert.NotEqual(time, Regex.Match(game.Status, @"time (\S+ day \d+)").Groups[1].Value);
     }
 
@@ -71,5 +84,127 @@ public class ExplorationTests
         foreach (Key.KeyType type in doorKeys)
             Assert.Equal(type, Key.GetTemplateFor(type).GetKeyType());
         Assert.DoesNotContain(Key.KeyType.InsectoidsHatcheryKey, doorKeys);
+    }
+
+    [Fact]
+    public void RunAutoExploreFindsTheStairsAMousePathWalksThereAndTheyLeadDownAndBackUp()
+    {
+        using var game = new HostSession();
+        HomeGame(game);
+        Assert.Contains("No exit found yet", game.Send("LookForExit"));
+        // Off the stairs, taking them does nothing.
+        var start = game.Tile;
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+        // Running goes on along the row until something stops it.
+        game.Send("ContinousMove\nMoveLeft");
+        Assert.True(game.Tile.x < start.x - 1 && game.Tile.y == start.y, game.All.ToString());
+        start = game.Tile;
+
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("AutoExplore");
+        Assert.NotEqual(start, game.Tile);
+        var stairs = Assert.Single(game.Seen("exit to HOME_WOODS_1"));
+        Assert.Contains($"camera on {stairs.x},{stairs.y}", game.Send("LookForExit"));
+
+        // The mouse path back to the first tile, and then to the stairs.
+        game.Send($"clicktile {start.x} {start.y}");
+        Assert.Equal(start, game.Tile);
+        game.Send($"clicktile {stairs.x} {stairs.y}");
+        Assert.Equal(stairs, game.Tile);
+
+        game.Send("ChangeLevel");
+        Assert.Contains("at HOME_WOODS_1", game.Status);
+        Assert.Equal(game.Tile, Assert.Single(game.Seen("exit to home")));
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+        Assert.Equal(stairs, game.Tile);
+    }
+
+    [Fact]
+    public void DoorsOpenCloseAndAreKickedInALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
+    {
+        // The Main campaign's first level made in the level editor: a door and a locked one between walls, two keys, a chest.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        {
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
+            editor.Send("click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2");
+            editor.Send("click Door\nclicktile 3 2\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2");
+            editor.Send("click Item\ndropdown Item Type Key\ntype Item Level 1\ndropdown Item golden square key\nclicktile 5 4\ndropdown Item silver square key\nclicktile 6 4");
+            editor.Send("click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
+            editor.Send("click Level\ntype levelIdField home\nclick Save");
+        }
+        using var game = new HostSession(null, "--assets", assets);
+        game.NewGame("Dawn of Shadows");
+        game.Send("Confirm");
+        Assert.Contains("at home (14x10", game.Status);
+
+        // Walking into the door opens it; the door action closes it and opens it again; then it lets the player through.
+        game.Send("MoveLeft\nMoveLeft\nMoveLeft");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Matches("[:;] door 3,2", game.Sight);
+        game.Send("MoveDown");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Contains("open door 3,2", game.Sight);
+        game.Send("ChangeDoorState\nMoveDown");
+        Assert.Matches("[:;] door 3,2", game.Sight);
+        game.Send("ChangeDoorState\nMoveDown\nMoveDown\nMoveDown");
+        Assert.Equal((3, 1), game.Tile);
+
+        // The locked door stays shut with no key and with the wrong one, and opens with its own.
+        game.Send("clicktile 9 3");
+        Assert.Equal((9, 3), game.Tile);
+        Assert.Contains("Locked. It needs a silver square key.", game.Send("MoveDown"));
+        Assert.Contains("golden square key", game.Send("clicktile 5 4\nPickItem"));
+        game.Send("clicktile 9 3");
+        Assert.Contains("Locked. It needs a silver square key.", game.Send("MoveDown"));
+        Assert.Contains("locked door 9,2", game.Sight);
+        Assert.Contains("silver square key", game.Send("clicktile 6 4\nPickItem"));
+        game.Send("clicktile 9 3");
+        Assert.Contains("Door unlocked", game.Send("MoveDown"));
+        Assert.Matches("[:;] door 9,2", game.Sight);
+        game.Send("MoveDown");
+        Assert.Contains("open door 9,2", game.Sight);
+        game.Send("MoveDown\nMoveDown");
+        Assert.Equal((9, 1), game.Tile);
+
+        // The chest opens when walked into and leaves its loot on its tile.
+        game.Send("clicktile 8 4");
+        Assert.Equal((8, 4), game.Tile);
+        Assert.DoesNotMatch("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+        game.Send("MoveUp");
+        Assert.Equal((8, 4), game.Tile);
+        Assert.Matches("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+
+        // The first door, closed again, kicked in.
+        game.Send("clicktile 3 3\nChangeDoorState\nMoveDown");
+        Assert.Equal((3, 3), game.Tile);
+        Assert.Contains("Wooden door, DoorClosed", game.Send("show 3 2"));
+        game.Send("Kick\nMoveDown");
+        Assert.Contains("Wooden door, Broken", game.Send("show 3 2"));
+        Assert.Contains("open door 3,2", game.Sight);
+    }
+
+    [Fact]
+    public void TheInputStateFollowsTheInventoryAndTheMenuOpeningAndClosing()
+    {
+        using var game = new HostSession();
+        NewGame(game);
+        string State() => Regex.Match(game.Status, @"state (\w+)").Groups[1].Value;
+        var tile = game.Tile;
+        Assert.Contains("[UIInventoryInfo]", game.Send("ViewInventory"));
+        Assert.Equal("Inventory", State());
+        game.Send("MoveUp\nMoveRight");
+        Assert.Equal(tile, game.Tile);
+        game.Send("ViewInventory");
+        Assert.Equal("InGame", State());
+        game.Send("ViewInventory\nCancel");
+        Assert.Equal("InGame", State());
+        Assert.Contains("[UIMenu]", game.Send("Cancel"));
+        Assert.Equal("InMenu", State());
+        game.Send("MoveUp");
+        Assert.Equal(tile, game.Tile);
+        game.Send("click Return to Game");
+        Assert.Equal("InGame", State());
     }
 }
