@@ -318,6 +318,8 @@ public static class Host
         {
             if (m.riverId != WorldMapRiver.Id.NoRiver) parts.Add("river " + m.riverId);
             if (m.roadId != WorldMapRoad.Id.NoRoad) parts.Add("road " + m.roadId);
+            if (m.explorationAmountGO.activeSelf) parts.Add("explored " + m.explorationAmountGO.GetComponentInChildren<Text>().text);
+            if (m.HasShadowSpace()) parts.Add("shadow");
         }
         return "tile " + x + "," + y + ": " + string.Join("; ", parts);
     }

@@ -947,6 +947,8 @@ public class Level : MonoBehaviour, IJsonSerializable<JsonLevel>
                     Tile t = tiles[x][y];
                     if (t != null)
                     {
+                        // The door goes with its tile at the frame's end: it must not update meanwhile against the cleared obstructions.
+                        if (t.door != null) t.door.enabled = false;
                          if (t.obstruction != null)
                         {
                             if (t.decoration != null && t.obstruction.isActiveAndEnabled && 

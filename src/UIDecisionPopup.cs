@@ -47,7 +47,7 @@ public class UIDecisionPopup : MonoBehaviour
         ((CustomOutOfGameGS)GameState.InDecisionPopup).SetCustomStateAction(OkBtnClick, new InputValue(KeyValue.ConfirmAlt));        
         // Switched after the key actions are registered so the first key press already reaches
         // this dialog.
-        GameManager.instance.stateInputHandler.SetCurrentGameState(GameState.InDecisionPopup);
+        GameManager.instance.stateInputHandler.SetCurrentGameStateAndIgnoreNewStateFromAction(GameState.InDecisionPopup);
     }
 
     public void CutomizeButonTexts(string okText, string cancelText)
