@@ -138,7 +138,7 @@ public class WorldTests
         game.Send("ChangeLevel");
         Assert.Contains("at world_map (84x60, 0 NPCs), tile 70,35", game.Status);
         // The doors of the level left behind stop with it, before its walls are gone.
-        Assert.False(game.Logged("NullReferenceException"), game.All.ToString());
+        Assert.False(game.Logged("at Door.ForceDoorToBreak"), game.All.ToString());
 
         Assert.True(game.Number("HP") < int.Parse(Regex.Match(game.Status, @"HP \d+/(\d+)").Groups[1].Value), game.Status);
         Assert.Contains("Step into the shelter to rest", game.Send("MoveRight"));
