@@ -10,7 +10,7 @@ public class ToolsTests
     /// <summary>From the Main campaign's first level through its way out to the next level, which is generated; what that printed.</summary>
     static string GoToTheWoods(HostSession game)
     {
-        for (int i = 0; i < 12 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
         var exit = game.Seen("exit to HOME_WOODS_1").Single();
         game.Send($"clicktile {exit.x} {exit.y}");
         Assert.Equal(exit, game.Tile);
@@ -65,7 +65,7 @@ public class ToolsTests
             Assert.Contains("[DebugConsole]", game.Send("Console"));
             Assert.Contains("state DebugConsole", game.Status);
             Assert.Contains("  create Item.MagicRations\n", game.Send("type Command create Item.MagicRations"));
-            Assert.Contains("Magic rations " + game.Tile.x + "," + game.Tile.y, game.Sight);
+            Assert.Matches($"Magic rations[^;]* {game.Tile.x},{game.Tile.y}", game.Sight);
             Assert.DoesNotContain("  create", game.Send("type Command create Item.NoSuchThing"));
             Assert.True(game.Logged("Could not find item 'Item.NoSuchThing' in repository"));
             game.Send("type Command lang xx\ntype Command mem\ntype Command ca\ntype Command cgc\ntype Command dance");
@@ -87,7 +87,7 @@ public class ToolsTests
     /// A folder for the game's Assets: the language files of src/, and a level template folder of its own holding the
     /// one the editor's start level needs, so that what the editor saves stays out of src/LvlTemplates.
     /// </summary>
-    static string AssetsFolder()
+    internal static string AssetsFolder()
     {
         DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(root.FullName, "src", "Game.csproj"))) root = root.Parent;
@@ -100,7 +100,7 @@ public class ToolsTests
     }
 
     /// <summary>The level form, open, filled for a small open level with nothing laid about, and the level generated.</summary>
-    static string Generate(string id, string theme, int columns, int rows) => $@"type levelIdField {id}
+    internal static string Generate(string id, string theme, int columns, int rows) => $@"type levelIdField {id}
 dropdown dungeonGenerationTypeDropDown VERY_OPEN
 dropdown dungeonThemeDropDown {theme}
 type columns {columns}
@@ -120,7 +120,7 @@ type maxNumItems 0
 click Generate";
 
     /// <summary>What the generator scattered cleared: three sweeps of the remove tool (a click takes one thing away).</summary>
-    static string Clear(int columns, int rows) => "click Remove" + string.Concat(Enumerable.Repeat($"\nclicktiles 1 1 {columns - 2} {rows - 2}", 3));
+    internal static string Clear(int columns, int rows) => "click Remove" + string.Concat(Enumerable.Repeat($"\nclicktiles 1 1 {columns - 2} {rows - 2}", 3));
 
     /// <summary>What the editor shows on a tile.</summary>
     static string Show(HostSession editor, int x, int y) => editor.Send($"show {x} {y}").Trim().Split('\n').Last();
@@ -184,11 +184,14 @@ click Generate";
         game.NewGame("Dawn of Shadows");
         game.Send("Confirm");
         Assert.Contains("at home (13x9, 1 NPCs), tile 6,3", game.Status);
-        Assert.Contains("Wooden club 4,5", game.Sight);
+        // The new character's gear and the level's own items may lie on the same tile.
+        Assert.Matches(@"[:;] [^;]*Wooden club[^;]* 4,5", game.Sight);
         Assert.Contains("Chest 8,5", game.Sight);
         game.Send("MoveLeft\nMoveLeft\nMoveLeft");
         Assert.Contains("locked door 3,2", game.Sight);
-        for (int i = 0; i < 12 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        // The level's monster may stand in the way: a move into it is a blow.
+        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+        Assert.True(game.Seen("exit to HOME_WOODS_1").Length > 0, game.All.ToString());
         Assert.Equal((11, 4), game.Seen("exit to HOME_WOODS_1").Single());
     }
 }
