@@ -59,6 +59,8 @@ public class CombatTests
             return game.Send($"clicktile {ex} {ey}");
         }
         string printed = game.Send("AutoExplore");
+        // Auto-explore may walk into an altar or a merchant, whose window waits for an answer.
+        if (game.Status.Contains("InDecisionPopup")) printed += game.Send("Cancel");
         return game.Tile == (x, y) ? printed + game.Send(printed.Contains("Can't auto-explore") ? HostSession.NextStep(printed, steps++) : "Wait") : printed;
     }
 
