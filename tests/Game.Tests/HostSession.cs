@@ -125,7 +125,11 @@ public sealed class HostSession : IDisposable
         var printed = new StringBuilder();
         string last = "";
         for (int i = 0; i < cap && !done(last); i++)
+        {
             printed.Append(last = Send(Sight.Contains("enemy") ? "Wait" : NextStep(last, i)));
+            // Auto-explore may walk into an altar, whose window waits for an answer.
+            if (Status.Contains("InDecisionPopup")) printed.Append(Send("Cancel"));
+        }
         return printed.ToString();
     }
 

@@ -16,6 +16,7 @@ public class SpellsTests
             var near = game.Seen("enemy").Where(e => Math.Max(Math.Abs(e.x - x), Math.Abs(e.y - y)) <= range).ToArray();
             if (near.Length > 0) return near[0];
             last = game.Send(game.Seen("enemy").Length > 0 ? "Wait" : HostSession.NextStep(last, i));
+            if (game.Status.Contains("InDecisionPopup")) game.Send("Cancel");
         }
         return null;
     }

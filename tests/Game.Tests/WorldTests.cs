@@ -97,6 +97,8 @@ public class WorldTests
         Assert.Contains("No more rest needed", game.Send("Rest\nwait 300"));
         Assert.Matches(@"HP (\d+)/\1,", game.Status);
         Assert.NotEqual(start, Clock(game));
+        // A short rest may not empty a whole percent of the stomach: the turns after it go on doing so.
+        for (int i = 0; i < 12 && Satiation(game) >= fed; i++) game.Send("Wait\nWait\nWait\nWait\nWait");
         Assert.True(Satiation(game) < fed, game.All.ToString());
         // Once healed there is nothing to rest for, and no time passes.
         string healed = Clock(game);
