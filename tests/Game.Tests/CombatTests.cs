@@ -61,7 +61,8 @@ public class CombatTests
         string printed = game.Send("AutoExplore");
         // Auto-explore may walk into an altar or a merchant, whose window waits for an answer.
         if (game.Status.Contains("InDecisionPopup")) printed += game.Send("Cancel");
-        return game.Tile == (x, y) ? printed + game.Send(printed.Contains("Can't auto-explore") ? HostSession.NextStep(printed, steps++) : "Wait") : printed;
+        // Where it goes nowhere (a foe the next tile would see, one shooting from the dark): a step of the player's own.
+        return game.Tile == (x, y) ? printed + game.Send(HostSession.Step(steps++)) : printed;
     }
 
     [Fact]
@@ -72,18 +73,20 @@ public class CombatTests
         game.Send("wait 90");
         Assert.Equal(start, Clock(game));
 
+        const string struck = @"log: (?!Tester)[^\n]*(hit|missed) Tester|log: Tester (dodged|blocked|shrugged)";
         bool npcsActed = false;
         for (int i = 0; i < 60 && !npcsActed; i++)
         {
             string[] before = game.Sight.Split("; ").Where(s => s.Contains("enemy ")).ToArray();
             if (before.Length == 0)
             {
-                Turn(game);
+                // A foe out of sight may strike too (a slinger in the dark).
+                npcsActed = Regex.IsMatch(Turn(game), struck);
                 continue;
             }
             string printed = game.Send("Wait");
             string[] after = game.Sight.Split("; ").Where(s => s.Contains("enemy ")).ToArray();
-            npcsActed = !before.SequenceEqual(after) || Regex.IsMatch(printed, @"log: (?!Tester)[^\n]*(hit|missed) Tester|log: Tester (dodged|blocked|shrugged)");
+            npcsActed = !before.SequenceEqual(after) || Regex.IsMatch(printed, struck);
         }
         Assert.True(npcsActed, game.All.ToString());
         Assert.NotEqual(start, Clock(game));

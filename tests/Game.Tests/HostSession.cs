@@ -139,7 +139,10 @@ public sealed class HostSession : IDisposable
     /// Auto-explore, or, where it just stopped before an enemy that the next tile would see and this one does not, a
     /// step of the player's own (the i-th of four ways) that brings it into view.
     /// </summary>
-    public static string NextStep(string printed, int i) => printed.Contains("Can't auto-explore") ? steps[i % 4] : "AutoExplore";
+    public static string NextStep(string printed, int i) => printed.Contains("Can't auto-explore") ? Step(i) : "AutoExplore";
+
+    /// <summary>The i-th of four ways to step.</summary>
+    public static string Step(int i) => steps[i % 4];
 
     public void Dispose()
     {

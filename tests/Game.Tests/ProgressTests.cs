@@ -51,11 +51,18 @@ public class ProgressTests
     [Fact]
     public void KillsRaiseTheLevelWithAChosenFocusAndOnEvenLevelsAChosenTalent()
     {
-        using var game = new HostSession();
-        // The Prelude on Easy starts 50 XP short of level 2.
-        game.Send("click Prelude\nclick Easy\nclick Confirm\nConfirm\nclick Close");
-        Assert.Contains("level 1, xp 250", game.Status);
-        FightUntilLevelUp(game, 300);
+        // A fight may end in death: a new character tries again, up to three times.
+        HostSession game = null;
+        for (int attempt = 0; attempt < 3 && (game == null || !game.Status.Contains("state LevelingUp")); attempt++)
+        {
+            game?.Dispose();
+            game = new HostSession();
+            // The Prelude on Easy starts 50 XP short of level 2.
+            game.Send("click Prelude\nclick Easy\nclick Confirm\nConfirm\nclick Close");
+            Assert.Contains("level 1, xp 250", game.Status);
+            FightUntilLevelUp(game, 300);
+        }
+        using var _ = game;
         Assert.True(game.Status.Contains("state LevelingUp"), game.All.ToString());
         string shown = game.All.ToString();
         string window = shown.Substring(shown.LastIndexOf("[Level Up]"));
