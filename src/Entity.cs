@@ -1610,6 +1610,8 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 		tile.entity = null;
 		tileMovingTo.entity = this;
 		tile = tileMovingTo;
+		if (tileMovingTo.HasTrap ())
+			tileMovingTo.trap.TriggerOn (this);
 
 		UpdateLoS ();
 		if (this.enemiesInView.Count > 0)

@@ -2849,8 +2849,9 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
 
         if (HasTrap()) {
             jsonTile.trapId = trap.id;
-            // A trap is saved as active when it has not been triggered.
-            jsonTile.trapIsActive = !trap.WasTriggered();
+            // A trap is saved as active when it has not been triggered; the level editor shows every trap as
+            // triggered, so a trap saved there stays active.
+            jsonTile.trapIsActive = GameManager.instance.inEditorMode || !trap.WasTriggered();
             jsonTile.entityIdsThatKnowAboutTrap = trap.GetIdsOfEntitiesThatKnow();
 
             if (trap.HasAdditionalPersistanceInformation()) {
