@@ -250,4 +250,28 @@ public class ExplorationTests
         }
         Assert.Fail("no known trap reached\n" + game.All);
     }
+    [Fact]
+    public void AHoleDropsThePlayerIntoTheNextLevelAndItsWayBackLeadsHome()
+    {
+        // Home, an open level made in the level editor, with a one-way hole to the woods.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        {
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
+            editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Hole\ntoggle One Way: on\nclicktile 5 4");
+            editor.Send("click Level\ntype levelIdField home\nclick Save");
+        }
+        using var game = new HostSession(null, "--assets", assets);
+        HomeGame(game);
+        game.Send("clicktile 5 4");
+        Assert.Equal((5, 4), game.Tile);
+        Assert.Contains("exit to HOME_WOODS_1 5,4", game.Sight);
+        game.Send("ChangeLevel");
+        Assert.Contains("at HOME_WOODS_1", game.Status);
+        // The woods are new: the player lands on their way back.
+        Assert.Equal(game.Tile, Assert.Single(game.Seen("exit to home")));
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+        Assert.Equal((5, 4), game.Tile);
+    }
 }
