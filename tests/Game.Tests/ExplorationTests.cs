@@ -207,4 +207,71 @@ public class ExplorationTests
         game.Send("click Return to Game");
         Assert.Equal("InGame", State());
     }
+    [Fact]
+    public void AHiddenTrapGoesOffUnderThePlayerAndOneTheWandDetectsIsPassedSafely()
+    {
+        // The Main campaign's first level generated in the level editor with traps on about a third of its floor.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        {
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10).Replace("avgNumTrapsGenerated -1", "avgNumTrapsGenerated 30"));
+            editor.Send("type levelIdField home\nclick Save");
+        }
+        using var game = new HostSession(null, "--assets", assets);
+        HomeGame(game);
+        Assert.Contains("at home (14x10", game.Status);
+        List<(int x, int y)> Traps() => Enumerable.Range(1, 12).SelectMany(x => Enumerable.Range(1, 8).Select(y => (x, y)))
+            .Where(t => game.Send($"show {t.x} {t.y}").Contains("; trap")).ToList();
+
+        // Walking onto traps the player does not know of: one goes off (the rest may miss their roll).
+        bool wentOff = false;
+        foreach (var trap in Traps().Take(8))
+        {
+            if (game.Seen("trap").Contains(trap) || game.Seen("sprung trap").Contains(trap)) continue;
+            string stepped = game.Send($"clicktile {trap.x} {trap.y}");
+            if (game.Tile != trap) continue;
+            if (game.Seen("sprung trap").Contains(trap)) { wentOff = true; break; }
+        }
+        Assert.True(wentOff, game.All.ToString());
+
+        // The Wand of Detect Traps shows the traps in view; one walked onto then stays as it was.
+        string inventory = game.Send("ViewInventory");
+        string wand = Regex.Match(inventory, @"  (Wand of Detect Traps[^\n]*)\n").Groups[1].Value;
+        Assert.Contains("A trap!", game.Send($"click {wand}\nclick Use"));
+        var known = game.Seen("trap").Where(t => !game.Seen("sprung trap").Contains(t)).ToList();
+        Assert.NotEmpty(known);
+        foreach (var trap in known)
+        {
+            game.Send($"clicktile {trap.x} {trap.y}");
+            if (game.Tile != trap) continue;
+            Assert.DoesNotContain(trap, game.Seen("sprung trap"));
+            Assert.Contains(trap, game.Seen("trap"));
+            return;
+        }
+        Assert.Fail("no known trap reached\n" + game.All);
+    }
+    [Fact]
+    public void AHoleDropsThePlayerIntoTheNextLevelAndItsWayBackLeadsHome()
+    {
+        // Home, an open level made in the level editor, with a one-way hole to the woods.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        {
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
+            editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Hole\ntoggle One Way: on\nclicktile 5 4");
+            editor.Send("click Level\ntype levelIdField home\nclick Save");
+        }
+        using var game = new HostSession(null, "--assets", assets);
+        HomeGame(game);
+        game.Send("clicktile 5 4");
+        Assert.Equal((5, 4), game.Tile);
+        Assert.Contains("exit to HOME_WOODS_1 5,4", game.Sight);
+        game.Send("ChangeLevel");
+        Assert.Contains("at HOME_WOODS_1", game.Status);
+        // The woods are new: the player lands on their way back.
+        Assert.Equal(game.Tile, Assert.Single(game.Seen("exit to home")));
+        game.Send("ChangeLevel");
+        Assert.Contains("at home", game.Status);
+        Assert.Equal((5, 4), game.Tile);
+    }
 }
