@@ -118,7 +118,7 @@ public static class SceneData
             floor.Add(Prefabs.TrapTemplate<BaseFloorTrap>(Enum.Parse<Trap.Id>("FloorPoisonTrap" + ranks[rank]), rank, 0.9f, TalentRepository.TalentId.POISON_TRAP, effectLevel: rank + 1));
             floor.Add(Prefabs.TrapTemplate<BaseFloorTrap>(Enum.Parse<Trap.Id>("FloorSpikesTrap" + ranks[rank]), rank, 0.9f, TalentRepository.TalentId.DO_DAMAGE_AS_WEAPON, effectLevel: rank + 1));
             floor.Add(Prefabs.TrapTemplate<BaseFloorTrap>(Enum.Parse<Trap.Id>("TeleportTrap" + ranks[rank]), rank, 0.8f, default, SpellTemplate.Id.Teleportation, rank + 1));
-            floor.Add(Prefabs.TrapTemplate<BaseFloorTrap>(Enum.Parse<Trap.Id>("FreezeTrap" + ranks[rank]), rank, 0.8f, default, SpellTemplate.Id.FrostNova, rank + 1));
+            floor.Add(Prefabs.TrapTemplate<BaseFloorTrap>(Enum.Parse<Trap.Id>("FreezeTrap" + ranks[rank]), rank, 0.8f, default, SpellTemplate.Id.FrostBolt, rank + 1));
         }
         m.floorTraps = floor.ToArray();
         m.specialTraps = new Trap[]
