@@ -190,5 +190,30 @@ public class CombatTests
         Assert.True(Foes(fight, foe) > 1, fight);
     }
 
+    [Fact]
+    public void AnAssassinsStealthGoesOnFromItsActionBarAndOffWhenItStrikes()
+    {
+        using var game = NewHero("Assassin", "Easy", "Steel dagger");
+        Assert.Contains("1 Stealth I", game.Send("bar"));
+        // hidden (again, when a foe spots it or the try fails), then a blow on a foe from hiding ends it
+        string blow = "";
+        bool hidden = false;
+        for (int i = 0; i < 200 && blow == "" && game.Status.Contains("InGame"); i++)
+        {
+            if (!game.Status.Contains("Stealthed"))
+            {
+                if (game.Send("bar").Contains("Stealth I (cooldown")) Turn(game);
+                else game.Send("Action1");
+                hidden |= game.Status.Contains("Stealthed");
+                continue;
+            }
+            string turn = Turn(game);
+            if (Regex.IsMatch(turn, @"log: Tester (hit|critically hit|missed) the ") && !turn.Contains("Spotted by")) blow = turn + game.Status;
+        }
+        Assert.True(hidden, game.All.ToString());
+        Assert.True(blow != "", game.All.ToString());
+        Assert.DoesNotContain("Stealthed", game.Status);
+    }
+
     static int Foes(string printed, string pattern) => Regex.Matches(printed, pattern).Select(m => m.Groups[1].Value).Distinct().Count();
 }
