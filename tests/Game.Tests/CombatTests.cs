@@ -88,17 +88,49 @@ public class CombatTests
     }
 
     [Fact]
-    public void AMeleeFightLogsTheBlowsAndAKillGivesXP()
+    public void AMeleeFightLogsTheBlowsAndAKillGivesXPAndDropsLootOnTheFoesTile()
     {
-        using var game = NewFighter();
         const string blowLogged = @"log: [^\n]*(Tester (hit|critically hit|missed) the |(hit|missed) Tester|dodged)";
         var printed = new StringBuilder();
-        for (int i = 0; i < 100 && (game.Number("xp") == 0 || !Regex.IsMatch(printed.ToString(), blowLogged)) && !Regex.IsMatch(game.Status, @"HP (-|0/)"); i++)
-            printed.Append(Turn(game));
-        Assert.True(game.Number("xp") > 0, game.All.ToString());
+        string loot = "", all = "";
+        // a fight may be lost before a foe that carries loot falls: then a new game
+        for (int life = 0; life < 3 && loot == ""; life++)
+        {
+            using var game = NewFighter();
+            for (int i = 0; i < 300 && loot == "" && !game.Status.Contains("GameOver"); i++)
+            {
+                if (!game.Status.Contains("InGame"))
+                {
+                    game.Send(game.Status.Contains("LevelingUp") ? "click Next Step\nclick Talent 1\nclick Finish Level Up" : "click Close");
+                    continue;
+                }
+                var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
+                if (int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value))
+                {
+                    printed.Append(game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest"));
+                    continue;
+                }
+                // what lies on the nearest foe's tile before the turn, and after it when the turn killed the foe
+                var foes = game.Seen("enemy");
+                var foe = foes.OrderBy(e => Distance(e, game.Tile)).FirstOrDefault();
+                string[] before = Lying(game, foe);
+                int xp = game.Number("xp");
+                string turn = Turn(game);
+                printed.Append(turn);
+                if (foes.Length > 0 && game.Number("xp") > xp && !game.Seen("enemy").Contains(foe) && Lying(game, foe).Except(before).Any())
+                    loot = turn + string.Join("; ", Lying(game, foe).Except(before));
+            }
+            all += game.All;
+        }
+        Assert.True(loot != "", all);
+        Assert.Matches(@"log: Tester (critically )?hit the ", loot);
         Assert.Matches(blowLogged, printed.ToString());
         Assert.Matches(@"~ \d+ dmg", printed.ToString());
     }
+
+    /// <summary>What the last status saw lying on a tile: items and objects, not creatures.</summary>
+    static string[] Lying(HostSession game, (int x, int y) tile) =>
+        game.Sight.Split(": ", 2)[^1].Split("; ").Where(s => s.EndsWith($" {tile.x},{tile.y}") && !s.StartsWith("enemy ") && !s.StartsWith("npc ")).ToArray();
 
     [Fact]
     public void AnArcherShootsFromAfarAndSpendsTheArrowsItIsAskedToEquip()
