@@ -101,7 +101,7 @@ public class CombatTests
             {
                 if (!game.Status.Contains("InGame"))
                 {
-                    game.Send(game.Status.Contains("LevelingUp") ? "click Next Step\nclick Talent 1\nclick Finish Level Up" : "click Close");
+                    Settle(game);
                     continue;
                 }
                 var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
@@ -127,6 +127,10 @@ public class CombatTests
         Assert.Matches(blowLogged, printed.ToString());
         Assert.Matches(@"~ \d+ dmg", printed.ToString());
     }
+
+    /// <summary>Back to the game from a level up (its first focus and ability card) or a popup met on the way.</summary>
+    static void Settle(HostSession game) =>
+        game.Send(game.Status.Contains("LevelingUp") ? "click Next Step\nclick Talent 1\nclick Finish Level Up" : "click Close");
 
     /// <summary>What the last status saw lying on a tile: items and objects, not creatures.</summary>
     static string[] Lying(HostSession game, (int x, int y) tile) =>
@@ -211,8 +215,13 @@ public class CombatTests
             @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
         };
         const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
-        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && game.Status.Contains("InGame"); i++)
+        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && !game.Status.Contains("GameOver"); i++)
         {
+            if (!game.Status.Contains("InGame"))
+            {
+                Settle(game);
+                continue;
+            }
             var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
             bool low = int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value);
             printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
