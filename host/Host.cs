@@ -243,8 +243,9 @@ public static class Host
     }
 
     /// <summary>
-    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held, another
-    /// entity's turn, or a window that does not take input (a story card opening or fading out).
+    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held (but for the
+    /// level-up window's, which waits for input), another entity's turn, or a window that does not take input (a
+    /// story card opening or fading out).
     /// </summary>
     static bool Busy()
     {
@@ -254,6 +255,7 @@ public static class Host
         if (gm.EntitiesStillMoving()) return true;
         EntityScheduler scheduler = gm.entityScheduler;
         if (scheduler == null || gm.player == null || gm.player.IsDead() || !gm.enabled) return false;
+        if (gm.stateInputHandler.GetCurrentGameState() == GameState.LevelingUp) return false;
         if (scheduler.IsLocked()) return true;
         var entities = (IList)Private(scheduler, "entities");
         int current = (int)Private(scheduler, "current");
@@ -318,6 +320,8 @@ public static class Host
         {
             if (m.riverId != WorldMapRiver.Id.NoRiver) parts.Add("river " + m.riverId);
             if (m.roadId != WorldMapRoad.Id.NoRoad) parts.Add("road " + m.roadId);
+            if (m.explorationAmountGO.activeSelf) parts.Add("explored " + m.explorationAmountGO.GetComponentInChildren<Text>().text);
+            if (m.HasShadowSpace()) parts.Add("shadow");
         }
         return "tile " + x + "," + y + ": " + string.Join("; ", parts);
     }
@@ -339,7 +343,7 @@ public static class Host
     }
 
     /// <summary>What the screen shows around the player: how many tiles are lit and out of the fog, and the creatures, exits, doors,
-    /// objects and items on the tiles in view.</summary>
+    /// quest signs, objects and items on the tiles in view.</summary>
     static string Sight(Level level, Player p)
     {
         var seen = new List<string>();
@@ -357,6 +361,7 @@ public static class Host
                 string at = " " + t.x + "," + t.y;
                 if (t._entity is NPC npc && !npc.IsDead()) seen.Add((p.IsEnemy(npc) ? "enemy " : "npc ") + npc.GetTranslatedName() + at);
                 if (t.levelChange != null) seen.Add("exit to " + t.levelChange.targetLevelId + at);
+                if (t is WorldMapTile m && m.questIcon != null && m.questIcon.gameObject.activeSelf) seen.Add("quest sign" + at);
                 if (t.door != null) seen.Add((t.door.IsLocked() ? "locked door" : t.door.IsOpenOrBroken() ? "open door" : "door") + at);
                 if (t.interactable != null) seen.Add(t.interactable.GetType().Name + at);
                 if (t.trap != null && (t.trap.WasDiscoveredBy(p) || t.trap.WasTriggered())) seen.Add((t.trap.WasTriggered() ? "sprung trap" : "trap") + at);
