@@ -93,17 +93,53 @@ public class CombatTests
     }
 
     [Fact]
-    public void AMeleeFightLogsTheBlowsAndAKillGivesXP()
+    public void AMeleeFightLogsTheBlowsAndAKillGivesXPAndDropsLootOnTheFoesTile()
     {
-        using var game = NewFighter();
         const string blowLogged = @"log: [^\n]*(Tester (hit|critically hit|missed) the |(hit|missed) Tester|dodged)";
         var printed = new StringBuilder();
-        for (int i = 0; i < 100 && (game.Number("xp") == 0 || !Regex.IsMatch(printed.ToString(), blowLogged)) && !Regex.IsMatch(game.Status, @"HP (-|0/)"); i++)
-            printed.Append(Turn(game));
-        Assert.True(game.Number("xp") > 0, game.All.ToString());
+        string loot = "", all = "";
+        // a fight may be lost before a foe that carries loot falls: then a new game
+        for (int life = 0; life < 3 && loot == ""; life++)
+        {
+            using var game = NewFighter();
+            for (int i = 0; i < 300 && loot == "" && !game.Status.Contains("GameOver"); i++)
+            {
+                if (!game.Status.Contains("InGame"))
+                {
+                    Settle(game);
+                    continue;
+                }
+                var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
+                if (int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value))
+                {
+                    printed.Append(game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest"));
+                    continue;
+                }
+                // what lies on the nearest foe's tile before the turn, and after it when the turn killed the foe
+                var foes = game.Seen("enemy");
+                var foe = foes.OrderBy(e => Distance(e, game.Tile)).FirstOrDefault();
+                string[] before = Lying(game, foe);
+                int xp = game.Number("xp");
+                string turn = Turn(game);
+                printed.Append(turn);
+                if (foes.Length > 0 && game.Number("xp") > xp && !game.Seen("enemy").Contains(foe) && Lying(game, foe).Except(before).Any())
+                    loot = turn + string.Join("; ", Lying(game, foe).Except(before));
+            }
+            all += game.All;
+        }
+        Assert.True(loot != "", all);
+        Assert.Matches(@"log: Tester (critically )?hit the ", loot);
         Assert.Matches(blowLogged, printed.ToString());
         Assert.Matches(@"~ \d+ dmg", printed.ToString());
     }
+
+    /// <summary>Back to the game from a level up (its first focus and ability card) or a popup met on the way.</summary>
+    static void Settle(HostSession game) =>
+        game.Send(game.Status.Contains("LevelingUp") ? "click Next Step\nclick Talent 1\nclick Finish Level Up" : "click Close");
+
+    /// <summary>What the last status saw lying on a tile: items and objects, not creatures.</summary>
+    static string[] Lying(HostSession game, (int x, int y) tile) =>
+        game.Sight.Split(": ", 2)[^1].Split("; ").Where(s => s.EndsWith($" {tile.x},{tile.y}") && !s.StartsWith("enemy ") && !s.StartsWith("npc ")).ToArray();
 
     [Fact]
     public void AnArcherShootsFromAfarAndSpendsTheArrowsItIsAskedToEquip()
@@ -184,8 +220,13 @@ public class CombatTests
             @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
         };
         const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
-        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && game.Status.Contains("InGame"); i++)
+        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && !game.Status.Contains("GameOver"); i++)
         {
+            if (!game.Status.Contains("InGame"))
+            {
+                Settle(game);
+                continue;
+            }
             var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
             bool low = int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value);
             printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
@@ -193,6 +234,31 @@ public class CombatTests
         string fight = printed.ToString();
         foreach (string w in wanted) Assert.True(Regex.IsMatch(fight, w), w + "\n" + game.All);
         Assert.True(Foes(fight, foe) > 1, fight);
+    }
+
+    [Fact]
+    public void AnAssassinsStealthGoesOnFromItsActionBarAndOffWhenItStrikes()
+    {
+        using var game = NewHero("Assassin", "Easy", "Steel dagger");
+        Assert.Contains("1 Stealth I", game.Send("bar"));
+        // hidden (again, when a foe spots it or the try fails), then a blow on a foe from hiding ends it
+        string blow = "";
+        bool hidden = false;
+        for (int i = 0; i < 200 && blow == "" && game.Status.Contains("InGame"); i++)
+        {
+            if (!game.Status.Contains("Stealthed"))
+            {
+                if (game.Send("bar").Contains("Stealth I (cooldown")) Turn(game);
+                else game.Send("Action1");
+                hidden |= game.Status.Contains("Stealthed");
+                continue;
+            }
+            string turn = Turn(game);
+            if (Regex.IsMatch(turn, @"log: Tester (hit|critically hit|missed) the ") && !turn.Contains("Spotted by")) blow = turn + game.Status;
+        }
+        Assert.True(hidden, game.All.ToString());
+        Assert.True(blow != "", game.All.ToString());
+        Assert.DoesNotContain("Stealthed", game.Status);
     }
 
     static int Foes(string printed, string pattern) => Regex.Matches(printed, pattern).Select(m => m.Groups[1].Value).Distinct().Count();
