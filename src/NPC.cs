@@ -760,6 +760,7 @@ public class NPC : Entity, IJsonSerializable<JsonEntity>
     public override void ForceKill(Entity perpetrator = null, bool dropItems = false, bool shatter = true)
     {
         base.ForceKill(perpetrator, dropItems, shatter);
+        ProcessDeath(perpetrator, dropItems, shatter);
     }
 
     protected override void ProcessDeath(Entity perpetrator)
