@@ -126,9 +126,12 @@ public sealed class HostSession : IDisposable
         string last = "";
         for (int i = 0; i < cap && !done(last); i++)
         {
-            printed.Append(last = Send(Sight.Contains("enemy") ? "Wait" : NextStep(last, i)));
-            // Auto-explore may walk into an altar, whose window waits for an answer.
+            string command = Sight.Contains("enemy") ? "Wait" : NextStep(last, i), at = Regex.Match(Status, @"tile \S+").Value;
+            printed.Append(last = Send(command));
+            // Auto-explore may walk into an altar, whose window waits for an answer, or go nowhere (a foe shooting
+            // from the dark, all explored): a step of the player's own then.
             if (Status.Contains("InDecisionPopup")) printed.Append(Send("Cancel"));
+            else if (command == "AutoExplore" && Regex.Match(Status, @"tile \S+").Value == at) printed.Append(last += Send(Step(i)));
         }
         return printed.ToString();
     }
