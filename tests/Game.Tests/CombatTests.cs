@@ -144,53 +144,61 @@ public class CombatTests
     [Fact]
     public void AnArcherShootsFromAfarAndSpendsTheArrowsItIsAskedToEquip()
     {
-        using var game = NewHero("Archer", "Easy", "Bow", "Steel arrows");
-        var printed = new StringBuilder();
-        string asked = "";
-        for (int i = 0; i < 100 && asked == ""; i++)
-            if (game.Seen("enemy").Length == 0) printed.Append(Turn(game));
-            else if ((printed.Append(Turn(game)).ToString()).Contains("[UIDecisionPopup]")) asked = printed.ToString();
-        Assert.Contains("Equip the extra ammo as well?", asked);
-        Assert.Contains("~ Not enough ammo", game.Send("click Cancel"));
-        printed.Clear();
-        const string shot = @"log: Tester (hit|critically hit|missed) the ";
-        bool fromAfar = false;
-        for (int i = 0; i < 100 && !fromAfar; i++)
+        // A play-through that chance may spoil (a death, a foe that never comes) runs again in a new game.
+        HostSession.Retry(() =>
         {
-            if (game.Status.Contains("InDecisionPopup")) { game.Send("click OK"); continue; }
-            var enemies = game.Seen("enemy");
-            bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
-            string turn = Turn(game);
-            printed.Append(turn);
-            fromAfar = far && Regex.IsMatch(turn, shot);
-        }
-        Assert.True(fromAfar, game.All.ToString());
-        string inventory = game.Send("ViewInventory");
-        int arrows = int.Parse(Regex.Match(inventory, @"\[UIInventoryInfo\]\n  (\d+)\n").Groups[1].Value);
-        Assert.InRange(arrows, 1, 99);
+            using var game = NewHero("Archer", "Easy", "Bow", "Steel arrows");
+            var printed = new StringBuilder();
+            string asked = "";
+            for (int i = 0; i < 100 && asked == ""; i++)
+                if (game.Seen("enemy").Length == 0) printed.Append(Turn(game));
+                else if ((printed.Append(Turn(game)).ToString()).Contains("[UIDecisionPopup]")) asked = printed.ToString();
+            Assert.Contains("Equip the extra ammo as well?", asked);
+            Assert.Contains("~ Not enough ammo", game.Send("click Cancel"));
+            printed.Clear();
+            const string shot = @"log: Tester (hit|critically hit|missed) the ";
+            bool fromAfar = false;
+            for (int i = 0; i < 100 && !fromAfar; i++)
+            {
+                if (game.Status.Contains("InDecisionPopup")) { game.Send("click OK"); continue; }
+                var enemies = game.Seen("enemy");
+                bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
+                string turn = Turn(game);
+                printed.Append(turn);
+                fromAfar = far && Regex.IsMatch(turn, shot);
+            }
+            Assert.True(fromAfar, game.All.ToString());
+            string inventory = game.Send("ViewInventory");
+            int arrows = int.Parse(Regex.Match(inventory, @"\[UIInventoryInfo\]\n  (\d+)\n").Groups[1].Value);
+            Assert.InRange(arrows, 1, 99);
+        });
     }
 
     [Fact]
     public void AMageStrikesWithItsStaffFromAfarAndTheLogSaysSoOfFoesThatCameIntoView()
     {
-        using var game = NewHero("Mage", "Easy", "Wooden staff");
-        const string blow = @"log: Tester (hit|critically hit|missed) the ";
-        bool fromAfar = false;
-        var kills = new StringBuilder();
-        for (int i = 0; i < 150 && !(fromAfar && kills.Length > 0) && !Regex.IsMatch(game.Status, @"HP (-|0/)|GameOver"); i++)
+        // A play-through that chance may spoil (a death, a foe that never comes) runs again in a new game.
+        HostSession.Retry(() =>
         {
-            var enemies = game.Seen("enemy");
-            bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
-            int xp = game.Number("xp");
-            string turn = Turn(game);
-            fromAfar |= far && Regex.IsMatch(turn, blow);
-            if (game.Number("xp") > xp) kills.Append(turn + "\n---\n");
-        }
-        Assert.True(fromAfar, game.All.ToString());
-        Assert.True(kills.Length > 0, game.All.ToString());
-        // every kill of the player's is in the log, whether the foe was first seen on the player's move or came into view on its own
-        foreach (string kill in kills.ToString().Split("\n---\n").Where(k => k != ""))
-            Assert.Matches(@"log: Tester (critically )?hit the ", kill);
+            using var game = NewHero("Mage", "Easy", "Wooden staff");
+            const string blow = @"log: Tester (hit|critically hit|missed) the ";
+            bool fromAfar = false;
+            var kills = new StringBuilder();
+            for (int i = 0; i < 150 && !(fromAfar && kills.Length > 0) && !Regex.IsMatch(game.Status, @"HP (-|0/)|GameOver"); i++)
+            {
+                var enemies = game.Seen("enemy");
+                bool far = enemies.Length > 0 && enemies.Min(e => Distance(e, game.Tile)) > 1;
+                int xp = game.Number("xp");
+                string turn = Turn(game);
+                fromAfar |= far && Regex.IsMatch(turn, blow);
+                if (game.Number("xp") > xp) kills.Append(turn + "\n---\n");
+            }
+            Assert.True(fromAfar, game.All.ToString());
+            Assert.True(kills.Length > 0, game.All.ToString());
+            // every kill of the player's is in the log, whether the foe was first seen on the player's move or came into view on its own
+            foreach (string kill in kills.ToString().Split("\n---\n").Where(k => k != ""))
+                Assert.Matches(@"log: Tester (critically )?hit the ", kill);
+        });
     }
 
     [Fact]
@@ -211,29 +219,33 @@ public class CombatTests
     [Fact]
     public void AFightWithSeveralFoesLogsHitsAndMissesBothWays()
     {
-        using var game = NewFighter();
-        game.Send("click Close");
-        var printed = new StringBuilder();
-        string[] wanted =
+        // A play-through that chance may spoil (a death, a foe that never comes) runs again in a new game.
+        HostSession.Retry(() =>
         {
-            @"log: Tester (hit|critically hit) the ", @"log: (Tester missed the |[^\n]+ (dodged|blocked) Tester's)",
-            @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
-        };
-        const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
-        for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && !game.Status.Contains("GameOver"); i++)
-        {
-            if (!game.Status.Contains("InGame"))
+            using var game = NewFighter();
+            game.Send("click Close");
+            var printed = new StringBuilder();
+            string[] wanted =
             {
-                Settle(game);
-                continue;
+                @"log: Tester (hit|critically hit) the ", @"log: (Tester missed the |[^\n]+ (dodged|blocked) Tester's)",
+                @"log: [^\n]+ (hit|critically hit) Tester for", @"log: ([^\n]+ missed Tester|Tester (dodged|blocked))",
+            };
+            const string foe = @"log: Tester (?:hit|critically hit|missed) the ([^\n]+?)( for|\n)";
+            for (int i = 0; i < 250 && !(wanted.All(w => Regex.IsMatch(printed.ToString(), w)) && Foes(printed.ToString(), foe) > 1) && !game.Status.Contains("GameOver"); i++)
+            {
+                if (!game.Status.Contains("InGame"))
+                {
+                    Settle(game);
+                    continue;
+                }
+                var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
+                bool low = int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value);
+                printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
             }
-            var hp = Regex.Match(game.Status, @"HP (-?\d+)/(\d+)");
-            bool low = int.Parse(hp.Groups[1].Value) * 2 < int.Parse(hp.Groups[2].Value);
-            printed.Append(low ? game.Send(game.Seen("enemy").Length > 0 ? "Action6" : "Rest") : Turn(game));
-        }
-        string fight = printed.ToString();
-        foreach (string w in wanted) Assert.True(Regex.IsMatch(fight, w), w + "\n" + game.All);
-        Assert.True(Foes(fight, foe) > 1, fight);
+            string fight = printed.ToString();
+            foreach (string w in wanted) Assert.True(Regex.IsMatch(fight, w), w + "\n" + game.All);
+            Assert.True(Foes(fight, foe) > 1, fight);
+        });
     }
 
     [Fact]

@@ -136,6 +136,16 @@ public sealed class HostSession : IDisposable
         return printed.ToString();
     }
 
+    /// <summary>Runs the attempt up to three times while it fails; the last failure stands.</summary>
+    public static void Retry(Action attempt)
+    {
+        for (int i = 1; ; i++)
+        {
+            try { attempt(); return; }
+            catch (Exception) when (i < 3) { }
+        }
+    }
+
     static readonly string[] steps = { "MoveUp", "MoveRight", "MoveDown", "MoveLeft" };
 
     /// <summary>

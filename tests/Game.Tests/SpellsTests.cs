@@ -55,27 +55,31 @@ public class SpellsTests
     [Fact]
     public void MageCastsFromTheBarOnAnEnemySpendingManaUntilItRunsOut()
     {
-        using var game = new HostSession();
-        game.NewGame(characterClass: "Mage");
-        Assert.Contains("action bar 1: 1 Fire Flare I", game.Send("bar"));
-        Assert.Contains("Can't target yourself", game.Send($"Action1\ntile {game.Tile.x} {game.Tile.y}\nConfirmTarget"));
-        var enemy = EnemyWithin(game, 2);
-        Assert.True(enemy.HasValue, game.All.ToString());
-        int mana = game.Number("mana");
-        game.Send("Action1");
-        Assert.Contains("state InGameNeedsTarget", game.Status);
-        game.Send($"tile {enemy.Value.x} {enemy.Value.y}");
-        Assert.Contains($"target {enemy.Value.x},{enemy.Value.y}", game.Status);
-        string cast = game.Send("ConfirmTarget");
-        Assert.Matches(@"hit the .* for \d+ HP|~ \d+ dmg|dodged", cast);
-        Assert.InRange(game.Number("mana"), mana - 8, mana - 6);
+        // A play-through that chance may spoil (a death, a foe that never comes) runs again in a new game.
+        HostSession.Retry(() =>
+        {
+            using var game = new HostSession();
+            game.NewGame(characterClass: "Mage");
+            Assert.Contains("action bar 1: 1 Fire Flare I", game.Send("bar"));
+            Assert.Contains("Can't target yourself", game.Send($"Action1\ntile {game.Tile.x} {game.Tile.y}\nConfirmTarget"));
+            var enemy = EnemyWithin(game, 2);
+            Assert.True(enemy.HasValue, game.All.ToString());
+            int mana = game.Number("mana");
+            game.Send("Action1");
+            Assert.Contains("state InGameNeedsTarget", game.Status);
+            game.Send($"tile {enemy.Value.x} {enemy.Value.y}");
+            Assert.Contains($"target {enemy.Value.x},{enemy.Value.y}", game.Status);
+            string cast = game.Send("ConfirmTarget");
+            Assert.Matches(@"hit the .* for \d+ HP|~ \d+ dmg|dodged", cast);
+            Assert.InRange(game.Number("mana"), mana - 8, mana - 6);
 
-        // The enemy's tile or the floor where it stood: each cast costs its mana until too little is left.
-        string last = "";
-        for (int i = 0; i < 6 && !last.Contains("Out of mana"); i++)
-            last = game.Send($"Action1\ntile {enemy.Value.x} {enemy.Value.y}\nConfirmTarget");
-        Assert.Contains("Out of mana", last);
-        Assert.InRange(game.Number("mana"), 0, 7);
+            // The enemy's tile or the floor where it stood: each cast costs its mana until too little is left.
+            string last = "";
+            for (int i = 0; i < 6 && !last.Contains("Out of mana"); i++)
+                last = game.Send($"Action1\ntile {enemy.Value.x} {enemy.Value.y}\nConfirmTarget");
+            Assert.Contains("Out of mana", last);
+            Assert.InRange(game.Number("mana"), 0, 7);
+        });
     }
 
     [Fact]

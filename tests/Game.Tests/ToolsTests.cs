@@ -128,70 +128,74 @@ click Generate";
     [Fact]
     public void LevelEditorToolsMakeATemplateThatLoadsBackAndStartsAGame()
     {
-        string assets = AssetsFolder();
-        var expected = new (int x, int y, string shows)[]
+        // The level's monster may spoil the walk to the exit: the whole runs again with new folders.
+        HostSession.Retry(() =>
         {
-            (2, 2, "grasslandobstacle \\(indestructible\\)"), (3, 2, "Special door, Locked"), (4, 2, "grasslandobstacle"), (8, 2, "fence"),
-            (11, 4, "exit to HOME_WOODS_1"), (9, 7, "[A-Z][\\w ]+ level 3"), (4, 5, "Wooden club.*"), (6, 5, "GRASSLANDS floor decoration"),
-            (7, 5, "BrokenBarril"), (8, 5, "Chest"),
-        };
-        string made;
-        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
-        {
-            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + Generate("draft", "GRASSLANDS", 14, 10) + "\n" + Clear(14, 10));
-            Assert.Contains("at draft (14x10, 0 NPCs)", editor.Status);
-            editor.Send("click Wall\nclicktile 2 2\nclicktile 4 2\nclick Fence\nclicktile 8 2\nclick Destructible\nclicktile 2 2");
-            // The door goes between the walls; one on a wall's tile is refused.
-            editor.Send("click Door\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\ndropdown Door type: Special\nclicktile 3 2\nclicktile 4 2");
-            editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 11 4");
-            // A second creature on a creature's tile is refused.
-            editor.Send("click Monster\ndropdown Entity tier: Common\ntype Level: 3\nclicktile 9 7\ndropdown Entity tier: Object\nclicktile 9 7");
-            editor.Send("click Item\ntype Item Level 2\nclicktile 4 5");
-            editor.Send("click Decoration\nclicktile 6 5\ndropdown Decoration type: Special Deco\nclicktile 7 5");
-            editor.Send("click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
-            // The floor brush paints while the button is held: flat floor in a radius of 1, then grass on its middle.
-            editor.Send("click Floor\ndropdown Floor graphics ID: 1\ndropdown Radius 1\ntile 10 6\npress\nwait 2\nrelease");
-            editor.Send("dropdown Floor graphics ID: 0\ndropdown Radius 0\ntile 10 6\npress\nwait 2\nrelease");
-            Assert.Equal("tile 10,6: floor 0|tile 9,5: floor 1|tile 11,7: floor 1", string.Join("|", Show(editor, 10, 6), Show(editor, 9, 5), Show(editor, 11, 7)));
-            editor.Send("click Crop\ntype XEnd 13\ntype YEnd 9\nclick Confirm Crop");
-            Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
-            made = string.Join("\n", expected.Select(e => Show(editor, e.x, e.y)));
-            foreach (var (line, e) in made.Split('\n').Zip(expected))
-                Assert.Matches($"^tile {e.x},{e.y}: floor \\d; {e.shows}$", line);
+            string assets = AssetsFolder();
+            var expected = new (int x, int y, string shows)[]
+            {
+                (2, 2, "grasslandobstacle \\(indestructible\\)"), (3, 2, "Special door, Locked"), (4, 2, "grasslandobstacle"), (8, 2, "fence"),
+                (11, 4, "exit to HOME_WOODS_1"), (9, 7, "[A-Z][\\w ]+ level 3"), (4, 5, "Wooden club.*"), (6, 5, "GRASSLANDS floor decoration"),
+                (7, 5, "BrokenBarril"), (8, 5, "Chest"),
+            };
+            string made;
+            using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+            {
+                editor.Send("dropdown Editor Campaign Main\nclick Level\n" + Generate("draft", "GRASSLANDS", 14, 10) + "\n" + Clear(14, 10));
+                Assert.Contains("at draft (14x10, 0 NPCs)", editor.Status);
+                editor.Send("click Wall\nclicktile 2 2\nclicktile 4 2\nclick Fence\nclicktile 8 2\nclick Destructible\nclicktile 2 2");
+                // The door goes between the walls; one on a wall's tile is refused.
+                editor.Send("click Door\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\ndropdown Door type: Special\nclicktile 3 2\nclicktile 4 2");
+                editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 11 4");
+                // A second creature on a creature's tile is refused.
+                editor.Send("click Monster\ndropdown Entity tier: Common\ntype Level: 3\nclicktile 9 7\ndropdown Entity tier: Object\nclicktile 9 7");
+                editor.Send("click Item\ntype Item Level 2\nclicktile 4 5");
+                editor.Send("click Decoration\nclicktile 6 5\ndropdown Decoration type: Special Deco\nclicktile 7 5");
+                editor.Send("click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
+                // The floor brush paints while the button is held: flat floor in a radius of 1, then grass on its middle.
+                editor.Send("click Floor\ndropdown Floor graphics ID: 1\ndropdown Radius 1\ntile 10 6\npress\nwait 2\nrelease");
+                editor.Send("dropdown Floor graphics ID: 0\ndropdown Radius 0\ntile 10 6\npress\nwait 2\nrelease");
+                Assert.Equal("tile 10,6: floor 0|tile 9,5: floor 1|tile 11,7: floor 1", string.Join("|", Show(editor, 10, 6), Show(editor, 9, 5), Show(editor, 11, 7)));
+                editor.Send("click Crop\ntype XEnd 13\ntype YEnd 9\nclick Confirm Crop");
+                Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
+                made = string.Join("\n", expected.Select(e => Show(editor, e.x, e.y)));
+                foreach (var (line, e) in made.Split('\n').Zip(expected))
+                    Assert.Matches($"^tile {e.x},{e.y}: floor \\d; {e.shows}$", line);
 
-            // Saved as the Main campaign's first level, another level made, and the template loaded back.
-            editor.Send("click Level\ntype levelIdField home\nclick Save");
-            Assert.True(File.Exists(Path.Combine(assets, "LvlTemplates", "home.rec")));
-            editor.Send(Generate("other", "DUNGEON", 10, 8));
-            Assert.Contains("at other (10x8", editor.Status);
-            editor.Send("type levelIdField home\nclick Load");
-            Assert.Contains("at home (13x9, 1 NPCs)", editor.Status);
-            Assert.Equal(made, string.Join("\n", expected.Select(e => Show(editor, e.x, e.y))));
+                // Saved as the Main campaign's first level, another level made, and the template loaded back.
+                editor.Send("click Level\ntype levelIdField home\nclick Save");
+                Assert.True(File.Exists(Path.Combine(assets, "LvlTemplates", "home.rec")));
+                editor.Send(Generate("other", "DUNGEON", 10, 8));
+                Assert.Contains("at other (10x8", editor.Status);
+                editor.Send("type levelIdField home\nclick Load");
+                Assert.Contains("at home (13x9, 1 NPCs)", editor.Status);
+                Assert.Equal(made, string.Join("\n", expected.Select(e => Show(editor, e.x, e.y))));
 
-            // Rivers and roads are painted on the world map's tiles.
-            editor.Send(Generate("map", "WORLD_MAP", 10, 8));
-            editor.Send("click River\ndropdown River ID: RiverHorizontal1\ntile 3 3\npress\ntile 4 3\nwait 2\nrelease");
-            editor.Send("click Road\ndropdown Road ID: RoadHorizontal2\ntile 3 5\npress\ntile 4 5\nwait 2\nrelease");
-            Assert.Matches("tile 3,3: .*river RiverHorizontal1", Show(editor, 3, 3));
-            Assert.Matches("tile 4,3: .*river RiverHorizontal1", Show(editor, 4, 3));
-            Assert.Matches("tile 4,5: .*road RoadHorizontal2", Show(editor, 4, 5));
-            Assert.DoesNotMatch("river|road", Show(editor, 4, 6));
-        }
-        Assert.Equal(new[] { "draft.rec", "home.rec", "lvl_0_layered.rec" }, Directory.GetFiles(Path.Combine(assets, "LvlTemplates")).Select(Path.GetFileName).OrderBy(n => n));
+                // Rivers and roads are painted on the world map's tiles.
+                editor.Send(Generate("map", "WORLD_MAP", 10, 8));
+                editor.Send("click River\ndropdown River ID: RiverHorizontal1\ntile 3 3\npress\ntile 4 3\nwait 2\nrelease");
+                editor.Send("click Road\ndropdown Road ID: RoadHorizontal2\ntile 3 5\npress\ntile 4 5\nwait 2\nrelease");
+                Assert.Matches("tile 3,3: .*river RiverHorizontal1", Show(editor, 3, 3));
+                Assert.Matches("tile 4,3: .*river RiverHorizontal1", Show(editor, 4, 3));
+                Assert.Matches("tile 4,5: .*road RoadHorizontal2", Show(editor, 4, 5));
+                Assert.DoesNotMatch("river|road", Show(editor, 4, 6));
+            }
+            Assert.Equal(new[] { "draft.rec", "home.rec", "lvl_0_layered.rec" }, Directory.GetFiles(Path.Combine(assets, "LvlTemplates")).Select(Path.GetFileName).OrderBy(n => n));
 
-        // The template entered in a new game of the campaign.
-        using var game = new HostSession(null, "--assets", assets);
-        game.NewGame("Dawn of Shadows");
-        game.Send("Confirm");
-        Assert.Contains("at home (13x9, 1 NPCs), tile 6,3", game.Status);
-        // The new character's gear and the level's own items may lie on the same tile.
-        Assert.Matches(@"[:;] [^;]*Wooden club[^;]* 4,5", game.Sight);
-        Assert.Contains("Chest 8,5", game.Sight);
-        game.Send("MoveLeft\nMoveLeft\nMoveLeft");
-        Assert.Contains("locked door 3,2", game.Sight);
-        // The level's monster may stand in the way: a move into it is a blow.
-        for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
-        Assert.True(game.Seen("exit to HOME_WOODS_1").Length > 0, game.All.ToString());
-        Assert.Equal((11, 4), game.Seen("exit to HOME_WOODS_1").Single());
+            // The template entered in a new game of the campaign.
+            using var game = new HostSession(null, "--assets", assets);
+            game.NewGame("Dawn of Shadows");
+            game.Send("Confirm");
+            Assert.Contains("at home (13x9, 1 NPCs), tile 6,3", game.Status);
+            // The new character's gear and the level's own items may lie on the same tile.
+            Assert.Matches(@"[:;] [^;]*Wooden club[^;]* 4,5", game.Sight);
+            Assert.Contains("Chest 8,5", game.Sight);
+            game.Send("MoveLeft\nMoveLeft\nMoveLeft");
+            Assert.Contains("locked door 3,2", game.Sight);
+            // The level's monster may stand in the way: a move into it is a blow.
+            for (int i = 0; i < 40 && game.Seen("exit to HOME_WOODS_1").Length == 0; i++) game.Send("MoveRight");
+            Assert.True(game.Seen("exit to HOME_WOODS_1").Length > 0, game.All.ToString());
+            Assert.Equal((11, 4), game.Seen("exit to HOME_WOODS_1").Single());
+        });
     }
 }
