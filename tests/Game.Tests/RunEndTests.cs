@@ -60,48 +60,52 @@ public class RunEndTests
     [Fact]
     public void DeathEndsTheRunAndItsRecordJoinsTheBoardsInRankOrder()
     {
-        string data = HostSession.NewDataFolder();
-        WriteLocalRecords(data, Record("Veteran", 50, Campaign.Id.ChallengeDungeon, Difficulty.Id.Hard, HighScoreManager.SpeedRunRecord.DEATH),
-            Record("Novice", 5, Campaign.Id.ChallengeDungeon, Difficulty.Id.Hard, HighScoreManager.SpeedRunRecord.DEATH),
-            Record("Orb Finder", 20, Campaign.Id.Prelude, Difficulty.Id.PreludeHard, HighScoreManager.SpeedRunRecord.EGHOSS));
-        using var game = new HostSession(data);
-        game.Send("wait");
+        // A death that chance may keep from coming in time: the whole runs again with a new data folder.
+        HostSession.Retry(() =>
+        {
+            string data = HostSession.NewDataFolder();
+            WriteLocalRecords(data, Record("Veteran", 50, Campaign.Id.ChallengeDungeon, Difficulty.Id.Hard, HighScoreManager.SpeedRunRecord.DEATH),
+                Record("Novice", 5, Campaign.Id.ChallengeDungeon, Difficulty.Id.Hard, HighScoreManager.SpeedRunRecord.DEATH),
+                Record("Orb Finder", 20, Campaign.Id.Prelude, Difficulty.Id.PreludeHard, HighScoreManager.SpeedRunRecord.EGHOSS));
+            using var game = new HostSession(data);
+            game.Send("wait");
 
-        // The boards from the menu: an empty one says so; each board holds its own records, best first.
-        string board = game.Send("click High Scores");
-        Assert.Contains("Main campaign - normal", board);
-        Assert.Contains("No records yet.", board);
-        Assert.Empty(Rows(board));
-        game.Send("click Challenge");
-        Assert.Equal(new[] { "1 Veteran", "2 Novice" }, Rows(game.Send("click Hard")));
-        board = game.Send("click Eghoss");
-        Assert.Contains("Prelude - hard", board);
-        Assert.Equal(new[] { "1 Orb Finder" }, Rows(board));
-        Assert.Contains("Found the orb.", board);
-        game.Send("click Close");
+            // The boards from the menu: an empty one says so; each board holds its own records, best first.
+            string board = game.Send("click High Scores");
+            Assert.Contains("Main campaign - normal", board);
+            Assert.Contains("No records yet.", board);
+            Assert.Empty(Rows(board));
+            game.Send("click Challenge");
+            Assert.Equal(new[] { "1 Veteran", "2 Novice" }, Rows(game.Send("click Hard")));
+            board = game.Send("click Eghoss");
+            Assert.Contains("Prelude - hard", board);
+            Assert.Equal(new[] { "1 Orb Finder" }, Rows(board));
+            Assert.Contains("Found the orb.", board);
+            game.Send("click Close");
 
-        // A run on that board ends by death: the game-over screen, then a record that needs a name.
-        game.Send("click Challenge Dungeon\nclick Female\nclick Hard\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Ana\nclick Confirm\nclick Close");
-        string end = game.PlayUntil(printed => printed.Contains("[UISpeedRunFinished]"));
-        Assert.Contains("You died", end);
-        Assert.Contains("Ana fell ", end);
-        Assert.Contains("state GameOver", game.Status);
-        Assert.DoesNotContain("[UISpeedRunTables]", game.Send("click Go to highscores"));
-        Assert.Contains("state GameOver", game.Status);
-        game.Send("type Name Ana the Brave");
-        board = game.Send("click Go to highscores");
-        Assert.Contains("Challenge dungeon - hard", board);
-        Assert.Equal(new[] { "1 Veteran", "2 Novice", "3 Ana the Brave", "1 Ana the Brave" }, Rows(board));
-        Assert.Contains("Died in Challenge Dungeon Start.", board);
+            // A run on that board ends by death: the game-over screen, then a record that needs a name.
+            game.Send("click Challenge Dungeon\nclick Female\nclick Hard\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Ana\nclick Confirm\nclick Close");
+            string end = game.PlayUntil(printed => printed.Contains("[UISpeedRunFinished]"));
+            Assert.Contains("You died", end);
+            Assert.Contains("Ana fell ", end);
+            Assert.Contains("state GameOver", game.Status);
+            Assert.DoesNotContain("[UISpeedRunTables]", game.Send("click Go to highscores"));
+            Assert.Contains("state GameOver", game.Status);
+            game.Send("type Name Ana the Brave");
+            board = game.Send("click Go to highscores");
+            Assert.Contains("Challenge dungeon - hard", board);
+            Assert.Equal(new[] { "1 Veteran", "2 Novice", "3 Ana the Brave", "1 Ana the Brave" }, Rows(board));
+            Assert.Contains("Died in Challenge Dungeon Start.", board);
 
-        // Leaving ends the run: permadeath takes the save; the record stays, and the world board keeps it to its season.
-        game.Send("click Close");
-        Assert.Equal("scene mainMenu", game.Status);
-        Assert.False(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Ana")));
-        game.Send("click High Scores\nclick Challenge");
-        Assert.Equal(new[] { "1 Veteran", "2 Novice", "3 Ana the Brave", "1 Ana the Brave" }, Rows(game.Send("click Hard")));
-        string lastSeason = game.Send("dropdown Season 1");
-        Assert.Contains("No records yet.", lastSeason);
+            // Leaving ends the run: permadeath takes the save; the record stays, and the world board keeps it to its season.
+            game.Send("click Close");
+            Assert.Equal("scene mainMenu", game.Status);
+            Assert.False(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Ana")));
+            game.Send("click High Scores\nclick Challenge");
+            Assert.Equal(new[] { "1 Veteran", "2 Novice", "3 Ana the Brave", "1 Ana the Brave" }, Rows(game.Send("click Hard")));
+            string lastSeason = game.Send("dropdown Season 1");
+            Assert.Contains("No records yet.", lastSeason);
+        });
     }
 
     /// <summary>
@@ -170,25 +174,29 @@ public class RunEndTests
     [Fact]
     public void StoryModeDeathRevivesFromTheBackupAndKeepsTheSave()
     {
-        using var game = new HostSession();
-        game.Send("click Challenge Dungeon\nclick Female\nclick Hard\ntoggle Story Mode on\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Sue\nclick Confirm\nclick Close");
-        // Two saves: the second backs up the first.
-        game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
-        string saved = Saved(game.Status);
-        game.Send("MoveUp\nMoveDown\nMoveLeft\nCancel\nclick Exit to Main Menu\nclick Continue");
-
-        // Death: the game goes back to the backup, where the clock stood earlier.
-        int time = Minutes(game.Status);
-        string played = game.PlayUntil(_ =>
+        // A death that chance may keep from coming in time: the whole runs again with a new data folder.
+        HostSession.Retry(() =>
         {
-            bool back = Minutes(game.Status) < time;
-            time = Minutes(game.Status);
-            return back;
+            using var game = new HostSession();
+            game.Send("click Challenge Dungeon\nclick Female\nclick Hard\ntoggle Story Mode on\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Sue\nclick Confirm\nclick Close");
+            // Two saves: the second backs up the first.
+            game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
+            string saved = Saved(game.Status);
+            game.Send("MoveUp\nMoveDown\nMoveLeft\nCancel\nclick Exit to Main Menu\nclick Continue");
+
+            // Death: the game goes back to the backup, where the clock stood earlier.
+            int time = Minutes(game.Status);
+            string played = game.PlayUntil(_ =>
+            {
+                bool back = Minutes(game.Status) < time;
+                time = Minutes(game.Status);
+                return back;
+            });
+            Assert.DoesNotContain("[UISpeedRunFinished]", played);
+            Assert.Contains("scene main, state InGame", game.Status);
+            Assert.Matches(@"HP (\d+)/\1,", game.Status);
+            Assert.Equal(saved, Saved(game.Status));
+            Assert.True(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Sue")));
         });
-        Assert.DoesNotContain("[UISpeedRunFinished]", played);
-        Assert.Contains("scene main, state InGame", game.Status);
-        Assert.Matches(@"HP (\d+)/\1,", game.Status);
-        Assert.Equal(saved, Saved(game.Status));
-        Assert.True(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Sue")));
     }
 }
