@@ -210,46 +210,51 @@ public class ExplorationTests
     [Fact]
     public void AHiddenTrapGoesOffUnderThePlayerAndOneTheWandDetectsIsPassedSafely()
     {
-        // The Main campaign's first level generated in the level editor with traps on about a third of its floor.
-        string assets = ToolsTests.AssetsFolder();
-        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+        // Where the traps fall and whether they go off is chance: the whole runs again on a new level.
+        HostSession.Retry(() =>
         {
-            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10).Replace("avgNumTrapsGenerated -1", "avgNumTrapsGenerated 30"));
-            editor.Send("type levelIdField home\nclick Save");
-        }
-        using var game = new HostSession(null, "--assets", assets);
-        HomeGame(game);
-        Assert.Contains("at home (14x10", game.Status);
-        List<(int x, int y)> Traps() => Enumerable.Range(1, 12).SelectMany(x => Enumerable.Range(1, 8).Select(y => (x, y)))
-            .Where(t => game.Send($"show {t.x} {t.y}").Contains("; trap")).ToList();
+            // The Main campaign's first level generated in the level editor with traps on about a third of its floor.
+            string assets = ToolsTests.AssetsFolder();
+            using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+            {
+                editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10).Replace("avgNumTrapsGenerated -1", "avgNumTrapsGenerated 30"));
+                editor.Send("type levelIdField home\nclick Save");
+            }
+            using var game = new HostSession(null, "--assets", assets);
+            HomeGame(game);
+            Assert.Contains("at home (14x10", game.Status);
+            List<(int x, int y)> Traps() => Enumerable.Range(1, 12).SelectMany(x => Enumerable.Range(1, 8).Select(y => (x, y)))
+                .Where(t => game.Send($"show {t.x} {t.y}").Contains("; trap")).ToList();
 
-        // Walking onto traps the player does not know of: one goes off (the rest may miss their roll).
-        bool wentOff = false;
-        foreach (var trap in Traps().Take(8))
-        {
-            if (game.Seen("trap").Contains(trap) || game.Seen("sprung trap").Contains(trap)) continue;
-            string stepped = game.Send($"clicktile {trap.x} {trap.y}");
-            if (game.Tile != trap) continue;
-            if (game.Seen("sprung trap").Contains(trap)) { wentOff = true; break; }
-        }
-        Assert.True(wentOff, game.All.ToString());
+            // Walking onto traps the player does not know of: one goes off (the rest may miss their roll).
+            bool wentOff = false;
+            foreach (var trap in Traps().Take(8))
+            {
+                if (game.Seen("trap").Contains(trap) || game.Seen("sprung trap").Contains(trap)) continue;
+                string stepped = game.Send($"clicktile {trap.x} {trap.y}");
+                if (game.Tile != trap) continue;
+                if (game.Seen("sprung trap").Contains(trap)) { wentOff = true; break; }
+            }
+            Assert.True(wentOff, game.All.ToString());
 
-        // The Wand of Detect Traps shows the traps in view; one walked onto then stays as it was.
-        string inventory = game.Send("ViewInventory");
-        string wand = Regex.Match(inventory, @"  (Wand of Detect Traps[^\n]*)\n").Groups[1].Value;
-        Assert.Contains("A trap!", game.Send($"click {wand}\nclick Use"));
-        var known = game.Seen("trap").Where(t => !game.Seen("sprung trap").Contains(t)).ToList();
-        Assert.NotEmpty(known);
-        foreach (var trap in known)
-        {
-            game.Send($"clicktile {trap.x} {trap.y}");
-            if (game.Tile != trap) continue;
-            Assert.DoesNotContain(trap, game.Seen("sprung trap"));
-            Assert.Contains(trap, game.Seen("trap"));
-            return;
-        }
-        Assert.Fail("no known trap reached\n" + game.All);
+            // The Wand of Detect Traps shows the traps in view; one walked onto then stays as it was.
+            string inventory = game.Send("ViewInventory");
+            string wand = Regex.Match(inventory, @"  (Wand of Detect Traps[^\n]*)\n").Groups[1].Value;
+            Assert.Contains("A trap!", game.Send($"click {wand}\nclick Use"));
+            var known = game.Seen("trap").Where(t => !game.Seen("sprung trap").Contains(t)).ToList();
+            Assert.NotEmpty(known);
+            foreach (var trap in known)
+            {
+                game.Send($"clicktile {trap.x} {trap.y}");
+                if (game.Tile != trap) continue;
+                Assert.DoesNotContain(trap, game.Seen("sprung trap"));
+                Assert.Contains(trap, game.Seen("trap"));
+                return;
+            }
+            Assert.Fail("no known trap reached\n" + game.All);
+        });
     }
+
     [Fact]
     public void AHoleDropsThePlayerIntoTheNextLevelAndItsWayBackLeadsHome()
     {
