@@ -85,9 +85,10 @@ public class ToolsTests
 
     /// <summary>
     /// A folder for the game's Assets: the language files of src/, and a level template folder of its own holding the
-    /// one the editor's start level needs, so that what the editor saves stays out of src/LvlTemplates.
+    /// templates of src/ that match (by default the one the editor's start level needs), so that what the editor saves
+    /// stays out of src/LvlTemplates.
     /// </summary>
-    internal static string AssetsFolder()
+    internal static string AssetsFolder(string templates = "lvl_0_layered.rec")
     {
         DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(root.FullName, "src", "Game.csproj"))) root = root.Parent;
@@ -95,7 +96,8 @@ public class ToolsTests
         string assets = Directory.CreateTempSubdirectory("game-assets-").FullName;
         Directory.CreateSymbolicLink(Path.Combine(assets, "Resources"), Path.Combine(src, "Resources"));
         Directory.CreateDirectory(Path.Combine(assets, "LvlTemplates"));
-        File.Copy(Path.Combine(src, "LvlTemplates", "lvl_0_layered.rec"), Path.Combine(assets, "LvlTemplates", "lvl_0_layered.rec"));
+        foreach (string template in Directory.GetFiles(Path.Combine(src, "LvlTemplates"), templates))
+            File.Copy(template, Path.Combine(assets, "LvlTemplates", Path.GetFileName(template)));
         return assets;
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,14 +15,7 @@ public class WorldTests
 
     static string ShortcutAssets()
     {
-        DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(root.FullName, "src", "Game.csproj"))) root = root.Parent;
-        string src = Path.Combine(root.FullName, "src");
-        string folder = Directory.CreateTempSubdirectory("game-assets-").FullName;
-        Directory.CreateSymbolicLink(Path.Combine(folder, "Resources"), Path.Combine(src, "Resources"));
-        Directory.CreateDirectory(Path.Combine(folder, "LvlTemplates"));
-        foreach (string template in Directory.GetFiles(Path.Combine(src, "LvlTemplates"), "*.rec"))
-            File.Copy(template, Path.Combine(folder, "LvlTemplates", Path.GetFileName(template)));
+        string folder = ToolsTests.AssetsFolder("*.rec");
         using var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", folder);
         editor.Send("dropdown Editor Campaign Main\nclick Level\ntype levelIdField home\nclick Load\nclick Remove\nclicktile 12 4");
         editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: world_map\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 12 4");
