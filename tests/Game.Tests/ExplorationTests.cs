@@ -124,16 +124,11 @@ public class ExplorationTests
     public void DoorsOpenCloseAndAreKickedInALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
     {
         // The Main campaign's first level made in the level editor: a door and a locked one between walls, two keys, a chest.
-        string assets = ToolsTests.AssetsFolder();
-        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
-        {
-            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
-            editor.Send("click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2");
-            editor.Send("click Door\nclicktile 3 2\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2");
-            editor.Send("click Item\ndropdown Item Type Key\ntype Item Level 1\ndropdown Item golden square key\nclicktile 5 4\ndropdown Item silver square key\nclicktile 6 4");
-            editor.Send("click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
-            editor.Send("click Level\ntype levelIdField home\nclick Save");
-        }
+        string assets = ToolsTests.EditedHome("GRASSLANDS",
+            "click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2",
+            "click Door\nclicktile 3 2\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2",
+            "click Item\ndropdown Item Type Key\ntype Item Level 1\ndropdown Item golden square key\nclicktile 5 4\ndropdown Item silver square key\nclicktile 6 4",
+            "click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
         using var game = new HostSession(null, "--assets", assets);
         game.NewGame("Dawn of Shadows");
         game.Send("Confirm");
@@ -259,13 +254,8 @@ public class ExplorationTests
     public void AHoleDropsThePlayerIntoTheNextLevelAndItsWayBackLeadsHome()
     {
         // Home, an open level made in the level editor, with a one-way hole to the woods.
-        string assets = ToolsTests.AssetsFolder();
-        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
-        {
-            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
-            editor.Send("click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Hole\ntoggle One Way: on\nclicktile 5 4");
-            editor.Send("click Level\ntype levelIdField home\nclick Save");
-        }
+        string assets = ToolsTests.EditedHome("GRASSLANDS",
+            "click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Hole\ntoggle One Way: on\nclicktile 5 4");
         using var game = new HostSession(null, "--assets", assets);
         HomeGame(game);
         game.Send("clicktile 5 4");

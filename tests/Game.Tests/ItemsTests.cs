@@ -195,16 +195,9 @@ public class ItemsTests
     /// The Main campaign's first level as a town holds them, made in the level editor in an Assets folder of its own:
     /// beside the player's start (6,3) a town merchant at 5,4 and an Ancient Altar of the Warrior at 7,3.
     /// </summary>
-    static readonly Lazy<string> TownAssets = new Lazy<string>(() =>
-    {
-        string assets = ToolsTests.AssetsFolder();
-        using var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets);
-        editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "SMALL_TOWN", 14, 10) + "\n" + ToolsTests.Clear(14, 10));
-        editor.Send("click Monster\ndropdown Entity type: NPC\ndropdown Entity tier: Elite\ndropdown Entity: ArensalArensalMerchant\ntype Level: 5\nclicktile 5 4");
-        editor.Send("click Interactable\ndropdown Interactable type: AncientAltarOfTheWarrior\nclicktile 7 3");
-        editor.Send("click Level\ntype levelIdField home\nclick Save");
-        return assets;
-    });
+    static readonly Lazy<string> TownAssets = new Lazy<string>(() => ToolsTests.EditedHome("SMALL_TOWN",
+        "click Monster\ndropdown Entity type: NPC\ndropdown Entity tier: Elite\ndropdown Entity: ArensalArensalMerchant\ntype Level: 5\nclicktile 5 4",
+        "click Interactable\ndropdown Interactable type: AncientAltarOfTheWarrior\nclicktile 7 3"));
 
     /// <summary>A new Dawn of Shadows game (with the debug console) on that level, its story card and tutorial closed.</summary>
     static HostSession TownGame()

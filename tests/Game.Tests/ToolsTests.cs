@@ -101,6 +101,20 @@ public class ToolsTests
         return assets;
     }
 
+    /// <summary>
+    /// An Assets folder whose Main campaign first level (home) is made in the level editor: a small open level of the
+    /// theme, cleared, with the edits done on it.
+    /// </summary>
+    internal static string EditedHome(string theme, params string[] edits)
+    {
+        string assets = AssetsFolder();
+        using var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets);
+        editor.Send("dropdown Editor Campaign Main\nclick Level\n" + Generate("draft", theme, 14, 10) + "\n" + Clear(14, 10));
+        foreach (string edit in edits) editor.Send(edit);
+        editor.Send("click Level\ntype levelIdField home\nclick Save");
+        return assets;
+    }
+
     /// <summary>The level form, open, filled for a small open level with nothing laid about, and the level generated.</summary>
     internal static string Generate(string id, string theme, int columns, int rows) => $@"type levelIdField {id}
 dropdown dungeonGenerationTypeDropDown VERY_OPEN
