@@ -641,9 +641,7 @@ public class LevelGenerator : MonoBehaviour {
 					roomsLeft = roomsLeft.FindAll(r => !r.isSpecial);
 				}
 				for (int i = 0; i < numBarrelsAndBoxes; i++) {
-					// Random.Range with ints excludes the upper bound, so objects never get
-					// levelInfo.enemiesLvlRange.to as their level.
-					int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to);
+					int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to + 1);
 
 					Tile t = null;
 					if (roomsLeft.Count > 0) {
@@ -669,7 +667,7 @@ public class LevelGenerator : MonoBehaviour {
 					roomsLeft = roomsLeft.FindAll(r => !r.isSpecial);
 				}
 				for (int i = 0; i < numPathObstructionObjects; i++) {
-					int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to);
+					int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to + 1);
 
 					Tile t = null;
 					if (roomsLeft.Count > 0) {
@@ -698,7 +696,7 @@ public class LevelGenerator : MonoBehaviour {
 				}
 				if (roomsLeft.Count > 0) {
 					for (int i = 0; i < numPylons; i++) {
-						int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to);
+						int objLevel = UnityEngine.Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to + 1);
 
 						Tile t = null;
 						if (roomsLeft.Count > 0) {
@@ -833,8 +831,6 @@ public class LevelGenerator : MonoBehaviour {
 					if (corridor != null && corridor.Count > 0) {
 						Tile t = corridor[Random.Range(0, corridor.Count)];
 						if (t.IsTotalyFree() && Tile.IsPathBlockingIfBlocked(t)) {
-							// Here the +1 makes the upper level inclusive, unlike the object
-							// levels in CreateObjects.
 							PutObstructionObject(cl, t, Random.Range(levelInfo.enemiesLvlRange.from, levelInfo.enemiesLvlRange.to + 1), levelInfo);
 						}
 					}
@@ -1283,6 +1279,8 @@ public class LevelGenerator : MonoBehaviour {
 					npc.MakeChampion(levelInfo);
 					amountOfChampionAtCreation--;
 				}
+			} else {
+				// A failed spawn is tried again while the attempt budget lasts.
 				i--;
 			}
 			if (globalIntentionRemainder <= 0) {

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class StartTests
@@ -10,6 +11,9 @@ public class StartTests
         Assert.Contains("[MainMenu]", game.Send("wait"));
         game.NewGame();
         Assert.Contains("scene main, state InGame, at CHALLENGE_DUNGEON_START", game.Status);
+        // The level asks for 16 ± 2 enemies.
+        int npcs = int.Parse(Regex.Match(game.Status, @"(\d+) NPCs").Groups[1].Value);
+        Assert.InRange(npcs, 14, 18);
         var tiles = new[] { game.Tile }.ToList();
         foreach (string move in new[] { "MoveUp", "MoveRight", "MoveDown", "MoveLeft" })
         {
