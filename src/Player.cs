@@ -200,10 +200,9 @@ public class Player : Entity, IJsonSerializable<JsonEntity> {
         amount = Mathf.RoundToInt(amount / diminishingReturns);
         this.energy += amount;
 
-        // The check runs after the energy has been added, so it tests the energy as if the cost
-        // were paid twice. Each such non-positive change raises the divisor by one, and any other
-        // change resets it to 1.
-        if (amount <= 0 && (this.energy + amount) <= 0) {
+        // A non-positive change that leaves the energy at or below zero raises the divisor by one,
+        // and any other change resets it to 1.
+        if (amount <= 0 && this.energy <= 0) {
             diminishingReturns++;
         } else {
             diminishingReturns = 1f;
