@@ -43,14 +43,12 @@ public class BaseRetarget : ActiveTalent
             return new ActionResult(false, -1, actionType);
         }
         Entity target = targetedTile.entity;
-        // The scaled energy set here is overwritten below with the base cost.
         ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
 
 
         ITemporalModifier tempRetarget = target.GetTemporalModifier(TemporalModifierType.CountEffect, ModifierId.Retarget);
         int count = tempRetarget != null ? tempRetarget.GetAmountOfStacks() : 0;
 
-        actionResult.energyUsed = actionType.baseEnergyCost;
         actionResult.source = actionType;
 
         // Miss chance is stacks times the per-weapon percentage, so zero stacks never miss.

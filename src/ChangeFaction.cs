@@ -120,8 +120,6 @@ public class ChangeFaction : ActiveTalent {
         ActionResult result = new ActionResult(true, actualEnergyCost, this.actionType);
         actor.LockSheduling(0.3f);
         result.source = this.actionType;
-        // The result reports zero energy used even though the energy cost above was computed.
-        result.energyUsed = 0;
         actor.RemoveStealth();
         return result;
 
