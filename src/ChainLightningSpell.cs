@@ -66,10 +66,8 @@ public class ChainLightningSpell : OffensiveSpell {
         return spellLevel / ( 1f + spellLevel * 1.15f );
     }
 
-    private int GetDamageModifier( Entity actor, int spellLevel, int jumpNumber ) {
-        // The result is rounded to an int, so a small modifier can round down to 0, leaving later
-        // jumps with no damage.
-        return Mathf.RoundToInt( GetDamageModifier( actor, spellLevel ) * Mathf.Pow( GetJumpModifier( spellLevel ), jumpNumber ) );
+    private float GetDamageModifier( Entity actor, int spellLevel, int jumpNumber ) {
+        return GetDamageModifier( actor, spellLevel ) * Mathf.Pow( GetJumpModifier( spellLevel ), jumpNumber );
     }
 
     protected override float GetSpellLevelMultiplier() {

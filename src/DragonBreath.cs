@@ -75,14 +75,11 @@ public class DragonBreath : ActiveTalent
                 if (!missed) {
 
                     bool critical = Formulas.SpellWasCritical(actor);
+                    int totalDamageReceived = Mathf.RoundToInt(breathDamage);
                     if (critical) {
-                        // This doubles the shared variable, so after one critical every later
-                        // entity on the path starts from the doubled value and can be doubled
-                        // again.
-                        breathDamage *= 2;
+                        totalDamageReceived *= 2;
                     }
 
-                    int totalDamageReceived = Mathf.RoundToInt(breathDamage);
                     affectedEntity.ReduceHitPointsFromMagic(actor, DamageType.Fire, totalDamageReceived, 0, critical, true);
                 }
             }

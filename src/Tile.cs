@@ -2686,8 +2686,6 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
             }
         }
 
-        var effect = new FreezeEffect(freezeTurnsAmount, ModifierId.FreezedModifier);
-
         if (HasEntity()) {
             if (entity.IsImmuneTo(DamageType.Id.Ice)) {
                 entity.uiDynamicWorldTextGroup.InformImmune(actor);
@@ -2699,10 +2697,9 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
 
             // Duplicate freeze on crit
             if (wasCritical) {
-                // This doubling happens after the FreezeEffect was already built from the
-                // undoubled value.
                 freezeTurnsAmount *= 2;
             }
+            var effect = new FreezeEffect(freezeTurnsAmount, ModifierId.FreezedModifier);
 
             if (!hasDied && entity != null) {
                 if (UnityEngine.Random.value < Formulas.GetDamageTypeResistance(entity, DamageType.Ice)) {
