@@ -234,15 +234,13 @@ public class Druid : EntityClass {
 
             tooltip += "\n\n";
 
-            // The "+" sign is always prepended, even though either multiplier can be negative near
-            // the far end of the balance.
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_STRENGTH) + "\n";
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_AGILITY) + "\n";
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_PERCEPTION) + "\n";
+            tooltip += FormatAsSignedPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_STRENGTH) + "\n";
+            tooltip += FormatAsSignedPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_AGILITY) + "\n";
+            tooltip += FormatAsSignedPercentage(GetBeastMultiplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_PERCEPTION) + "\n";
             // Fate is listed with the human-side stats and uses GetHumanMutliplier.
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_INTELLIGENCE) + "\n";
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_SPELL_POWER) + "\n";
-            tooltip += "+" + TranslateUtils.FormatAsPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_FATE) + "\n";
+            tooltip += FormatAsSignedPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_INTELLIGENCE) + "\n";
+            tooltip += FormatAsSignedPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_SPELL_POWER) + "\n";
+            tooltip += FormatAsSignedPercentage(GetHumanMutliplier(balance)) + " " + SmartLocalization.LanguageManager.Instance.GetTextValue(TranslateUtils.I18N_FATE) + "\n";
 
             NaturesBalance naturesBalance = null;
             // Only the first NaturesBalance among the experience modifiers is used. Without one,
@@ -254,8 +252,8 @@ public class Druid : EntityClass {
                 }
             }
             if (naturesBalance != null) {
-                tooltip += "+" + TranslateUtils.FormatAsPercentage(naturesBalance.GetLearningModifier(player)) + SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_SPELL_LEARNING_BONUS) + "\n";
-                tooltip += "+" + TranslateUtils.FormatAsPercentage(naturesBalance.GetExpirienceModifier(player)) + SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_XP_BONUS) + "\n";
+                tooltip += FormatAsSignedPercentage(naturesBalance.GetLearningModifier(player)) + SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_SPELL_LEARNING_BONUS) + "\n";
+                tooltip += FormatAsSignedPercentage(naturesBalance.GetExpirienceModifier(player)) + SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_XP_BONUS) + "\n";
             }
 
             // The cooldown line is read from BearAspect for every Druid, whichever aspect the
@@ -263,5 +261,9 @@ public class Druid : EntityClass {
             tooltip += SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_SHAPESHIFTING_TURNS) + " " + (TalentRepository.BearAspect as BaseNatureAspect).GetCurrentShapeshiftCooldown(player) + "\n";
         }
         return tooltip;
+    }
+
+    private static string FormatAsSignedPercentage(float multiplier) {
+        return (multiplier < 0 ? string.Empty : "+") + TranslateUtils.FormatAsPercentage(multiplier);
     }
 }
