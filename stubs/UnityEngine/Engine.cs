@@ -49,7 +49,7 @@ namespace UnityEngine
             RunPendingStarts();
             BeforeUpdate?.Invoke();
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.started && mb.onEnableCalled && !mb.isDestroyed) Send(mb, "Update");
+                if (mb.started && mb.onEnableCalled && !mb.isDestroyed && !DestroyedThisFrame(mb)) Send(mb, "Update");
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.done || c.lastStepFrame == Time.frameCount) continue;
@@ -247,6 +247,16 @@ namespace UnityEngine
         {
             if (obj is null || obj.isDestroyed) return;
             pendingDestroy.Add((obj, Time.timeAsDouble + t));
+            if (t <= 0) obj.destroyedThisFrame = true;
+        }
+
+        // As in Unity, a behaviour destroyed earlier in the frame, or whose object or one above it was, gets no Update.
+        static bool DestroyedThisFrame(MonoBehaviour mb)
+        {
+            if (mb.destroyedThisFrame) return true;
+            for (Transform t = mb.go.tr; t != null; t = t.parentT)
+                if (t.go.destroyedThisFrame) return true;
+            return false;
         }
 
         static void RunDueDestroys()

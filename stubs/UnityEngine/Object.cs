@@ -10,7 +10,7 @@ namespace UnityEngine
         static int nextId;
         readonly int id = ++nextId;
         string objectName;
-        internal bool isDestroyed;
+        internal bool isDestroyed, destroyedThisFrame;
 
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objectName ?? "";
