@@ -125,6 +125,8 @@ public class CombatTests
                 if (foes.Length > 0 && game.Number("xp") > xp && !game.Seen("enemy").Contains(foe) && Lying(game, foe).Except(before).Any())
                     loot = turn + string.Join("; ", Lying(game, foe).Except(before));
             }
+            // a kill runs the foe's death once, not again in its Update later in the frame
+            Assert.False(game.Logged("did not died. Forcing destruction!", 5), game.All.ToString());
             all += game.All;
         }
         Assert.True(loot != "", all);

@@ -65,10 +65,10 @@ public sealed class HostSession : IDisposable
         return printed.ToString();
     }
 
-    /// <summary>Whether the game's log (Debug.Log, on standard error) has a line holding text, waiting a moment for it.</summary>
-    public bool Logged(string text)
+    /// <summary>Whether the game's log (Debug.Log, on standard error) has a line holding text, waiting up to tenths of a second for it.</summary>
+    public bool Logged(string text, int tenths = 50)
     {
-        for (int i = 0; i < 50 && !log.Any(l => l.Contains(text)); i++) System.Threading.Thread.Sleep(100);
+        for (int i = 0; i < tenths && !log.Any(l => l.Contains(text)); i++) System.Threading.Thread.Sleep(100);
         return log.Any(l => l.Contains(text));
     }
 
