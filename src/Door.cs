@@ -524,11 +524,12 @@ public class Door : MonoBehaviour, IUnlockable, IDescribable, ILightBlocking, IA
 
     public void Lock(Entity actor)
     {
-        // If the door cannot close because of an entity on the tile or canNotBeUnlocked, it is
-        // still marked Locked while physically open.
+        // A door that cannot close (an entity on the tile, or canNotBeUnlocked) stays open and
+        // unlocked; CloseDoor has told the player why.
         if (doorState == DoorState.DoorOpen)
         {
             CloseDoor(actor);
+            if (doorState == DoorState.DoorOpen) return;
         }
         doorState = DoorState.Locked;
         if (actor is Player)

@@ -123,10 +123,12 @@ public class ExplorationTests
     [Fact]
     public void DoorsOpenCloseAndAreKickedInALockedOneTakesItsOwnKeyAndAChestGivesItsLoot()
     {
-        // The Main campaign's first level made in the level editor: a door and a locked one between walls, two keys, a chest.
+        // The Main campaign's first level made in the level editor: a door, one with a barrel in it and a locked one
+        // between walls, two keys, a chest.
         string assets = ToolsTests.EditedHome("GRASSLANDS",
-            "click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2",
-            "click Door\nclicktile 3 2\ntoggle Is locked: on\ntoggle Specific key: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2",
+            "click Wall\nclicktile 2 2\nclicktile 4 2\nclicktile 8 2\nclicktile 10 2\nclicktile 12 2",
+            "click Door\nclicktile 3 2\ntoggle Specific key: on\ndropdown Key type: GoldenSquareKey\nclicktile 11 2\ntoggle Is locked: on\ndropdown Key type: SilverSquareKey\nclicktile 9 2",
+            "click Monster\ndropdown Entity tier: Object\ndropdown Entity: Barrel\nclicktile 11 2",
             "click Item\ndropdown Item Type Key\ntype Item Level 1\ndropdown Item golden square key\nclicktile 5 4\ndropdown Item silver square key\nclicktile 6 4",
             "click Interactable\ndropdown Interactable type: WoodenChest\nclicktile 8 5");
         using var game = new HostSession(null, "--assets", assets);
@@ -178,6 +180,11 @@ public class ExplorationTests
         game.Send("Kick\nMoveDown");
         Assert.Contains("Wooden door, Broken", game.Send("show 3 2"));
         Assert.Contains("open door 3,2", game.Sight);
+
+        // The golden key can't lock the door the barrel blocks: it stays open.
+        game.Send("clicktile 11 3\nChangeDoorState\nMoveDown");
+        Assert.Contains("Something blocks the door", game.Send("ViewInventory\ndoubleclick golden square key\nMoveDown"));
+        Assert.Contains("Wooden door, DoorOpen", game.Send("show 11 2"));
     }
 
     [Fact]
