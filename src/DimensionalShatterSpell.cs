@@ -46,14 +46,15 @@ public class DimensionalShatterSpell : OffensiveSpell {
                 // example, 30 damage on a summon with 20 HP at 0.5 gives 10.
                 int summonerDamage = Mathf.RoundToInt( Mathf.Min( roundedDmg, targetTile.entity.GetHitPoints() ) * GetFeedbackHealthDamagePercentage( spellLevel ) );
                 targetTile.entity.ReduceHitPointsFromMagic( actor, DamageType.Arcane, roundedDmg, 0, wasCritical );
+                // The summoner takes its feedback whether or not the animation is shown.
+                if ( summoner != null && ! summoner.IsDead() ) {
+                    //Damage the caster aswell
+                    summoner.ReduceHitPointsFromMagic( actor, DamageType.Arcane, summonerDamage, 0, wasCritical );
+                }
                 if ( GraphicsManager.ShouldDisplayAnimationAndWait( actor == null? null : actor.tile, targetTile ) ) {
                     //Apply projectil FX
                     GameManager.instance.fxManager.CreateFXAndAttach( BaseSpecialEffect.Id.INTERDIMENTIONAL_TEAR, targetTile.gameObject );
-                    // The summoner is only damaged inside the animation branch, so feedback
-                    // depends on whether the animation is shown.
                     if ( summoner != null && ! summoner.IsDead() ) {
-                        //Damage the caster aswell
-                        summoner.ReduceHitPointsFromMagic( actor, DamageType.Arcane, summonerDamage, 0, wasCritical );
                         GameManager.instance.fxManager.CreateFXAndAttach( BaseSpecialEffect.Id.INTERDIMENTIONAL_TEAR, summoner.tile.gameObject );
                     }
                     //Give some time to see the animation before moving on
