@@ -2560,9 +2560,8 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 			realDamage *= criticalDmgModifier;
 		}
 
-		// The fractional part of the damage becomes the chance of one extra point. Example: 4.3
-		// adds 1 with probability 0.3. RoundToInt is then applied to the already-fractional sum,
-		// so 4.3 + 1 gives 5 and 4.3 + 0 gives 4.
+		// The fractional part of the damage becomes the chance of one extra point on the whole
+		// part. Example: 4.3 gives 5 with probability 0.3, otherwise 4.
 		float decimalModifier = Mathf.Floor(realDamage);
 		float rand = realDamage - decimalModifier;
 
@@ -2572,7 +2571,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 			rand = 0;
 		}
 
-		int damageFinalInt = Mathf.RoundToInt (realDamage + rand);
+		int damageFinalInt = Mathf.RoundToInt (decimalModifier + rand);
 
 		int blockedDamage = 0;
 		damageFinalInt = target.MitigateWithBlockAndArmor (damageFinalInt, out blockedDamage, damageTypes, this, weapon);
