@@ -162,10 +162,13 @@ public class GameSaver : MonoBehaviour
 																				(compressed ? COMRESSED_DIRECTORY : "/") + fileName) + ">");
 			string destination = GameManager.GetFilePath(folderName + gameName + 
 										(compressed ? COMRESSED_DIRECTORY : "/") + fileName);
-			if (File.Exists(destination)) {
-				File.Delete(destination);
+			// The first save's backup holds no game info file (a new game writes only the character).
+			if (File.Exists(path + fileName)) {
+				if (File.Exists(destination)) {
+					File.Delete(destination);
+				}
+				File.Copy(path + fileName, destination, true);
 			}
-			File.Copy(path + fileName, destination, true);
 
 			fileName = CHARACTER_FILE_NAME + (compressed ? ".rec" : ".txt");
 			Debug.Log("Copying  character file from <" + path + fileName + 

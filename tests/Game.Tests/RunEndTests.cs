@@ -179,23 +179,25 @@ public class RunEndTests
         {
             using var game = new HostSession();
             game.Send("click Challenge Dungeon\nclick Female\nclick Hard\ntoggle Story Mode on\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Sue\nclick Confirm\nclick Close");
-            // Two saves: the second backs up the first.
             game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
             string saved = Saved(game.Status);
-            game.Send("MoveUp\nMoveDown\nMoveLeft\nCancel\nclick Exit to Main Menu\nclick Continue");
-
-            // Death: the game goes back to the backup, where the clock stood earlier.
-            int time = Minutes(game.Status);
-            string played = game.PlayUntil(_ =>
+            // A death after the first save, whose backup holds only the character, then after a second, which backs up the first.
+            for (int save = 1; save <= 2; save++)
             {
-                bool back = Minutes(game.Status) < time;
-                time = Minutes(game.Status);
-                return back;
-            });
-            Assert.DoesNotContain("[UISpeedRunFinished]", played);
-            Assert.Contains("scene main, state InGame", game.Status);
-            Assert.Matches(@"HP (\d+)/\1,", game.Status);
-            Assert.Equal(saved, Saved(game.Status));
+                if (save == 2) game.Send("MoveUp\nMoveDown\nMoveLeft\nCancel\nclick Exit to Main Menu\nclick Continue");
+                // Death: the game goes back to the backup, where the clock stood earlier.
+                int time = Minutes(game.Status);
+                string played = game.PlayUntil(_ =>
+                {
+                    bool back = Minutes(game.Status) < time;
+                    time = Minutes(game.Status);
+                    return back;
+                });
+                Assert.DoesNotContain("[UISpeedRunFinished]", played);
+                Assert.Contains("scene main, state InGame", game.Status);
+                Assert.Matches(@"HP (\d+)/\1,", game.Status);
+                Assert.Equal(saved, Saved(game.Status));
+            }
             Assert.True(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Sue")));
         });
     }
