@@ -114,7 +114,7 @@ public class Key : Item, IUsable, IDraggable, IHasTooltip {
 	public bool UseOn(Entity actor, IUnlockable iUnlockable) {
 		// A mismatch only informs the actor: no energy is spent and the key never breaks.
 		if (iUnlockable.GetKeyType() != keyType) {
-			string keyTypeName = GetTranslationFor(iUnlockable.GetKeyType());
+			string keyTypeName = GetTranslationFor(keyType);
 			string i18nMessage = SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_DOES_NOT_FIT_PREFIX) + keyTypeName + SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_DOES_NOT_FIT_SUFIX) + iUnlockable.GetTranslatedName();
 			actor.uiDynamicWorldTextGroup.GenericInformValue(i18nMessage);
 		} else {

@@ -153,6 +153,8 @@ public class ExplorationTests
         Assert.Contains("golden square key", game.Send("clicktile 5 4\nPickItem"));
         game.Send("clicktile 9 3");
         Assert.Contains("Locked. It needs a silver square key.", game.Send("MoveDown"));
+        // The wrong key used on it names itself; the map swallows the first click after the inventory's Use.
+        Assert.Contains("The golden square key doesn't fit the door", game.Send("ViewInventory\nclick golden square key\nclick Use\nclicktile 9 2\nclicktile 9 2"));
         Assert.Contains("locked door 9,2", game.Sight);
         Assert.Contains("silver square key", game.Send("clicktile 6 4\nPickItem"));
         game.Send("clicktile 9 3");
