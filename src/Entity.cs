@@ -2976,8 +2976,8 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	}
 
 	public virtual bool DropCoins(int amount) {
-		// Requires strictly more gold than the amount, so dropping all of it fails.
-		if (gold - amount > 0) {
+		// Requires at least as much gold as the amount, so all of it may be dropped.
+		if (gold - amount >= 0) {
 			gold -= amount;
 			Coins goldCoins = GameManager.instance.ig.CreateNewCopy(ItemRepository.GoldCoins) as Coins;
 			goldCoins.SetGoldValue (amount);

@@ -138,6 +138,8 @@ public class ItemsTests
         Assert.DoesNotContain("gold coins", OnTile(game));
         Assert.Contains("  " + (coins - 1) + " coin", game.Send("type Amount 1\nclick Confirm"));
         Assert.Contains("1 gold coins", OnTile(game));
+        Assert.Contains("  0 coin", game.Send("click Drop gold\ntype Amount " + (coins - 1) + "\nclick Confirm"));
+        Assert.Contains((coins - 1) + " gold coins", OnTile(game));
     }
 
     [Fact]
