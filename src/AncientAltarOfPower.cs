@@ -124,12 +124,12 @@ public class AncientAltarOfPower : TileNearbyInteractable {
 
     public IEnumerator DoLegendaryCreation(Item legendary) {
         GameManager.instance.fxManager.CreateFXAt(BaseSpecialEffect.Id.ALTAR_CREATE_LEGENDARY_FX, location.transform.position);
-        // The item appears after the 2-second effect; offers are cleared only then, so it can be
-        // forged again during that wait.
-        yield return new WaitForSeconds(2.0f);
-        location.AddItem(legendary);
+        // The offer is spent at once, so it cannot be forged again while the item takes 2 seconds
+        // to appear.
         runesOffered = false;
         legendaryOptions = null;
+        yield return new WaitForSeconds(2.0f);
+        location.AddItem(legendary);
     }
 
 

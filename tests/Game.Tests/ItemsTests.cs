@@ -222,9 +222,11 @@ public class ItemsTests
         game.Send("click Close\nPickItem");
         game.Send("MoveRight\nclick Offer runes\nwait 90");
         Assert.Contains("state InDecisionPopup", game.Status);
-        game.Send("click Forge\nwait 90");
+        // Back at the altar while the forged item is still coming: the offer is spent, so no second forge.
+        game.Send("click Forge\nMoveRight\nclick Forge\nclick Close\nwait 90");
         string legendary = Regex.Match(game.Sight, @"AncientAltarOfPower 7,3; ([^;]+) 7,3").Groups[1].Value;
         Assert.NotEqual("", legendary);
+        Assert.DoesNotContain(", ", legendary);
         Assert.DoesNotContain("Ancient rune of power", game.Send("ViewInventory\nViewInventory"));
 
         game.Send("MoveRight");
