@@ -26,8 +26,9 @@ public class CreateFoodSpell : SpellTemplate {
     }
 
     public int GetMaxAmountOfFood( Entity actor, int spellLevel ) {
-        // The final +1 makes up for the exclusive upper bound of Random.Range. For example, base 3
-        // with influence 0 at level 1 gives round(3*1.3+1) = 5, so rolls fall from min to 4.
+        // The final +1 makes up for the exclusive upper bound of Random.Range, so the description
+        // shows one less. For example, base 3 with influence 0 at level 1 gives round(3*1.3+1) = 5,
+        // so rolls fall from min to 4.
         return Mathf.RoundToInt( ( baseMaxFoodItems ) * ( 1f + Formulas.GetSpellPowerInfluence( actor ) * 0.3f + spellLevel * 0.3f ) + 1 );
     }
 
@@ -56,7 +57,7 @@ public class CreateFoodSpell : SpellTemplate {
 
     protected override string DescribeSpellSpecifics( Entity e, int spellLevel ) {
         string desc = SmartLocalization.LanguageManager.Instance.GetTextValue( i18nSpellDescription + ".1" );
-        desc += GetMinAmountOfFood( spellLevel ).ToString() + " " + SmartLocalization.LanguageManager.Instance.GetTextValue( "to") + " " + GetMaxAmountOfFood( e, spellLevel ).ToString();
+        desc += GetMinAmountOfFood( spellLevel ).ToString() + " " + SmartLocalization.LanguageManager.Instance.GetTextValue( "to") + " " + ( GetMaxAmountOfFood( e, spellLevel ) - 1 ).ToString();
         desc += " " + SmartLocalization.LanguageManager.Instance.GetTextValue( i18nSpellDescription + ".2" );
         return desc;
     }
