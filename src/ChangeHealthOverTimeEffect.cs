@@ -71,13 +71,13 @@ public class ChangeHealthOverTimeEffect : BaseTemporalModifier, IEffectHasDamage
 	}
 
 	/// <summary>
-	/// Uses the field healthChangeModifier, not the modifier argument. The result is the whole part
-	/// plus one roll per stack: 0.4 x 1 x 3 = 1.2 gives 1, and each of the 3 rolls adds 1 with
-	/// chance 0.2.
+	/// Uses the field healthChangeModifier, not the modifier argument. Each stack gives its whole
+	/// part plus one roll for its fraction: 0.4 x 1 with 3 stacks gives 0, and each of the 3 rolls
+	/// adds 1 with chance 0.4, so 1.2 on average.
 	/// </summary>
 	private int GetIntValue(float baseHPChange, int stacks, float modifier) {
-		float f = baseHPChange * healthChangeModifier * stacks;
-		int minimumChange = (int)f;
+		float f = baseHPChange * healthChangeModifier;
+		int minimumChange = (int)f * stacks;
 		float fractional = f - (int)f;
 		while(stacks-- > 0) {
 			if(Random.value < fractional) {
