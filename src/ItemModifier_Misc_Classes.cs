@@ -119,8 +119,8 @@ public class
 
 	public override int GetGoldValue ()
 	{
-		// Priced on the amount above 1 and floored at 1 gold, e.g. (1.5-1) * 400 = 200.
-		return Mathf.Max (1, Mathf.RoundToInt ((GetValueForDescribing () - 1) * goldValuePerIncrease));
+		// Priced on the change, as described above, and floored at 1 gold, e.g. 0.15 * 6000 = 900.
+		return Mathf.Max (1, Mathf.RoundToInt (GetValueForDescribing () * goldValuePerIncrease));
 	}
 }
 

@@ -303,4 +303,8 @@ public class ItemCatalogueTests
                 }
             }
     }
+
+    [Fact]
+    public void ARegenerationEnchantmentIsPricedByItsBonus() =>
+        Assert.Equal(900, ItemModifierTemplate.ChangeHPRegenModifierLegendary.GetModifier().GetGoldValue());
 }
