@@ -57,9 +57,9 @@ public class IncreaseMaxSpellPowerInfluence : ActiveTalent {
 
     public override bool ExecuteForAIIfPossible(NPC npc, out int avoidCastingForNTicks) {
         avoidCastingForNTicks = 0;
-        // The conditions are ORed, so an invalid target or an active cooldown by itself is enough
-        // to make the enemy try to cast; the DoAction result is then ignored.
-        if (!TargetValid(npc, npc.targetedTile) || OnCooldown() ||
+        // Casts only on a valid target and off cooldown, when the enemy knows spells, has over
+        // half its mana and at least one arcane thread.
+        if (TargetValid(npc, npc.targetedTile) && !OnCooldown() &&
             (npc.knownSpells.Count > 0 && npc.mana > (npc.maxMana / 2f) && (npc.GetArcaneThreadsAmount() >= 1))) {
             DoActionAndUpdate(npc);
             return true;

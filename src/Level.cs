@@ -989,8 +989,8 @@ public class Level : MonoBehaviour, IJsonSerializable<JsonLevel>
     }
 
     /// <summary>
-    /// Random.Range with ints excludes the upper bound, so x + maxDistance and y + maxDistance
-    /// themselves are never picked; bounds are kept off column and row 0.
+    /// Random.Range with ints excludes the upper bound, so the tops are one past x + maxDistance and
+    /// y + maxDistance; both ends are kept off the outer ring.
     /// </summary>
     public Tile GetAnyTileWithinRange(Tile center, int maxDistance)
     {
@@ -999,9 +999,9 @@ public class Level : MonoBehaviour, IJsonSerializable<JsonLevel>
         int y = center.y;
 
         int x0Bound = Mathf.Max(1, x - maxDistance);
-        int xnBound = Mathf.Min(tiles.Length - 1, x + maxDistance);
+        int xnBound = Mathf.Min(tiles.Length - 1, x + maxDistance + 1);
         int y0Bound = Mathf.Max(1, y - maxDistance);
-        int ynBound = Mathf.Min(tiles[0].Length - 1, y + maxDistance);
+        int ynBound = Mathf.Min(tiles[0].Length - 1, y + maxDistance + 1);
 
         return tiles[Random.Range(x0Bound, xnBound)][Random.Range(y0Bound, ynBound)];
 

@@ -161,12 +161,11 @@ public partial class LevelMetaInfo {
 			DungeonMetaInfoCreator.CreateInfiniteDungeon( worldMap, worldMapInfo, 16, 16 );
 			// Reserved tiles are the fixed entrance spots used below: tower A at [45][8], the
 			// shadow cave at [35][29], the Kruztum tower at [39][42], the infinite dungeon at
-			// [16][16] and the elven tower at [76][55]. Moving any of these entrances means
-			// updating this set as well, or a random dungeon may take the tile first. The
-			// underworld and caravan tiles [23][15], [6][4] and [25][36] are not reserved here;
-			// their blocks below clear whatever level change is on those tiles before placing
-			// their own.
-			HashSet<Tile> reservedTiles = new HashSet<Tile>( new Tile[] { worldMap.tiles[45][8], worldMap.tiles[35][29], worldMap.tiles[39][42], worldMap.tiles[16][16], worldMap.tiles[76][55] } );
+			// [16][16], the elven tower at [76][55], and the underworld and caravan tiles [23][15],
+			// [6][4] and [25][36], whose blocks below clear whatever level change is on them.
+			// Moving any of these entrances means updating this set as well, or a random dungeon
+			// may take the tile first.
+			HashSet<Tile> reservedTiles = new HashSet<Tile>( new Tile[] { worldMap.tiles[45][8], worldMap.tiles[35][29], worldMap.tiles[39][42], worldMap.tiles[16][16], worldMap.tiles[76][55], worldMap.tiles[23][15], worldMap.tiles[6][4], worldMap.tiles[25][36] } );
 			// Random dungeons are only placed on tiles outside reservedTiles.
 			DungeonMetaInfoCreator.CreateRandomDungeonsForWorldMap( worldMap, worldMapInfo, reservedTiles );
 			// Set only after both creation calls return. If either call throws, the flag stays
