@@ -414,6 +414,59 @@ public static partial class ItemRepository {
 		.SetBaseGoldValue(2500)
 		.Register() as Weapon;
 
+	/// <summary>
+	/// Unique artefacts, each with the ability of its name: drawn as legendaries and offered at the altar of their kind.
+	/// </summary>
+	public static readonly Item SpearOfNuda = new OneHandedWeaponWithActivable(10131, "Item.SpearOfNuda", WeaponType.Id.SPEAR, "SpearOfNuda")
+		.SetActivable(ItemTalentsRepository.SpearOfNudaPull)
+		.SetBaseDamage(6, Dice.d8.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(4f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item InfinitySword = new OneHandedWeaponWithActivable(10132, "Item.InfinitySword", WeaponType.Id.LONG_SWORD, "InfinitySword")
+		.SetActivable(ItemTalentsRepository.InfinitySwordReset)
+		.SetBaseDamage(7, Dice.d8.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(3f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item HammerOfEluaTheSmithingGod = new OneHandedWeaponWithActivable(10133, "Item.HammerOfEluaTheSmithingGod", WeaponType.Id.WAR_HAMMER, "HammerOfEluaTheSmithingGod")
+		.SetActivable(ItemTalentsRepository.EluasGift)
+		.SetBaseDamage(7, Dice.d8.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(5f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item MarkedForDeath = new OneHandedWeaponWithActivable(10134, "Item.MarkedForDeath", WeaponType.Id.DAGGER, "MarkedForDeath")
+		.SetActivable(ItemTalentsRepository.MarkedForDeath)
+		.SetBaseDamage(6, Dice.d4.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheNimble })
+		.SetWeight(1f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item TrigersAxe = new OneHandedWeaponWithActivable(Constants.TRIGERS_AXE_TEMPLATE_ID, "Item.TrigersAxe", WeaponType.Id.HAND_AXE, "TrigersAxe")
+		.SetActivable(ItemTalentsRepository.ClawClawBite)
+		.SetBaseDamage(8, Dice.d6.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(3f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
 	#endregion
 
 	#region Two-handed weapons
@@ -594,6 +647,19 @@ public static partial class ItemRepository {
 		.SetBaseGoldValue(2500)
 		.Register() as Weapon;
 
+	/// <summary>
+	/// Unique artefacts, each with the ability of its name: drawn as legendaries and offered at the altar of their kind.
+	/// </summary>
+	public static readonly Item EastwoodsRifle = new RangedWeaponWithActivable(12101, "Item.EastwoodsRifle", WeaponType.Id.GUN, 8, 1f, "EastwoodsRifle")
+		.SetActivable(ItemTalentsRepository.SetUpBarricade)
+		.SetBaseDamage(6, Dice.d8.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheNimble })
+		.SetWeight(8f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
 	#endregion
 
 	#region Staffs
@@ -657,6 +723,29 @@ public static partial class ItemRepository {
 		.SetWeight(4f)
 		.SetBaseGoldValue(1500)
 		.Register() as Weapon;
+
+	/// <summary>
+	/// Unique artefacts, each with the ability of its name: drawn as legendaries and offered at the altar of their kind.
+	/// </summary>
+	public static readonly Item AncientStaffOfQtak = new StaffWithActivable(13101, "Item.AncientStaffOfQtak", WeaponType.Id.STAFF, 6, 4, 0.3f, "AncientStaffOfQtak")
+		.SetActivable(ItemTalentsRepository.AncientStaffOfQtakUltimatePower)
+		.SetBaseDamage(5, Dice.d6.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheArcane })
+		.SetWeight(5f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item MalRoksFury = new StaffWithActivable(13102, "Item.MalRoksFury", WeaponType.Id.STAFF, 6, 4, 0.3f, "MalRoksFury")
+		.SetActivable(ItemTalentsRepository.SummonMalRokMeteor)
+		.SetBaseDamage(5, Dice.d6.X(2))
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheArcane })
+		.SetWeight(5f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
 
 	#endregion
 
@@ -817,6 +906,45 @@ public static partial class ItemRepository {
 		.SetWeight(12f)
 		.SetBaseGoldValue(3000)
 		.Register() as Shield;
+
+	/// <summary>
+	/// Unique artefacts, each with the ability of its name: drawn as legendaries and offered at the altar of their kind.
+	/// </summary>
+	public static readonly Item BackscatteringHeaterShield = new ShieldWithActivable(15101, "Item.BackscatteringHeaterShield", "BackscatteringHeaterShield")
+		.SetActivable(ItemTalentsRepository.BackscatteringHeaterShield)
+		.WithMittigation(10)
+		.WithBlockValue(28)
+		.SetCoverageAndArmorPoints(0.16f, 7)
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(8f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item SpinningDiamantineBuckler = new ShieldWithActivable(15102, "Item.SpinningDiamantineBuckler", "SpinningDiamantineBuckler")
+		.SetActivable(ItemTalentsRepository.SpinningDiamantineBuckler)
+		.WithMittigation(10)
+		.WithBlockValue(28)
+		.SetCoverageAndArmorPoints(0.16f, 7)
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheNimble })
+		.SetWeight(8f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
+
+	public static readonly Item LastStand = new ShieldWithActivable(15103, "Item.LastStand", "LastStand")
+		.SetActivable(ItemTalentsRepository.LastStand)
+		.WithMittigation(10)
+		.WithBlockValue(28)
+		.SetCoverageAndArmorPoints(0.16f, 7)
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheWarrior })
+		.SetWeight(8f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
 
 	#endregion
 
@@ -1033,6 +1161,19 @@ public static partial class ItemRepository {
 		.SetBaseGoldValue(1000)
 		.SetItemGenerationDistribution(24, int.MaxValue, 50)
 		.Register() as Armor;
+
+	/// <summary>
+	/// A unique artefact with the ability of its name: drawn as legendaries and offered at the altar of its kind.
+	/// </summary>
+	public static readonly Item WalkersOfFortune = new FeetArmorWithActivable(19101, "Item.WalkersOfFortune", "WalkersOfFortune")
+		.SetActivable(ItemTalentsRepository.WalkersOfFortune)
+		.SetCoverageAndArmorPoints(0.05f, 4)
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheNimble })
+		.SetWeight(1f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
+		.Register();
 
 	public static readonly Item LeatherBracer = new WristsArmor(20001, "Item.LeatherBracer", "LeatherBracer")
 		.SetCoverageAndArmorPoints(0.04f, 2)
@@ -1314,6 +1455,223 @@ public static partial class ItemRepository {
 
 	public static readonly Item GoldCoins = new Coins("Item.GoldCoins", "GoldCoins", Dice.d6)
 		.SetItemGenerationDistribution(0, int.MaxValue, 100)
+		.Register();
+
+	#endregion
+
+	#region Scrolls, spell books and tools
+
+	/// <summary>
+	/// A scroll and a spell book for each spell a player can learn (SpellRepository.learnableSpells).
+	/// </summary>
+	public static readonly Item ScrollOfSummonBeast = new Scroll(9001, "Item.ScrollOfSummonBeast", SpellTemplate.Id.SummonBeast, "ScrollOfSummonBeast")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfSummonLesserElementals = new Scroll(9002, "Item.ScrollOfSummonLesserElementals", SpellTemplate.Id.SummonLesserElementals, "ScrollOfSummonLesserElementals")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfRaiseLesserUndead = new Scroll(9003, "Item.ScrollOfRaiseLesserUndead", SpellTemplate.Id.RaiseLesserUndead, "ScrollOfRaiseLesserUndead")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfRaiseVineWall = new Scroll(9004, "Item.ScrollOfRaiseVineWall", SpellTemplate.Id.RaiseVineWall, "ScrollOfRaiseVineWall")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfNaturesTwister = new Scroll(9005, "Item.ScrollOfNaturesTwister", SpellTemplate.Id.NaturesTwister, "ScrollOfNaturesTwister")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfMagicMissiles = new Scroll(9006, "Item.ScrollOfMagicMissiles", SpellTemplate.Id.MagicMissiles, "ScrollOfMagicMissiles")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfLightningShock = new Scroll(9007, "Item.ScrollOfLightningShock", SpellTemplate.Id.LightningShock, "ScrollOfLightningShock")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFireFlare = new Scroll(9008, "Item.ScrollOfFireFlare", SpellTemplate.Id.FireFlare, "ScrollOfFireFlare")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfWaterSplash = new Scroll(9009, "Item.ScrollOfWaterSplash", SpellTemplate.Id.WaterSplash, "ScrollOfWaterSplash")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFlamingBolt = new Scroll(9010, "Item.ScrollOfFlamingBolt", SpellTemplate.Id.FlamingBolt, "ScrollOfFlamingBolt")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFireBall = new Scroll(9011, "Item.ScrollOfFireBall", SpellTemplate.Id.FireBall, "ScrollOfFireBall")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfLightningBolt = new Scroll(9012, "Item.ScrollOfLightningBolt", SpellTemplate.Id.LightningBolt, "ScrollOfLightningBolt")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfChainLightning = new Scroll(9013, "Item.ScrollOfChainLightning", SpellTemplate.Id.ChainLightning, "ScrollOfChainLightning")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFallingBoulder = new Scroll(9014, "Item.ScrollOfFallingBoulder", SpellTemplate.Id.FallingBoulder, "ScrollOfFallingBoulder")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFrostNova = new Scroll(9015, "Item.ScrollOfFrostNova", SpellTemplate.Id.FrostNova, "ScrollOfFrostNova")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfFrostBolt = new Scroll(9016, "Item.ScrollOfFrostBolt", SpellTemplate.Id.FrostBolt, "ScrollOfFrostBolt")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfShatteringBolt = new Scroll(9017, "Item.ScrollOfShatteringBolt", SpellTemplate.Id.ShatteringBolt, "ScrollOfShatteringBolt")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfHolyBolt = new Scroll(9018, "Item.ScrollOfHolyBolt", SpellTemplate.Id.HolyBolt, "ScrollOfHolyBolt")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfDimensionalShatter = new Scroll(9019, "Item.ScrollOfDimensionalShatter", SpellTemplate.Id.DimensionalShatter, "ScrollOfDimensionalShatter")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfTeleportation = new Scroll(9020, "Item.ScrollOfTeleportation", SpellTemplate.Id.Teleportation, "ScrollOfTeleportation")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfDetectTrapsEnchantment = new Scroll(9021, "Item.ScrollOfDetectTrapsEnchantment", SpellTemplate.Id.DetectTrapsEnchantment, "ScrollOfDetectTrapsEnchantment")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfUnlock = new Scroll(9022, "Item.ScrollOfUnlock", SpellTemplate.Id.Unlock, "ScrollOfUnlock")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfLock = new Scroll(9023, "Item.ScrollOfLock", SpellTemplate.Id.Lock, "ScrollOfLock")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfCreateFood = new Scroll(9024, "Item.ScrollOfCreateFood", SpellTemplate.Id.CreateFood, "ScrollOfCreateFood")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfPhantomPresence = new Scroll(9025, "Item.ScrollOfPhantomPresence", SpellTemplate.Id.PhantomPresence, "ScrollOfPhantomPresence")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfCreateDoor = new Scroll(9026, "Item.ScrollOfCreateDoor", SpellTemplate.Id.CreateDoor, "ScrollOfCreateDoor")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfClearPath = new Scroll(9027, "Item.ScrollOfClearPath", SpellTemplate.Id.ClearPath, "ScrollOfClearPath")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfWaterShield = new Scroll(9028, "Item.ScrollOfWaterShield", SpellTemplate.Id.WaterShield, "ScrollOfWaterShield")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfDivineAegis = new Scroll(9029, "Item.ScrollOfDivineAegis", SpellTemplate.Id.DivineAegis, "ScrollOfDivineAegis")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfNatureRegeneration = new Scroll(9030, "Item.ScrollOfNatureRegeneration", SpellTemplate.Id.NatureRegeneration, "ScrollOfNatureRegeneration")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfWindShield = new Scroll(9031, "Item.ScrollOfWindShield", SpellTemplate.Id.WindShield, "ScrollOfWindShield")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item ScrollOfBarkSkin = new Scroll(9032, "Item.ScrollOfBarkSkin", SpellTemplate.Id.BarkSkin, "ScrollOfBarkSkin")
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfSummonBeast = new SpellBook(9101, "Item.SpellBookOfSummonBeast", SpellTemplate.Id.SummonBeast, "SpellBookOfSummonBeast")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfSummonLesserElementals = new SpellBook(9102, "Item.SpellBookOfSummonLesserElementals", SpellTemplate.Id.SummonLesserElementals, "SpellBookOfSummonLesserElementals")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfRaiseLesserUndead = new SpellBook(9103, "Item.SpellBookOfRaiseLesserUndead", SpellTemplate.Id.RaiseLesserUndead, "SpellBookOfRaiseLesserUndead")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfRaiseVineWall = new SpellBook(9104, "Item.SpellBookOfRaiseVineWall", SpellTemplate.Id.RaiseVineWall, "SpellBookOfRaiseVineWall")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfNaturesTwister = new SpellBook(9105, "Item.SpellBookOfNaturesTwister", SpellTemplate.Id.NaturesTwister, "SpellBookOfNaturesTwister")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfMagicMissiles = new SpellBook(9106, "Item.SpellBookOfMagicMissiles", SpellTemplate.Id.MagicMissiles, "SpellBookOfMagicMissiles")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfLightningShock = new SpellBook(9107, "Item.SpellBookOfLightningShock", SpellTemplate.Id.LightningShock, "SpellBookOfLightningShock")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFireFlare = new SpellBook(9108, "Item.SpellBookOfFireFlare", SpellTemplate.Id.FireFlare, "SpellBookOfFireFlare")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfWaterSplash = new SpellBook(9109, "Item.SpellBookOfWaterSplash", SpellTemplate.Id.WaterSplash, "SpellBookOfWaterSplash")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFlamingBolt = new SpellBook(9110, "Item.SpellBookOfFlamingBolt", SpellTemplate.Id.FlamingBolt, "SpellBookOfFlamingBolt")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFireBall = new SpellBook(9111, "Item.SpellBookOfFireBall", SpellTemplate.Id.FireBall, "SpellBookOfFireBall")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfLightningBolt = new SpellBook(9112, "Item.SpellBookOfLightningBolt", SpellTemplate.Id.LightningBolt, "SpellBookOfLightningBolt")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfChainLightning = new SpellBook(9113, "Item.SpellBookOfChainLightning", SpellTemplate.Id.ChainLightning, "SpellBookOfChainLightning")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFallingBoulder = new SpellBook(9114, "Item.SpellBookOfFallingBoulder", SpellTemplate.Id.FallingBoulder, "SpellBookOfFallingBoulder")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFrostNova = new SpellBook(9115, "Item.SpellBookOfFrostNova", SpellTemplate.Id.FrostNova, "SpellBookOfFrostNova")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfFrostBolt = new SpellBook(9116, "Item.SpellBookOfFrostBolt", SpellTemplate.Id.FrostBolt, "SpellBookOfFrostBolt")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfShatteringBolt = new SpellBook(9117, "Item.SpellBookOfShatteringBolt", SpellTemplate.Id.ShatteringBolt, "SpellBookOfShatteringBolt")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfHolyBolt = new SpellBook(9118, "Item.SpellBookOfHolyBolt", SpellTemplate.Id.HolyBolt, "SpellBookOfHolyBolt")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfDimensionalShatter = new SpellBook(9119, "Item.SpellBookOfDimensionalShatter", SpellTemplate.Id.DimensionalShatter, "SpellBookOfDimensionalShatter")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfTeleportation = new SpellBook(9120, "Item.SpellBookOfTeleportation", SpellTemplate.Id.Teleportation, "SpellBookOfTeleportation")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfDetectTrapsEnchantment = new SpellBook(9121, "Item.SpellBookOfDetectTrapsEnchantment", SpellTemplate.Id.DetectTrapsEnchantment, "SpellBookOfDetectTrapsEnchantment")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfUnlock = new SpellBook(9122, "Item.SpellBookOfUnlock", SpellTemplate.Id.Unlock, "SpellBookOfUnlock")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfLock = new SpellBook(9123, "Item.SpellBookOfLock", SpellTemplate.Id.Lock, "SpellBookOfLock")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfCreateFood = new SpellBook(9124, "Item.SpellBookOfCreateFood", SpellTemplate.Id.CreateFood, "SpellBookOfCreateFood")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfPhantomPresence = new SpellBook(9125, "Item.SpellBookOfPhantomPresence", SpellTemplate.Id.PhantomPresence, "SpellBookOfPhantomPresence")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfCreateDoor = new SpellBook(9126, "Item.SpellBookOfCreateDoor", SpellTemplate.Id.CreateDoor, "SpellBookOfCreateDoor")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfClearPath = new SpellBook(9127, "Item.SpellBookOfClearPath", SpellTemplate.Id.ClearPath, "SpellBookOfClearPath")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfWaterShield = new SpellBook(9128, "Item.SpellBookOfWaterShield", SpellTemplate.Id.WaterShield, "SpellBookOfWaterShield")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfDivineAegis = new SpellBook(9129, "Item.SpellBookOfDivineAegis", SpellTemplate.Id.DivineAegis, "SpellBookOfDivineAegis")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfNatureRegeneration = new SpellBook(9130, "Item.SpellBookOfNatureRegeneration", SpellTemplate.Id.NatureRegeneration, "SpellBookOfNatureRegeneration")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfWindShield = new SpellBook(9131, "Item.SpellBookOfWindShield", SpellTemplate.Id.WindShield, "SpellBookOfWindShield")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item SpellBookOfBarkSkin = new SpellBook(9132, "Item.SpellBookOfBarkSkin", SpellTemplate.Id.BarkSkin, "SpellBookOfBarkSkin")
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+
+	public static readonly Item PickAxe = new PickAxe(1001, "Item.PickAxe", "PickAxe")
+		.SetWeight(5f)
+		.SetBaseGoldValue(100)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100)
+		.Register();
+
+	/// <summary>
+	/// Unique artefact: the book of the ancient knowledge ability, offered at the arcane altar.
+	/// </summary>
+	public static readonly Item AncientSpellBookOfLearning = new AncientSpellBookOfLearning(1002, "Item.AncientSpellBookOfLearning", "AncientSpellBookOfLearning", 10, 0.1f)
+		.SetActivable(ItemTalentsRepository.AncientKnowledge)
+		.SetAsArtefact()
+		.SetAncientAltar(new AncientAltarOfPower.AltarType[] { AncientAltarOfPower.AltarType.AncientAltarOfTheArcane })
+		.SetWeight(2f)
+		.SetBaseGoldValue(15000)
+		.SetItemGenerationDistribution(0, int.MaxValue, 100, true)
 		.Register();
 
 	#endregion
