@@ -189,6 +189,7 @@ public static class Host
                 if (words.Length > 1)
                 {
                     for (int i = Number(words, 1); i > 0; i--) Frame();
+                    Prefabs.WireInstances();
                     Watcher.Report();
                     return true;
                 }
