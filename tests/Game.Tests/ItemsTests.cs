@@ -193,11 +193,13 @@ public class ItemsTests
 
     /// <summary>
     /// The Main campaign's first level as a town holds them, made in the level editor in an Assets folder of its own:
-    /// beside the player's start (6,3) a town merchant at 5,4 and an Ancient Altar of the Warrior at 7,3.
+    /// beside the player's start (6,3) a town merchant at 5,4 and the Ancient Altars of the Warrior at 7,3, of the Arcane
+    /// at 5,3 and of the Nimble at 6,2.
     /// </summary>
     static readonly Lazy<string> TownAssets = new Lazy<string>(() => ToolsTests.EditedHome("SMALL_TOWN",
         "click Monster\ndropdown Entity type: NPC\ndropdown Entity tier: Elite\ndropdown Entity: ArensalArensalMerchant\ntype Level: 5\nclicktile 5 4",
-        "click Interactable\ndropdown Interactable type: AncientAltarOfTheWarrior\nclicktile 7 3"));
+        "click Interactable\ndropdown Interactable type: AncientAltarOfTheWarrior\nclicktile 7 3",
+        "dropdown Interactable type: AncientAltarOfTheArcane\nclicktile 5 3\ndropdown Interactable type: AncientAltarOfTheNimble\nclicktile 6 2"));
 
     /// <summary>A new Dawn of Shadows game (with the debug console) on that level, its story card and tutorial closed.</summary>
     static HostSession TownGame()
@@ -220,11 +222,11 @@ public class ItemsTests
         Assert.Contains("[UIAltarOfPowerPopUp]\n  Ancient Altar of the Warrior", game.Send("MoveRight").Replace("\r", ""));
         Assert.Contains("Three runes are needed.", game.Send("click Offer runes"));
         game.Send("click Close\nPickItem");
-        game.Send("MoveRight\nclick Offer runes\nwait 90");
+        string[] offered = Offered(game.Send("MoveRight\nclick Offer runes\nwait 90"));
         Assert.Contains("state InDecisionPopup", game.Status);
-        game.Send("click Forge\nwait 90");
+        game.Send("click " + offered[2] + "\nclick Forge\nwait 90");
         string legendary = Regex.Match(game.Sight, @"AncientAltarOfPower 7,3; ([^;]+) 7,3").Groups[1].Value;
-        Assert.NotEqual("", legendary);
+        Assert.Equal(offered[2], legendary);
         Assert.DoesNotContain("Ancient rune of power", game.Send("ViewInventory\nViewInventory"));
 
         game.Send("MoveRight");
@@ -234,6 +236,22 @@ public class ItemsTests
         Assert.Contains("state InGame", game.Status);
         Assert.Contains("Ancient rune of power 7,3", game.Sight);
         Assert.DoesNotContain(legendary, game.Send("ViewInventory"));
+
+        // The altars of the other kinds offer three of their own.
+        game.Send("Cancel");
+        foreach (string altar in new[] { "MoveLeft", "MoveDown" })
+        {
+            Offered(game.Send(Create("Item.AncientRuneOfPower", 3) + "\nPickItem\nPickItem\nPickItem\n" + altar + "\nclick Offer runes\nwait 90"));
+            game.Send("click Close");
+        }
+    }
+
+    /// <summary>The legendaries an altar offers for the runes: their names, listed before the first one's details.</summary>
+    static string[] Offered(string printed)
+    {
+        string[] shown = printed.Replace("\r", "").Split("> wait 90\n")[1].Split('\n').Select(l => l.Trim()).ToArray();
+        Assert.True(Array.IndexOf(shown, shown[0], 1) == 3, printed);
+        return shown[..3];
     }
 
     /// <summary>The figure of a window's text on the line after the label, e.g. "Your gold:".</summary>
@@ -279,6 +297,8 @@ public class ItemsTests
         Match renewed = Regex.Match(game.Send("click Re new stock if possible").Replace("\r", ""), @"^> [^\n]*\n  (\d+)\n(?:.*\n)*  (\d+)\n$");
         Assert.Equal(gold - restock, int.Parse(renewed.Groups[1].Value));
         Assert.True(int.Parse(renewed.Groups[2].Value) > restock);
+        // Each stock drew its items from every item type the game generates.
+        Assert.False(game.Logged("No items for type"));
     }
 }
 

@@ -93,7 +93,7 @@ public class SpellsTests
             warrior.Send("click " + wand);
             Assert.Contains("no Selectable named 'Learn'", warrior.Send("click Learn"));
         }
-        using var game = new HostSession();
+        using var game = new HostSession(null, "--editor");
         game.Send("click Challenge Dungeon\nclick Easy");
         game.Send("click Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Tester\nclick Confirm");
         string item = Regex.Match(game.Send("ViewInventory"), @"  (Wand of [^\n]*)").Groups[1].Value;
@@ -108,9 +108,18 @@ public class SpellsTests
         if (tried.Contains("Detect Traps Enchantment I learned!"))
         {
             Assert.Contains("2 Detect Traps Enchantment I", game.Send("bar"));
-            Assert.Contains("Detect Traps Enchantment I", game.Send("ViewSpellsInfo"));
+            Assert.Contains("Detect Traps Enchantment I", game.Send("ViewSpellsInfo\nCancel"));
         }
         else Assert.Contains("~ ", tried);
+
+        // A spell book teaches its spell the same way, without the penalty.
+        game.Send("Console\ntype Command create Item.SpellBookOfFrostBolt\nConsole\nPickItem\nViewInventory\nclick Spell book of Frost Bolt");
+        Assert.Matches(@"Learn Frost Bolt I from Spell book of Frost Bolt\.\n.*Learning penalty: none\.", game.Send("click Learn"));
+        if (game.Send("click Confirm").Contains("Frost Bolt I learned!"))
+        {
+            Assert.Contains(" Frost Bolt I", game.Send("bar"));
+            Assert.Contains("Frost Bolt I", game.Send("ViewSpellsInfo"));
+        }
     }
 
     [Fact]
