@@ -115,20 +115,20 @@ public class TutorialManager : MonoBehaviour
     public static void CleanPlayed()
     {
         SetTutorialEnabled(true);
-        // The null check covers calls made before any Awake has created the static collections; in
-        // that case only the enabled flag is reset.
+        // The static collections exist only once an Awake has run (not in the main menu right after
+        // the start); the saved step keys are deleted either way.
         if (stepsPlayed != null)
         {
             stepsPlayed.Clear();
             substepsByStepId.Clear();
             SetUpSubSteps();
-            for (int i = 0; i < stepIdsCache.Length; ++i)
+        }
+        for (int i = 0; i < stepIdsCache.Length; ++i)
+        {
+            string key = I18N_STEP_PREFIX + (int)stepIdsCache[i];
+            if (PlayerPrefs.HasKey(key))
             {
-                string key = I18N_STEP_PREFIX + (int)stepIdsCache[i];
-                if (PlayerPrefs.HasKey(key))
-                {
-                    PlayerPrefs.DeleteKey(key);
-                }
+                PlayerPrefs.DeleteKey(key);
             }
         }
     }

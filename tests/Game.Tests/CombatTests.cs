@@ -41,7 +41,7 @@ public class CombatTests
     }
 
     /// <summary>The move action that steps from one tile onto a neighbouring one (up is y + 1).</summary>
-    static string Step((int x, int y) from, (int x, int y) to) =>
+    internal static string Step((int x, int y) from, (int x, int y) to) =>
         "Move" + (to.y > from.y ? "Up" : to.y < from.y ? "Down" : "") + (to.x > from.x ? "Right" : to.x < from.x ? "Left" : "");
 
     static int Distance((int x, int y) a, (int x, int y) b) => System.Math.Max(System.Math.Abs(a.x - b.x), System.Math.Abs(a.y - b.y));

@@ -97,6 +97,11 @@ public class ProgressTests
         // Closing the welcome lets the next step show: the starting gear lies in view.
         Assert.Contains("[Tutorial]\n  There is an item here.", game.Send("click Close"));
         game.Send("click Close");
+        // The sword beside the player, picked up: the inventory asks to equip it, and once equipped to attack with it.
+        game.Send(CombatTests.Step(game.Tile, game.Seen("Steel short sword")[0]) + "\nPickItem\nclick Close");
+        Assert.Contains("[Tutorial]\n  Equip Steel short sword!", game.Send("ViewInventory"));
+        Assert.Contains("[Tutorial]\n  Now attack with Steel short sword!", game.Send("click Close\ndoubleclick Steel short sword"));
+        game.Send("click Close\nCancel");
 
         // The same run again: neither the card nor a step seen.
         string again = game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
@@ -112,10 +117,13 @@ public class ProgressTests
         Assert.DoesNotContain("Welcome!", replaced);
         Assert.DoesNotContain("There is an item here.", replaced);
 
-        // Restarted from the settings they show again, until turned off in a step's window.
-        game.Send("Cancel\nclick Exit to Main Menu\nclick Settings\nclick Restart Tutorial\nclick Done\nclick Prelude\nclick Confirm");
-        Assert.Contains("[Tutorial]\n  Welcome!", game.Send("click Replace"));
-        Assert.DoesNotContain("[Tutorial]", game.Send("Confirm\ntoggle Disable Tutorial on\nclick Close"));
+        // Restarted from the settings of the main menu, in a new start of the program, they show again, until turned
+        // off in a step's window.
+        Assert.True(game.Finish("Cancel\nclick Exit Game", out _));
+        using var restarted = new HostSession(game.DataFolder);
+        restarted.Send("click Settings\nclick Restart Tutorial\nclick Done\nclick Prelude\nclick Confirm");
+        Assert.Contains("[Tutorial]\n  Welcome!", restarted.Send("click Replace"));
+        Assert.DoesNotContain("[Tutorial]", restarted.Send("Confirm\ntoggle Disable Tutorial on\nclick Close"));
     }
 
     [Fact]
