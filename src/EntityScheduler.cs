@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The turn order. Each Tick plays the turn of the next entity in round robin: AfterActionTick
-/// recovers its energy, and it acts while its energy is above 0, each action's cost being taken
-/// off. Dead and destroyed entities are dropped when their turn comes. The player's turn waits for
-/// input: Tick returns false until the player acts, and also right after, so what the action
-/// changed (a level left behind, an animation) settles before the others act.
+/// The turn order. Each Tick plays the turn of the next entity in round robin: it acts while its
+/// energy is above 0, each action's cost being taken off, and then AfterActionTick recovers its
+/// energy, so what the others do till its next turn (the hit points they take) is still there when
+/// it acts again. Dead and destroyed entities are dropped when their turn comes. The player's turn
+/// waits for input: Tick returns false until the player acts, and also right after, so what the
+/// action changed (a level left behind, an animation) settles before the others act.
 /// </summary>
 public class EntityScheduler
 {
@@ -17,7 +18,6 @@ public class EntityScheduler
 
     private List<Entity> entities = new List<Entity>();
     private int current;
-    private bool currentTicked;
     private Dictionary<int, int> locksByEntityId = new Dictionary<int, int>();
     private bool playerResting;
     private bool playerTurnCounting;
@@ -47,15 +47,9 @@ public class EntityScheduler
         if (e == null || e.IsDead())
         {
             entities.RemoveAt(current);
-            currentTicked = false;
             return true;
         }
         bool isPlayer = e is Player;
-        if (!currentTicked)
-        {
-            currentTicked = true;
-            e.AfterActionTick();
-        }
         while (e.energy > 0 && !e.IsDead())
         {
             if (IsLocked())
@@ -99,8 +93,11 @@ public class EntityScheduler
                 return false;
             }
         }
+        if (!e.IsDead())
+        {
+            e.AfterActionTick();
+        }
         current++;
-        currentTicked = false;
         return true;
     }
 

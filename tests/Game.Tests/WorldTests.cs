@@ -30,9 +30,9 @@ public class WorldTests
         return folder;
     }
 
-    internal static HostSession NewMainGame()
+    internal static HostSession NewMainGame(string assetsFolder = null)
     {
-        var game = new HostSession(null, "--assets", assets.Value);
+        var game = new HostSession(null, "--assets", assetsFolder ?? assets.Value);
         game.Send("click Dawn of Shadows\nclick Male\nclick Easy\nclick Confirm\nclick Troll\nclick Confirm\nclick Warrior\ntype Name Tester\nclick Confirm\nConfirm");
         Assert.Contains("at home", game.Status);
         return game;
@@ -96,6 +96,17 @@ public class WorldTests
         string healed = Clock(game);
         Assert.Contains("No more rest needed", game.Send("Rest"));
         Assert.Equal(healed, Clock(game));
+
+        // An archer shooting from out of sight (home made in the level editor, with an exit for auto-explore to know)
+        // ends a rest and an auto-explore at its first hit: that one, and the shot at the step already under way.
+        using var shot = NewMainGame(ToolsTests.EditedHome("GRASSLANDS",
+            "click Monster\ndropdown Entity tier: Common\ndropdown Entity: SkeletonArcher\nclicktile 1 1",
+            "click Level Change\ndropdown Source Level: home\ndropdown Target Level: HOME_WOODS_1\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 1 8"));
+        Assert.DoesNotContain("Skeleton", shot.Sight);
+        Assert.InRange(Regex.Matches(shot.Send("Rest\nwait 300"), "Skeleton Archer (critically )?hit").Count, 1, 2);
+        // Onto the starting gear first, where auto-explore would stop anyway.
+        shot.Send("MoveUp\nMoveUp\nMoveUp\nMoveRight");
+        Assert.InRange(Regex.Matches(shot.Send("AutoExplore"), "Skeleton Archer (critically )?hit").Count, 0, 2);
     }
 
     [Fact]
