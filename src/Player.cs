@@ -1474,9 +1474,7 @@ public class Player : Entity, IJsonSerializable<JsonEntity> {
             landingTile = GameManager.instance.GetCurrentLevel().tiles[jsonp.x][jsonp.y];
         }catch(IndexOutOfRangeException exc) {
             int maxDim = GameManager.instance.GetCurrentLevel().tiles.Length;
-            // Both dimensions are taken from the outer array length, so the fallback centre
-            // assumes a square level.
-            int maxDim2 = GameManager.instance.GetCurrentLevel().tiles.Length;
+            int maxDim2 = GameManager.instance.GetCurrentLevel().tiles[0].Length;
             Debug.LogError("Player (" + jsonp.x + "," + jsonp.y + ") was instantiated outside of level bounds[ "+maxDim+", " + maxDim2 +"]. Putting in the middle.\nStack:\n\n "+exc);
             landingTile = GameManager.instance.GetCurrentLevel().tiles[maxDim/2][maxDim2/2];
             jsonp.x = maxDim / 2;

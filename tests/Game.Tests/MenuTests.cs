@@ -1,5 +1,6 @@
 using System.IO;
 using System.IO.Compression;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The main menu, a new game of each campaign, continue and the load list, from the start.</summary>
@@ -12,6 +13,13 @@ public class MenuTests
     {
         using var zip = new GZipStream(File.OpenRead(file), CompressionMode.Decompress);
         return new StreamReader(zip).ReadToEnd();
+    }
+
+    static void Write(string file, string json)
+    {
+        using var zip = new GZipStream(File.Create(file), CompressionLevel.Optimal);
+        using var writer = new StreamWriter(zip);
+        writer.Write(json);
     }
 
     [Fact]
@@ -120,6 +128,13 @@ public class MenuTests
             game.Send("click Restore backup\nclick Restore\nclick Uno\nclick Load");
             Assert.Contains("at CHALLENGE_DUNGEON_START", game.Status);
             Assert.Equal(left, game.Tile);
+            // A saved position outside the level: the player lands in the level's middle.
+            string character = Path.Combine(SaveFolder(game, "ChallengeDungeon", "Uno"), "compressed", "character.rec");
+            game.Send("Cancel\nclick Exit to Main Menu");
+            Write(character, new Regex("\"x\":\\d+").Replace(Read(character), "\"x\":200", 1));
+            game.Send("click Continue");
+            Match size = Regex.Match(game.Status, @"\((\d+)x(\d+),");
+            Assert.Equal((int.Parse(size.Groups[1].Value) / 2, int.Parse(size.Groups[2].Value) / 2), game.Tile);
             game.Send("Cancel\nclick Exit to Main Menu\nclick Load Game\nclick Dos\nclick Delete\nclick Uno\nclick Delete");
             Assert.False(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Dos")));
             Assert.False(Directory.Exists(SaveFolder(game, "ChallengeDungeon", "Uno")));
