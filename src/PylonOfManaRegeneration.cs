@@ -31,9 +31,7 @@ public class PylonOfManaRegeneration : PylonRay {
   }
 
   protected override void AddTemporalEffect(Entity actor, Entity target) {
-    // The percentage is taken of the target's max hit points, not its max mana. The result rounds
-    // up.
-    int manaToRecover = Mathf.CeilToInt(baseManaRecoveredPerLevel * actor.level + percentageOfMaxManaRecovered * target.maxHitPoints);
+    int manaToRecover = Mathf.CeilToInt(baseManaRecoveredPerLevel * actor.level + percentageOfMaxManaRecovered * target.maxMana);
     ChangeManaOverTimeEffect pylonOfManaRegeneration = new ChangeManaOverTimeEffect(StatusEffect.Id.PylonManaRegeneration, manaToRecover, 2, 1, modId);
     target.AddTemporalModifier(pylonOfManaRegeneration);
   }

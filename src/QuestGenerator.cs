@@ -77,8 +77,8 @@ public class QuestGenerator
         }
         else
         {
-            // The maximum is exclusive, so with 1 and 2 exactly one reward is drawn.
-            int numRewardsToAdd = Random.Range(minNumRewards, maxNumRewards);
+            // The maximum is included, as for the distance above: with 1 and 2, one or two rewards.
+            int numRewardsToAdd = Random.Range(minNumRewards, maxNumRewards + 1);
             while (numRewardsToAdd-- > 0)
             {
                 BaseQuestReward reward = QuestRewardsRepository.GetRandomReward(BaseQuest.QuestType.ExploreTile);

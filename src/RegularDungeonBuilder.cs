@@ -25,7 +25,7 @@ public class RegularDungeonBuilder : BaseDungeonBuilder {
     /// </summary>
     public static void BuildNewRegularDungeon(Level cl, LevelMetaInfo metaLevelInfo, RegularDungeonType dungeonInfo) {
         maxRoomWidth = dungeonInfo.maxRoomWidth;
-        maxRoomHeight = dungeonInfo.maxRoomWidth;
+        maxRoomHeight = dungeonInfo.maxRoomHeight;
         recursiveRoomGenerationDepth = dungeonInfo.recursiveRoomGenerationDepth;
         chanceNoSplit = dungeonInfo.chanceNoSplit;
         minNumInitialSplits = dungeonInfo.minNumInitialSplits;
@@ -105,9 +105,9 @@ public class RegularDungeonBuilder : BaseDungeonBuilder {
         }
 
         bool xBig = width > maxRoomWidth,
-            yBig = height > maxRoomWidth;
-        // A leaf room is placed when the steps run out or either side already fits the max room
-        // width.
+            yBig = height > maxRoomHeight;
+        // A leaf room is placed when the steps run out or either side already fits its max room
+        // size.
         if (stepsLeft == 1 || !xBig || !yBig) {
             // Width - 2 keeps at least one tile of margin on each side; below 3 no room is made.
             int maxX = Math.Min(width - 2, (int)(maxRoomWidth)),
