@@ -15,8 +15,8 @@ public class PlayerBodyRenderer : BaseBodyRenderer
     public SpriteRenderer alternativeRenderer;
 
     /// <summary>
-    /// With inmidiate false the switch effect plays and the sprite changes one second later.
-    /// Scheduling is unlocked again right after the coroutine starts, not when it finishes.
+    /// With inmidiate false the switch effect plays and the sprite changes one second later;
+    /// scheduling stays locked until the coroutine finishes.
     /// </summary>
     public void SwitchRenderer(Sprite newBody, BaseSpecialEffect.Id fxOnSwitch, bool inmidiate)
     {
@@ -30,7 +30,6 @@ public class PlayerBodyRenderer : BaseBodyRenderer
 
             GameManager.instance.fxManager.CreateFXAndAttach(fxOnSwitch, owner.gameObject, null, facingRight);
             StartCoroutine(SwitchRendererCoroutine(newBody));
-            GameManager.instance.entityScheduler.UnlockShedulling(owner.GetUniqueId());
         }
     }
 
@@ -39,6 +38,7 @@ public class PlayerBodyRenderer : BaseBodyRenderer
         yield return new WaitForSeconds(1f);
         SwitchRendererInmidiate(newBody);
         yield return new WaitForSeconds(.5f);
+        GameManager.instance.entityScheduler.UnlockShedulling(owner.GetUniqueId());
     }
 
     /// <summary>

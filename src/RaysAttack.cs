@@ -97,7 +97,7 @@ public class RaysAttack : ActiveTalent
                 }
 
 
-                bool dodged = Formulas.GetDodgeSuccessfullAndInform(actor, target);
+                bool dodged = Formulas.GetDodgeSuccessfullAndInform(target, actor);
                 if (!dodged)
                 {
                     // Example: base 1 plus d2 gives 2 or 3, then a critical doubles it to 4 or 6.

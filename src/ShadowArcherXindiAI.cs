@@ -267,11 +267,11 @@ public class ShadowArcherXindiAI : AIStartegy {
                     Tile defMove = null;
                     int defaultMoveTargetDist = -1;
                     HashSet<Tile> possibleTargetPlaces = Tile.GetAround(npc.tile, 1);
-                    // Same scoring as the sage: each candidate gets the same distance, so the
-                    // first adjacent tile with a shot is taken.
+                    // Among the adjacent tiles with a shot, the one farthest from the target by
+                    // path is taken.
                     foreach (Tile possibleTarget in possibleTargetPlaces) {
                         if (possibleTarget != targetEntity.tile && possibleTarget.EntityCanWalkTo()) {
-                            List<Tile> pathToTarget = AStarPathfinding.GetPathTo(npc.tile, targetEntity.tile, 
+                            List<Tile> pathToTarget = AStarPathfinding.GetPathTo(targetEntity.tile, possibleTarget, 
                                 Mathf.RoundToInt(npc.LoS) + 5, npc.ConsiderFriend);
                             int distFromTargetToAvailableRangeAttackTile = pathToTarget.Count;
                             if (npc.RangedAttackPossible(possibleTarget,

@@ -41,13 +41,7 @@ public class ShadowFormingManager : MonoBehaviour, ICallOnGameTick {
 			CheckStructure();
 
 			long minutesPassed = GameManager.instance.totalMinutesPassed;
-			float adjustment = 1;
-
-			if (GameManager.instance.soulEssenceManager.IsActive(SoulEnhancement.Id.EthistosIsStrongI)) {
-				adjustment = ((EthistosIsStrong) SoulEnhancement.GetById(SoulEnhancement.Id.EthistosIsStrongI)).shadowPropagationModifier;
-			} else if (GameManager.instance.soulEssenceManager.IsActive(SoulEnhancement.Id.EthistosIsStrongII)) {
-				adjustment = ((EthistosIsStrong) SoulEnhancement.GetById(SoulEnhancement.Id.EthistosIsStrongII)).shadowPropagationModifier;
-			}
+			float adjustment = GetShadowPropagationAdjustment();
 
 			// The target is recomputed from total minutes each tick rather than added to, so fewer
 			// lieutenants alive lowers the target. Tiles already shadowed stay shadowed because
@@ -181,13 +175,24 @@ public class ShadowFormingManager : MonoBehaviour, ICallOnGameTick {
 		return this.shadowedTilesIndex;
 	}
 
+	/// <summary>
+	/// Only the higher EthistosIsStrong tier applies; without either the shadow spreads at full pace.
+	/// </summary>
+	private float GetShadowPropagationAdjustment()
+	{
+		if (GameManager.instance.soulEssenceManager.IsActive(SoulEnhancement.Id.EthistosIsStrongII)) {
+			return ((EthistosIsStrong) SoulEnhancement.GetById(SoulEnhancement.Id.EthistosIsStrongII)).shadowPropagationModifier;
+		} else if (GameManager.instance.soulEssenceManager.IsActive(SoulEnhancement.Id.EthistosIsStrongI)) {
+			return ((EthistosIsStrong) SoulEnhancement.GetById(SoulEnhancement.Id.EthistosIsStrongI)).shadowPropagationModifier;
+		}
+		return 1;
+	}
+
 	public float GetWorldInShadowsPercentage()
 	{
 		long minutesPassed = GameManager.instance.totalMinutesPassed;
 
-		// Unlike CallOnTick, this leaves out the perk adjustment, so the ratio can differ from the
-		// tiles actually shadowed.
-		int amountOfTilesToConvert = Mathf.FloorToInt(minutesPassed * shadowFormingPerMinute * (0.5f + shadowLiutenantsAlive * 0.1f));
+		int amountOfTilesToConvert = Mathf.FloorToInt(minutesPassed * GetShadowPropagationAdjustment() * shadowFormingPerMinute * (0.5f + shadowLiutenantsAlive * 0.1f));
 
 		// With no tile list the divisor is infinity, so the result is 0 and the ending cannot
 		// trigger.
