@@ -294,11 +294,10 @@ public abstract class SpellTemplate
     {
         if (actor != null && !fromItem)
         {
-            // The +1 is added before truncation, so any cast with a non-negative tearing amount
-            // deals at least 1 arcane damage, even at zero tearing. E.g. 100 max HP at 0.05 gives
-            // (int)(5 + 1) = 6.
+            // The +1 is added before truncation, so any tearing deals at least 1 arcane damage, and
+            // a spell without tearing deals none. E.g. 100 max HP at 0.05 gives (int)(5 + 1) = 6.
             int amount = (int)(actor.maxHitPoints * tearingAmount + 1);
-            if (amount > 0)
+            if (tearingAmount > 0)
             {
                 GameManager.instance.fxManager.CreateFXAndAttach(BaseSpecialEffect.Id.ARCANE_EXPLOTION, actor.gameObject);
                 actor.ReduceHitPoints(null, DamageType.Arcane, amount, 0, false, true, true, WeaponType.DamageType.NOT_PHYSICAL);

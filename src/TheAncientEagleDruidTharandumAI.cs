@@ -146,9 +146,8 @@ public class TheAncientEagleDruidTharandumAI : AIStartegy {
 			npc.path = path;
 			npc.FaceToward(target.tile);
 
-			// Integer division if mana fields are ints: the ratio is then 0 only when mana is
-			// below max, so tolerance shrinks on every turn mana is not full.
-			if (npc.mana / npc.maxMana < 0.15f) {
+			// Under 15% of max mana the humanoid form's tolerance shrinks each turn.
+			if ((float)npc.mana / npc.maxMana < 0.15f) {
 				currentHumanoidFormTolerance--;
 			}
 			///TALENTS

@@ -2726,12 +2726,9 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
     }
 
     /// <summary>
-    /// This applies Nature damage and then an armour-reduction effect. The effect is built from
-    /// armorReduction before any critical doubling.
+    /// This applies Nature damage and then an armour-reduction effect; a critical hit doubles the reduction.
     /// </summary>
     public void ApplyAcid(Entity actor, int armorReduction, int damage, bool wasCritical, int ttl, int maxStacks) {
-        var reductionEffect = new ArmorChangeAdditiveEffect(StatusEffect.Id.ArmorReduced, -armorReduction, ttl, maxStacks, ModifierId.AcidArmorReduction);
-
         if (HasEntity()) {
             GameManager.instance.fxManager.CreateFXAndAttach(BaseSpecialEffect.Id.ACID_IMPACT, gameObject);
 
@@ -2742,6 +2739,7 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
                 // Double armor reduction
                 armorReduction *= 2;
             }
+            var reductionEffect = new ArmorChangeAdditiveEffect(StatusEffect.Id.ArmorReduced, -armorReduction, ttl, maxStacks, ModifierId.AcidArmorReduction);
 
             if (!hasDied) {
                 entity.AddTemporalModifier(reductionEffect);

@@ -98,25 +98,24 @@ public class TossEntitity : ActiveTalent
     {
         GameManager.instance.entityScheduler.LockShedulling(actor.GetUniqueId());
 
-        // Both the movement and the damage happen only inside this check; when the animation is
-        // not shown, the target is neither moved nor damaged.
-        if (GraphicsManager.ShouldDisplayAnimationAndWait(target.tile, tossFinalLocation))
+        // Only the FX and the wait hang on the animation being shown; the target is moved and
+        // damaged either way.
+        bool animated = GraphicsManager.ShouldDisplayAnimationAndWait(target.tile, tossFinalLocation);
+        if (animated && this.tossFX != BaseSpecialEffect.Id.NONE)
         {
-            // launch the custom fx
-            if (this.tossFX != BaseSpecialEffect.Id.NONE)
-            {
-                GameManager.instance.fxManager.CreateFXAndAttach(this.tossFX, target.gameObject);
-            }
-
-            target.ChangePositionTo(tossFinalLocation, ignoreObstacles: false,
-                GraphicsManager.ShouldDisplayAnimationAndWait(target.tile, tossFinalLocation) ? 0.5f : 0f);
-
-            yield return new WaitForSeconds(0.5f);
-
-            target.ReduceHitPoints(actor, DamageType.Physical,
-                Mathf.RoundToInt(target.GetCurrentWeight() * this.percentageOfWeightDamage * Tile.StdDistance(actor.tile, tossFinalLocation)),
-                0, false, WeaponType.DamageType.NOT_PHYSICAL);
+            GameManager.instance.fxManager.CreateFXAndAttach(this.tossFX, target.gameObject);
         }
+
+        target.ChangePositionTo(tossFinalLocation, ignoreObstacles: false, animated ? 0.5f : 0f);
+
+        if (animated)
+        {
+            yield return new WaitForSeconds(0.5f);
+        }
+
+        target.ReduceHitPoints(actor, DamageType.Physical,
+            Mathf.RoundToInt(target.GetCurrentWeight() * this.percentageOfWeightDamage * Tile.StdDistance(actor.tile, tossFinalLocation)),
+            0, false, WeaponType.DamageType.NOT_PHYSICAL);
 
         target.UpdateLoS();
 
