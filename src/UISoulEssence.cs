@@ -309,8 +309,7 @@ public class UISoulEssence : MonoBehaviour {
             newObject.transform.localScale = new Vector3(1f, 1f, 1f);
         }
 
-        // Acquired rows come after the buyable ones. The toggle label is set per row, so after the
-        // loop it reflects the last acquired enhancement until Select sets it again.
+        // Acquired rows come after the buyable ones.
         list = soulPointsManager.GetEnhancementsAcquired();
         foreach(SoulEnhancement se in list) {
             GameObject newObject = Instantiate(uiSoulEnhancementPrefab);
@@ -319,10 +318,8 @@ public class UISoulEssence : MonoBehaviour {
             uis.SetAcquired(true);
             if(soulPointsManager.IsActive(se.id)) {
                 uis.SetActive();
-                toggleActivateBtn.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue(I18N_DE_ACTIVATE);
             } else {
                 uis.SetNotActive();
-                toggleActivateBtn.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue(I18N_ACTIVATE);
             }
             uiSoulEnhancements.Add(uis);
             newObject.transform.SetParent(container.transform);

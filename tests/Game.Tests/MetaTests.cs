@@ -67,8 +67,9 @@ public class SoulEssenceTests
     [Fact]
     public void SoulEssenceBuysWhatItAffordsRefundsARemovalAndTheEnhancementWorksInTheNextRun()
     {
-        using var game = new HostSession(HostSession.NewDataFolder(("custom.data.soulPoints", 1000), ("soul.points.migration.done", 1)));
-        Assert.Contains("Soul essence: 1000 x", game.Send("wait\nclick Soul Essence"));
+        using var game = new HostSession(HostSession.NewDataFolder(("custom.data.soulPoints", 1400), ("soul.points.migration.done", 1)));
+        Assert.Contains("Soul essence: 1400 x", game.Send("wait\nclick Soul Essence"));
+        game.Send("click Ferry discounts I\nclick Acquire");
         // Exactly enough essence buys it.
         Assert.Contains("Not acquired", game.Send("click Builder of fate I"));
         string bought = game.Send("click Acquire");
@@ -82,7 +83,8 @@ public class SoulEssenceTests
         Assert.Contains("You get back 800 soul essence", game.Send("click Remove"));
         Assert.Contains("Soul essence: 800 x", game.Send("click Confirm"));
         game.Send("click Rich start I\nclick Acquire");
-        Assert.Contains("Not active", game.Send("click Rich start I\nclick Deactivate"));
+        // The toggle follows the chosen enhancement, not the last acquired row (Ferry discounts, still active).
+        Assert.Matches(@"\n  Activate\n[\s\S]*Not active", game.Send("click Rich start I\nclick Deactivate"));
         Assert.Contains("Active", game.Send("click Rich start I\nclick Activate"));
         game.Send("click Back");
         game.NewGame();
