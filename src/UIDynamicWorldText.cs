@@ -146,12 +146,12 @@ public class UIDynamicWorldText : MonoBehaviour
         this.text.color = newColor;
         this.text.fontSize = this.baseTextSize + incTextSize;
 
-        // speedMod multiplies into the stored acceleration and divides timeBeforeFade. A pooled
-        // instance keeps these changes from earlier SetUp calls because neither is reset here.
-        this.regularTextAceleration *= speedMod;
+        // speedMod scales the base acceleration and divides the base fade times, so a pooled
+        // instance does not carry over the values of its earlier uses.
+        this.regularTextAceleration = 0.08f * speedMod;
         fadeTime = 2f;
         fadeTime /= speedMod;
-        timeBeforeFade /= speedMod;
+        timeBeforeFade = 1f / speedMod;
 
         // The text scales with the camera's orthographic size so it stays readable when zoomed.
         this.transform.localScale = this.baseScale + (this.scaleIncrementPerOrthogonalSizeIncrease * GameManager.instance.graphicsManager.GetOrthogonalScale());
