@@ -173,10 +173,7 @@ public class UIItemHolder : UIDragAndCopyHandler, System.IComparable<UIItemHolde
         while (currentdisapearTime > 0.0f)
         {
             currentdisapearTime -= Time.deltaTime;
-            // Alpha is divided by appearTime, so with 0.5 and 0.07 it starts near 7 and only falls
-            // below 1 after about 0.43 seconds, leaving the label fully visible for most of the
-            // fade.
-            addFX.color = new Color(addFX.color.r, addFX.color.g, addFX.color.b, (currentdisapearTime / appearTime));
+            addFX.color = new Color(addFX.color.r, addFX.color.g, addFX.color.b, (currentdisapearTime / disapearTime));
             yield return new WaitForSeconds(0.02f);
         }
         addFX.color = new Color(addFX.color.r, addFX.color.g, addFX.color.b, 0.0f);
