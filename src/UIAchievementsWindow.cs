@@ -23,15 +23,14 @@ public class UIAchievementsWindow : MonoBehaviour
         {
             GameManager.instance.stateInputHandler.SetCurrentGameStateAndIgnoreNewStateFromAction(GameState.Achievements);
         }
+        // Runs before the list is built, so achievements pulled from Steam here show at once.
+        achievementManager.CheckSteamAchievements();
+
         // Old entries are destroyed at the end of the frame, so they are gone once the new list
         // appears.
         ClearContainer();
 
         PopulateContainer();
-
-        // Runs after the list is built, so achievements pulled from Steam here only show the next
-        // time the window opens.
-        achievementManager.CheckSteamAchievements();
     }
 
     public void Close()
