@@ -40,10 +40,10 @@ public class RoomFeatureGenerator : MonoBehaviour {
     /// <summary>
     /// Returns false when the room is left unchanged, so the caller can treat it as ordinary. Rooms
     /// whose middle is within 5 tiles (eight-way) of the player are never converted, so a door is
-    /// never sealed around the player's position.
+    /// never sealed around the player's position; the level editor has no player.
     /// </summary>
     public bool GenerateRandomFeature(DungeonRoom room, Level cl, LevelMetaInfo levelInfo) {
-        if(Tile.EightSideDistance(GameManager.instance.player.tile, room.GetMiddleTile()) <= 5) {
+        if(!GameManager.instance.inEditorMode && Tile.EightSideDistance(GameManager.instance.player.tile, room.GetMiddleTile()) <= 5) {
             return false;
         }
 
