@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>
 /// The item catalogue: every template is built and registered once, when the class is first used.
 /// Template ids are grouped by kind; 14000 to 14999 are the attacks of creatures and traps, which
@@ -1464,197 +1466,48 @@ public static partial class ItemRepository {
 	/// <summary>
 	/// A scroll and a spell book for each spell a player can learn (SpellRepository.learnableSpells).
 	/// </summary>
-	public static readonly Item ScrollOfSummonBeast = new Scroll(9001, "Item.ScrollOfSummonBeast", SpellTemplate.Id.SummonBeast, "ScrollOfSummonBeast")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+	private static readonly SpellTemplate.Id[] learnableSpellIds = {
+		SpellTemplate.Id.SummonBeast,
+		SpellTemplate.Id.SummonLesserElementals,
+		SpellTemplate.Id.RaiseLesserUndead,
+		SpellTemplate.Id.RaiseVineWall,
+		SpellTemplate.Id.NaturesTwister,
+		SpellTemplate.Id.MagicMissiles,
+		SpellTemplate.Id.LightningShock,
+		SpellTemplate.Id.FireFlare,
+		SpellTemplate.Id.WaterSplash,
+		SpellTemplate.Id.FlamingBolt,
+		SpellTemplate.Id.FireBall,
+		SpellTemplate.Id.LightningBolt,
+		SpellTemplate.Id.ChainLightning,
+		SpellTemplate.Id.FallingBoulder,
+		SpellTemplate.Id.FrostNova,
+		SpellTemplate.Id.FrostBolt,
+		SpellTemplate.Id.ShatteringBolt,
+		SpellTemplate.Id.HolyBolt,
+		SpellTemplate.Id.DimensionalShatter,
+		SpellTemplate.Id.Teleportation,
+		SpellTemplate.Id.DetectTrapsEnchantment,
+		SpellTemplate.Id.Unlock,
+		SpellTemplate.Id.Lock,
+		SpellTemplate.Id.CreateFood,
+		SpellTemplate.Id.PhantomPresence,
+		SpellTemplate.Id.CreateDoor,
+		SpellTemplate.Id.ClearPath,
+		SpellTemplate.Id.WaterShield,
+		SpellTemplate.Id.DivineAegis,
+		SpellTemplate.Id.NatureRegeneration,
+		SpellTemplate.Id.WindShield,
+		SpellTemplate.Id.BarkSkin
+	};
 
-	public static readonly Item ScrollOfSummonLesserElementals = new Scroll(9002, "Item.ScrollOfSummonLesserElementals", SpellTemplate.Id.SummonLesserElementals, "ScrollOfSummonLesserElementals")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+	/// <summary>Scroll of the i-th spell: id 9001 + i, key Item.ScrollOf + the spell's id.</summary>
+	public static readonly Item[] Scrolls = learnableSpellIds.Select((spell, i) => new Scroll(9001 + i, "Item.ScrollOf" + spell, spell, "ScrollOf" + spell)
+		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register()).ToArray();
 
-	public static readonly Item ScrollOfRaiseLesserUndead = new Scroll(9003, "Item.ScrollOfRaiseLesserUndead", SpellTemplate.Id.RaiseLesserUndead, "ScrollOfRaiseLesserUndead")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfRaiseVineWall = new Scroll(9004, "Item.ScrollOfRaiseVineWall", SpellTemplate.Id.RaiseVineWall, "ScrollOfRaiseVineWall")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfNaturesTwister = new Scroll(9005, "Item.ScrollOfNaturesTwister", SpellTemplate.Id.NaturesTwister, "ScrollOfNaturesTwister")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfMagicMissiles = new Scroll(9006, "Item.ScrollOfMagicMissiles", SpellTemplate.Id.MagicMissiles, "ScrollOfMagicMissiles")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfLightningShock = new Scroll(9007, "Item.ScrollOfLightningShock", SpellTemplate.Id.LightningShock, "ScrollOfLightningShock")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFireFlare = new Scroll(9008, "Item.ScrollOfFireFlare", SpellTemplate.Id.FireFlare, "ScrollOfFireFlare")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfWaterSplash = new Scroll(9009, "Item.ScrollOfWaterSplash", SpellTemplate.Id.WaterSplash, "ScrollOfWaterSplash")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFlamingBolt = new Scroll(9010, "Item.ScrollOfFlamingBolt", SpellTemplate.Id.FlamingBolt, "ScrollOfFlamingBolt")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFireBall = new Scroll(9011, "Item.ScrollOfFireBall", SpellTemplate.Id.FireBall, "ScrollOfFireBall")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfLightningBolt = new Scroll(9012, "Item.ScrollOfLightningBolt", SpellTemplate.Id.LightningBolt, "ScrollOfLightningBolt")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfChainLightning = new Scroll(9013, "Item.ScrollOfChainLightning", SpellTemplate.Id.ChainLightning, "ScrollOfChainLightning")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFallingBoulder = new Scroll(9014, "Item.ScrollOfFallingBoulder", SpellTemplate.Id.FallingBoulder, "ScrollOfFallingBoulder")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFrostNova = new Scroll(9015, "Item.ScrollOfFrostNova", SpellTemplate.Id.FrostNova, "ScrollOfFrostNova")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfFrostBolt = new Scroll(9016, "Item.ScrollOfFrostBolt", SpellTemplate.Id.FrostBolt, "ScrollOfFrostBolt")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfShatteringBolt = new Scroll(9017, "Item.ScrollOfShatteringBolt", SpellTemplate.Id.ShatteringBolt, "ScrollOfShatteringBolt")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfHolyBolt = new Scroll(9018, "Item.ScrollOfHolyBolt", SpellTemplate.Id.HolyBolt, "ScrollOfHolyBolt")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfDimensionalShatter = new Scroll(9019, "Item.ScrollOfDimensionalShatter", SpellTemplate.Id.DimensionalShatter, "ScrollOfDimensionalShatter")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfTeleportation = new Scroll(9020, "Item.ScrollOfTeleportation", SpellTemplate.Id.Teleportation, "ScrollOfTeleportation")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfDetectTrapsEnchantment = new Scroll(9021, "Item.ScrollOfDetectTrapsEnchantment", SpellTemplate.Id.DetectTrapsEnchantment, "ScrollOfDetectTrapsEnchantment")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfUnlock = new Scroll(9022, "Item.ScrollOfUnlock", SpellTemplate.Id.Unlock, "ScrollOfUnlock")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfLock = new Scroll(9023, "Item.ScrollOfLock", SpellTemplate.Id.Lock, "ScrollOfLock")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfCreateFood = new Scroll(9024, "Item.ScrollOfCreateFood", SpellTemplate.Id.CreateFood, "ScrollOfCreateFood")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfPhantomPresence = new Scroll(9025, "Item.ScrollOfPhantomPresence", SpellTemplate.Id.PhantomPresence, "ScrollOfPhantomPresence")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfCreateDoor = new Scroll(9026, "Item.ScrollOfCreateDoor", SpellTemplate.Id.CreateDoor, "ScrollOfCreateDoor")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfClearPath = new Scroll(9027, "Item.ScrollOfClearPath", SpellTemplate.Id.ClearPath, "ScrollOfClearPath")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfWaterShield = new Scroll(9028, "Item.ScrollOfWaterShield", SpellTemplate.Id.WaterShield, "ScrollOfWaterShield")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfDivineAegis = new Scroll(9029, "Item.ScrollOfDivineAegis", SpellTemplate.Id.DivineAegis, "ScrollOfDivineAegis")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfNatureRegeneration = new Scroll(9030, "Item.ScrollOfNatureRegeneration", SpellTemplate.Id.NatureRegeneration, "ScrollOfNatureRegeneration")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfWindShield = new Scroll(9031, "Item.ScrollOfWindShield", SpellTemplate.Id.WindShield, "ScrollOfWindShield")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item ScrollOfBarkSkin = new Scroll(9032, "Item.ScrollOfBarkSkin", SpellTemplate.Id.BarkSkin, "ScrollOfBarkSkin")
-		.SetWeight(0.1f).SetBaseGoldValue(50).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfSummonBeast = new SpellBook(9101, "Item.SpellBookOfSummonBeast", SpellTemplate.Id.SummonBeast, "SpellBookOfSummonBeast")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfSummonLesserElementals = new SpellBook(9102, "Item.SpellBookOfSummonLesserElementals", SpellTemplate.Id.SummonLesserElementals, "SpellBookOfSummonLesserElementals")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfRaiseLesserUndead = new SpellBook(9103, "Item.SpellBookOfRaiseLesserUndead", SpellTemplate.Id.RaiseLesserUndead, "SpellBookOfRaiseLesserUndead")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfRaiseVineWall = new SpellBook(9104, "Item.SpellBookOfRaiseVineWall", SpellTemplate.Id.RaiseVineWall, "SpellBookOfRaiseVineWall")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfNaturesTwister = new SpellBook(9105, "Item.SpellBookOfNaturesTwister", SpellTemplate.Id.NaturesTwister, "SpellBookOfNaturesTwister")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfMagicMissiles = new SpellBook(9106, "Item.SpellBookOfMagicMissiles", SpellTemplate.Id.MagicMissiles, "SpellBookOfMagicMissiles")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfLightningShock = new SpellBook(9107, "Item.SpellBookOfLightningShock", SpellTemplate.Id.LightningShock, "SpellBookOfLightningShock")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFireFlare = new SpellBook(9108, "Item.SpellBookOfFireFlare", SpellTemplate.Id.FireFlare, "SpellBookOfFireFlare")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfWaterSplash = new SpellBook(9109, "Item.SpellBookOfWaterSplash", SpellTemplate.Id.WaterSplash, "SpellBookOfWaterSplash")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFlamingBolt = new SpellBook(9110, "Item.SpellBookOfFlamingBolt", SpellTemplate.Id.FlamingBolt, "SpellBookOfFlamingBolt")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFireBall = new SpellBook(9111, "Item.SpellBookOfFireBall", SpellTemplate.Id.FireBall, "SpellBookOfFireBall")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfLightningBolt = new SpellBook(9112, "Item.SpellBookOfLightningBolt", SpellTemplate.Id.LightningBolt, "SpellBookOfLightningBolt")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfChainLightning = new SpellBook(9113, "Item.SpellBookOfChainLightning", SpellTemplate.Id.ChainLightning, "SpellBookOfChainLightning")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFallingBoulder = new SpellBook(9114, "Item.SpellBookOfFallingBoulder", SpellTemplate.Id.FallingBoulder, "SpellBookOfFallingBoulder")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFrostNova = new SpellBook(9115, "Item.SpellBookOfFrostNova", SpellTemplate.Id.FrostNova, "SpellBookOfFrostNova")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfFrostBolt = new SpellBook(9116, "Item.SpellBookOfFrostBolt", SpellTemplate.Id.FrostBolt, "SpellBookOfFrostBolt")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfShatteringBolt = new SpellBook(9117, "Item.SpellBookOfShatteringBolt", SpellTemplate.Id.ShatteringBolt, "SpellBookOfShatteringBolt")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfHolyBolt = new SpellBook(9118, "Item.SpellBookOfHolyBolt", SpellTemplate.Id.HolyBolt, "SpellBookOfHolyBolt")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfDimensionalShatter = new SpellBook(9119, "Item.SpellBookOfDimensionalShatter", SpellTemplate.Id.DimensionalShatter, "SpellBookOfDimensionalShatter")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfTeleportation = new SpellBook(9120, "Item.SpellBookOfTeleportation", SpellTemplate.Id.Teleportation, "SpellBookOfTeleportation")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfDetectTrapsEnchantment = new SpellBook(9121, "Item.SpellBookOfDetectTrapsEnchantment", SpellTemplate.Id.DetectTrapsEnchantment, "SpellBookOfDetectTrapsEnchantment")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfUnlock = new SpellBook(9122, "Item.SpellBookOfUnlock", SpellTemplate.Id.Unlock, "SpellBookOfUnlock")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfLock = new SpellBook(9123, "Item.SpellBookOfLock", SpellTemplate.Id.Lock, "SpellBookOfLock")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfCreateFood = new SpellBook(9124, "Item.SpellBookOfCreateFood", SpellTemplate.Id.CreateFood, "SpellBookOfCreateFood")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfPhantomPresence = new SpellBook(9125, "Item.SpellBookOfPhantomPresence", SpellTemplate.Id.PhantomPresence, "SpellBookOfPhantomPresence")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfCreateDoor = new SpellBook(9126, "Item.SpellBookOfCreateDoor", SpellTemplate.Id.CreateDoor, "SpellBookOfCreateDoor")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfClearPath = new SpellBook(9127, "Item.SpellBookOfClearPath", SpellTemplate.Id.ClearPath, "SpellBookOfClearPath")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfWaterShield = new SpellBook(9128, "Item.SpellBookOfWaterShield", SpellTemplate.Id.WaterShield, "SpellBookOfWaterShield")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfDivineAegis = new SpellBook(9129, "Item.SpellBookOfDivineAegis", SpellTemplate.Id.DivineAegis, "SpellBookOfDivineAegis")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfNatureRegeneration = new SpellBook(9130, "Item.SpellBookOfNatureRegeneration", SpellTemplate.Id.NatureRegeneration, "SpellBookOfNatureRegeneration")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfWindShield = new SpellBook(9131, "Item.SpellBookOfWindShield", SpellTemplate.Id.WindShield, "SpellBookOfWindShield")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
-
-	public static readonly Item SpellBookOfBarkSkin = new SpellBook(9132, "Item.SpellBookOfBarkSkin", SpellTemplate.Id.BarkSkin, "SpellBookOfBarkSkin")
-		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register();
+	/// <summary>Spell book of the i-th spell: id 9101 + i, key Item.SpellBookOf + the spell's id.</summary>
+	public static readonly Item[] SpellBooks = learnableSpellIds.Select((spell, i) => new SpellBook(9101 + i, "Item.SpellBookOf" + spell, spell, "SpellBookOf" + spell)
+		.SetWeight(2f).SetBaseGoldValue(500).SetItemGenerationDistribution(0, int.MaxValue, 100).Register()).ToArray();
 
 	public static readonly Item PickAxe = new PickAxe(1001, "Item.PickAxe", "PickAxe")
 		.SetWeight(5f)
