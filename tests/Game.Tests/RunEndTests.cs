@@ -51,9 +51,6 @@ public class RunEndTests
         return (int.Parse(m.Groups[3].Value) * 24 + int.Parse(m.Groups[1].Value)) * 60 + int.Parse(m.Groups[2].Value);
     }
 
-    /// <summary>Where the status finds the player.</summary>
-    static string Tile(string status) => Regex.Match(status, @"tile \d+,\d+").Value;
-
     /// <summary>The rows of a board as the screen printed them: rank and name, in the printed order.</summary>
     static string[] Rows(string board) => Regex.Matches(board, @"^  (\d+)\r?\n  (?!Run of )(.+)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).ToArray();
 
@@ -181,6 +178,7 @@ public class RunEndTests
             game.Send("click Challenge Dungeon\nclick Female\nclick Hard\ntoggle Story Mode on\nclick Confirm\nclick Human\nclick Confirm\nclick Mage\ntype Name Sue\nclick Confirm\nclick Close");
             game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
             string saved = game.Status;
+            var savedTile = game.Tile;
             // A death after the first save, whose backup holds only the character, then after a second, which backs up the first.
             for (int save = 1; save <= 2; save++)
             {
@@ -196,7 +194,7 @@ public class RunEndTests
                 Assert.DoesNotContain("[UISpeedRunFinished]", played);
                 Assert.Contains("scene main, state InGame", game.Status);
                 Assert.Matches(@"HP (\d+)/\1,", game.Status);
-                Assert.Equal(Tile(saved), Tile(game.Status));
+                Assert.Equal(savedTile, game.Tile);
                 // The first save's backup holds the new character, whose energy comes with the turn's end: a turn may pass.
                 Assert.InRange(Minutes(game.Status) - Minutes(saved), 0, 5);
             }
