@@ -46,7 +46,7 @@ public class DestroyObstaclesAround : ActiveTalent {
             } else if (t.HasDoor() && t.door.IsClosedOrLocked() && !t.door.isIndestructible) {
                 t.door.ForceDoorToBreak();
             } else if (t.HasEntity() && actor.IsEnemy(t.entity)) {
-                t.entity.DamageTargetPhysicaly(t.entity, 1f, 1f, ItemRepository.DestroyObjectsWeapon, out wasCriticalHit);
+                actor.DamageTargetPhysicaly(t.entity, 1f, 1f, ItemRepository.DestroyObjectsWeapon, out wasCriticalHit);
             }
         }
 

@@ -2957,8 +2957,8 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 			bool refreshInventory = false;
 
 			foreach (IHasTTL itemWithTTl in this.itemsWithTTL) {
-				refreshInventory = itemWithTTl.DecreaseTTL (this);
-				if (refreshInventory) {					
+				if (itemWithTTl.DecreaseTTL (this)) {
+					refreshInventory = true;
 					itemsWithTTLToRemoveCache.Add (itemWithTTl);
 					this.uiDynamicWorldTextGroup.GenericInform (itemWithTTl.I18NKeyWhenEnd ());
 				}

@@ -75,7 +75,7 @@ public class FreezeOnHitEffect : BaseModifier, IPutEffectOnTargetModifier
 		// target must have a tile.
 		if (target != null && fromEntity != null && Random.value < chanceOnHit)
 		{
-			target.tile.ApplyFreeze(target, freezeTTL, 0, false, timeBeforeFX);
+			target.tile.ApplyFreeze(fromEntity, freezeTTL, 0, false, timeBeforeFX);
 		}
 	}
 

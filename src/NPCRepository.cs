@@ -3108,11 +3108,11 @@ public class NPCRepository {
 		GameManager.instance.currentGameInfo.lockedDwarfChoice = StoryManager.LOCKED_DWARF_CHOICE.RemovePowerField;
 		// Each Kruztum field modifier is ticked once if the player still has it. The enemy and
 		// player fields are handled separately and each is checked for null.
-		ITemporalModifier modif = GameManager.instance.player.GetTemporalModifier(TemporalModifierType.ShadowEmpoweringField, ModifierId.KruztumShadowFieldEnemiesEnhancement);
+		ITemporalModifier modif = GameManager.instance.player.GetTemporalModifier(TemporalModifierType.ChangeDamageRecieved, ModifierId.KruztumShadowFieldEnemiesEnhancement);
 		if(modif != null) {
 			modif.TickStacks(GameManager.instance.player);
 		}
-		modif = GameManager.instance.player.GetTemporalModifier(TemporalModifierType.SelfEmpoweringField, ModifierId.KruztumShadowFieldPlayerEnhancement);
+		modif = GameManager.instance.player.GetTemporalModifier(TemporalModifierType.ChangeDamageDealt, ModifierId.KruztumShadowFieldPlayerEnhancement);
 		if(modif != null) {
 			modif.TickStacks(GameManager.instance.player);
 		}

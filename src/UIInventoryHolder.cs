@@ -828,7 +828,7 @@ public class UIInventoryHolder : MonoBehaviour {
                         CircularGetItemHolder(itemsShowing,  i + 1),
                         leftKeyboardNavegation,
                         rightKeyboardNavegation);
-                    itemsShowing[i].GetKeyboardNavegator().SetOnMoveActions(CheckScrollItemUp, CheckScrollItemUp, null, null);
+                    itemsShowing[i].GetKeyboardNavegator().SetOnMoveActions(CheckScrollItemUp, CheckScrollItemDown, null, null);
                 }
 
                 // Moving right from the left-hand navigation lands on the first item in sorted
