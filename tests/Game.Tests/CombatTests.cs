@@ -251,6 +251,23 @@ public class CombatTests
     }
 
     [Fact]
+    public void ABoxedInCreatureBreaksOutWithDestroyObstaclesAndTheBlowOnItsNeighbourIsItsOwn()
+    {
+        // Home made in the level editor, long enough that the way round is past a creature's path search: a Greater
+        // Earth Elemental beside the player's spawn (6,3) and, fenced in two tiles off, an insectoid, its foe and the
+        // weaker, so the one it goes for. With no way there it breaks the fences around it and strikes the player too.
+        string assets = ToolsTests.AssetsFolder();
+        using (var editor = new HostSession(null, "--editor", "--scene", "editor", "--assets", assets))
+            editor.Send("dropdown Editor Campaign Main\nclick Level\n" + ToolsTests.Generate("draft", "GRASSLANDS", 40, 10) + "\n" + ToolsTests.Clear(40, 10) +
+                "\nclick Fence\nclicktiles 8 2 10 4\nclick Remove\nclicktile 9 3\nclick Monster\ndropdown Entity tier: Uncommon\ndropdown Entity: InsectoidWorker\ntype Level: 1\nclicktile 9 3" +
+                "\ndropdown Entity tier: Rare\ndropdown Entity: GreaterEarthElemental\nclicktile 7 3\nclick Level\ntype levelIdField home\nclick Save");
+        using var game = WorldTests.NewMainGame(assets);
+        string turn = "";
+        for (int i = 0; i < 10 && game.Send("show 8 3").Contains("fence"); i++) turn = game.Send("Wait");
+        Assert.Matches(@"log: Greater Earth Elemental (critically )?hit Tester for", turn);
+    }
+
+    [Fact]
     public void AnAssassinsStealthGoesOnFromItsActionBarAndOffWhenItStrikes()
     {
         using var game = NewHero("Assassin", "Easy", "Steel dagger");
