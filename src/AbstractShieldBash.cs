@@ -63,6 +63,7 @@ public class AbstractShieldBash : ActiveTalent
         Entity victim = targetTile.entity;
         int healthRemove = GetEnergyRemoveValue(p, victim);
         victim.ChangeEnergyAndInform(-healthRemove);
+        bool blockerBashed = false;
 
         while (steps > 0)
         {
@@ -71,9 +72,10 @@ public class AbstractShieldBash : ActiveTalent
             // The direction is the unit offset between adjacent tiles, so each step moves one tile
             // along the same line.
             Tile futureTile = actualLevel.tiles[victim.tile.x + dirX][victim.tile.y + dirY];
-            if (futureTile.HasEntity())
+            if (futureTile.HasEntity() && !blockerBashed)
             {
-                Bash(p, targetTile, futureTile, steps);
+                blockerBashed = true;
+                Bash(p, victim.tile, futureTile, steps);
                 if (futureTile.EntityCanWalkTo())
                 {
                     victim.ChangePositionTo(futureTile);
