@@ -93,8 +93,8 @@ public class AcidBoltSpell : OffensiveSpell {
         desc += SmartLocalization.LanguageManager.Instance.GetTextValue( i18nSpellDescription + ".2" );
         desc += GetAverageBaseDamage( e, spellLevel ).ToString( "0.00" );
         desc += SmartLocalization.LanguageManager.Instance.GetTextValue( i18nSpellDescription + ".3" );
-        // This passes the armor reduction amount, not a duration, into the turns formatter.
-        desc += TranslateUtils.TurnsTranslation( GetArmorReductionAmount( e, spellLevel ) );
+        // This passes the acid lifetime into the turns formatter.
+        desc += TranslateUtils.TurnsTranslation( acidTTL );
         return desc;
     }
 
