@@ -33,15 +33,15 @@ public class ArcaneSurge : ActiveTalent
     }
 
     /// <summary>
-    /// Casts when the target is invalid, while on cooldown, or when the NPC knows spells, has over
+    /// Casts when the target is valid, the talent is off cooldown, and the NPC knows spells, has over
     /// half its mana and at least one arcane thread.
     /// </summary>
     public override bool ExecuteForAIIfPossible(NPC npc, out int avoidCastingForNTicks)
     {
         avoidCastingForNTicks = 0;
-        if (!TargetValid(npc, npc.targetedTile) ||
-        OnCooldown()
-        || (npc.knownSpells.Count > 0 && npc.mana > npc.maxMana / 2f && npc.GetArcaneThreadsAmount() >= 1))
+        if (TargetValid(npc, npc.targetedTile) &&
+        !OnCooldown()
+        && (npc.knownSpells.Count > 0 && npc.mana > npc.maxMana / 2f && npc.GetArcaneThreadsAmount() >= 1))
         {
             DoActionAndUpdate(npc);
             return true;
