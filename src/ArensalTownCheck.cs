@@ -15,6 +15,7 @@ public class ArensalTownCheck : ICallOnGameTick
         foreach (NPC npcInLevel in npcsInLevel) {
             if (npcInLevel.entityTier.id != EntityTier.Id.Object) {
                 onlyObjects = false;
+                nothing = false;
             }
             else
             {

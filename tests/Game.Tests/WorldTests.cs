@@ -6,8 +6,9 @@ using Xunit;
 /// World-map travel and survival in the Main campaign. The way from home to the world map leads through two woods
 /// levels full of fights; these tests take a shortcut that the level editor makes in an assets folder of their own:
 /// home's exit leads to the world map, whose way back to home lies beside the river's ferry, with a stretch of road
-/// eastwards holding the way to small_forgotten_dungeon_0 (moved there from afar) and a shelter. Each world-map move
-/// may meet an encounter (a roll of a few in a thousand on a road), so the tests keep their steps on the road few.
+/// eastwards holding the way to small_forgotten_dungeon_0 (moved there from afar), a shelter and the way to Arensal
+/// (its barrel taken out). Each world-map move may meet an encounter (a roll of a few in a thousand on a road), so the
+/// tests keep their steps on the road few.
 /// </summary>
 public class WorldTests
 {
@@ -26,7 +27,9 @@ public class WorldTests
         editor.Send("click Remove\nclicktile 74 10\nclick Level Change\ndropdown Source Level: world_map\ndropdown Target Level: small_forgotten_dungeon_0\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 70 35");
         editor.Send("click Interactable\ndropdown Interactable type: Shelter\ndropdown Shelter Location: plains\nclicktile 71 35");
         Assert.Contains("Shelter; road", editor.Send("show 71 35"));
+        editor.Send("click Level Change\ndropdown Source Level: world_map\ndropdown Target Level: Arensal\ndropdown Campaign: Main\ndropdown Lvl Change Type: Generic\nclicktile 72 35");
         editor.Send("click Level\ntype levelIdField world_map\nclick Save");
+        editor.Send("type levelIdField Arensal\nclick Load\nclick Remove\nclicktile 3 7\nclick Level\ntype levelIdField Arensal\nclick Save");
         return folder;
     }
 
@@ -149,5 +152,10 @@ public class WorldTests
         Assert.Contains("Step into the shelter to rest", game.Send("MoveRight"));
         Assert.Equal((71, 35), game.Tile);
         Assert.Matches(@"HP (\d+)/\1,", game.Status);
+
+        // Arensal without its barrel still has its villagers: no empty-town achievement.
+        game.Send("MoveRight\nChangeLevel");
+        Assert.Contains("at Arensal (14x10, 2 NPCs)", game.Status);
+        Assert.DoesNotContain("Be My Guest", game.Send("Wait\nWait"));
     }
 }
