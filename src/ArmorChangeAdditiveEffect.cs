@@ -89,12 +89,12 @@ public class ArmorChangeAdditiveEffect : BaseTemporalModifier, IValueModifier<in
     /// <summary>
     /// The fractional part is rolled once per stack, so the whole-number value is correct on
     /// average. Example: 1.5 armour times 2 stacks gives 3 with no roll, and 0.3 times 2 gives 0.6,
-    /// so 0 plus up to two 60% rolls. The field is used in place of the modifier parameter.
+    /// so 0 plus up to two 30% rolls. The field is used in place of the modifier parameter.
     /// </summary>
     private int GetIntValue(float baseArmorChange, int stacks, float modifier) {
         float rawValue = baseArmorChange * this.armorChangeModifier * stacks;
         int retVal = (int) rawValue;
-        float remainder = (rawValue - (int) rawValue);
+        float remainder = (rawValue - (int) rawValue) / stacks;
 
         while (stacks-- > 0) {
             if (Random.value < remainder) {
