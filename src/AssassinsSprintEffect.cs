@@ -101,9 +101,8 @@ public class AssassinsSprintEffect : BaseTemporalModifier, IChangeMovementCost, 
 	}
 
 	public override ITemporalModifier Instantiate () {
-		// Only the id and lifetime are copied; the specifics set by SetSpecifics start at
-		// defaults.
-		return new AssassinsSprintEffect(modifierId, timeToLive, null);
+		// The id, lifetime and the specifics set by SetSpecifics are copied.
+		return new AssassinsSprintEffect(modifierId, timeToLive, null).SetSpecifics(movingCostModifier, baseEnergyReductionOnHit, doesAnotherAttackFromBehind);
 	}
 
     public override ISmartJson<BaseModifier> GetJson () {
