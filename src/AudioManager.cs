@@ -160,10 +160,9 @@ public class AudioManager : MonoBehaviour {
     IEnumerator FadeVolume(float currentFadeTime) {
         while (currentFadeTime > 0) {
             currentFadeTime -= Time.deltaTime;
-            // With fadeTime 1 and sampling every 0.05 seconds, volume drops by only one frame's
-            // deltaTime per step, not by elapsed real time.
+            // Volume is updated every frame, dropping by that frame's deltaTime.
             musicChannel.volume = currentFadeTime / fadeTime;
-            yield return new WaitForSeconds(0.05f);
+            yield return null;
         }
         musicChannel.volume = 1;
     }
