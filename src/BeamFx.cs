@@ -69,7 +69,7 @@ public class BeamFx : BaseSpecialEffect
         // A duration of zero or less leaves the beam up until it is destroyed elsewhere.
         if (duration > 0) { 
             Destroy(this.beamGO, duration);
-            this.GetComponent<AudioSource>().SetScheduledEndTime(duration);
+            this.GetComponent<AudioSource>().SetScheduledEndTime(AudioSettings.dspTime + duration);
             // Start, end and the effect outlast the line by 0.2 s so the end markers do not vanish
             // before the line does.
             Destroy(this.beamStartGO, duration + 0.2f);

@@ -19,6 +19,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The audio clock is game time here, as for AudioSource.</summary>
+    public static class AudioSettings
+    {
+        public static double dspTime { get { return Time.time; } }
+    }
+
     /// <summary>
     /// Plays nothing aloud: it keeps its settings and plays its clip in game time (Time.time), so isPlaying
     /// turns false once the clip's length has passed, unless it loops. SetScheduledEndTime takes Time.time as
