@@ -86,6 +86,7 @@ public class BreathingEffect : MonoBehaviour {
             if(gameObjectsBaseScales == null) {
                 gameObjectsBaseScales = new Vector3[gameObjectsAffected.Length];
                 gameObjectsBasePositions = new Vector3[gameObjectsAffected.Length];
+                SetUpBaseScalesAndPositions();
             }
             ResetBaseScalesAndPositions();
         }
