@@ -57,6 +57,7 @@ public class CamouflagedBodyRenderer : BaseBodyRenderer
         }
 
         triggerVisible = true;
+        isCurrentlyCamouflaged = false;
         // Line of sight is refreshed because the body's visibility just changed.
         if (GameManager.instance.player != null)
             GameManager.instance.player.UpdateLoS();
