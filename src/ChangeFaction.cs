@@ -106,8 +106,8 @@ public class ChangeFaction : ActiveTalent {
         // Grant XP
         if(this.grantXPModifier > 0) {
             // XP is only granted when the modifier is positive. The amount comes from the XP
-            // manager for this actor and target pair.
-            actor.IncreaseXP(GameManager.instance.xpManager.GetXPValue(actor, targetEntity));
+            // manager for this actor and target pair, scaled by the modifier.
+            actor.IncreaseXP(Mathf.RoundToInt(GameManager.instance.xpManager.GetXPValue(actor, targetEntity) * this.grantXPModifier));
         }
 
         // Now summoned so it doesn't gives inventory items
