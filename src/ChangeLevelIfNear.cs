@@ -75,8 +75,8 @@ public class ChangeLevelIfNear : PassiveTalent, IWhenConditiondAreMet {
 	}
 
 	private IEnumerator WaitTillFXDone(Entity actor) {
-		// The wait is a fixed one second, not secondsToWaitTillLevelChange.
-		yield return new WaitForSeconds (1f);
+		// The wait is secondsToWaitTillLevelChange.
+		yield return new WaitForSeconds (secondsToWaitTillLevelChange);
 		GameManager.instance.entityScheduler.UnlockShedulling (actor.GetUniqueId ());
 		LoadLevel ();
 	}
