@@ -55,10 +55,8 @@ public class ChangeManaOverTimeEffect : BaseTemporalModifier {
         float f = baseManaChange * manaChangeModifier * stacks;
         int minimumChange = (int)f;
         float fractional = f - (int)f;
-        while (stacks-- > 0) {
-            if (Random.value < fractional) {
-                minimumChange++;
-            }
+        if (Random.value < fractional) {
+            minimumChange++;
         }
         return minimumChange;
     }
