@@ -96,6 +96,10 @@ public class ChargeAndBash : ActiveTalent
 
             yield return new WaitForSeconds(this.timeToPush + 0.05f);
         }
+        else
+        {
+            DoCharge(actor, fromTile, toChargeTile, this.timeToPush);
+        }
 
         // Each tile crossed adds 0.3 to the damage factor; for example a path of 5 tiles crosses
         // 3, giving 1 + 0.9 = 1.9.
@@ -145,7 +149,7 @@ public class ChargeAndBash : ActiveTalent
                 {
                     // Only the number of steps left is passed on, so entities further down the
                     // chain are pushed less far.
-                    PushTarget(actor, targetTile, furtherTile, steps);
+                    PushTarget(actor, targetEntity.tile, furtherTile, steps);
 
                     if (furtherTile.EntityCanWalkTo())
                     {
