@@ -23,10 +23,16 @@ public class Cloud : MonoBehaviour
 	private Vector3 movingDirection;
 
 	/// <summary>
-	/// Starts fully transparent so the cloud fades in instead of popping up.
+	/// Starts fully transparent so the cloud fades in instead of popping up, unless it was set fully grown.
 	/// </summary>
 	private void Start()
 	{
+		if (timeSinceAppearance > 0f)
+		{
+			cloudSpriteRenderer.color = fullColor;
+			cloudShadowRenderer.color = fullShadowColor;
+			return;
+		}
 		cloudSpriteRenderer.color = new Color(fullColor.r, fullColor.g, fullColor.b, 0f);
 		cloudShadowRenderer.color = new Color(fullShadowColor.r, fullShadowColor.g, fullShadowColor.b, 0f);
 	}
