@@ -173,11 +173,13 @@ public class ContextualTileMenu : CircularRadialButton
         }
         if (distance <= 1 && tile.HasInteractable() && tile.interactable.CanInteract(player, true))
         {
-            // This state change happens while the options are being built, before any option is
-            // clicked.
-            GameManager.instance.stateInputHandler.SetCurrentGameState(GameState.InGame);
-
-            CreateOption(ContextualTileMenuOption.Id.Interact, InteractWithTile, null);
+            CreateOption(ContextualTileMenuOption.Id.Interact, delegate {
+                // This state change happens when the option is clicked; the flag keeps Close from
+                // overwriting any state the interaction sets.
+                changesToNewStateState = true;
+                GameManager.instance.stateInputHandler.SetCurrentGameState(GameState.InGame);
+                InteractWithTile();
+            }, null);
         }
 
         Item tool = player.currentlyEquiped.GetEquiped(BodyPart.Tool);

@@ -171,6 +171,13 @@ public class ExplorationTests
         game.Send("clicktile 8 4");
         Assert.Equal((8, 4), game.Tile);
         Assert.DoesNotMatch("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
+        // Its tile menu holds the input while it is shown: a move key closes it and leaves the player where it is.
+        string menu = game.Send("clicktile 8 5 right");
+        Assert.Contains("state InContextualTileMenu", game.Status);
+        Assert.Contains("  Use\n", menu);
+        game.Send("MoveLeft");
+        Assert.Equal((8, 4), game.Tile);
+        Assert.Contains("state InGame", game.Status);
         game.Send("MoveUp");
         Assert.Equal((8, 4), game.Tile);
         Assert.Matches("; [^;]+ 8,5", game.Sight.Replace("Chest 8,5", ""));
