@@ -52,7 +52,7 @@ public class Coordinates
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return unchecked((x * 397) ^ y);
     }
 
     /// <summary>
