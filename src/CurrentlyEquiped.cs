@@ -201,7 +201,8 @@ public class CurrentlyEquiped: IJsonSerializable<JsonCurrentlyEquiped>, ICallOnG
 	public bool HasEnoughAmmo(){
 		Ammo ammo = GetAmmo();
 		// Also false when the ammo's weapon type differs from the ranged weapon's type.
-		if (ammo == null || ammo.GetAmmoAmount() <= 0 || ammo.GetWeaponTypeItsUsed() != GetRangedWeapon().GetWeaponType()) {
+		RangedWeapon rangedWeapon = GetRangedWeapon();
+		if (ammo == null || ammo.GetAmmoAmount() <= 0 || rangedWeapon == null || ammo.GetWeaponTypeItsUsed() != rangedWeapon.GetWeaponType()) {
 			return false;
 		}
 		return true;
@@ -561,14 +562,24 @@ public class CurrentlyEquiped: IJsonSerializable<JsonCurrentlyEquiped>, ICallOnG
 	}
 	
 	/// <summary>
-	/// Replaces every slot. Each stored slot builds its own item, so an item saved under two slots
-	/// loads as two separate instances. OnEquip runs for each slot outside the spare set.
+	/// Replaces every slot. An item saved under two linked slots with the same unique id loads as
+	/// one shared instance; editor-loaded items all have id -1, so they are never shared. OnEquip
+	/// runs once for each item outside the spare set.
 	/// </summary>
 	public void FillFromJson(JsonCurrentlyEquiped json){
 		currentlyEquiped = new Dictionary<BodyPart, Item> ();
 		foreach (BodyPart.Id id in json.currentlyEquiped.Keys){
 			Item original = json.currentlyEquiped[id].BuildOriginal();
-			currentlyEquiped.Add (BodyPart.ById (id), original);
+			BodyPart part = BodyPart.ById (id);
+			if (part.HasLinkedBodyPart() && original.GetUniqueId() != -1){
+				BodyPart linkedBodyPart = part.GetLinkedBodyPart();
+				if (currentlyEquiped.ContainsKey(linkedBodyPart)
+				    && currentlyEquiped[linkedBodyPart].GetUniqueId().Equals(original.GetUniqueId())){
+					currentlyEquiped.Add (part, currentlyEquiped[linkedBodyPart]);
+					continue;
+				}
+			}
+			currentlyEquiped.Add (part, original);
             if (!id.Equals(BodyPart.Id.LeftHandOffset) && !id.Equals(BodyPart.Id.RightHandOffSet))
             {
                 original.OnEquip(owner);
