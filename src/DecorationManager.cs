@@ -145,18 +145,20 @@ public class DecorationManager : MonoBehaviour
 
     /// <summary>
     /// Joins the decoration description and the special decoration description with a newline, but
-    /// only when both exist. Each existing decoration must carry a SimpleDescribableObject.
+    /// only when both exist. A decoration without a SimpleDescribableObject is skipped.
     /// </summary>
     public string GetDecorationDescription(Entity actor, Tile tile)
     {
         var retValue = string.Empty;
-        if (tile.decoration != null)
+        var decoDescribable = tile.decoration != null ? tile.decoration.GetComponent<SimpleDescribableObject>() : null;
+        var specialDescribable = tile.specialDecoration != null ? tile.specialDecoration.GetComponent<SimpleDescribableObject>() : null;
+        if (decoDescribable != null)
         {
-            retValue += tile.decoration.GetComponent<SimpleDescribableObject>().Describe(actor);
-            if (tile.specialDecoration != null) retValue += "\n";
+            retValue += decoDescribable.Describe(actor);
+            if (specialDescribable != null) retValue += "\n";
         }
-        if (tile.specialDecoration != null)
-            retValue += tile.specialDecoration.GetComponent<SimpleDescribableObject>().Describe(actor);
+        if (specialDescribable != null)
+            retValue += specialDescribable.Describe(actor);
 
         return retValue;
     }
