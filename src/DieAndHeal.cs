@@ -93,6 +93,10 @@ public class DieAndHeal : ActiveTalent {
                 int amountHealed = Mathf.Min(maxHealed, target.maxHitPoints - target.hitPoints);
                 target.RecoverHitPoints(amountHealed);
 
+                if (this.ApplyOnTarget != null) {
+                    this.ApplyOnTarget(actor, target);
+                }
+
             }
         }
         GameManager.instance.entityScheduler.UnlockShedulling(actor.GetUniqueId());
