@@ -62,7 +62,7 @@ public class ExtendedMath
     public static float GetAngleBetween(Vector2 v1, Vector2 v2)
     {
         Vector3 diff = v2 - v1;
-        float degrees = -Vector2.Angle(new Vector2(1, 0), diff);
+        float degrees = Vector2.Angle(new Vector2(1, 0), diff);
         if (diff.y < 0)
         {
             degrees *= -1;
