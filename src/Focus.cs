@@ -26,9 +26,9 @@ public class Focus : ActiveTalent {
 
         GameManager.instance.fxManager.CreateFXAndAttach(BaseSpecialEffect.Id.FOCUS, actor.gameObject);
 
-        // The effect always uses a duration of 1 and a value of 1f; the increaseCritChance set by
-        // SetSpecifics is not passed in.
-        FlatChangeCriticalChanceEffect effect = new FlatChangeCriticalChanceEffect(1, 1f, ModifierId.Focus, StatusEffect.Id.Focused);
+        // The effect always uses a duration of 1 and the increaseCritChance set by
+        // SetSpecifics as its value.
+        FlatChangeCriticalChanceEffect effect = new FlatChangeCriticalChanceEffect(1, increaseCritChance, ModifierId.Focus, StatusEffect.Id.Focused);
         actor.AddTemporalModifier(effect);
 
         ActionResult result = new ActionResult(true, energyUsage, actionType);
