@@ -303,8 +303,13 @@ public class GameLog : MonoBehaviour{
     
             int currentSize = currentLogEntriesQueue.Count;
     
-            // Old entries are dequeued oldest first and appended after the existing visible ones,
-            // so they end up at the end of both the queue and the child list.
+            // The newest saved entries are brought to the front of the old queue, then dequeued
+            // oldest first and appended after the existing visible ones, so they end up at the
+            // end of both the queue and the child list.
+            int toRestore = Math.Max(0, Math.Min(currentMaxLogEntries - currentSize, oldLogEntriesQueue.Count));
+            for (int k = oldLogEntriesQueue.Count - toRestore; k > 0; k--){
+                oldLogEntriesQueue.Enqueue(oldLogEntriesQueue.Dequeue());
+            }
             for (int i = currentSize; i < currentMaxLogEntries; i++){
                 if (oldLogEntriesQueue.Count <= 0) {
                     break;
