@@ -422,10 +422,12 @@ public static class Scenes
         GameObject managers = Root("Managers");
         Wiring.BeginScene(Root("Scene objects", typeof(RectTransform)));
         foreach (Type t in new[] { typeof(GameSaver), typeof(StateInputHandler), typeof(SoulEssenceManager), typeof(LevelUpManager), typeof(HighScoreManager),
-            typeof(StoryManager), typeof(TutorialManager), typeof(AchievementManager), typeof(TwitchManager), typeof(ShadowFormingManager), typeof(CursorManager),
+            typeof(StoryManager), typeof(TutorialManager), typeof(AchievementManager), typeof(TwitchManager), typeof(ShadowFormingManager),
             typeof(GraphicsManager), typeof(AudioManager), typeof(FXManager), typeof(BodyManager), typeof(FogTransitionManager), typeof(DecorationManager),
             typeof(DungeonThemeManager), typeof(TrapsManager), typeof(TileInteractableManager) })
             Wiring.Share((Component)managers.AddComponent(t));
+        // The editor deactivates the cursor manager's object, so it has one of its own.
+        Wiring.Share(Wiring.Child(managers, "Cursor Manager").AddComponent<CursorManager>());
         gm.generalLight = Wiring.Child(managers, "General Light").AddComponent<Light>();
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
@@ -462,7 +464,7 @@ public static class Scenes
         SceneData.Bodies(managers.GetComponent<BodyManager>());
         SceneData.Music(managers.GetComponent<AudioManager>());
         SceneData.Fog(managers.GetComponent<FogTransitionManager>());
-        SceneData.Cursors(managers.GetComponent<CursorManager>());
+        SceneData.Cursors(Wiring.Shared<CursorManager>());
         SceneData.Decorations(managers.GetComponent<DecorationManager>());
 
         // The screens the UI tree holds: those the code opens start hidden; each shows its texts when it opens.

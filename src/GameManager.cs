@@ -239,9 +239,9 @@ public class GameManager : MonoBehaviour {
             currentGameInfo.gameTimestamp = System.DateTime.Now.Ticks;
             currentGameInfo.startingSoulEssenceGatheringBonus = soulEssenceManager.GetCurrentSoulEssenceBonus();
             currentGameInfo.playedStories = new HashSet<StoryManager.StoryCardId>();
-            // New runs need cCreator, so a null return from LoadGameInfo with no CharacterCreator
-            // in the scene throws here.
-            CharacterCreationData characterCreationData = cCreator.GetCharacterCreationData();
+            // Without a CharacterCreator in the scene the entry uses the same defaults as
+            // Player.FillCharacterData.
+            CharacterCreationData characterCreationData = cCreator != null ? cCreator.GetCharacterCreationData() : new CharacterCreationData("Eghoss", EntityClass.Warrior, Race.Human);
             highScoreManager.CreateNewEntry(
                 currentGameInfo.gameName,
                 currentGameInfo.gameTimestamp,

@@ -22,4 +22,12 @@ public class StartTests
         }
         Assert.True(tiles.Distinct().Count() > 1, game.All.ToString());
     }
+
+    [Fact]
+    public void MainSceneWithoutACreatorOrASaveStartsThePreludeWithAPlayer()
+    {
+        using var game = new HostSession(null, "--scene", "main");
+        game.Send("wait");
+        Assert.Matches(@"at lvl_0 .*, tile \d+,\d+, HP \d+/\d+", game.Status);
+    }
 }
