@@ -97,8 +97,8 @@ public class DimensionalShatterSpell : OffensiveSpell {
         if ( allSummons.Count > 0 ) {
             allSummons.Sort( delegate( Entity e1, Entity e2 ) {
                 // Sorting puts the highest HP ratio first, so the AI targets the healthiest enemy
-                // summon. The comparer never returns 0.
-                return ( e1.GetHPtoMaxHPRatio() < e2.GetHPtoMaxHPRatio() )? 1 : -1;
+                // summon.
+                return e2.GetHPtoMaxHPRatio().CompareTo( e1.GetHPtoMaxHPRatio() );
             } );
             var castedSpell = CastIfPosible( e, e, allSummons[ 0 ].tile, spellLevel );
             if ( castedSpell ) {

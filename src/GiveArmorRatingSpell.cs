@@ -152,9 +152,9 @@ public class GiveArmorRatingSpell : SpellTemplate, IUsesSustainedArcaneThreadStr
             }
 
             sortedFriends = sortedFriends.FindAll(friend => !friend.HasTemporalModifier(modifierAdquiredOnTarget));
-            // Sorts ascending by HP ratio, so the most hurt ally is picked first; equal ratios are
-            // not treated as equal by this comparer.
-            sortedFriends.Sort((e1, e2) => e1.GetHPtoMaxHPRatio() > e2.GetHPtoMaxHPRatio() ? 1 : -1);
+            // Sorts ascending by HP ratio, so the most hurt ally is picked first; equal ratios
+            // compare as equal.
+            sortedFriends.Sort((e1, e2) => e1.GetHPtoMaxHPRatio().CompareTo(e2.GetHPtoMaxHPRatio()));
 
             if (sortedFriends.Count > 0)
             {

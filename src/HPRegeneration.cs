@@ -128,7 +128,7 @@ public class HPRegeneration : HealingSpell
 
         sortedFriends = sortedFriends.FindAll(friend => TargetValid(e, friend.tile, spellLevel) &&
             friend.GetHPtoMaxHPRatio() < 0.8f);
-        sortedFriends.Sort((e1, e2) => e1.GetHPtoMaxHPRatio() > e2.GetHPtoMaxHPRatio() ? 1 : -1);
+        sortedFriends.Sort((e1, e2) => e1.GetHPtoMaxHPRatio().CompareTo(e2.GetHPtoMaxHPRatio()));
 
         foreach (Entity target in sortedFriends)
         {

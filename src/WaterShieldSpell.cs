@@ -90,7 +90,7 @@ public class WaterShieldSpell : SpellTemplate, IUsesSustainedArcaneThreadStrengt
         // Sort ascending by health ratio so the most hurt ally comes first.
         friendlies.Sort((Entity e1, Entity e2) =>
         {
-            return e1.GetHPtoMaxHPRatio() > e2.GetHPtoMaxHPRatio() ? 1 : -1;
+            return e1.GetHPtoMaxHPRatio().CompareTo(e2.GetHPtoMaxHPRatio());
         });
 
         if (friendlies.Count > 0)

@@ -127,9 +127,9 @@ public class WindShieldSpell : SpellTemplate, IUsesSustainedArcaneThreadStrength
 
 			Entity target = null;
 
-			// Ascending by HP ratio, so index 0 is the lowest-health candidate. The comparer never
-			// returns 0, so ties come out in an arbitrary order.
-			validEntities.Sort((e1, e2) => e1.GetHPtoMaxHPRatio() > e2.GetHPtoMaxHPRatio() ? 1 : -1);
+			// Ascending by HP ratio, so index 0 is the lowest-health candidate; ties come out in an
+			// arbitrary order.
+			validEntities.Sort((e1, e2) => e1.GetHPtoMaxHPRatio().CompareTo(e2.GetHPtoMaxHPRatio()));
 			if (validEntities.Count > 0)
 			{
 				target = validEntities[0];
