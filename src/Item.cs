@@ -439,12 +439,12 @@ public class Item : IJsonSmartSerializable<Item>, IHasTooltip, IWeightedRandomIt
 
 	/// <summary>
 	/// Built from the same fields Equals compares, template id and modifiers, so equal items hash
-	/// alike; the order follows dictionary enumeration.
+	/// alike; modifier hashes are summed, so their order does not matter.
 	/// </summary>
 	public override int GetHashCode() {
 		int hash = 31 * itemTemplateId.GetHashCode();
 		foreach (ItemModifier modifier in modifiersByType.Values) {
-			hash = hash * 31 + modifier.GetHashCode();
+			hash += modifier.GetHashCode();
 		}
 
 		return hash;
