@@ -212,10 +212,10 @@ public class ItemGenerator : MonoBehaviour
             Debug.LogError("Tried to get an itemtype to generate a unique item but returned null!");
             return null;
         }
-        // The legendary is created at danger level 0, and the new copy, not the template, is
+        // The legendary is created at danger level 0, and the template, not the new copy, is
         // passed to ClearLegendaryFromPools.
         Item item = CreateNewItemFromTemplate(selectedTemplate, 0);
-        ClearLegendaryFromPools(item);
+        ClearLegendaryFromPools(selectedTemplate);
         return item;
     }
 
@@ -243,7 +243,7 @@ public class ItemGenerator : MonoBehaviour
     public Item CreateLegendaryItemFromTemplate(Item baseItem, int dungeonDangerLevel)
     {
         Item item = CreateNewItemFromTemplate(baseItem, dungeonDangerLevel);
-        ClearLegendaryFromPools(item);
+        ClearLegendaryFromPools(baseItem);
         return item;
     }
 
