@@ -606,7 +606,7 @@ public class ItemModifierTemplate {
 			modifiersOfModifierTypeByLevel.TryGetValue(itemModifierLevel--, out randomList);
 			// Stops the walk at Formulas.ITEM_MODIFIER_MIN_LEVEL, so a type whose levels all lie
 			// above the request returns null rather than looping.
-			if (itemModifierLevel < Formulas.ITEM_MODIFIER_MIN_LEVEL) {
+			if (randomList == null && itemModifierLevel < Formulas.ITEM_MODIFIER_MIN_LEVEL) {
 				return null;
 			}
 		}
