@@ -1321,8 +1321,8 @@ public class Level : MonoBehaviour, IJsonSerializable<JsonLevel>
     void SetDijkraValuesForExits()
     {
         Tile playerLocation = GameManager.instance.player.tile;
-        //first time//
-        if (this.tilesWithExitsVisitedQueue == null)
+        //first time or exits changed//
+        if (this.tilesWithExitsVisitedQueue == null || this.tilesWithExitsVisitedQueue.Count != this.tilesWithExits.Count || this.tilesWithExitsVisitedQueue.Any(t => !this.tilesWithExits.Contains(t)))
         {
             this.tilesWithExitsVisitedQueue = new Queue<Tile>();
             List<Tile> toOrder = new List<Tile>(this.tilesWithExits);
@@ -1344,6 +1344,10 @@ public class Level : MonoBehaviour, IJsonSerializable<JsonLevel>
 
 
     
+        if (this.tilesWithExitsVisitedQueue.Count == 0)
+        {
+            return;
+        }
         // Once the player stands on the exit at the head of the queue, it is moved to the back so
         // the next exit becomes the target.
         if (this.tilesWithExitsVisitedQueue.Peek() == playerLocation)

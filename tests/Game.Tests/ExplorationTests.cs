@@ -194,6 +194,11 @@ public class ExplorationTests
         game.Send("clicktile 11 3\nChangeDoorState\nMoveDown");
         Assert.Contains("Something blocks the door", game.Send("ViewInventory\ndoubleclick golden square key\nMoveDown"));
         Assert.Contains("Wooden door, DoorOpen", game.Send("show 11 2"));
+
+        // The level has no exit: auto-explore still walks on to what is left to explore.
+        var at = game.Tile;
+        game.Send("AutoExplore");
+        Assert.NotEqual(at, game.Tile);
     }
 
     [Fact]
