@@ -195,6 +195,8 @@ public class LevelEditorInputManager : MonoBehaviour
 		int XEnd = int.Parse(((InputField) this.detailFields[1]).text);
 		int YStart = int.Parse(((InputField) this.detailFields[2]).text);
 		int YEnd = int.Parse(((InputField) this.detailFields[3]).text);
+		XEnd = Math.Min(XEnd, GameManager.instance.GetCurrentLevel().tiles.Length);
+		YEnd = Math.Min(YEnd, GameManager.instance.GetCurrentLevel().tiles[0].Length);
 
 
 		// The new grid is (XEnd-XStart) by (YEnd-YStart); for example XStart 2, XEnd 10, YStart 1,
@@ -812,7 +814,7 @@ public class LevelEditorInputManager : MonoBehaviour
         if (decoType.Equals(FLOOR_DECORATION))
         {
             // A floor decoration stores its index on the tile. An obstacle decoration stores it on
-            // the obstruction, and throws if the tile has no obstruction.
+            // the obstruction, and nothing is placed if the tile has no obstruction.
             target.SetDecorationId(int.Parse(((Dropdown)this.detailFields[1]).captionText.text));
             GameObject decoPrefab = deco.posibleFloorDecorationsByTheme
                 [GameManager.instance.GetCurrentLevel().GetTheme().themeId].decoPrefabs[target.GetDecorationId()];
@@ -822,6 +824,10 @@ public class LevelEditorInputManager : MonoBehaviour
         }
         else if (decoType.Equals(OBSTACLE_DECORATION))
         {
+            if (!target.HasObstruction())
+            {
+                return;
+            }
             target.obstruction.decorationId = int.Parse(((Dropdown)this.detailFields[1]).captionText.text);
             GameObject decoPrefab = deco.posibleWallDecorationsByTheme
                 [GameManager.instance.GetCurrentLevel().GetTheme().themeId].decoPrefabs[target.obstruction.decorationId];

@@ -174,6 +174,9 @@ click Generate";
                 Assert.Equal("tile 10,6: floor 0|tile 9,5: floor 1|tile 11,7: floor 1", string.Join("|", Show(editor, 10, 6), Show(editor, 9, 5), Show(editor, 11, 7)));
                 editor.Send("click Crop\ntype XEnd 13\ntype YEnd 9\nclick Confirm Crop");
                 Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
+                // An end past the level's edge crops at the edge.
+                editor.Send("click Crop\ntype YEnd 12\nclick Confirm Crop");
+                Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
                 made = string.Join("\n", expected.Select(e => Show(editor, e.x, e.y)));
                 foreach (var (line, e) in made.Split('\n').Zip(expected))
                     Assert.Matches($"^tile {e.x},{e.y}: floor \\d; {e.shows}$", line);
