@@ -312,8 +312,6 @@ public class LevelManager : MonoBehaviour
                 Tile spawnLocation = GameManager.instance.GetCurrentLevel().tiles[cor.x][cor.y];
 
                 SetPlayer(spawnLocation);
-
-                cl.OnLoadFinish(LevelMetaInfo.GetById(levelInfo.id));
             }
         }
 
