@@ -361,6 +361,7 @@ public abstract class MovingObject : MonoBehaviour
                 // The old tile is cleared before the tile setter runs, so the occupancy never
                 // points at two tiles.
                 tile.entity = null;
+                movementQueue.Clear();
                 moving = false;
                 hasCurrentTarget = false;
                 SignalMovementStop((this as Entity).GetUniqueId());
@@ -410,6 +411,7 @@ public abstract class MovingObject : MonoBehaviour
                 tile.entity = null;
                 moving = false;
                 hasCurrentTarget = false;
+                movementQueue.Clear();
 
                 SignalMovementStop((this as Entity).GetUniqueId());
 
