@@ -686,7 +686,7 @@ public class NPCTemplate
         {
             lvlAmounForUpgradRolls--;
             // Each roll adds at most one level, so the result never exceeds the number of rolls.
-            if (chanceForSpellUpgrade < UnityEngine.Random.value)
+            if (UnityEngine.Random.value < chanceForSpellUpgrade)
             {
                 addedLevels++;
             }
