@@ -19,11 +19,14 @@ public class PresurePlateTrigger : TileInteractable
 
     void Start()
     {
-        // The sorting layer of the animator is updated only when the plate starts active.
+        // The animator starts unpressed only when the plate starts active.
         if ((isActive) && (animator != null))
         {
             animator.SetTrigger("StartsUnpressed");
+        }
 
+        if (animator != null)
+        {
             SortingLayersHelper.UpdateSortingLayers(animator.gameObject, this.transform.position, SortingLayersHelper.INTERACTABLE_PRIORITY);
         }
 
