@@ -29,15 +29,15 @@ public class QuickenSpell : ActiveTalent
     }
 
     /// <summary>
-    /// Same casting rule as ArcaneSurge: an invalid target, a cooldown, or a spell caster with over
-    /// half its mana and a thread triggers the cast.
+    /// Casts only with a valid target and off cooldown, when a spell caster has over
+    /// half its mana and a thread.
     /// </summary>
     public override bool ExecuteForAIIfPossible(NPC npc, out int avoidCastingForNTicks)
     {
         avoidCastingForNTicks = 0;
-        if (!TargetValid(npc, npc.targetedTile) ||
-        OnCooldown()
-        || (npc.knownSpells.Count > 0 && npc.mana > npc.maxMana / 2f && npc.GetArcaneThreadsAmount() >= 1))
+        if (TargetValid(npc, npc.targetedTile) &&
+        !OnCooldown()
+        && (npc.knownSpells.Count > 0 && npc.mana > npc.maxMana / 2f && npc.GetArcaneThreadsAmount() >= 1))
         {
             DoActionAndUpdate(npc);
             return true;
