@@ -23,9 +23,13 @@ public class ScaleTowards : MonoBehaviour {
 
         if (elapsedTime < scaleTimeInSeconds)
         {
-            // Scales from zero toward finalScale, not from startingScale; once time passes, the
-            // last frame's scale stays.
-            transform.localScale = finalScale * (elapsedTime / scaleTimeInSeconds);
+            // Scales from startingScale toward finalScale; once time passes, finalScale is
+            // applied exactly.
+            transform.localScale = Vector3.Lerp(startingScale, finalScale, elapsedTime / scaleTimeInSeconds);
+        }
+        else
+        {
+            transform.localScale = finalScale;
         }
 
         // Setting restart in the inspector resets the timer and scale on the next frame, then
