@@ -63,8 +63,7 @@ public class ShadowMassAI : StandardAIStrategy
         try
         {
             List<Tile> path = null;
-            // When already adjacent, path stays null and the Count check below throws; the catch
-            // logs it.
+            // When already adjacent, path stays null and no step is taken; talents are still tried.
             if (Tile.EightSideDistance(npc.tile, targetEntity.tile) == 1)
             {
             }
@@ -79,14 +78,14 @@ public class ShadowMassAI : StandardAIStrategy
                 }
             }
 
-            if (path.Count == 0)
+            if (path != null && path.Count == 0)
             {
                 UnityEngine.Debug.LogWarning("Path from " + npc.tile + " to " + targetEntity.tile + " has 0 lenght");
                 return;
             }
 
             // The first tile of the path is the next step toward the target.
-            Tile target = path[0];
+            Tile target = path != null ? path[0] : null;
 
             npc.path = path;
 
@@ -145,7 +144,10 @@ public class ShadowMassAI : StandardAIStrategy
             }
 
             // With no talent used, step along the path.
-            npc.AttemptMove(target, ActionType.MoveTo);
+            if (target != null)
+            {
+                npc.AttemptMove(target, ActionType.MoveTo);
+            }
         }
         catch (Exception e)
         {
