@@ -68,7 +68,7 @@ public class ShadowRaySpell : OffensiveSpell {
             dodged = Formulas.GetSpellDodgeSuccessfullAndInform(targetTile.entity, actor, spellLevel);
         }
 
-        if (!dodged) {
+        if (!dodged && targetTile.HasEntity()) {
             targetTile.entity.ReduceHitPointsFromMagic(actor, DamageType.Arcane, roundedDmg, 0, wasCritical, false);
         }
 
