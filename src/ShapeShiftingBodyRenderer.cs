@@ -92,11 +92,16 @@ public class ShapeShiftingBodyRenderer : BaseBodyRenderer
         // Saves that are not the shape-shifting type fall back to the humanoid form.
         if (json is JsonShapeShiftingBodyRenderer)
         {
-            currentBodyForm = (json as JsonShapeShiftingBodyRenderer).currentBodyForm;
+            newBodyForm = (json as JsonShapeShiftingBodyRenderer).currentBodyForm;
         }
         else
         {
-            currentBodyForm = ShapeShiftingBodyRenderer.BodyForm.TheAncientEagleDruidTharandumHumanoidForm;
+            newBodyForm = ShapeShiftingBodyRenderer.BodyForm.TheAncientEagleDruidTharandumHumanoidForm;
+        }
+        // Before Awake, Awake copies currentBodyForm into newBodyForm; afterwards Update applies the change.
+        if (renderersByBodyForm == null)
+        {
+            currentBodyForm = newBodyForm;
         }
 
         
