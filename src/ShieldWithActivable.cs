@@ -43,9 +43,12 @@ public class ShieldWithActivable : Shield, IItemHasActiveTalent
         public override Item BuildOriginal()
         {
             ShieldWithActivable res = new ShieldWithActivable(this);
-            // The cooldown is set again after construction so it holds even when the constructor
-            // catch skipped it.
-            res.SetCurrentCooldown(cooldown);
+            // The cooldown is set again after construction; it is skipped when the talent lookup
+            // left no talent.
+            if (res.GetTalent() != null)
+            {
+                res.SetCurrentCooldown(cooldown);
+            }
             return res;
         }
     }
