@@ -53,7 +53,9 @@ public class ShowTooltipWithTime : MonoBehaviour, IPointerEnterHandler, IPointer
 
     private void OnDestroy()
     {
-        // Hides and reclaims the tooltip so it does not outlive the element that owns it.
-        DeactivateTooltip();
+        // Hides the shared tooltip without reparenting it, so it stays available to other elements.
+        tooltipToShow.gameObject.SetActive(false);
+        activateTooltip = false;
+        timeOverItem = 0f;
     }
 }
