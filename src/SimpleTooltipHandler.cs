@@ -30,7 +30,7 @@ public class SimpleTooltipHandler : MonoBehaviour, IPointerEnterHandler, IPointe
     
     public void OnPointerEnter(PointerEventData eventData)
     {
-        // Without a container the tooltip never activates; OnPointerExit still needs one.
+        // Without a container the tooltip never activates.
         if (tooltipContainer != null)
         {
             timeOverItem = 0f;
@@ -48,7 +48,10 @@ public class SimpleTooltipHandler : MonoBehaviour, IPointerEnterHandler, IPointe
     }
     public void OnPointerExit(PointerEventData eventData)
     {
-        tooltipContainer.SetActive(false);
+        if (tooltipContainer != null)
+        {
+            tooltipContainer.SetActive(false);
+        }
         activateTooltip = false;
     }
 
