@@ -106,7 +106,7 @@ public class SmartCamera : MonoBehaviour {
 			}
 		}
 
-		if (skybox.material != newSkyBoxMaterial) {
+		if (newSkyBoxMaterial != null && skybox.material != newSkyBoxMaterial) {
 			skybox.material = newSkyBoxMaterial;
 		}
 
