@@ -600,12 +600,12 @@ public class SmoothTiles2D : MonoBehaviour {
 
 					// Only the tile with the higher OverlapOrder draws across a shared edge, which
 					// keeps two tiles from stacking overlays on the same seam.
-					if (isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionRight = false;
 					}
 
-					if (!isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionRight = false;
 					}
@@ -659,12 +659,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 					
-					if (isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionLeft = false;
 					}
 					
-					if (!isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionLeft = false;
 					}
@@ -715,12 +715,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 	
-					if (isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionTop = false;
 					}
 					
-					if (!isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isTopInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionTop = false;
 					}
@@ -771,12 +771,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 
-					if (isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionBottom = false;
 					}
 					
-					if (!isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isBottomInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionBottom = false;
 					}
@@ -827,12 +827,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 					
-					if (isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionBottomLeft = false;
 					}
 					
-					if (!isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isBottomLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionBottomLeft = false;
 					}
@@ -883,12 +883,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 					
-					if (isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionBottomRight = false;
 					}
 					
-					if (!isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isBottomRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionBottomRight = false;
 					}
@@ -940,12 +940,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 					
-					if (isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionTopRight = false;
 					}
 					
-					if (!isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isTopRightInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionTopRight = false;
 					}
@@ -996,12 +996,12 @@ public class SmoothTiles2D : MonoBehaviour {
 					}
 					
 					
-					if (isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
+					if (isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() == null || isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().OverlapOrder >= OverlapOrder)
 					{
 						canTransitionTopLeft = false;
 					}
 					
-					if (!isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
+					if (isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>() != null && !isTopLeftInfo().transform.gameObject.GetComponent<SmoothTiles2D>().CanBeTransitionedTo)
 					{
 						canTransitionTopLeft = false;
 					}
