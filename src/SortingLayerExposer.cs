@@ -18,7 +18,7 @@ public class SortingLayerExposer : MonoBehaviour
         // front of or behind tile content.
         if (orderIsOffsetOfTileLayer)
         {
-            SortingLayersHelper.UpdateSortingLayers(gameObject, gameObject.transform.position, SortingOrder);
+            gameObject.GetComponent<Renderer>().sortingOrder = SortingLayersHelper.GetSortOrder(gameObject.transform.position) + SortingOrder;
         }
         else
         {
