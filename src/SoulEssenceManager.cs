@@ -94,7 +94,11 @@ public class SoulEssenceManager : MonoBehaviour {
   }
 
   public void Acquire(SoulEnhancement soulEnhancement) {
+    bool wasActive = IsActive(soulEnhancement.id);
     PlayerCustomDataHandler.SetInt(AVAILABLE_ENHANCEMENT_PREFIX + soulEnhancement.id, 1);
+    if (!wasActive && IsActive(soulEnhancement.id)) {
+      currentSoulEssenceValue += soulEnhancement.GetCost();
+    }
     PlayerCustomDataHandler.Save();
   }
 

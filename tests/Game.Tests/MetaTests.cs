@@ -67,8 +67,12 @@ public class SoulEssenceTests
     [Fact]
     public void SoulEssenceBuysWhatItAffordsRefundsARemovalAndTheEnhancementWorksInTheNextRun()
     {
-        using var game = new HostSession(HostSession.NewDataFolder(("custom.data.soulPoints", 1400), ("soul.points.migration.done", 1)));
-        Assert.Contains("Soul essence: 1400 x", game.Send("wait\nclick Soul Essence"));
+        using var game = new HostSession(HostSession.NewDataFolder(("custom.data.soulPoints", 4400), ("soul.points.migration.done", 1)));
+        Assert.Contains("Soul essence bonus: 20% more essence", game.Send("wait\nclick Soul Essence"));
+        // What is bought and active lowers the bonus at once.
+        string bendFate = game.Send("click Bend fate\nclick Acquire");
+        Assert.Contains("Soul essence: 1400 x", bendFate);
+        Assert.Contains("Soul essence bonus: 19% more essence", bendFate);
         game.Send("click Ferry discounts I\nclick Acquire");
         // Exactly enough essence buys it.
         Assert.Contains("Not acquired", game.Send("click Builder of fate I"));
