@@ -284,8 +284,8 @@ public class StandardAIStrategy : AIStartegy
                 //if we  are moving slower than the player, moving away is useless
                 Formulas.GetMovementEnergyCost(npc, 1) < Formulas.GetMovementEnergyCost(targetEntity, 0.9f))
             {
-                // False means the movement logic already chose the turn's action.
-                if (!ProcessSmartRangeMovements(npc, targetEntity, target))
+                // True means the movement logic already chose the turn's action.
+                if (ProcessSmartRangeMovements(npc, targetEntity, target))
                 {
                     return;
                 }
