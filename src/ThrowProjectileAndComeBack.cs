@@ -127,7 +127,7 @@ public class ThrowProjectileAndComeBack : ActiveTalent {
             }
         }
         else {
-            for(int i = 1;i < path.Count - 1;i++) {
+            for(int i = 1;i < path.Count;i++) {
                 Tile t = path[i];
                 if(t.HasEntity() && (actor == null || actor.IsEnemy(t.entity))) {
                     if(canCrit && Formulas.WasPhysicalCritical(actor, null, null, 1.0f)) {
@@ -136,9 +136,9 @@ public class ThrowProjectileAndComeBack : ActiveTalent {
                     else {
                         critMultiplier = 1.0f;
                     }
-                    // Two calls to GetDamageDone: by default actor level 7 deals 14, 28 on a 2.0
-                    // critical.
-                    t.entity.ReduceHitPoints(actor, damageType, Mathf.RoundToInt((GetDamageDone(actor) + GetDamageDone(actor)) * critMultiplier), 0, critMultiplier > 1.01f, physicalDamageType);
+                    // Tiles between get two calls to GetDamageDone: by default actor level 7 deals
+                    // 14, 28 on a 2.0 critical. The end tile gets one call.
+                    t.entity.ReduceHitPoints(actor, damageType, Mathf.RoundToInt((i == path.Count - 1 ? GetDamageDone(actor) : GetDamageDone(actor) + GetDamageDone(actor)) * critMultiplier), 0, critMultiplier > 1.01f, physicalDamageType);
                 }
             }
         }
