@@ -121,8 +121,9 @@ public abstract class UIDragAndMoveHandler : UIBaseDragEnabled
                 UnMap();
             }
             draggedImageGO.transform.position = startPosition;
-            GetComponent<CanvasGroup>().blocksRaycasts = true;
+            draggedImageGO = null;
         }
+        GetComponent<CanvasGroup>().blocksRaycasts = true;
     }
 
     protected abstract GameObject GetDragedImageGO();
