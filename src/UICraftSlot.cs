@@ -43,8 +43,8 @@ public class UICraftSlot : UIDragAndMoveHandler, IDropHandler
 
     public bool HasCraftable(ICraftable craftable)
     {
-        // This throws when the slot is empty, since craftable is then null.
-        if (this.craftable.Equals(craftable))
+        // An empty slot holds nothing, so it returns false.
+        if (this.craftable != null && this.craftable.Equals(craftable))
         {
             return true;
         }
