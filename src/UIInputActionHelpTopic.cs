@@ -128,6 +128,7 @@ public class UIInputActionHelpTopic : MonoBehaviour
         uiHelp.inputMapper.RemoveAllEventListeners();
         uiHelp.inputMapper.InputMappedEvent += OnKeybindingChanged;
         uiHelp.inputMapper.ConflictFoundEvent += OnConfictFound;
+        uiHelp.inputMapper.ErrorEvent += OnError;
         try
         {
             if (am != null)

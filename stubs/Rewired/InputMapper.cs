@@ -33,6 +33,7 @@ namespace Rewired
 
         public event Action<InputMappedEventData> InputMappedEvent;
         public event Action<ConflictFoundEventData> ConflictFoundEvent;
+        public event Action<ErrorEventData> ErrorEvent;
 
         public void Start(Context context)
         {
@@ -46,6 +47,7 @@ namespace Rewired
         {
             InputMappedEvent = null;
             ConflictFoundEvent = null;
+            ErrorEvent = null;
         }
 
         /// <summary>
