@@ -206,7 +206,7 @@ public class UIInventoryGroupedCategory : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only hides the container; currentlyActiveGroupedCategory keeps its value.
+    /// Hides the container and clears currentlyActiveGroupedCategory.
     /// </summary>
     public static void ClearToggles() {
         CheckStaticStructure();
@@ -214,6 +214,7 @@ public class UIInventoryGroupedCategory : MonoBehaviour {
             if (currentlyActiveGroupedCategory.groupedCategoryContainer.activeSelf) {
                 currentlyActiveGroupedCategory.groupedCategoryContainer.SetActive(false);
             }
+            currentlyActiveGroupedCategory = null;
         }
     }
 
