@@ -100,6 +100,7 @@ public class UILevelUpTalentDrawScreen : MonoBehaviour {
             if (slotIndex < maxSlots) {
                 slots[slotIndex].Unlock();
                 if (slotIndex < talentChoices.Count) {
+                    slots[slotIndex].SetNoMoreTalents(false);
                     slots[slotIndex].SetTalent(talentChoices[slotIndex]);
                 } else {
                     slots[slotIndex].SetNoMoreTalents(true);
@@ -183,6 +184,10 @@ public class UILevelUpTalentDrawScreen : MonoBehaviour {
     /// </summary>
     public void Close() {
         gameObject.SetActive(false);
+        if (isReshufling) {
+            cardContianer.transform.position = originalPostition;
+            isReshufling = false;
+        }
         CleanSelection();
         reshuffleCost = BASE_RESHUFFLE_COST;
         UpdateReshuffleUI();
