@@ -586,8 +586,8 @@ public class UIMerchantWindow : MonoBehaviour {
                 // The sold item goes to the buy-back list, not to the merchant, until the window
                 // closes.
                 AddSoldToItem(itemDetailed);
-                // Checked after the item has moved, so it sees the merchant's stock after the
-                // trade. It only fires for that one merchant template once it holds enough apples.
+                // Checked after the item has moved, so it counts the merchant's stock and buy-back
+                // list after the trade. It only fires for that one merchant template once it holds enough apples.
                 CheckAppleAchievement(merchant);
                 Item oldItem = itemDetailed;
                 ReloadItemsAvailable();
@@ -602,7 +602,9 @@ public class UIMerchantWindow : MonoBehaviour {
 
     private void CheckAppleAchievement(NPC merchant) {
         bool isArensalMerchant = merchant.IsTemplate(NPCTemplate.Id.ArensalMerchant);
-        bool merchantHasApples = merchant.items.ContainsKey(ItemRepository.Apple) && merchant.items[ItemRepository.Apple].Values.Count >= AchievementManager.ENOUGH_APPLES_NUM;
+        int appleCount = (merchant.items.ContainsKey(ItemRepository.Apple) ? merchant.items[ItemRepository.Apple].Values.Count : 0)
+            + (this.merchantSoldToItems.ContainsKey(ItemRepository.Apple) ? this.merchantSoldToItems[ItemRepository.Apple].Count : 0);
+        bool merchantHasApples = appleCount >= AchievementManager.ENOUGH_APPLES_NUM;
         if (isArensalMerchant && merchantHasApples){
             AchievementManager.Instance().ShowAchievementIfNeeded(AchievementManager.AchievementId.ENOUGH_APPLES); ;
         }
