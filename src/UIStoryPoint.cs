@@ -140,6 +140,7 @@ public class UIStoryPoint : MonoBehaviour {
         {
             try
             {
+                GameManager.instance.audioManager.UnMuteFXChannel();
                 doFadeUIFX = false;
                 timeSinceOpened = 0;
                 storyText.color = new Color(storyText.color.r, storyText.color.g, storyText.color.b, 0);
@@ -190,6 +191,7 @@ public class UIStoryPoint : MonoBehaviour {
 
 
         textContainer.transform.position = startingTextPosition;
+        doFadeUIFX = true;
 
     }
 
