@@ -72,7 +72,7 @@ public class WaterShieldSpell : SpellTemplate, IUsesSustainedArcaneThreadStrengt
     {
         Entity target = null;
 
-        // The caster is always a candidate, so the list is never empty.
+        // The caster is always added as a candidate.
         List<Entity> friendlies = new List<Entity>();
 
         friendlies.Add(e);
@@ -91,6 +91,12 @@ public class WaterShieldSpell : SpellTemplate, IUsesSustainedArcaneThreadStrengt
         friendlies.Sort((Entity e1, Entity e2) =>
         {
             return e1.GetHPtoMaxHPRatio().CompareTo(e2.GetHPtoMaxHPRatio());
+        });
+
+        // Candidates that already carry the shield are removed.
+        friendlies = friendlies.FindAll((friendly) =>
+        {
+            return friendly.GetTemporalModifier( TemporalModifierType.ChangeDamageRecieved, ModifierId.WaterShieldModifier ) == null;
         });
 
         if (friendlies.Count > 0)
