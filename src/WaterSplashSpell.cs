@@ -184,8 +184,8 @@ public class WaterSplashSpell : OffensiveSpell
         int offsetX = Mathf.RoundToInt(1.15f* ((-actor.tile.x + targetTile.x) / (float) ( Mathf.Abs(-actor.tile.x + targetTile.x) + Mathf.Abs(-actor.tile.y + targetTile.y) )));
         int offsetY = Mathf.RoundToInt(1.15f* ((-actor.tile.y + targetTile.y) / (float) ( Mathf.Abs(-actor.tile.x + targetTile.x) + Mathf.Abs(-actor.tile.y + targetTile.y) )));
 
-        // Push length is 1 tile plus one per 4 levels, e.g. level 8 pushes 3 tiles.
-        int moves = 1 + spellLevel / 4;
+        // Push length is the configured distancePushed, as shown in the spell description.
+        int moves = distancePushed;
 
         while (moves-- > 0)
         {
