@@ -263,7 +263,7 @@ public class Weapon : Item, IShowsItemDetailedInformation
 
     public int GetAdditionalPerLevelFlatDamage(Entity weaponOwner)
     {
-        if (numLevelsForFlatAndDiceIncrease > 0)
+        if (weaponOwner != null && numLevelsForFlatAndDiceIncrease > 0)
         {
             // Integer division: with a step of 3 and 2 flat damage per step, level 7 gives 7 / 3 =
             // 2 steps, so 4 bonus damage.
