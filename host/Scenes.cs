@@ -425,13 +425,13 @@ public static class Scenes
             typeof(StoryManager), typeof(TutorialManager), typeof(AchievementManager), typeof(TwitchManager), typeof(ShadowFormingManager),
             typeof(GraphicsManager), typeof(AudioManager), typeof(FXManager), typeof(BodyManager), typeof(FogTransitionManager), typeof(DecorationManager),
             typeof(DungeonThemeManager), typeof(TrapsManager), typeof(TileInteractableManager) })
-            Wiring.Share((Component)managers.AddComponent(t));
+            Wiring.Share(managers.AddComponent(t));
         // The editor deactivates the cursor manager's object, so it has one of its own.
         Wiring.Share(Wiring.Child(managers, "Cursor Manager").AddComponent<CursorManager>());
         gm.generalLight = Wiring.Child(managers, "General Light").AddComponent<Light>();
         GameObject levelGO = Root("LevelManager");
         foreach (Type t in new[] { typeof(LevelManager), typeof(LevelGenerator), typeof(RoomFeatureGenerator), typeof(NPCGenerator), typeof(ItemGenerator) })
-            Wiring.Share((Component)levelGO.AddComponent(t));
+            Wiring.Share(levelGO.AddComponent(t));
         GameObject world = Root("World effects");
         world.AddComponent<SoulsManager>();
         SceneData.Clouds(world.AddComponent<CloudManager>());

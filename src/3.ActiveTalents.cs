@@ -88,7 +88,7 @@ public class ThrowShadowNets : ActiveTalent
         
            // Energy cost is scaled by attack speed; with a base cost of 100 and a modifier of 1.25
            // it is RoundToInt(80) = 80.
-           ActionResult result = new ActionResult(true, (int)(Mathf.RoundToInt((float)actionType.baseEnergyCost / actor.GetAtackSpeedModifier())), actionType);
+           ActionResult result = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
         actor.RemoveStealth();
         result.source = actionType;
 
@@ -314,7 +314,7 @@ public class WalkersOfFortune : ActiveTalent
         actor.AddTemporalModifier(cMSE);
 
         // The energy cost is the fixed energyUsage, not the action type's base cost.
-        ActionResult aR = new ActionResult(true, (int)energyUsage, actionType);
+        ActionResult aR = new ActionResult(true, energyUsage, actionType);
         return aR;
     }
 

@@ -177,7 +177,7 @@ public class BaseEnrage : PassiveTalent, IActivateOnHit
     {
         // The threshold is a fraction of max HP, strictly below; at 0.3 and 100 max HP, enrage
         // starts at 29 HP.
-        return ((float)e.GetHitPoints() / (float)e.maxHitPoints) < (enrageThreshold);
+        return ((float)e.GetHitPoints() / e.maxHitPoints) < (enrageThreshold);
     }
 
     public void Activate(Entity actor, int damageRecieved, DamageType mainDamageType, WeaponType.DamageType physicalDamageType)

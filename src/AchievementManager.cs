@@ -188,7 +188,7 @@ public class AchievementManager : MonoBehaviour
             {
                 if (!this.WasAchieved(achievementId))
                 {
-                    GameObject achievementUI = Instantiate(uiAchievementPrefab) as GameObject;
+                    GameObject achievementUI = Instantiate(uiAchievementPrefab);
                     UIAchievement uiAchievement = achievementUI.GetComponent<UIAchievement>();
                     achievementUI.transform.SetParent(GameManager.instance.uiHandler.gameObject.transform);
                     (achievementUI.transform as RectTransform).offsetMin = new Vector2(0, 0);

@@ -194,7 +194,7 @@ public class AncientSpellBookOfLearning : Item, IDraggable, IItemHasActiveTalent
 			SmartLocalization.LanguageManager.Instance.GetTextValue (I18N_USABLE_BY_CASTERS)
 			, Color.white);
 		uiItemDetailedInformation.AddToSpecialRegualarAndModSizedContainer (
-			SmartLocalization.LanguageManager.Instance.GetTextValue (Item.I18N_HAS_ABILITY) + (activable as Talent).GetTalentTranslatedDescription()
+			SmartLocalization.LanguageManager.Instance.GetTextValue (Item.I18N_HAS_ABILITY) + activable.GetTalentTranslatedDescription()
 			, ColorUtils.DarkGreen);
 
 	}

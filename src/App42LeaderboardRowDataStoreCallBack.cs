@@ -32,7 +32,7 @@ public class App42LeaderboardRowDataStoreCallBack : App42CallBack
         {
             // The storage document id is used as the scoreboard user name, linking the score to
             // its stored record.
-            scoreBoardService.SaveUserScore(leaderBoardName, jsonDocList[i].GetDocId(), (double)speedRunRecord.soulEssence, new App42ScoreBoardCallback(PopulateGlobalRecordsAction, speedRunTables));
+            scoreBoardService.SaveUserScore(leaderBoardName, jsonDocList[i].GetDocId(), speedRunRecord.soulEssence, new App42ScoreBoardCallback(PopulateGlobalRecordsAction, speedRunTables));
         }
     }
 

@@ -53,7 +53,7 @@ public class BaseMultiShot : RangedBasedActiveAbility
 
         // The energy cost is scaled by attack speed. For example, a base cost of 100 with a
         // modifier of 1.25 gives 80.
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt((float)this.actionType.baseEnergyCost/ actor.GetAtackSpeedModifier()), this.actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(this.actionType.baseEnergyCost/ actor.GetAtackSpeedModifier()), this.actionType);
         GameManager.instance.StartCoroutine(this.ShootingCoroutine(actor, targetTile));
         // Locks scheduling for the whole volley. For example, 3 shots give 0.6 seconds. The
         // coroutine also holds the scheduler lock until it finishes.

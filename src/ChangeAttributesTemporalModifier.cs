@@ -33,7 +33,7 @@ public class ChangeAttributesTemporalModifier : BaseTemporalModifier {
 	/// Builds a fresh modifier with a single stack, using the same per-stack values and limits.
 	/// </summary>
 	public override ITemporalModifier Instantiate() {
-		return new ChangeAttributesTemporalModifier((StatusEffect.Id)statusEffect, effect.GetModifierValue(), timeToLive, maxStacks, modifierId);
+		return new ChangeAttributesTemporalModifier(statusEffect, effect.GetModifierValue(), timeToLive, maxStacks, modifierId);
 	}
 
 	public override ISmartJson<BaseModifier> GetJson() {

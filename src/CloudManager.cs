@@ -77,7 +77,7 @@ public class CloudManager : MonoBehaviour
 		Tile randomTile = currentLevel.GetRandomTile();
 		GameObject gameObject = Object.Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)]);
 		// Y is jittered by up to half a tile so clouds do not line up on tile rows.
-		gameObject.transform.position = new Vector3(randomTile.x, (float)randomTile.y + Random.Range(-0.5f, 0.5f), 0f);
+		gameObject.transform.position = new Vector3(randomTile.x, randomTile.y + Random.Range(-0.5f, 0.5f), 0f);
 		float num = RandomFromDistribution.RandomNormalDistribution(cloudDurationMean, cloudDurationDeviation);
 		float scale = Random.Range(minCloudScale, maxCloudScale);
 		float speed = Random.Range(minCloudSpeed, maxCloudSpeed);

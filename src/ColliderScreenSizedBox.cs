@@ -16,7 +16,7 @@ public class ColliderScreenSizedBox : MonoBehaviour {
     // The box spans the camera view, with height 2 * orthographicSize and width scaled by aspect.
     // At size 5, 16:9 and 1.0 it is 17.78 x 10.
     float boxHeight = Camera.main.orthographicSize * 2 * percOfSizeHeight;
-    float boxWidth = Camera.main.orthographicSize * 2 * ((float)Screen.width / (float)Screen.height) * percOfSizeWidth;
+    float boxWidth = Camera.main.orthographicSize * 2 * ((float)Screen.width / Screen.height) * percOfSizeWidth;
     boxCollider2D.size = new Vector2(boxWidth, boxHeight);
   }
 

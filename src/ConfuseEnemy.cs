@@ -55,7 +55,7 @@ public class ConfuseEnemy : ActiveTalent
         }
 
         actor.StartCoroutine(DoConfuse(actor, chosenTarget));
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(actionType.baseEnergyCost / (float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
         actionResult.source = this.actionType;
         // Stealth is removed after the confusion starts, so an invisibility requirement checked
         // above still holds for this cast.

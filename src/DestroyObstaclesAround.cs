@@ -42,7 +42,7 @@ public class DestroyObstaclesAround : ActiveTalent {
         // enemy. Outer and indestructible tiles are left untouched.
         foreach (Tile t in centerTile.GetNeighbors()) {
             if (t.HasObstruction() && !t.obstruction.isIndestructibleInGame && !t.isOuter) {
-                SpellRepository.ClearPath.CastIfPosible((Entity)null, (IManaContainer)null, t, 1);
+                SpellRepository.ClearPath.CastIfPosible(null, null, t, 1);
             } else if (t.HasDoor() && t.door.IsClosedOrLocked() && !t.door.isIndestructible) {
                 t.door.ForceDoorToBreak();
             } else if (t.HasEntity() && actor.IsEnemy(t.entity)) {

@@ -52,7 +52,7 @@ public class DirtyShot : RangedBasedActiveAbility
             return new ActionResult(false, -1, this.actionType);
         }
 
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt((float)this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
         Entity ent = targetTile.entity;
         // A damage modifier of 0 means the shot only delivers the effect. The target entity is
         // read before the attack, so the effect goes to whoever stood on the tile when the shot

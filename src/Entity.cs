@@ -783,7 +783,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	}
 
 	public void KicksObstruction() {
-		KicksObstruction ((Entity)null);
+		KicksObstruction (null);
 	}
 
 	public void KickInTheAir() {
@@ -796,7 +796,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	}
     
 	public void FallToTheFloor() {
-		FallToTheFloor ((Entity)null);
+		FallToTheFloor (null);
 	}
 
 	public void FallToTheFloor(Entity actor) {
@@ -3289,7 +3289,7 @@ public abstract class Entity : MovingObject, IManaContainer, ICallOnGameTick, ID
 	private void UpdateFoodConsumption(int energyRecovered) {
 		// Food use scales with the minutes per turn relative to the base. Example: 20 against a
 		// base of 10 doubles it; a double-hunger level doubles it again.
-		float foodTurnPercentage = (float)GameManager.instance.levelManager.GetTimePerTurnInMinutes()/(float)DungeonGenerationTheme.GetBaseMinutesPassedPerTurn();
+		float foodTurnPercentage = (float)GameManager.instance.levelManager.GetTimePerTurnInMinutes()/DungeonGenerationTheme.GetBaseMinutesPassedPerTurn();
 
 		float foodConsumptionModifier = foodTurnPercentage;
 

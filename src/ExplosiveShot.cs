@@ -46,7 +46,7 @@ public class ExplosiveShot : RangedBasedActiveAbility
             return new ActionResult(false, -1, this.actionType);
        }
 
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt((float)this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
         actor.RangeAttack(targetTile, 1.0f, true, false, BaseSpecialEffect.Id.EXPLOSIVE_SHOT);
         // Splash damage is a percentage of average ranged damage with a minimum of 1. For example,
         // an average of 12 at 0.25 gives 3, and an average of 1 at 0.25 still gives 1.

@@ -47,7 +47,7 @@ public class FlareShot : RangedBasedActiveAbility
             return new ActionResult(false, -1, this.actionType);
         }
 
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt((float)this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(this.actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), this.actionType);
         GameManager.instance.audioManager.PlayRandomSFXAt(new AudioClip[]{this.intialFlareSoundFX}, actor.tile);
         actor.RangeAttack(targetTile, 1.0f, true, false, BaseSpecialEffect.Id.FLARE_SHOT, true, true);
         HashSet<Tile> illuminatedTiles = Tile.GetAround(targetTile, this.radius, false);

@@ -1313,7 +1313,7 @@ public static class Formulas
         float unlockDifficultyLevel = 0.6f + unlockable.GetDificultyLevel() * UNLOCKABLE_BREAK_LEVEL_MOD;
         // Strength 100 gives a per-kick chance of 0.2 + 0.5 = 0.7. At difficulty 1 the factor is
         // 1.0, and 1 / 0.7 rounds up to 2 kicks.
-        int kicksToBreakTheDoor = Mathf.CeilToInt(1f / (BASE_BREAK_CHANCE + (((float)attributes.strength) / (((float)attributes.strength) + BREAK_DOOR_CHANCE_STRENGHT_FACTOR))) * unlockDifficultyLevel);
+        int kicksToBreakTheDoor = Mathf.CeilToInt(1f / (BASE_BREAK_CHANCE + (attributes.strength / (attributes.strength + BREAK_DOOR_CHANCE_STRENGHT_FACTOR))) * unlockDifficultyLevel);
 
         // Each kick costs 1 HP, capped at 85% of max HP. The kick only happens if the kicker has
         // more HP than the cost, so breaking a door never kills; otherwise the kicker is told and

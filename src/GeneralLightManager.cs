@@ -89,7 +89,7 @@ public class GeneralLightManager {
             // fraction (360-300)/120 = 0.5, intensity 0.5*0.95 + 0.5*1.1 = 1.025.
             float standarizedTime = hoursInDay*60 + minutesInHour;
             if(standarizedTime <= FIFE_AM_STANDARIZED_TIME) {
-                float fraction = ((float)standarizedTime)/((float)FIFE_AM_STANDARIZED_TIME);
+                float fraction = ((float)standarizedTime)/FIFE_AM_STANDARIZED_TIME;
                 light.color = MIDNIGHT.color*(1f-fraction) + FIVE_AM.color*(fraction);
                 light.intensity = MIDNIGHT.lightIntensity*(1f-fraction) + FIVE_AM.lightIntensity*(fraction);
             } else if(standarizedTime <= SEVEN_AM_STANDARIZED_TIME) {

@@ -187,7 +187,7 @@ public class InsectoidForge : TileNearbyInteractable
             GameManager.instance.fxManager.CreateFXAt(BaseSpecialEffect.Id.CREATE_FOOD_SPELL, 
                                                       location.transform.position, true);
 
-            AudioClip  itemBreakingClip = (AudioClip)Resources.Load<AudioClip>(SOUND_FOLDER + "ItemBreaking");
+            AudioClip  itemBreakingClip = Resources.Load<AudioClip>(SOUND_FOLDER + "ItemBreaking");
             GameManager.instance.audioManager.PlaySFXAt(itemBreakingClip, location);
         }
     }

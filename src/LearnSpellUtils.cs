@@ -277,7 +277,7 @@ public class LearnSpellUtils
         Attributes.AttributeType chosenAttribute = Attributes.attributeTypesCache[UnityEngine.Random.Range(0, Attributes.attributeTypesCache.Length)];
         // Reduction is a float in [L/3, 1 + L/2], rounded. E.g. level 3 gives 1.0–2.5, so 1 or 2.
         // At level 1 it can round to 0.
-        int value = Mathf.RoundToInt(UnityEngine.Random.Range((float)spellLevel / (float)3, 1 + (float)spellLevel / (float)2));
+        int value = Mathf.RoundToInt(UnityEngine.Random.Range((float)spellLevel / 3, 1 + (float)spellLevel / 2));
         Attributes fixedAttributesReduction = Attributes.PoolAttributes();
 
         fixedAttributesReduction.SetTypeValue(chosenAttribute, -value);

@@ -66,15 +66,15 @@ public class LoadGameEntry : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             // the prefab's text colour but still gets its label.
             if (id == Difficulty.Id.Easy || id == Difficulty.Id.PreludeEasy)
             {
-                loadCampaignTxt.color = new Color((float)0x11/(float)0xff, (float)0xb4 / (float)0xff, (float)0x48 / (float)0xff);
+                loadCampaignTxt.color = new Color((float)0x11/0xff, (float)0xb4 / 0xff, (float)0x48 / 0xff);
             }
             else if (id == Difficulty.Id.Normal || id == Difficulty.Id.PreludeNormal)
             {
-                loadCampaignTxt.color = new Color((float)0xda / (float)0xff, (float)0xc1 / (float)0xff, (float)0x1b / (float)0xff);
+                loadCampaignTxt.color = new Color((float)0xda / 0xff, (float)0xc1 / 0xff, (float)0x1b / 0xff);
             }
             else if (id == Difficulty.Id.Hard || id == Difficulty.Id.PreludeHard)
             {
-                loadCampaignTxt.color = new Color((float)0xe1 / (float)0xff, (float)0x1a / (float)0xff, (float)0);
+                loadCampaignTxt.color = new Color((float)0xe1 / 0xff, (float)0x1a / 0xff, 0);
             }
             this.loadCampaignTxt.text += "\n[" + LanguageManager.Instance.GetTextValue(UIChooseGenderAndDifficultyMenu.I18N_DIFFICULTY_PREFIX + id) + "]";
         }

@@ -54,7 +54,7 @@ public class MagicMissilesSpell: OffensiveSpell, IAOEAction {
     /// </summary>
     protected override float GetDamageModifier(Entity actor, int spellLevel) {
         return (1 + Formulas.GetSpellPowerInfluence(actor) * 0.6f) *
-                (1f + ((float)(spellLevel - 1) * GetSpellLevelMultiplier()));
+                (1f + ((spellLevel - 1) * GetSpellLevelMultiplier()));
     }
 
     IEnumerator SpellCastCoroutine(Entity actor, Tile targetTile, int spellLevel) {

@@ -56,7 +56,7 @@ public class ObserveVictim : ActiveTalent
 
         // Costs 40% of the base energy, scaled down by attack speed. For example, a base cost of
         // 100 with a speed modifier of 2 gives round(40/2) = 20.
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt (((float)actionType.baseEnergyCost * 0.4f) / actor.GetAtackSpeedModifier()), actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt ((actionType.baseEnergyCost * 0.4f) / actor.GetAtackSpeedModifier()), actionType);
         actor.LockSheduling(0.3f);
         ar.source = actionType;
         return ar;

@@ -38,7 +38,7 @@ public class PiercingShot : RangedBasedActiveAbility
 
         // Energy cost shrinks as attack speed grows: a base cost of 1000 with a speed modifier of
         // 1.25 gives 800.
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(ActionType.TalentAction.baseEnergyCost/(float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(ActionType.TalentAction.baseEnergyCost/actor.GetAtackSpeedModifier()), actionType);
         // The path excludes the actor's own tile, so the shooter is never hit by its own piercing
         // pass.
         List<Tile> path = Tile.GetFromToPathSourceExcluded(actor.tile, chosenTarget);

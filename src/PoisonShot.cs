@@ -39,7 +39,7 @@ public class PoisonShot : RangedBasedActiveAbility
             }
             return new ActionResult(false, -1, actionType);
         }
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(actionType.baseEnergyCost / (float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
         // The entity is read before the attack so the poison goes to whoever stood there when the
         // shot was fired.
         Entity target = chosenTarget.entity;

@@ -40,7 +40,7 @@ public class PreparedShot : RangedBasedActiveAbility
         }
         GameManager.instance.fxManager.CreateFXAt(BaseSpecialEffect.Id.PREPARED_SHOT, actor.tile.transform.position);
 
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(baseAbilityEnergyCost / (float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(baseAbilityEnergyCost / actor.GetAtackSpeedModifier()), actionType);
 
         // The hit is delayed by 0.7 seconds and scheduling is locked for 0.8, so the lock lasts
         // beyond the impact.

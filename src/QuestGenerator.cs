@@ -47,7 +47,7 @@ public class QuestGenerator
         // nearer rings serve as fallbacks.
         for (; distance > 0; --distance)
         {
-            List<Tile> list = Tile.GetAroundAtDistance((Tile)origin, distance);
+            List<Tile> list = Tile.GetAroundAtDistance(origin, distance);
             // Obstructed tiles and the entity's own tile are never chosen.
             tileOptions.AddRange(list.FindAll(x => { return !x.HasObstruction() && x != e.tile; }));
             if (tileOptions.Count > 0)

@@ -64,7 +64,7 @@ public class RapidCuts : ActiveTalent
         // The hits run over time in a coroutine, but the ActionResult is returned at once. Its
         // energy is 40% of the base cost divided by attack speed.
         actor.StartCoroutine(DoActionCoroutine(actor, targetTile.entity, GameManager.instance));
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(((float)actionType.baseEnergyCost * 0.4f) / actor.GetAtackSpeedModifier()), actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt((actionType.baseEnergyCost * 0.4f) / actor.GetAtackSpeedModifier()), actionType);
         ar.source = actionType;
         return ar;
 

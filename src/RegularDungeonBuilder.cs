@@ -110,8 +110,8 @@ public class RegularDungeonBuilder : BaseDungeonBuilder {
         // size.
         if (stepsLeft == 1 || !xBig || !yBig) {
             // Width - 2 keeps at least one tile of margin on each side; below 3 no room is made.
-            int maxX = Math.Min(width - 2, (int)(maxRoomWidth)),
-                maxY = Math.Min(height - 2, (int)(maxRoomHeight));
+            int maxX = Math.Min(width - 2, maxRoomWidth),
+                maxY = Math.Min(height - 2, maxRoomHeight);
             if (maxX < 3 || maxY < 3) {
                 return rooms;
             }

@@ -38,7 +38,7 @@ public class ShockingShot : RangedBasedActiveAbility
             return new ActionResult(false, -1, actionType);
         }
 
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(actionType.baseEnergyCost / (float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
 
         Entity target = chosenTarget.entity;
         bool hit = actor.RangeAttack(chosenTarget,1,true,false,BaseSpecialEffect.Id.SHOCKING_SHOT);

@@ -36,7 +36,7 @@ public class ShotAndJump : RangedBasedActiveAbility
             return new ActionResult(false, -1, actionType);
         }
 
-        ActionResult actionResult = new ActionResult(true, (int)Mathf.RoundToInt(actionType.baseEnergyCost / (float)actor.GetAtackSpeedModifier()), actionType);
+        ActionResult actionResult = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
 
         GameManager.instance.fxManager.CreateFXAt(BaseSpecialEffect.Id.LEAP_ATTACK, actor.tile.transform.position);
         Level level = GameManager.instance.GetCurrentLevel();
@@ -44,8 +44,8 @@ public class ShotAndJump : RangedBasedActiveAbility
         // This gives a unit step away from the target: the delta divided by its Manhattan length,
         // scaled by 1.15 and rounded. A delta of (3,0) gives (1,0), and (2,2) gives (1,1), because
         // 0.575 rounds to 1.
-        int xIncrease = Mathf.RoundToInt((float)(actor.tile.x - chosenTarget.x) / (float)(Mathf.Abs(actor.tile.x - chosenTarget.x) + Mathf.Abs(actor.tile.y - chosenTarget.y)) * 1.15f);
-        int yIncrease = Mathf.RoundToInt((float)(actor.tile.y - chosenTarget.y) / (float)(Mathf.Abs(actor.tile.x - chosenTarget.x) + Mathf.Abs(actor.tile.y - chosenTarget.y)) * 1.15f);
+        int xIncrease = Mathf.RoundToInt((float)(actor.tile.x - chosenTarget.x) / (Mathf.Abs(actor.tile.x - chosenTarget.x) + Mathf.Abs(actor.tile.y - chosenTarget.y)) * 1.15f);
+        int yIncrease = Mathf.RoundToInt((float)(actor.tile.y - chosenTarget.y) / (Mathf.Abs(actor.tile.x - chosenTarget.x) + Mathf.Abs(actor.tile.y - chosenTarget.y)) * 1.15f);
 
         int leftJump = jumpDistance;
 

@@ -92,7 +92,7 @@ public class StateInputHandler : MonoBehaviour {
             // Runs even when no input was read, so NotFound must be a valid no-op action.
             response.ExecuteAction();
             if (CursorManager.ShowsMousePointerInGame()
-                || ((object)currentState != (object)GameState.InGame && (object)currentState != (object)GameState.InGameNeedsTarget))
+                || (currentState != GameState.InGame && currentState != GameState.InGameNeedsTarget))
             {
                 CursorManager.ShowCursor(true);
             }

@@ -1900,7 +1900,7 @@ public class TalentRepository {
     /// <summary>
     /// The explicit cast shows the builder returns a wider type than ActiveTalent.
     /// </summary>
-    public static readonly ActiveTalent ThrowShadowNetsII = (ActiveTalent)new ThrowShadowNets("SetShadowNets", 2, 5).WithSpecifics(
+    public static readonly ActiveTalent ThrowShadowNetsII = new ThrowShadowNets("SetShadowNets", 2, 5).WithSpecifics(
         1,
         3
     );

@@ -90,7 +90,7 @@ public class TrapsManager : MonoBehaviour {
 	}
 	public Trap CreateNewFloorTrap (Tile location, Trap trapTemplate, HashSet<int> entityIdsThatKnowAboutTrap, bool isActive, Entity actor, bool destroyOnActivation) {
 		// Each call makes a new instance; the template itself is never set up.
-		GameObject trapObj = (GameObject)Instantiate (trapTemplate.gameObject);
+		GameObject trapObj = Instantiate (trapTemplate.gameObject);
 		Trap trap = trapObj.GetComponent<Trap> ();
 
 		debugTrapsCreated.Add (trapObj);

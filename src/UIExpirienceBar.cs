@@ -36,7 +36,7 @@ public class UIExpirienceBar : MonoBehaviour
 
             // When nextLevelXP equals lastLevelXP this is a float divide by zero, which gives
             // infinity or NaN rather than an exception.
-            float progress = ((float)(currentXP - lastLevelXP)) / ((float)(nextLevelXP - lastLevelXP));
+            float progress = ((float)(currentXP - lastLevelXP)) / (nextLevelXP - lastLevelXP);
             xpProgressBar.fillAmount = progress;
 
             lastFrameCurrentXP = currentXP;

@@ -192,7 +192,7 @@ public class UITopGameGUI : MonoBehaviour
         if (energyLastFrame != energy)
         {
             energyText.text = energy.ToString();
-            float energyCoef = (float)energy / (float)MAX_ENERGY_SHOWING;
+            float energyCoef = (float)energy / MAX_ENERGY_SHOWING;
             energyProgressBar.fillAmount = energyCoef;
             energyLastFrame = energy;
         }
@@ -206,7 +206,7 @@ public class UITopGameGUI : MonoBehaviour
             hpText.text = hitPoints + "/" + maxHitPoints;
             // A maximum of 0 gives a division result of NaN or Infinity, which is assigned to the
             // fill as it is.
-            float hpCoef = (float)hitPoints / (float)maxHitPoints;
+            float hpCoef = (float)hitPoints / maxHitPoints;
             hpProgressBar.fillAmount = hpCoef;
             hpText.text = hitPoints + " / " + maxHitPoints;
             DoHitUI(hitPoints);
@@ -247,7 +247,7 @@ public class UITopGameGUI : MonoBehaviour
         if (manaUpdatedLastFrame != mana || maxManaUpdatedLastFrame != maxMana)
         {
             manaText.text = mana + "/" + maxMana;
-            float manaCoef = (float)mana / (float)maxMana;
+            float manaCoef = (float)mana / maxMana;
             manaProgressBar.fillAmount = manaCoef;
             manaText.text = mana + " / " + maxMana;
             DoMPUseUI(mana);

@@ -52,7 +52,7 @@ public class VolleyOfKnifes : ActiveTalent, IAOEAction
 
 
         actor.StartCoroutine(DoActionCoroutine(actor, aquiredTargets, GameManager.instance));
-        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(((float)actionType.baseEnergyCost) / actor.GetAtackSpeedModifier()), actionType);
+        ActionResult ar = new ActionResult(true, Mathf.RoundToInt(actionType.baseEnergyCost / actor.GetAtackSpeedModifier()), actionType);
         // Stealth is removed here and again in the coroutine. The early call makes stealth end
         // within this action even though the knives land later.
         actor.RemoveStealth();

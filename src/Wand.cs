@@ -481,7 +481,7 @@ public class Wand:Item, IUsable, IManaContainer, ICharged, ITeachesSpell, IDragg
 
 		// Base gold scaled by casts stored over the average cast capacity, plus 10; e.g. gold 100,
 		// mana 40, cost 10, defaults 2 and 6: 10 + 100*4/4 = 110.
-		return Mathf.RoundToInt(10 + gold*((float)mana/(float)spell.GetManaCost())/((minSpellToWandMaxMana+maxSpellToWandMaxMana)/2f) );
+		return Mathf.RoundToInt(10 + gold*((float)mana/spell.GetManaCost())/((minSpellToWandMaxMana+maxSpellToWandMaxMana)/2f) );
 	}
 
 }

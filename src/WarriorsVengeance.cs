@@ -17,7 +17,7 @@ public class WarriorsVengeance : PassiveTalent, IValueModifier<float>
     {
         // Full health gives 1, half health gives 1.5, and zero health gives 2. The Max keeps the
         // value at 1 or above even when hit points exceed the maximum.
-        float toAdd = Mathf.Max(1, 2 - (float)mOwner.hitPoints / (float)mOwner.maxHitPoints);
+        float toAdd = Mathf.Max(1, 2 - (float)mOwner.hitPoints / mOwner.maxHitPoints);
         return toAdd;
     }
 

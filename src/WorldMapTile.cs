@@ -179,7 +179,7 @@ public class WorldMapTile : Tile
         yield return new WaitForSeconds(0.05f);
         // Converts the energy spent into minutes. For example, 100 energy at speed 50 with 10
         // minutes per turn gives 20 minutes, which is shown as "0.3" hours.
-        float timeSpent = ((float)energyUsed / (float)actor.GetSpeed()) * GameManager.instance.GetCurrentLevel().GetTimePerTurnInMinutes(); //In minutes 
+        float timeSpent = ((float)energyUsed / actor.GetSpeed()) * GameManager.instance.GetCurrentLevel().GetTimePerTurnInMinutes(); //In minutes 
         string informProgress = SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_EXPLORE_AMOUNT_PREFIX) + TranslateUtils.FormatAsPercentage(exploreAmount) + "\n" +
                                 SmartLocalization.LanguageManager.Instance.GetTextValue(I18N_EXPLORE_TIME_SPENT) + (timeSpent / 60f).ToString("0.0") + " " + TranslateUtils.Hours() + "!" ;
         actor.uiDynamicWorldTextGroup.GenericInformValue(informProgress, Color.white, 0.65f);
