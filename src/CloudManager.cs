@@ -75,16 +75,16 @@ public class CloudManager : MonoBehaviour
 	public void CreateCloud(Level currentLevel, bool fullyGrown)
 	{
 		Tile randomTile = currentLevel.GetRandomTile();
-		GameObject gameObject = Object.Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)]);
+		GameObject cloud = Object.Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)]);
 		// Y is jittered by up to half a tile so clouds do not line up on tile rows.
-		gameObject.transform.position = new Vector3(randomTile.x, randomTile.y + Random.Range(-0.5f, 0.5f), 0f);
-		float num = RandomFromDistribution.RandomNormalDistribution(cloudDurationMean, cloudDurationDeviation);
+		cloud.transform.position = new Vector3(randomTile.x, randomTile.y + Random.Range(-0.5f, 0.5f), 0f);
+		float ttl = RandomFromDistribution.RandomNormalDistribution(cloudDurationMean, cloudDurationDeviation);
 		float scale = Random.Range(minCloudScale, maxCloudScale);
 		float speed = Random.Range(minCloudSpeed, maxCloudSpeed);
-		gameObject.GetComponent<Cloud>().SetUp(num, scale, speed);
+		cloud.GetComponent<Cloud>().SetUp(ttl, scale, speed);
 		if (fullyGrown)
 		{
-			gameObject.GetComponent<Cloud>().SetFullyGrown();
+			cloud.GetComponent<Cloud>().SetFullyGrown();
 		}
 	}
 
@@ -93,8 +93,8 @@ public class CloudManager : MonoBehaviour
 		levelJustLoaded = false;
 		// The int overload of Random.Range excludes its max, hence the +1 so maxStartingClouds is
 		// reachable.
-		int num = Random.Range(minStartingClouds, maxStartingClouds + 1);
-		while (num-- > 0)
+		int cloudsLeft = Random.Range(minStartingClouds, maxStartingClouds + 1);
+		while (cloudsLeft-- > 0)
 		{
 			CreateCloud(currentLevel, true);
 		}

@@ -108,15 +108,15 @@ public class ItemSetDescription
 	/// </summary>
 	protected int GetAmoutOfPiecesOfSetEquiped(CurrentlyEquiped currentlyEquiped)
 	{
-		int num = 0;
+		int pieces = 0;
 		foreach (KeyValuePair<BodyPart, Item> keyValuePair in currentlyEquiped.currentlyEquiped)
 		{
 			if (setItemTemplateIds.Contains(keyValuePair.Value.GetItemTemplateId()) && keyValuePair.Key != BodyPart.LeftHandOffset && keyValuePair.Key != BodyPart.RightHandOffSet)
 			{
-				num++;
+				pieces++;
 			}
 		}
-		return num;
+		return pieces;
 	}
 
 	public ItemModifier[] GetAllModifiersOrderedByNumPieces()

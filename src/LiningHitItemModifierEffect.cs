@@ -39,46 +39,46 @@ public class LiningHitItemModifierEffect : BaseModifier
 			//melee
 			return GetOtherTargetsMeleeDistance(fromEntity, mainTarget);
 		}
-		List<Tile> list = new List<Tile>();
-		float num = Tile.StdDistance(tile, mainTarget);
+		List<Tile> targets = new List<Tile>();
+		float targetDistance = Tile.StdDistance(tile, mainTarget);
 		HashSet<Tile> others = Tile.GetAround(mainTarget, 1, true);
-		foreach (Tile item in others)
+		foreach (Tile other in others)
 		{
-			if (item.HasEntity() && fromEntity.IsEnemy(item.entity))
+			if (other.HasEntity() && fromEntity.IsEnemy(other.entity))
 			{
-				float num2 = Tile.StdDistance(tile, item);
+				float distance = Tile.StdDistance(tile, other);
 				// Keeps enemies next to the target whose distance from the attacker is within
 				// -0.4/+0.5 of the target's, and never adjacent to the attacker.
-				if (num2 < num + 0.5f && num2 > num - 0.4f && num2 > 1.1f)
+				if (distance < targetDistance + 0.5f && distance > targetDistance - 0.4f && distance > 1.1f)
 				{
-					list.Add(item);
+					targets.Add(other);
 				}
 			}
 		}
-		return list;
+		return targets;
 	}
 
 	public List<Tile> GetOtherTargetsMeleeDistance(Entity fromEntity, Tile mainTarget)
 	{
 		Tile tile = fromEntity.tile;
-		List<Tile> list = new List<Tile>();
+		List<Tile> targets = new List<Tile>();
 		HashSet<Tile> others = Tile.GetAround(tile, 1, true);
-		foreach (Tile item in others)
+		foreach (Tile other in others)
 		{
 			// Looks for enemies around the attacker, not around the target, leaving out the main
 			// target itself.
-			if (item.HasEntity() && fromEntity.IsEnemy(item.entity) && !mainTarget.Equals(item))
+			if (other.HasEntity() && fromEntity.IsEnemy(other.entity) && !mainTarget.Equals(other))
 			{
-				float num = Tile.StdDistance(mainTarget, item);
+				float distance = Tile.StdDistance(mainTarget, other);
 				// A distance under 1.4 keeps only tiles orthogonally or diagonally adjacent to the
 				// main target.
-				if (num < 1.4f)
+				if (distance < 1.4f)
 				{
-					list.Add(item);
+					targets.Add(other);
 				}
 			}
 		}
-		return list;
+		return targets;
 	}
 
 	public override string ToString()

@@ -989,14 +989,14 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
     /// </summary>
     public bool CouldBePathBlocking() {
         var neighbours = GetNeighbors();
-        int num = 0;
+        int notWalkable = 0;
 
         foreach (var n in neighbours) {
             if (!n.EntityCanWalkTo()) {
-                num++;
+                notWalkable++;
             }
 
-            if (num > 1) {
+            if (notWalkable > 1) {
                 return true;
             }
         }

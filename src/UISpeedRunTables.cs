@@ -233,11 +233,11 @@ public class UISpeedRunTables : MonoBehaviour
 			global::UISpeedRunTables.globalRecords.Sort((HighScoreManager.SpeedRunRecord x, HighScoreManager.SpeedRunRecord y) => y.soulEssence - x.soulEssence);
 			for (int i = 0; i < global::UISpeedRunTables.globalRecords.Count; i++)
 			{
-				GameObject gameObject = global::UnityEngine.Object.Instantiate<GameObject>(this.uiSpeedRunRecordPrefab.gameObject);
-				gameObject.transform.SetParent(this.globalRecordsContainer.transform);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				UISpeedRunRecord component = gameObject.GetComponent<UISpeedRunRecord>();
-				component.SetUp(global::UISpeedRunTables.globalRecords[i], i + 1);
+				GameObject row = global::UnityEngine.Object.Instantiate<GameObject>(this.uiSpeedRunRecordPrefab.gameObject);
+				row.transform.SetParent(this.globalRecordsContainer.transform);
+				row.transform.localScale = new Vector3(1f, 1f, 1f);
+				UISpeedRunRecord uiRecord = row.GetComponent<UISpeedRunRecord>();
+				uiRecord.SetUp(global::UISpeedRunTables.globalRecords[i], i + 1);
 			}
 		}
 	}
@@ -334,13 +334,13 @@ public class UISpeedRunTables : MonoBehaviour
 	{
 		global::UISpeedRunTables.ResetGlobalVars();
 		base.StartCoroutine(this.LoadingCoroutine());
-		foreach (Transform transform in this.localRecordsContainer.transform)
+		foreach (Transform child in this.localRecordsContainer.transform)
 		{
-			global::UnityEngine.Object.Destroy(transform.gameObject);
+			global::UnityEngine.Object.Destroy(child.gameObject);
 		}
-		foreach (Transform transform2 in this.globalRecordsContainer.transform)
+		foreach (Transform child in this.globalRecordsContainer.transform)
 		{
-			global::UnityEngine.Object.Destroy(transform2.gameObject);
+			global::UnityEngine.Object.Destroy(child.gameObject);
 		}
 		List<HighScoreManager.SpeedRunRecord> localSpeedRunRecords = HighScoreManager.GetLocalSpeedRunRecords(campaign, difficulty);
 		if (localSpeedRunRecords != null)
@@ -354,11 +354,11 @@ public class UISpeedRunTables : MonoBehaviour
 			}
 			for (int i = 0; i < localSpeedRunRecords.Count; i++)
 			{
-				GameObject gameObject = global::UnityEngine.Object.Instantiate<GameObject>(this.uiSpeedRunRecordPrefab.gameObject);
-				gameObject.transform.SetParent(this.localRecordsContainer.transform);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				UISpeedRunRecord component = gameObject.GetComponent<UISpeedRunRecord>();
-				component.SetUp(localSpeedRunRecords[i], i + 1);
+				GameObject row = global::UnityEngine.Object.Instantiate<GameObject>(this.uiSpeedRunRecordPrefab.gameObject);
+				row.transform.SetParent(this.localRecordsContainer.transform);
+				row.transform.localScale = new Vector3(1f, 1f, 1f);
+				UISpeedRunRecord uiRecord = row.GetComponent<UISpeedRunRecord>();
+				uiRecord.SetUp(localSpeedRunRecords[i], i + 1);
 			}
 		}
 		if (!globalRecrodHoldOn)
