@@ -24,7 +24,7 @@ public class SortingLayersHelper
 
         // A delta outside 0..19 is logged but still applied, and it spills into a neighbouring
         // row.
-        if (delta < 0 || (delta >= 20))
+        if (delta < 0 || (delta >= SORT_LAYER_MOD))
         {
             Debug.LogError("Delta = " + delta + ".CompareTo Should be [0-9]");
         }
@@ -36,7 +36,7 @@ public class SortingLayersHelper
     public static void UpdateSortingLayersInChieldren(GameObject go, Vector3 tilePosition, int delta = 0)
     {
 
-        if (delta < 0 || (delta >= 20))
+        if (delta < 0 || (delta >= SORT_LAYER_MOD))
         {
             Debug.LogError("Delta = " + delta + ".CompareTo Should be [0-9]");
         }

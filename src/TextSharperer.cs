@@ -13,7 +13,7 @@ public class TextSharperer : MonoBehaviour {
         // The font is drawn 10 times larger and the object scaled down by 10, giving sharper
         // glyphs at the same on-screen size.
         _text.fontSize = _text.fontSize * ScaleValue;
-        _text.transform.localScale = _text.transform.localScale / 10f;
+        _text.transform.localScale = _text.transform.localScale / ScaleValue;
 
         // Overflow is used because the rect isn't enlarged, so larger text would otherwise be
         // wrapped or clipped.

@@ -57,11 +57,11 @@ public class UISpeedRunTables : MonoBehaviour
 			// Lists months from the current one back to September 2018, newest first. With today
 			// in March 2019 the list is "current season", Feb 2019, Jan 2019, Dec 2018 ... Sep
 			// 2018, which is 7 entries.
-			for (int i = year; i >= 2018; i--)
+			for (int i = year; i >= FIRST_YEAR; i--)
 			{
 				for (int j = 12; j > 0; j--)
 				{
-					if (i != 2018 || j >= 9)
+					if (i != FIRST_YEAR || j >= FIRST_MONTH)
 					{
 						if (i != year || j <= month)
 						{
