@@ -23,8 +23,8 @@ public class ShadowPillar : Trap, ICallOnGameTick {
 		this.diceDamage = diceDamge;
 		return this;
 	}
-	public override void SetUp(Tile location, bool wasAlreadyActivated, System.Collections.Generic.HashSet<int> entityIdsThatKnowAboutTrap, Entity actor) {
-		base.SetUp(location, wasAlreadyActivated, entityIdsThatKnowAboutTrap, actor);
+	public override void SetUp(Tile location, bool isActive, System.Collections.Generic.HashSet<int> entityIdsThatKnowAboutTrap, Entity actor) {
+		base.SetUp(location, isActive, entityIdsThatKnowAboutTrap, actor);
 		// Registers for ticks here; the only unregistration is when duration runs out, so a pillar
 		// never set up never ticks.
 		GameManager.instance.AddCallOnTick(this);

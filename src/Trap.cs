@@ -50,11 +50,11 @@ public class Trap : MonoBehaviour, IDescribable {
 	/// <summary>
 	/// Overload that keeps the trap in place after activation.
 	/// </summary>
-	public virtual void SetUp(Tile location, bool wasAlreadyActivated, HashSet<int> entityIdsThatKnowAboutTrap, Entity actor){
-		SetUp(location, wasAlreadyActivated, entityIdsThatKnowAboutTrap, actor, false);
+	public virtual void SetUp(Tile location, bool isActive, HashSet<int> entityIdsThatKnowAboutTrap, Entity actor){
+		SetUp(location, isActive, entityIdsThatKnowAboutTrap, actor, false);
 	}
 
-	public virtual void SetUp(Tile location, bool wasAlreadyActivated, HashSet<int> entityIdsThatKnowAboutTrap, Entity actor, bool destroyOnActivation){
+	public virtual void SetUp(Tile location, bool isActive, HashSet<int> entityIdsThatKnowAboutTrap, Entity actor, bool destroyOnActivation){
 		this.location = location;
 
 		// The tile holds a reference to this trap, so it can be found and removed through the
@@ -62,8 +62,8 @@ public class Trap : MonoBehaviour, IDescribable {
 		location.SetUpTrap(this);
 
 		// An active activatedVisualGO is what WasTriggered reads, so this marks the trap triggered
-		// whenever wasAlreadyActivated is false or the game is in editor mode.
-		if (!wasAlreadyActivated || GameManager.instance.inEditorMode) {
+		// whenever isActive is false or the game is in editor mode.
+		if (!isActive || GameManager.instance.inEditorMode) {
 			if (activatedVisualGO != null)
 				activatedVisualGO.SetActive(true);
 		}
