@@ -222,7 +222,7 @@ public class UIInventoryGroupedCategory : MonoBehaviour {
     {
         inventoryHolder.ClearItemCategoryButtonsHighlight();
 
-        //fix #3909 - set it to this item category next btn since if what activated the swap of the grouped categories container was an item of the same category, it calls toggleCategory
+        // Sets it to this item category next btn since if what activated the swap of the grouped categories container was an item of the same category, it calls toggleCategory
         inventoryHolder.leftKeyboardNavegation = this.GetComponent<ButtonKeyboardNavegator>();
         if (groupedCategoryContainer.activeSelf)
         {
