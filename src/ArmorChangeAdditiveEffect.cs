@@ -23,7 +23,7 @@ public class ArmorChangeAdditiveEffect : BaseTemporalModifier, IValueModifier<in
         ModifierId modifierId,
         bool fromSpellCast = false,
         BaseSpecialEffect.Id specialFXOnSetup = BaseSpecialEffect.Id.NONE)
-        : this(statusEffect, (float) armorChange, timeToLive, maxStacks, modifierId, null, fromSpellCast, specialFXOnSetup) { }
+        : this(statusEffect, armorChange, timeToLive, maxStacks, modifierId, null, fromSpellCast, specialFXOnSetup) { }
 
     public ArmorChangeAdditiveEffect(
         StatusEffect.Id statusEffect,

@@ -661,7 +661,7 @@ public class DungeonMetaInfoCreator {
 	}
 
 	private static Range GetEnemyLevelRange(int dungeonDangerLevel){
-		int mid = Mathf.RoundToInt ((float)dungeonDangerLevel);
+		int mid = Mathf.RoundToInt (dungeonDangerLevel);
 		// Enemy levels run from danger-2 up to danger, with the minimum floored at 0 and the
 		// maximum at 1.
 		Range enemiesLevel = Range.Create(Mathf.Max(0, mid - 2), Mathf.Max(1, mid));

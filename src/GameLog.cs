@@ -339,7 +339,7 @@ public class GameLog : MonoBehaviour{
                 currentLogEntriesQueue.Enqueue(auxQueue.Dequeue());
             }
             // Set it correctly
-            scrollbar.value = ((float) currentLogEntriesQueue.Count) / ((float) prevMaxLogEntryCount);
+            scrollbar.value = ((float) currentLogEntriesQueue.Count) / prevMaxLogEntryCount;
         } else if (scrollbar.value == 0 && currentLogEntriesQueue.Count > initialMaxLogEntries) {
 
             // Scrollbar at 0 means the bottom: trim back to the base size; the loop variable is

@@ -268,7 +268,7 @@ public class GameManager : MonoBehaviour {
         totalMinutesPassed = highScoreManager.GetTotalMinutesPassed(currentGameInfo.gameTimestamp);
 
         if (!inEditorMode) {
-            playerGO = Instantiate(playerPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            playerGO = Instantiate(playerPrefab, new Vector3(0, 0, 0), Quaternion.identity);
             player = playerGO.GetComponent<Player>();
         }
 

@@ -738,7 +738,7 @@ public class Item : IJsonSmartSerializable<Item>, IHasTooltip, IWeightedRandomIt
 			// Looks under itemType.resourceLocation + "ForRender/<sub folder>/<resource name>".
 			GameObject prefab = Resources.Load(itemType.resourceLocation + "ForRender/"+subFolderPrefabLocation+"/"+resourceName) as GameObject;
 			if (prefab != null) {
-				GameObject vfxAttached =  MonoBehaviour.Instantiate(prefab, parent.transform.position, prefab.transform.rotation) as GameObject;
+				GameObject vfxAttached =  MonoBehaviour.Instantiate(prefab, parent.transform.position, prefab.transform.rotation);
 				if (vfxAttached != null) {
 					vfxAttached.transform.SetParent (parent.transform);
 					vfxAttached.transform.localScale = prefab.transform.localScale;

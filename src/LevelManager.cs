@@ -64,7 +64,7 @@ public class LevelManager : MonoBehaviour
 
         // Fraction of the expected population that is missing: with avgEnemyCount 10 and 6 living
         // NPCs it is 0.4, with 14 living it is -0.4. A zero avgEnemyCount divides by zero.
-        float curEnAmDiff = (float)(mi.avgEnemyCount - cl.CurrentAmountOfLivingNPC()) / (float)mi.avgEnemyCount;
+        float curEnAmDiff = (float)(mi.avgEnemyCount - cl.CurrentAmountOfLivingNPC()) / mi.avgEnemyCount;
 
         // The spawn chance scales with the shortfall: 0.4 above gives 1.4 times the base chance,
         // an overfull level gets less, and once living NPCs reach twice the average it drops to

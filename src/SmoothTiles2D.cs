@@ -1041,7 +1041,7 @@ public class SmoothTiles2D : MonoBehaviour {
 		if (canTransition) 
 		{
 			if (isLeft () && canTransitionLeft) {
-				GameObject sideChildL = Instantiate (side) as GameObject;
+				GameObject sideChildL = Instantiate (side);
 				sideChildL.GetComponent<SpriteRenderer> ().sprite = sideSprite;
 				// The side sprite faces up by default (the top overlay uses 0°). Left turns it
 				// 90°, bottom 180° and right 270°, so it always points from this tile toward the
@@ -1052,7 +1052,7 @@ public class SmoothTiles2D : MonoBehaviour {
 				// The scale is therefore tile width divided by overlay height: a tile 1 wide and a
 				// sprite 0.5 tall gives 2. The bounds are read before parenting, so the overlay's
 				// size is in world units at scale 1.
-				sideChildL.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildL.GetComponent<SpriteRenderer> ().bounds.size.y, ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildL.GetComponent<SpriteRenderer> ().bounds.size.y, 1);
+				sideChildL.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildL.GetComponent<SpriteRenderer> ().bounds.size.y, transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildL.GetComponent<SpriteRenderer> ().bounds.size.y, 1);
 				// lengthMultiplyer stretches only local y, which is how far the overlay reaches
 				// into the tile. The width along the edge stays equal to the tile.
 				sideChildL.transform.localScale = new Vector3(sideChildL.transform.localScale.x,sideChildL.transform.localScale.y * lengthMultiplyer,sideChildL.transform.localScale.z);
@@ -1073,7 +1073,7 @@ public class SmoothTiles2D : MonoBehaviour {
 				{
 					// The copies are made before the original's alpha is changed below, so they
 					// start from _Color and are then set to alpha 1.
-					GameObject sideChildL_ = (GameObject)Instantiate(sideChildL);
+					GameObject sideChildL_ = Instantiate(sideChildL);
 					
 					sideChildL_.GetComponent<SpriteRenderer>().color = new Color(sideChildL.GetComponent<SpriteRenderer>().color.r, sideChildL.GetComponent<SpriteRenderer>().color.g, sideChildL.GetComponent<SpriteRenderer>().color.b , 1f);
 					// Instantiate without a parent leaves the copy at the original's world
@@ -1100,11 +1100,11 @@ public class SmoothTiles2D : MonoBehaviour {
 			}
 			
 			if (isRight () && canTransitionRight) {
-				GameObject sideChildR = Instantiate (side) as GameObject;
+				GameObject sideChildR = Instantiate (side);
 				sideChildR.GetComponent<SpriteRenderer> ().sprite = sideSprite;
 				sideChildR.transform.rotation = Quaternion.Euler (0, 0, 270);
 				sideChildR.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y, transform.position.z);
-				sideChildR.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildR.GetComponent<SpriteRenderer> ().bounds.size.y, ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildR.GetComponent<SpriteRenderer> ().bounds.size.y, 1);
+				sideChildR.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildR.GetComponent<SpriteRenderer> ().bounds.size.y, transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildR.GetComponent<SpriteRenderer> ().bounds.size.y, 1);
 				sideChildR.transform.localScale = new Vector3(sideChildR.transform.localScale.x,sideChildR.transform.localScale.y * lengthMultiplyer,sideChildR.transform.localScale.z);
 				sideChildR.GetComponent<SpriteRenderer> ().color = _Color;
 				sideChildR.GetComponent<SpriteRenderer>().sortingOrder = isRightInfo().transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
@@ -1112,7 +1112,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject sideChildR_ = (GameObject)Instantiate(sideChildR);
+					GameObject sideChildR_ = Instantiate(sideChildR);
 					
 					sideChildR_.GetComponent<SpriteRenderer>().color = new Color(sideChildR.GetComponent<SpriteRenderer>().color.r, sideChildR.GetComponent<SpriteRenderer>().color.g, sideChildR.GetComponent<SpriteRenderer>().color.b , 1f);
 					sideChildR_.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y, transform.position.z);
@@ -1130,14 +1130,14 @@ public class SmoothTiles2D : MonoBehaviour {
 				}
 			
 			if (isTop () && canTransitionTop) {
-				GameObject sideChildT = Instantiate (side) as GameObject;
+				GameObject sideChildT = Instantiate (side);
 				sideChildT.GetComponent<SpriteRenderer> ().sprite = sideSprite;
 				sideChildT.transform.rotation = Quaternion.Euler (0, 0, 0);
 				sideChildT.transform.position = new Vector3 (transform.position.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
 				// The top and bottom overlays are not rotated sideways, so the width is compared
 				// with the sprite's own width. A tile 1 wide and a sprite 2 wide gives a scale of
 				// 0.5.
-				sideChildT.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildT.GetComponent<SpriteRenderer> ().bounds.size.x, ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildT.GetComponent<SpriteRenderer> ().bounds.size.x, 1);
+				sideChildT.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildT.GetComponent<SpriteRenderer> ().bounds.size.x, transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildT.GetComponent<SpriteRenderer> ().bounds.size.x, 1);
 				sideChildT.transform.localScale = new Vector3(sideChildT.transform.localScale.x,sideChildT.transform.localScale.y * lengthMultiplyer,sideChildT.transform.localScale.z);
 				sideChildT.GetComponent<SpriteRenderer> ().color = _Color;
 				sideChildT.GetComponent<SpriteRenderer>().sortingOrder = isTopInfo().transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
@@ -1145,7 +1145,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject sideChildT_ = (GameObject)Instantiate(sideChildT);
+					GameObject sideChildT_ = Instantiate(sideChildT);
 					
 					sideChildT_.GetComponent<SpriteRenderer>().color = new Color(sideChildT.GetComponent<SpriteRenderer>().color.r, sideChildT.GetComponent<SpriteRenderer>().color.g, sideChildT.GetComponent<SpriteRenderer>().color.b , 1f);;
 					sideChildT_.transform.position = new Vector3 (transform.position.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
@@ -1164,11 +1164,11 @@ public class SmoothTiles2D : MonoBehaviour {
 				}
 			
 			if (isBottom () && canTransitionBottom) {
-				GameObject sideChildB = Instantiate (side) as GameObject;
+				GameObject sideChildB = Instantiate (side);
 				sideChildB.GetComponent<SpriteRenderer> ().sprite = sideSprite;
 				sideChildB.transform.rotation = Quaternion.Euler (0, 0, 180);
 				sideChildB.transform.position = new Vector3 (transform.position.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
-				sideChildB.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildB.GetComponent<SpriteRenderer> ().bounds.size.x, ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / sideChildB.GetComponent<SpriteRenderer> ().bounds.size.x, 1);
+				sideChildB.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildB.GetComponent<SpriteRenderer> ().bounds.size.x, transform.GetComponent<SpriteRenderer> ().bounds.size.x / sideChildB.GetComponent<SpriteRenderer> ().bounds.size.x, 1);
 				sideChildB.transform.localScale = new Vector3(sideChildB.transform.localScale.x,sideChildB.transform.localScale.y * lengthMultiplyer,sideChildB.transform.localScale.z);
 				sideChildB.GetComponent<SpriteRenderer> ().color = _Color;
 				sideChildB.GetComponent<SpriteRenderer>().sortingOrder = isBottomInfo().transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
@@ -1176,7 +1176,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject sideChildB_ = (GameObject)Instantiate(sideChildB);
+					GameObject sideChildB_ = Instantiate(sideChildB);
 					
 					sideChildB_.GetComponent<SpriteRenderer>().color = new Color(sideChildB.GetComponent<SpriteRenderer>().color.r, sideChildB.GetComponent<SpriteRenderer>().color.g, sideChildB.GetComponent<SpriteRenderer>().color.b , 1f);
 					sideChildB_.transform.position = new Vector3 (transform.position.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
@@ -1200,7 +1200,7 @@ public class SmoothTiles2D : MonoBehaviour {
 			// neighbours are all present and allowed. This keeps a corner from appearing without
 			// the two sides that lead into it.
 			if (isTopLeft () && canTransitionTopLeft && isLeft () && canTransitionLeft && isTop () && canTransitionTop) {
-				GameObject cornerChildTL = Instantiate (corner) as GameObject;
+				GameObject cornerChildTL = Instantiate (corner);
 				cornerChildTL.GetComponent<SpriteRenderer> ().sprite = cornerSprite;
 				// The corner sprite is drawn for the top-right (0°). Each other corner turns it a
 				// further 90° anticlockwise: top-left 90°, bottom-left 180°, bottom-right 270°.
@@ -1210,7 +1210,7 @@ public class SmoothTiles2D : MonoBehaviour {
 				cornerChildTL.transform.position = new Vector3 (transform.position.x - GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
 				// A corner covers half the tile width, hence the ×2 in the divisor. A tile 1 wide
 				// and a corner sprite 1 wide gives 0.5.
-				cornerChildTL.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
+				cornerChildTL.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
 				// Unlike the sides, corners take lengthMultiplyer on both axes so they grow evenly
 				// to meet the stretched sides.
 				cornerChildTL.transform.localScale = new Vector3(cornerChildTL.transform.localScale.x * lengthMultiplyer,cornerChildTL.transform.localScale.y * lengthMultiplyer,cornerChildTL.transform.localScale.z);
@@ -1222,7 +1222,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject cornerChildTL_ = (GameObject)Instantiate(cornerChildTL);
+					GameObject cornerChildTL_ = Instantiate(cornerChildTL);
 					
 					cornerChildTL_.GetComponent<SpriteRenderer>().color = new Color(cornerChildTL.GetComponent<SpriteRenderer>().color.r, cornerChildTL.GetComponent<SpriteRenderer>().color.g, cornerChildTL.GetComponent<SpriteRenderer>().color.b , 1f);
 					cornerChildTL_.transform.position = new Vector3 (transform.position.x - GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
@@ -1242,11 +1242,11 @@ public class SmoothTiles2D : MonoBehaviour {
 				}
 			
 			if (isBottomLeft () && canTransitionBottomLeft && isLeft () && canTransitionLeft && isBottom () && canTransitionBottom) {
-				GameObject cornerChildBL = Instantiate (corner) as GameObject;
+				GameObject cornerChildBL = Instantiate (corner);
 				cornerChildBL.GetComponent<SpriteRenderer> ().sprite = cornerSprite;
 				cornerChildBL.transform.rotation = Quaternion.Euler (0, 0, 180);
 				cornerChildBL.transform.position = new Vector3 (transform.position.x - GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
-				cornerChildBL.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
+				cornerChildBL.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBL.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
 				cornerChildBL.transform.localScale = new Vector3(cornerChildBL.transform.localScale.x * lengthMultiplyer,cornerChildBL.transform.localScale.y * lengthMultiplyer,cornerChildBL.transform.localScale.z);
 				cornerChildBL.transform.parent = this.transform;
 				cornerChildBL.GetComponent<SpriteRenderer> ().color = _Color;
@@ -1254,7 +1254,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject cornerChildBL_ = (GameObject)Instantiate(cornerChildBL);
+					GameObject cornerChildBL_ = Instantiate(cornerChildBL);
 					
 					cornerChildBL_.GetComponent<SpriteRenderer>().color = new Color(cornerChildBL.GetComponent<SpriteRenderer>().color.r, cornerChildBL.GetComponent<SpriteRenderer>().color.g, cornerChildBL.GetComponent<SpriteRenderer>().color.b , 1f);
 					cornerChildBL_.transform.position = new Vector3 (transform.position.x - GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
@@ -1271,11 +1271,11 @@ public class SmoothTiles2D : MonoBehaviour {
 			
 			
 			if (isTopRight () && canTransitionTopRight && isRight () && canTransitionRight && isTop () && canTransitionTop) {
-				GameObject cornerChildTR = Instantiate (corner) as GameObject;
+				GameObject cornerChildTR = Instantiate (corner);
 				cornerChildTR.GetComponent<SpriteRenderer> ().sprite = cornerSprite;
 				cornerChildTR.transform.rotation = Quaternion.Euler (0, 0, 0);
 				cornerChildTR.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
-				cornerChildTR.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
+				cornerChildTR.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildTR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
 				cornerChildTR.transform.localScale = new Vector3(cornerChildTR.transform.localScale.x * lengthMultiplyer,cornerChildTR.transform.localScale.y * lengthMultiplyer,cornerChildTR.transform.localScale.z);
 				cornerChildTR.transform.parent = this.transform;
 				cornerChildTR.GetComponent<SpriteRenderer> ().color = _Color;
@@ -1283,7 +1283,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 				for(int i = 1; i < alphaMultiplyer; i++)
 				{
-					GameObject cornerChildTR_ = (GameObject)Instantiate(cornerChildTR);
+					GameObject cornerChildTR_ = Instantiate(cornerChildTR);
 					
 					cornerChildTR_.GetComponent<SpriteRenderer>().color = new Color(cornerChildTR.GetComponent<SpriteRenderer>().color.r, cornerChildTR.GetComponent<SpriteRenderer>().color.g, cornerChildTR.GetComponent<SpriteRenderer>().color.b , 1f);
 					cornerChildTR_.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y + GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
@@ -1298,11 +1298,11 @@ public class SmoothTiles2D : MonoBehaviour {
 				}
 			
 			if (isBottomRight () && canTransitionBottomRight && isRight () && canTransitionRight && isBottom () && canTransitionBottom) {
-				GameObject cornerChildBR = Instantiate (corner) as GameObject;
+				GameObject cornerChildBR = Instantiate (corner);
 				cornerChildBR.GetComponent<SpriteRenderer> ().sprite = cornerSprite;
 				cornerChildBR.transform.rotation = Quaternion.Euler (0, 0, 270);
 				cornerChildBR.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);
-				cornerChildBR.transform.localScale = new Vector3 (((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), ((Component)transform).GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
+				cornerChildBR.transform.localScale = new Vector3 (transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), transform.GetComponent<SpriteRenderer> ().bounds.size.x / (cornerChildBR.GetComponent<SpriteRenderer> ().bounds.size.x * 2), 1);
 				cornerChildBR.transform.localScale = new Vector3(cornerChildBR.transform.localScale.x * lengthMultiplyer,cornerChildBR.transform.localScale.y * lengthMultiplyer,cornerChildBR.transform.localScale.z);
 				cornerChildBR.transform.parent = this.transform;
 				cornerChildBR.GetComponent<SpriteRenderer> ().color = _Color;
@@ -1310,7 +1310,7 @@ public class SmoothTiles2D : MonoBehaviour {
 
 			for(int i = 1; i < alphaMultiplyer; i++)
 			{
-				GameObject cornerChildBR_ = (GameObject)Instantiate(cornerChildBR);
+				GameObject cornerChildBR_ = Instantiate(cornerChildBR);
 				
 				cornerChildBR_.GetComponent<SpriteRenderer>().color = new Color(cornerChildBR.GetComponent<SpriteRenderer>().color.r, cornerChildBR.GetComponent<SpriteRenderer>().color.g, cornerChildBR.GetComponent<SpriteRenderer>().color.b , 1f);
 				cornerChildBR_.transform.position = new Vector3 (transform.position.x + GetComponent<SpriteRenderer> ().bounds.extents.x, transform.position.y - GetComponent<SpriteRenderer> ().bounds.extents.y, transform.position.z);

@@ -300,7 +300,7 @@ public class StandardAIStrategy : AIStartegy
             {
                 // Fraction of talents ready minus 0.15; with 3 of 4 ready this is 0.6, so talents
                 // win 60% of the time.
-                ratioTalentsAvailable = (float)activeTalentsAvailable.Count / (float)npc.currentActiveTalents.Count - 0.15f;
+                ratioTalentsAvailable = (float)activeTalentsAvailable.Count / npc.currentActiveTalents.Count - 0.15f;
             }
 
             //The more active talents are off cooldown, the more likely the npc skips casting
@@ -486,7 +486,7 @@ public class StandardAIStrategy : AIStartegy
         // Built only once; talents gained later are added in TickTalentsCooldows.
         if (talentCooldowns == null)
         {
-            talentCooldowns = new Dictionary<TalentRepository.TalentId, int>(new TalentRepository.TalentIdEnumComparer() as IEqualityComparer<TalentRepository.TalentId>);
+            talentCooldowns = new Dictionary<TalentRepository.TalentId, int>(new TalentRepository.TalentIdEnumComparer());
             foreach (ActiveTalent talent in npc.currentActiveTalents.Values)
             {
                 talentCooldowns.Add(talent.id, 0);
