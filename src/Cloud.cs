@@ -67,19 +67,19 @@ public class Cloud : MonoBehaviour
 			// lifetimeGrowing 0.2, alpha goes from 0 to full over 2 seconds.
 			if (timeSinceAppearance < ttl * lifetimeGrowing)
 			{
-				float num = fullColor.a * (timeSinceAppearance / (ttl * lifetimeGrowing));
-				float num2 = fullShadowColor.a * (timeSinceAppearance / (ttl * lifetimeGrowing));
-				cloudSpriteRenderer.color = new Color(fullColor.r, fullColor.g, fullColor.b, num);
-				cloudShadowRenderer.color = new Color(fullShadowColor.r, fullShadowColor.g, fullShadowColor.b, num2);
+				float cloudAlpha = fullColor.a * (timeSinceAppearance / (ttl * lifetimeGrowing));
+				float shadowAlpha = fullShadowColor.a * (timeSinceAppearance / (ttl * lifetimeGrowing));
+				cloudSpriteRenderer.color = new Color(fullColor.r, fullColor.g, fullColor.b, cloudAlpha);
+				cloudShadowRenderer.color = new Color(fullShadowColor.r, fullShadowColor.g, fullShadowColor.b, shadowAlpha);
 			}
 			else if (timeSinceAppearance > ttl * (1f - lifetimeDying))
 			{
 				// Fade-out over the last lifetimeDying fraction; alpha reaches 0 when the elapsed
 				// time equals ttl.
-				float num3 = fullColor.a * ((ttl - timeSinceAppearance) / (ttl * lifetimeDying));
-				float num4 = fullShadowColor.a * ((ttl - timeSinceAppearance) / (ttl * lifetimeDying));
-				cloudSpriteRenderer.color = new Color(fullColor.r, fullColor.g, fullColor.b, num3);
-				cloudShadowRenderer.color = new Color(fullShadowColor.r, fullShadowColor.g, fullShadowColor.b, num4);
+				float cloudAlpha = fullColor.a * ((ttl - timeSinceAppearance) / (ttl * lifetimeDying));
+				float shadowAlpha = fullShadowColor.a * ((ttl - timeSinceAppearance) / (ttl * lifetimeDying));
+				cloudSpriteRenderer.color = new Color(fullColor.r, fullColor.g, fullColor.b, cloudAlpha);
+				cloudShadowRenderer.color = new Color(fullShadowColor.r, fullShadowColor.g, fullShadowColor.b, shadowAlpha);
 			}
 			// Moves by speed per frame, not per second, so the drift rate depends on frame rate.
 			base.transform.position = Vector3.MoveTowards(base.transform.position, base.transform.position + movingDirection, speed);
