@@ -43,18 +43,18 @@ public class AttributesTemplate {
 	}
 
 	/// <summary>
-	/// Each attribute is the average roll minus flatModifier, times numLevels, then rounded. For an
-	/// average of 3.5, a modifier of 1 and 4 levels: (3.5 - 1) * 4 = 10.
+	/// Each attribute is the average roll plus flatModifier, times numLevels, then rounded. For an
+	/// average of 3.5, a modifier of -1 and 4 levels: (3.5 - 1) * 4 = 10.
 	/// </summary>
 	public Attributes BuildAveragedAttributes(int flatModifier, int numLevels) {
 		return Attributes.PoolAttributes(
-			Mathf.RoundToInt((Dice.GetAverage(strength) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(constitution) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(agility) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(intelligence) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(magic) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(perception) - flatModifier) * numLevels),
-			Mathf.RoundToInt((Dice.GetAverage(fate) - flatModifier) * numLevels)
+			Mathf.RoundToInt((Dice.GetAverage(strength) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(constitution) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(agility) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(intelligence) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(magic) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(perception) + flatModifier) * numLevels),
+			Mathf.RoundToInt((Dice.GetAverage(fate) + flatModifier) * numLevels)
 		);
 	}
 }
