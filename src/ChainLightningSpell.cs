@@ -75,9 +75,9 @@ public class ChainLightningSpell : OffensiveSpell {
     }
     
     public void FillTilesJumped( Entity actor, int spellLevel, List<Tile> tileList, Tile newTile, int currentTileNum ) {
-        // The count includes the first target, so the list holds at most GetNumJumps tiles; at 0
-        // it stays empty and the spell hits nothing.
-        if ( currentTileNum < GetNumJumps( spellLevel ) ) {
+        // The count leaves out the first target, so the list holds it and at most GetNumJumps
+        // jumps; at 0 it holds the first target alone.
+        if ( currentTileNum <= GetNumJumps( spellLevel ) ) {
             currentTileNum ++;
             tileList.Add( newTile );
             Tile targetAddJump = null;
@@ -106,7 +106,8 @@ public class ChainLightningSpell : OffensiveSpell {
 
     private IEnumerator SpellCastCoroutine( Entity actor, Tile targetTile, int spellLevel, bool wasCritical ) {
         var tilesJumped = GetTilesJumpedToo( actor, targetTile, spellLevel );
-        // The first projectile always plays, even when the chain list is empty.
+        // The first projectile flies from the caster to the first target, which the list always
+        // holds.
         GameManager.instance.fxManager.CreateProjectilFXAt( BaseSpecialEffect.Id.LIGHTNING_BOLT, actor.tile, targetTile.gameObject );
         yield return new WaitForSeconds( JUMP_TIME );
         //Jump
