@@ -1520,11 +1520,12 @@ public static class Formulas
         }
         else
         {
-            m = -stealthRating / (-stealthRating + STEALTH_DISCOVER_FACTOR);
+            m = stealthRating / (-stealthRating + STEALTH_DISCOVER_FACTOR);
         }
 
-        // Distance 1 leaves 1 - m - 0.8, so at most a 0.2 base discover chance. Each further tile
-        // subtracts 0.2 * 0.7 = 0.14.
+        // A shortfall makes m negative, raising the chance. Distance 1 leaves 1 - m - 0.8, so at
+        // most a 0.2 base discover chance while the rating is ahead. Each further tile subtracts
+        // 0.2 * 0.7 = 0.14.
         m = 1 - m - INITIAL_DISCOVER_REDUCTION - (1 - INITIAL_DISCOVER_REDUCTION) * (distance * 0.7f - 0.7f);
         m += Formulas.GetWeightArmorMiticationDiscoverPenalty(stealthedEntity) - discoverReductionMod;
         // The result is clamped to [0, 1] after the armour-weight penalty and the caller's
