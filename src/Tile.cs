@@ -2713,11 +2713,12 @@ public class Tile : MonoBehaviour, IJsonSerializable<JsonTile> {
 
     private IEnumerator FreezeApplyCoroutine(FreezeEffect effect, float delay) {
         // The entity's scheduling is locked while the FX delay runs, so it cannot act before the
-        // freeze lands. The entity is read again after the wait, because it may have died or left
-        // the tile in the meantime.
-        GameManager.instance.entityScheduler.LockShedulling(entity.GetUniqueId());
+        // freeze lands, and the same entity's lock is released after it. The tile's entity is read
+        // again after the wait, because it may have died or left the tile in the meantime.
+        int lockedEntityId = entity.GetUniqueId();
+        GameManager.instance.entityScheduler.LockShedulling(lockedEntityId);
         yield return new WaitForSeconds(delay);
-        GameManager.instance.entityScheduler.UnlockShedulling(entity.GetUniqueId());
+        GameManager.instance.entityScheduler.UnlockShedulling(lockedEntityId);
         effect.DoInitialFX(this);
 
         if (entity != null && !entity.IsDead()) {
