@@ -75,9 +75,9 @@ public class UIDynamicWorldText : MonoBehaviour
             }
             else
             {
-                // The alpha is clamped to 1 once the appear window ends, so a frame overshoot
-                // can't leave it above or flickering below full.
-                if (canvasGroup.alpha <= 1) //avoid bug flash text
+                // The alpha is set to full once the appear window ends, so a frame overshoot
+                // can't leave it flickering below full; once the fade has begun it is left alone.
+                if (canvasGroup.alpha <= 1 && elapsedTime <= timeBeforeFade) //avoid bug flash text
                 {
                     canvasGroup.alpha = 1;
                 }
