@@ -96,9 +96,9 @@ public class UIDynamicWorldText : MonoBehaviour
                     //Slow down the text after some movement
                     if (elapsedTime > timeNotMoving + appearTime + randomTimeToApear + TIME_NOT_MOVING)
                     {
-                        // The multiplier is frame-rate dependent. At 60 fps it is about 0.6 per
-                        // frame, so the sideways drift dies out within a few frames.
-                        traslationVector *= (0.01f / Time.deltaTime); // Normalized slow down speed
+                        // The drift keeps 0.3 of itself per thirtieth of a second at any frame
+                        // rate (0.3 a frame at 30 fps), so it dies out within a few frames.
+                        traslationVector *= Mathf.Pow(0.3f, Time.deltaTime * 30f); // Normalized slow down speed
                     }
                 }
                 else
