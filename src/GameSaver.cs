@@ -801,7 +801,8 @@ public class GameSaver : MonoBehaviour
 		string filName = GetLevelFileName(gameName, level.levelId, gameVersion, CompressSaveGameFilesEnabled());
 
 		JsonSerializerSettings serializerSettings = null;
-		if(!CompressSaveGameFilesEnabled()) {
+		// A template (no game name) is always written compressed, as LoadJsonLevelFromFile always decompresses it.
+		if(!CompressSaveGameFilesEnabled() && gameName != null) {
 			serializerSettings = new JsonSerializerSettings() {
 				TypeNameHandling = TypeNameHandling.All,
 				Formatting = Newtonsoft.Json.Formatting.Indented

@@ -172,10 +172,11 @@ click Generate";
                 editor.Send("click Floor\ndropdown Floor graphics ID: 1\ndropdown Radius 1\ntile 10 6\npress\nwait 2\nrelease");
                 editor.Send("dropdown Floor graphics ID: 0\ndropdown Radius 0\ntile 10 6\npress\nwait 2\nrelease");
                 Assert.Equal("tile 10,6: floor 0|tile 9,5: floor 1|tile 11,7: floor 1", string.Join("|", Show(editor, 10, 6), Show(editor, 9, 5), Show(editor, 11, 7)));
-                editor.Send("click Crop\ntype XEnd 13\ntype YEnd 9\nclick Confirm Crop");
+                // Cropped with compressed saves off: the crop saves the level as a template and loads it back.
+                editor.Send("toggle Save Compressed on\ntoggle Save Compressed off\nclick Crop\ntype XEnd 13\ntype YEnd 9\nclick Confirm Crop");
                 Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
                 // An end past the level's edge crops at the edge.
-                editor.Send("click Crop\ntype YEnd 12\nclick Confirm Crop");
+                editor.Send("click Crop\ntype YEnd 12\nclick Confirm Crop\ntoggle Save Compressed on");
                 Assert.Contains("at draft (13x9, 1 NPCs)", editor.Status);
                 made = string.Join("\n", expected.Select(e => Show(editor, e.x, e.y)));
                 foreach (var (line, e) in made.Split('\n').Zip(expected))
