@@ -56,9 +56,13 @@ public class GameSaver : MonoBehaviour
 		gameCampaignId = campaignId;
 		try {
 			CurrentGameInfo gameInfo = LoadGameInfo(gameName, gameVersion, true);
-			LoadPlayerJsonFromFile(gameName, gameVersion, true);
 			bool f2;
-			LoadJsonLevelFromFile(gameName, gameVersion, gameInfo.levelId, out f2);
+			// The player and level loaders log what failed and return null instead of throwing.
+			if (LoadPlayerJsonFromFile(gameName, gameVersion, true) == null ||
+					LoadJsonLevelFromFile(gameName, gameVersion, gameInfo.levelId, out f2) == null) {
+				gameCampaignId = cCId;
+				return true;
+			}
 		} catch (Exception e) {
 			Debug.LogError("Error while loading: \n\n" + e);
 			gameCampaignId = cCId;

@@ -120,6 +120,15 @@ public class MenuTests
             Assert.Equal(left, game.Tile);
             game.Send("Cancel\nclick Exit to Main Menu");
         }
+        // A broken level file: the list offers the backup as well.
+        using (var game = new HostSession(folder))
+        {
+            string level = Path.Combine(SaveFolder(game, "ChallengeDungeon", "Uno"), "compressed", "CHALLENGE_DUNGEON_START.rec");
+            byte[] saved = File.ReadAllBytes(level);
+            File.WriteAllText(level, "broken");
+            Assert.Contains("Restore this game from its backup?", game.Send("click Load Game\nclick Restore backup"));
+            File.WriteAllBytes(level, saved);
+        }
         // A broken game info file: the list offers the backup the earlier saves made.
         using (var game = new HostSession(folder))
         {
