@@ -180,10 +180,14 @@ public class GameSaver : MonoBehaviour
 																				(compressed ? COMRESSED_DIRECTORY : "/") + fileName) + ">");
 			destination = GameManager.GetFilePath(folderName + gameName + 
 										(compressed ? COMRESSED_DIRECTORY : "/") + fileName);
-			if (File.Exists(destination)) {
-				File.Delete(destination);
+			// A backup made while the other compression setting was on holds its files in the other
+			// folder; the current save is then kept.
+			if (File.Exists(path + fileName)) {
+				if (File.Exists(destination)) {
+					File.Delete(destination);
+				}
+				File.Copy(path + fileName, destination, true);
 			}
-			File.Copy(path + fileName, destination, true);
 		}
 	}
 

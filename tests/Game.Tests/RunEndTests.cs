@@ -179,10 +179,12 @@ public class RunEndTests
             game.Send("Cancel\nclick Exit to Main Menu\nclick Continue");
             string saved = game.Status;
             var savedTile = game.Tile;
-            // A death after the first save, whose backup holds only the character, then after a second, which backs up the first.
-            for (int save = 1; save <= 2; save++)
+            // A death after the first save, whose backup holds only the character, then after a second, which backs up the first,
+            // then after compressed saves are switched off, when the backup holds the other form only.
+            for (int save = 1; save <= 3; save++)
             {
                 if (save == 2) game.Send("MoveUp\nMoveDown\nMoveLeft\nCancel\nclick Exit to Main Menu\nclick Continue");
+                if (save == 3) game.Send("Cancel\nclick Exit to Main Menu\nclick Settings\ntoggle Compress Saves off\nclick Done\nclick Continue");
                 // Death: the game goes back to the backup, where the clock stood earlier.
                 int time = Minutes(game.Status);
                 string played = game.PlayUntil(_ =>
