@@ -244,7 +244,7 @@ public static class Host
     }
 
     /// <summary>
-    /// A scene still to load or the splash playing; in the game scene: a move animating, a lock held (but for the
+    /// A scene still to load or the splash playing; in the game scene: a move animating, a revival under way, a lock held (but for the
     /// level-up window's, which waits for input), another entity's turn, or a window that does not take input (a
     /// story card opening or fading out).
     /// </summary>
@@ -255,7 +255,7 @@ public static class Host
         if (gm == null || Engine.ActiveScene != "main") return false;
         if (gm.EntitiesStillMoving()) return true;
         EntityScheduler scheduler = gm.entityScheduler;
-        if (scheduler == null || gm.player == null || gm.player.IsDead() || !gm.enabled) return false;
+        if (scheduler == null || gm.player == null || gm.player.IsDead() && !gm.player.IsRessurecting() || !gm.enabled) return false;
         if (gm.stateInputHandler.GetCurrentGameState() == GameState.LevelingUp) return false;
         if (scheduler.IsLocked()) return true;
         var entities = (IList)Private(scheduler, "entities");
