@@ -54,22 +54,20 @@ public class GameSaver : MonoBehaviour
 	public bool HasError(string gameName, string gameVersion, Campaign.Id campaignId) {
 		Campaign.Id cCId = gameCampaignId;
 		gameCampaignId = campaignId;
+		bool loadFailed;
 		try {
 			CurrentGameInfo gameInfo = LoadGameInfo(gameName, gameVersion, true);
 			bool f2;
 			// The player and level loaders log what failed and return null instead of throwing.
-			if (LoadPlayerJsonFromFile(gameName, gameVersion, true) == null ||
-					LoadJsonLevelFromFile(gameName, gameVersion, gameInfo.levelId, out f2) == null) {
-				gameCampaignId = cCId;
-				return true;
-			}
+			loadFailed = LoadPlayerJsonFromFile(gameName, gameVersion, true) == null ||
+					LoadJsonLevelFromFile(gameName, gameVersion, gameInfo.levelId, out f2) == null;
 		} catch (Exception e) {
 			Debug.LogError("Error while loading: \n\n" + e);
 			gameCampaignId = cCId;
 			return true;
 		}
 		gameCampaignId = cCId;
-		return false;
+		return loadFailed;
 	}
 
 	public static bool SetError(string gameName, string gameVersion, string campaign) {
